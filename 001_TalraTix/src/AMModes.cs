@@ -1,0 +1,7 @@
+namespace TalraTix
+{
+    /// <summary>
+    /// Unknown is the default value when the run mode has not been set.
+    /// </summary>
+    public enum AMModes { Unknown, Windows, Simpl, SimplPro }
+}

@@ -1,0 +1,3 @@
+namespace TalraTix;
+
+public class UI2Dim() : UI2Dev_(CalcType_e.Log10);

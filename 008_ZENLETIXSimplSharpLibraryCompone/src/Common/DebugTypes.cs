@@ -1,0 +1,7 @@
+namespace ZENLETIX.SimplSharp.Library.Components.Common
+{
+    /// <summary>
+    /// Severity passed to IProcessor.DebugMessage.
+    /// </summary>
+    public enum DebugTypes { Error, Info }
+}

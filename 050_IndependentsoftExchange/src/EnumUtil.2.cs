@@ -1,0 +1,6 @@
+namespace Independentsoft.Exchange
+{
+	internal partial class EnumUtil
+	{
+	}
+}

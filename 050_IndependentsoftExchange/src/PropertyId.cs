@@ -1,0 +1,94 @@
+using System;
+
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Extended property that a numeric id names inside a distinguished property set, by default
+	/// PublicStrings with type String.
+	/// </summary>
+	public class PropertyId : ExtendedPropertyPath
+	{
+		private int id = 0;
+		/// <summary>
+		/// Represents a custom extended property based on a property set identifier and property identifier.
+		/// </summary>
+		public int Id
+		{
+			get{return id;}
+			set{id = value;}
+		}
+
+
+		private StandardPropertySet set = StandardPropertySet.PublicStrings;
+		/// <summary>
+		/// Represents the property set that is associated with a custom extended property.
+		/// </summary>
+		public StandardPropertySet Set
+		{
+			get{return set;}
+			set{set = value;}
+		}
+
+
+		private MapiPropertyType type = MapiPropertyType.String;
+		/// <summary>
+		/// Represents the type of the custom extended property.
+		/// </summary>
+		public MapiPropertyType Type
+		{
+			get{return type;}
+			set{type = value;}
+		}
+
+
+		public PropertyId()
+		{
+		}
+
+
+		public PropertyId(int id)
+		{
+			this.id = id;
+		}
+
+
+		public PropertyId(int id, StandardPropertySet set)
+		{
+			this.id = id;
+			this.set = set;
+		}
+
+
+		public PropertyId(int id, StandardPropertySet set, MapiPropertyType type)
+		{
+			this.id = id;
+			this.set = set;
+			this.type = type;
+		}
+
+
+		/// <summary>
+		/// True only for another PropertyId whose id, set and type all match; a path of any other
+		/// kind never matches, even if it names the same property.
+		/// </summary>
+		public override bool IsEqual(ExtendedPropertyPath propertyPath)
+		{
+			if(propertyPath is PropertyId)
+			{
+				PropertyId value = (PropertyId)propertyPath;
+				if(value.Id == id && value.Set == set && value.Type == type)
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+
+		public override string ToString()
+		{
+			return "<t:ExtendedFieldURI DistinguishedPropertySetId=\"" + EnumUtil.ParseStandardPropertySet(set) + "\" PropertyId=\"" + id + "\" PropertyType=\"" + EnumUtil.ParseMapiPropertyType(type) + "\"/>";
+		}
+	}
+}
