@@ -125,7 +125,7 @@ namespace BraveLix.Main
             }
         }
 
-        public void SetDebugOn(ushort id)
+        public void SetDebugOn(int id)
         {
             if (isValidMixer(id))
             {

@@ -1,0 +1,49 @@
+// Stand-in for the processor's console (Crestron.SimplSharp.CrestronConsole): printing goes to the host's standard
+// output; commands that the program registers are kept here and run by the host (host/ reads them from its input).
+using System;
+using System.Collections.Generic;
+
+namespace Crestron.SimplSharp
+{
+    public delegate void SimplSharpProConsoleCmdFunction(string cmdParameters);
+
+    public enum ConsoleAccessLevelEnum { AccessAdministrator = 0, AccessOperator = 1, AccessProgrammer = 2 }
+
+    public static class CrestronConsole
+    {
+        static readonly Dictionary<string, SimplSharpProConsoleCmdFunction> Commands =
+            new Dictionary<string, SimplSharpProConsoleCmdFunction>(StringComparer.OrdinalIgnoreCase);
+        [ThreadStatic] static List<string> _responses;
+
+        /// <summary>Host side: where printed text goes (the host's console by default).</summary>
+        public static Action<string> Output = s => Console.WriteLine(s);
+
+        public static void PrintLine(string message, params object[] args) { Output(args == null || args.Length == 0 ? message : string.Format(message, args)); }
+        public static void Print(string message, params object[] args) { PrintLine(message, args); }
+
+        public static void ConsoleCommandResponse(string message, params object[] args)
+        {
+            var text = args == null || args.Length == 0 ? message : string.Format(message, args);
+            if (_responses != null) _responses.Add(text); else Output(text);
+        }
+
+        public static bool AddNewConsoleCommand(SimplSharpProConsoleCmdFunction userFunction, string userCmdName, string userCmdHelp, ConsoleAccessLevelEnum accessLevel)
+        {
+            lock (Commands) { if (Commands.ContainsKey(userCmdName)) return false; Commands[userCmdName] = userFunction; }
+            return true;
+        }
+
+        /// <summary>Host side: runs a registered command; false when no such command is registered.</summary>
+        public static bool RunCommand(string line, out string response)
+        {
+            response = null;
+            var parts = line.Trim().Split(new[] { ' ' }, 2);
+            SimplSharpProConsoleCmdFunction f;
+            lock (Commands) if (!Commands.TryGetValue(parts[0], out f)) return false;
+            _responses = new List<string>();
+            try { f(parts.Length > 1 ? parts[1] : ""); }
+            finally { response = string.Join(Environment.NewLine, _responses); _responses = null; }
+            return true;
+        }
+    }
+}

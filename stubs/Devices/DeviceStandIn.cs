@@ -1,0 +1,113 @@
+// Stand-ins for the devices and servers that the drivers speak to: each one listens on 127.0.0.1 only, keeps the
+// device's state, answers from it and reports what it receives. This file holds the common base classes.
+using System;
+using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace Devices
+{
+    /// <summary>A device stand-in: started on a port of this machine, stopped by Dispose.</summary>
+    public abstract class DeviceStandIn : IDisposable
+    {
+        /// <summary>Each line received or sent, for the console and the tests.</summary>
+        public event Action<string> Log;
+        public int Port { get; protected set; }
+        /// <summary>Starts listening on 127.0.0.1; port 0 takes a free one (see Port).</summary>
+        public abstract void Start(int port);
+        public abstract void Dispose();
+        protected void Report(string line) { Log?.Invoke(line); }
+        /// <summary>A line typed at the stand-in's console (e.g. a change made on the device's own panel).</summary>
+        public virtual void Command(string line) { Report("unknown command: " + line); }
+    }
+
+    /// <summary>A TCP device that speaks in text lines: each complete line goes to Handle, which writes replies.</summary>
+    public abstract class TcpLineDevice : DeviceStandIn
+    {
+        TcpListener _listener;
+        readonly List<NetworkStream> _clients = new List<NetworkStream>();
+        protected virtual string NewLine { get { return "\n"; } }
+        protected virtual Encoding Encoding { get { return Encoding.ASCII; } }
+
+        public override void Start(int port)
+        {
+            _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener.Start();
+            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+            new Thread(Accept) { IsBackground = true }.Start();
+        }
+
+        void Accept()
+        {
+            try
+            {
+                while (true)
+                {
+                    var client = _listener.AcceptTcpClient();
+                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
+                }
+            }
+            catch (Exception) { }
+        }
+
+        void Serve(TcpClient client)
+        {
+            var stream = client.GetStream();
+            lock (_clients) _clients.Add(stream);
+            OnConnected(stream);
+            var pending = new StringBuilder();
+            var buf = new byte[4096];
+            try
+            {
+                int n;
+                while ((n = stream.Read(buf, 0, buf.Length)) > 0)
+                {
+                    pending.Append(Encoding.GetString(buf, 0, n));
+                    string text = pending.ToString();
+                    int pos;
+                    while ((pos = text.IndexOf(NewLine, StringComparison.Ordinal)) >= 0)
+                    {
+                        var line = text.Substring(0, pos).TrimEnd('\r');
+                        text = text.Substring(pos + NewLine.Length);
+                        if (line.Length == 0) continue;
+                        Report("<< " + line);
+                        Handle(stream, line);
+                    }
+                    pending.Clear().Append(text);
+                }
+            }
+            catch (Exception) { }
+            lock (_clients) _clients.Remove(stream);
+            client.Close();
+        }
+
+        protected virtual void OnConnected(NetworkStream client) { }
+
+        /// <summary>Answers one line on the client that sent it.</summary>
+        protected abstract void Handle(NetworkStream client, string line);
+
+        /// <summary>Writes one whole line to one client.</summary>
+        protected void Send(NetworkStream client, string line)
+        {
+            Report(">> " + line);
+            var bytes = Encoding.GetBytes(line + NewLine);
+            lock (client) client.Write(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>Writes one whole line to every connected client (unsolicited notifications).</summary>
+        public void Broadcast(string line)
+        {
+            NetworkStream[] all;
+            lock (_clients) all = _clients.ToArray();
+            foreach (var c in all) { try { Send(c, line); } catch (Exception) { } }
+        }
+
+        public override void Dispose()
+        {
+            _listener?.Stop();
+            lock (_clients) foreach (var c in _clients) c.Close();
+        }
+    }
+}
