@@ -222,7 +222,7 @@ namespace BraveLix.Types
             // query and the poll never start, because they are triggered by the keepalive reply.
             if(data.Contains("normal"))
             {
-                TcpSend(string.Format("scpmode keepalive {0}",KeepaliveMaxTime));
+                TcpSend(string.Format("scpmode keepalive {0}\n",KeepaliveMaxTime));
             }
             else if(data.Contains("update"))
             {
