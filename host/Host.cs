@@ -155,7 +155,7 @@ namespace SimplHost
             m.LogosSplusInitialize();
             var map = Signals(m);
             _signals[m] = map;
-            var reverse = map.ToDictionary(kv => kv.Value is StringInput si ? si.Signal : kv.Value, kv => kv.Key);
+            var reverse = map.ToDictionary(kv => kv.Value is StringInput si ? si.Signal : kv.Value, kv => kv.Key, ReferenceEqualityComparer.Instance);
             m.OutputChanged += (s, v) => Print(name + "." + (reverse.TryGetValue(s, out var n) ? n : "?" + s.Index) + " = " + Escape(v.ToString()));
             m.LogosSimplSharpInitialize();
             foreach (var a in args)
