@@ -227,7 +227,7 @@ namespace UserModule_GUI_LANGUAGE_MANAGER_PROCESSOR_V2_0
             __context__.SourceCodeLine = 296;
             // The path type must be set before the first load below, because it is not set
             // anywhere else.
-            GUILANGUAGEMANAGER.dataFilesPathType = (int) ( DATA_FILES_PATH_TYPE  .Value ) ; 
+            GUILANGUAGEMANAGER.dataFilesPathType = (ushort) ( DATA_FILES_PATH_TYPE  .Value ) ; 
             __context__.SourceCodeLine = 298;
             // A stored value of 0 (nothing saved yet) or 1 both load language 1. Values 2..5 load
             // that language. Any value above 5 loads nothing, and the outputs stay at their

@@ -125,11 +125,11 @@ namespace GUILanguageEngine4
             {
                 if (CrestronEnvironment.DevicePlatform == eDevicePlatform.Server)
                 {
-                    temporaryDirPath = CrestronIO.Directory.GetApplicationRootDirectory() + filePath;
+                    temporaryDirPath = Directory.GetApplicationRootDirectory() + filePath;
                 }
                 else
                 {
-                    temporaryDirPath = CrestronIO.Directory.GetApplicationDirectory() + filePath;
+                    temporaryDirPath = Directory.GetApplicationDirectory() + filePath;
                 }
             }
             else
@@ -138,7 +138,7 @@ namespace GUILanguageEngine4
             }
 
 
-            bool exists = CrestronIO.File.Exists(temporaryDirPath);
+            bool exists = File.Exists(temporaryDirPath);
 
             if (!exists)
             {
@@ -289,7 +289,7 @@ namespace GUILanguageEngine4
             else
             {
                 string licenseFilePath = licenseKey;
-                bool exists = CrestronIO.File.Exists(licenseFilePath);
+                bool exists = File.Exists(licenseFilePath);
 
                 if (exists)
                 {

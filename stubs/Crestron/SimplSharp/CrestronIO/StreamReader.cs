@@ -1,0 +1,10 @@
+// Stand-in for Crestron.SimplSharp.CrestronIO.StreamReader, handed on to System.IO.StreamReader.
+using System.Text;
+
+namespace Crestron.SimplSharp.CrestronIO
+{
+    public class StreamReader : System.IO.StreamReader
+    {
+        public StreamReader(string path, Encoding encoding) : base(path, encoding) { }
+    }
+}

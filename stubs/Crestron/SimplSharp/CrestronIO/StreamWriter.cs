@@ -1,0 +1,10 @@
+// Stand-in for Crestron.SimplSharp.CrestronIO.StreamWriter, handed on to System.IO.StreamWriter.
+using System.Text;
+
+namespace Crestron.SimplSharp.CrestronIO
+{
+    public class StreamWriter : System.IO.StreamWriter
+    {
+        public StreamWriter(string path, bool append, Encoding encoding) : base(path, append, encoding) { }
+    }
+}
