@@ -863,7 +863,7 @@ namespace Crestron.PrayTimesEngine
                 {
                     setCustomParams(new double[] { fajrAngle, maghribAngle_type, maghribAngle, ishaAngle_type, ishaAngle });
                 }
-                savePrayTimesParametersToFile(path);
+                savePrayTimesParametersToFile(filePath);
             }
         }
 
