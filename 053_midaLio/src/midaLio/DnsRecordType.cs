@@ -13,5 +13,9 @@ namespace midaLio
         NextSecure = 47,
         Option = 41,
         Any = 255,
+        RR_PTR = Pointer,
+        RR_TXT = Text,
+        RR_OPT = Option,
+        RR_NSEC = NextSecure,
     }
 }

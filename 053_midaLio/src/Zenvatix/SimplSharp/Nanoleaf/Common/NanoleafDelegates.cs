@@ -3,6 +3,7 @@ using Crestron.SimplSharp;
 namespace Zenvatix.SimplSharp.Nanoleaf.Common
 {
     public delegate void NanoleafDelegate ();
+    public delegate void NanoleafBoolDelegate (bool value);
     public delegate void NanoleafDoubleDelegate (double value);
     public delegate void NanoleafIntDelegate (int value);
     /// <summary>

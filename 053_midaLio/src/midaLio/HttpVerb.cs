@@ -1,0 +1,10 @@
+namespace midaLio
+{
+    /// <summary>The HTTP methods the local transport sends.</summary>
+    internal enum HttpVerb
+    {
+        GET,
+        POST,
+        PUT,
+    }
+}
