@@ -7,9 +7,9 @@ using Zenvatix.SimplSharp.Nanoleaf.Common;
 namespace midaLio
 {
     /// <summary>
-    /// Browses mDNS for panels (service _nanoleafapi._tcp.local): it sends one query asking for unicast answers and
-    /// raises a panel update for each announced panel (TXT attributes, address, port). The query goes to the
-    /// setting NANOLEAF_MDNS ("address:port"), by default the mDNS group 224.0.0.251:5353.
+    /// Browses mDNS for panels (service _nanoleafapi._tcp.local): it asks for unicast answers at once and then every
+    /// minute, and raises a panel update for each announced panel (TXT attributes, address, port). The queries go to
+    /// the setting NANOLEAF_MDNS ("address:port"), by default the mDNS group 224.0.0.251:5353.
     /// </summary>
     internal static class EventHub
     {
@@ -19,6 +19,8 @@ namespace midaLio
         private static NanoleafLogDelegate logUpdate;
         private static NanoleafLogDelegate debugLogUpdate;
         private static UdpClient socket;
+        private static IPEndPoint target;
+        private static Crestron.SimplSharp.CTimer queryTimer;
 
         public static void AddPanelUpdatedHandler(EventHandler<PanelEventArgs> handler) => panelUpdated += handler;
         public static void RemovePanelUpdatedHandler(EventHandler<PanelEventArgs> handler) => panelUpdated -= handler;
@@ -34,19 +36,30 @@ namespace midaLio
             try
             {
                 var setting = Environment.GetEnvironmentVariable("NANOLEAF_MDNS") ?? "224.0.0.251:5353";
-                var target = IPEndPoint.Parse(setting);
+                target = IPEndPoint.Parse(setting);
                 socket = new UdpClient(new IPEndPoint(target.Address.Equals(IPAddress.Loopback) ? IPAddress.Loopback : IPAddress.Any, 0));
                 new Thread(Listen) { IsBackground = true }.Start();
-
-                var query = new DnsPacket();
-                query.Questions.Add(new ResourceRecord(DnsPacket.EncodeDomainName(ServiceType)));
-                var bytes = query.ToBytes();
-                socket.Send(bytes, bytes.Length, target);
-                logUpdate?.Invoke("EventHub", "Initialise", "mDNS query sent to {0}", target);
+                queryTimer = new Crestron.SimplSharp.CTimer(Query, null, 0, 60000);
             }
             catch (Exception ex)
             {
                 debugLogUpdate?.Invoke("EventHub", "Initialise", "{0}", ex.Message);
+            }
+        }
+
+        private static void Query(object state)
+        {
+            try
+            {
+                var query = new DnsPacket();
+                query.Questions.Add(new ResourceRecord(DnsPacket.EncodeDomainName(ServiceType)));
+                var bytes = query.ToBytes();
+                socket.Send(bytes, bytes.Length, target);
+                logUpdate?.Invoke("EventHub", "Query", "mDNS query sent to {0}", target);
+            }
+            catch (Exception ex)
+            {
+                debugLogUpdate?.Invoke("EventHub", "Query", "{0}", ex.Message);
             }
         }
 
