@@ -32,6 +32,24 @@ namespace Tests._040_UserModulePRAYTIMESPROCESSORV20
         }
 
         [Fact]
+        public void MissingFileRelativeToTheProgramFolderIsCreatedThere()
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+            Environment.SetEnvironmentVariable("CRESTRON_APP_DIR", dir);
+            try
+            {
+                var m = new SplusModule(typeof(UserModuleClass_PRAY_TIMES_PROCESSOR_V2_0), ("DATA_FILE_PATH", "/pray.csv"), ("DATA_FILE_PATH_TYPE", 1));
+                Assert.True(File.Exists(Path.Combine(dir, "pray.csv")));
+                Assert.Equal("0.0", m.Out("LONGITUDE_ACTIVE"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("CRESTRON_APP_DIR", null);
+                new PrayTimesEngine().dataFilePathType = 0;
+            }
+        }
+
+        [Fact]
         public void DhuhrMatchesSolarNoon()
         {
             // Independent: NOAA's equation of time (Spencer series), Mecca, 2024-03-20, UTC+3.
