@@ -8,7 +8,7 @@ namespace Independentsoft.Exchange
     /// flag encoder. String input is matched with ==, which is ordinal and case-sensitive, so
     /// "email" or " Email" lands in the fallback.
     /// </summary>
-    internal class EnumUtil
+    internal partial class EnumUtil
     {
         /// <summary>
         /// This direction only goes from value to text, and nothing in this class reads the text

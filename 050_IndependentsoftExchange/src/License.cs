@@ -78,7 +78,7 @@ namespace Independentsoft.Exchange
                     catch
                     {
                         DateTime dt = CrestronEnvironment.GetLocalTime();
-                        if (dt.Day < 8 && dt.DayOfWeek == DayOfWeek.Tuesday)
+                        if (dt.Day < 8 && dt.DayOfWeek == System.DayOfWeek.Tuesday)
                         {
                             Console.Out.WriteLine(extendedVersionMessage);
                             Console.Error.WriteLine(extendedVersionMessage);

@@ -74,7 +74,7 @@ namespace Independentsoft.Exchange
 		private OnlineMeetingSettings onlineMeetingSettings = null;
 		private BusyStatus busyStatus = BusyStatus.None;
 		private MeetingStatus meetingStatus = MeetingStatus.None;
-		private ResponseStatus responseStatus = null;
+		private ResponseStatus responseStatus = ResponseStatus.None;
 		private bool isPrivate;
 		private DateTime commonStartTime;
 		private DateTime commonEndTime;

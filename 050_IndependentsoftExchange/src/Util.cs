@@ -10,7 +10,7 @@ namespace Independentsoft.Exchange
 	/// Static helpers shared by the request builders and response parsers. The class holds no
 	/// state.
 	/// </summary>
-	internal class Util
+	internal partial class Util
 	{
         /// <summary>
         /// Maps a property tag to its value type using only the low 16 bits of the tag. Unknown

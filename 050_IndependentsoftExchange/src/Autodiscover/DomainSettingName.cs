@@ -1,0 +1,11 @@
+namespace Independentsoft.Exchange.Autodiscover
+{
+	/// <summary>
+	/// Domain setting asked of the Autodiscover service.
+	/// </summary>
+	public enum DomainSettingName
+	{
+		ExternalEwsUrl,
+		ExternalEwsVersion
+	}
+}

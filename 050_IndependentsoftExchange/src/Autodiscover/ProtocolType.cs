@@ -1,0 +1,13 @@
+namespace Independentsoft.Exchange.Autodiscover
+{
+	/// <summary>
+	/// Kind of protocol in an Autodiscover reply.
+	/// </summary>
+	public enum ProtocolType
+	{
+		Exchange,
+		ExchangeProxy,
+		Web,
+		ExchangeHttp
+	}
+}

@@ -1,0 +1,13 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Why a rule or add-in was switched off.
+	/// </summary>
+	public enum DisableReason
+	{
+		None,
+		OutlookClientPerformance,
+		OWAClientPerformance,
+		MobileClientPerformance
+	}
+}

@@ -1,0 +1,14 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Hold state of a mailbox.
+	/// </summary>
+	public enum HoldStatusType
+	{
+		NotOnHold,
+		Pending,
+		OnHold,
+		PartialHold,
+		Failed
+	}
+}

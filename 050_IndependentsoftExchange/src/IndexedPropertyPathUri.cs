@@ -1,0 +1,17 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Indexed contact property.
+	/// </summary>
+	public enum IndexedPropertyPathUri
+	{
+		EmailAddress,
+		PhoneNumber,
+		InstantMessengerAddress,
+		Street,
+		City,
+		State,
+		Country,
+		PostalCode
+	}
+}

@@ -1,0 +1,11 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Action on a reminder.
+	/// </summary>
+	public enum ReminderActionType
+	{
+		Dismiss,
+		Snooze
+	}
+}

@@ -1,0 +1,12 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Kind of item a reminder belongs to.
+	/// </summary>
+	public enum ReminderGroup
+	{
+		None,
+		Calendar,
+		Task
+	}
+}

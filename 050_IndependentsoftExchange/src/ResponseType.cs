@@ -1,0 +1,16 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Response of an attendee to a meeting.
+	/// </summary>
+	public enum ResponseType
+	{
+		None,
+		Unknown,
+		Organizer,
+		Tentative,
+		Accept,
+		Decline,
+		NoResponseReceived
+	}
+}

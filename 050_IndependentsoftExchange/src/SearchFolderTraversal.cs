@@ -1,0 +1,11 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Which folders a search folder looks at.
+	/// </summary>
+	public enum SearchFolderTraversal
+	{
+		Shallow,
+		Deep
+	}
+}

@@ -1,0 +1,11 @@
+namespace Independentsoft.Exchange
+{
+	/// <summary>
+	/// Sort direction.
+	/// </summary>
+	public enum SortDirection
+	{
+		Ascending,
+		Descending
+	}
+}

@@ -1,0 +1,11 @@
+namespace Independentsoft.Exchange.UnifiedMessaging
+{
+	/// <summary>
+	/// Voice mail greeting played on the phone.
+	/// </summary>
+	public enum GreetingType
+	{
+		NormalCustom,
+		OofCustom
+	}
+}
