@@ -175,7 +175,7 @@ namespace Devices
             else if (op == "GetDomainSettings")
                 responses = new XElement(A + "DomainResponses", operation.Descendants(A + "Domain").Select(d => new XElement(A + "DomainResponse",
                     new XElement(A + "ErrorCode", "NoError"), new XElement(A + "ErrorMessage"),
-                    new XElement(A + "DomainSettings", requested.Select(s => Setting(s, s == "ExternalEwsUrl" ? Url("/EWS/Exchange.asmx") : s == "ExternalEwsVersion" ? "15.01.2507.006" : null)).Where(x => x != null)))));
+                    new XElement(A + "DomainSettings", requested.Select(s => Setting("DomainSetting", s, s == "ExternalEwsUrl" ? Url("/EWS/Exchange.asmx") : s == "ExternalEwsVersion" ? "15.01.2507.006" : null)).Where(x => x != null)))));
             else throw new FaultException("ErrorInvalidRequest", "Unsupported operation " + op);
             // No users asked: the request itself is invalid.
             bool invalid = !responses.HasElements;
@@ -188,14 +188,14 @@ namespace Devices
             if (!Users.TryGetValue(mailbox, out var name))
                 return new XElement(A + "UserResponse", new XElement(A + "ErrorCode", "InvalidUser"), new XElement(A + "ErrorMessage", "Invalid user: " + mailbox));
             return new XElement(A + "UserResponse", new XElement(A + "ErrorCode", "NoError"), new XElement(A + "ErrorMessage", "No error."),
-                new XElement(A + "UserSettings", requested.Select(s => Setting(s,
+                new XElement(A + "UserSettings", requested.Select(s => Setting("UserSetting", s,
                     s == "UserDisplayName" ? name : s == "UserDN" ? "/o=Example/cn=" + mailbox.Split('@')[0] : s.EndsWith("EwsUrl") ? Url("/EWS/Exchange.asmx") : s == "CasVersion" ? "15.01.2507.006" : null)).Where(x => x != null)));
         }
 
-        static XElement Setting(string name, string value)
+        static XElement Setting(string element, string name, string value)
         {
             if (value == null) return null;
-            return new XElement(A + "UserSetting", new XAttribute(XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance") + "type", "a:StringSetting"),
+            return new XElement(A + element, new XAttribute(XNamespace.Get("http://www.w3.org/2001/XMLSchema-instance") + "type", "a:StringSetting"),
                 new XElement(A + "Name", name), new XElement(A + "Value", value));
         }
 
