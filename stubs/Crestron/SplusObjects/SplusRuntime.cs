@@ -223,11 +223,6 @@ namespace Crestron.Logos.SplusObjects
         }
     }
 
-    public static class InitialParametersClass
-    {
-        public static Func<string, string> ResolveHostName;
-    }
-
     public abstract class SplusObject
     {
         readonly ManualResetEvent _initialized = new ManualResetEvent(false);
