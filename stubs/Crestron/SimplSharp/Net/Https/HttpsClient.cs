@@ -1,0 +1,46 @@
+// Stand-in for Crestron.SimplSharp.Net.Https.HttpsClient, handed on to System.Net.Http (TLS). Timeout is in
+// seconds; without PeerVerification any server certificate is taken. A transport error throws
+// Net.Http.HttpException; DispatchAsyncEx runs on the thread pool and reports to the callback.
+using System;
+using System.Threading.Tasks;
+using Crestron.SimplSharp.Net.Http;
+
+namespace Crestron.SimplSharp.Net.Https
+{
+    public class HttpsClient : IDisposable
+    {
+        public HttpsClient() { Timeout = 60; TimeoutEnabled = true; KeepAlive = true; HostVerification = true; PeerVerification = true; }
+
+        public int Timeout { get; set; }
+        public bool TimeoutEnabled { get; set; }
+        public bool KeepAlive { get; set; }
+        public bool AllowAutoRedirect { get; set; }
+        public bool HostVerification { get; set; }
+        public bool PeerVerification { get; set; }
+
+        public HttpsClientResponse Dispatch(HttpsClientRequest request)
+        {
+            var r = HttpDispatcher.Send(request.Url, request.RequestType, request.ContentStream, request.ContentString,
+                Timeout, TimeoutEnabled, KeepAlive, AllowAutoRedirect, PeerVerification || HostVerification);
+            return new HttpsClientResponse(r.Code, r.ContentBytes);
+        }
+
+        public void DispatchAsyncEx(HttpsClientRequest request, HttpsClientResponseCallback callback, object userObject)
+        {
+            Task.Run(() =>
+            {
+                HttpsClientResponse response;
+                try { response = Dispatch(request); }
+                catch (Exception e)
+                {
+                    ErrorLog.Error("HttpsClient.DispatchAsyncEx: {0}", e.Message);
+                    callback(null, HTTPS_CALLBACK_ERROR.COMPLETION_ERROR, userObject);
+                    return;
+                }
+                callback(response, HTTPS_CALLBACK_ERROR.NO_ERROR, userObject);
+            });
+        }
+
+        public void Dispose() { }
+    }
+}
