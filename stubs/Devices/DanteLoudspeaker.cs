@@ -20,7 +20,7 @@ namespace Devices
         UdpClient _udp;
         public byte[] Mac = { 0x00, 0x1B, 0xDE, 0x12, 0x34, 0x56 };
         public string Firmware = "1.04.02", Serial = "EV1234567", Assembly = "ICC-SA-2";
-        public byte Volume = 120, Flags1, PowerCheck, Preset = 1;
+        public byte Volume = 120, Flags1, PowerCheck = 0xFF, Preset = 1;
 
         public override void Start(int port)
         {

@@ -51,6 +51,7 @@ namespace EvsaTra.Protocol
         /// </summary>
         private static void ConvertMacToProtocolMac(byte[] byteMac, ByteBuffer buffer)
         {
+            buffer.Clear();
             buffer.Append(byteMac[0]);
             buffer.Append(byteMac[1]);
             buffer.Append(byteMac[2]);

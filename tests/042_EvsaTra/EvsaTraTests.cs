@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Devices;
+using EvsaTra;
+using EvsaTra.Components;
+using Xunit;
+using ZENLETIX.SimplSharp.Library.Components.Common;
+
+namespace Tests.EvsaTra
+{
+    /// <summary>The loudspeaker driver (042) against the loudspeaker stand-in on UDP 17221 (the port the driver uses).</summary>
+    public class EvsaTraTests
+    {
+        [Fact]
+        public void ConnectFeedsStatusFirmwareSerialAndMacAndReportsLinkLoss()
+        {
+            var events = new List<string>();
+            Action<string> add = s => { lock (events) events.Add(s); };
+            Func<string, bool> seen = s => { lock (events) return events.Contains(s); };
+            var speaker = new DanteLoudspeaker();
+            speaker.Start(17221);
+
+            var processor = new CommandProcessor();
+            var ready = new ManualResetEventSlim();
+            processor.OnReady += (s, e) => ready.Set();
+            processor.OnCommunicationChange += (s, e) => add("link " + e.Payload);
+            processor.Configure(42, "127.0.0.1");
+            var status = new MasterStatusComponent();
+            status.OnMacChange += (s, e) => add("mac " + e.Payload);
+            status.OnMCUFWVersionChange += (s, e) => add("fw " + e.Payload);
+            status.OnSerialNumberChange += (s, e) => add("serial " + e.Payload);
+            status.OnPowerCheckChange += (s, e) => add("5V bad " + e.Payload.Voltage5VBad);
+            status.Configure(42);
+            Assert.True(ready.Wait(8000));
+
+            processor.Connect();
+            var expected = new[] { "link 1", "mac 00:1B:DE:12:34:56", "fw 1.04.02", "serial EV1234567", "5V bad 0" };
+            Assert.True(SpinWait.SpinUntil(() => expected.All(seen), 5000), string.Join("; ", events));
+
+            speaker.Command("powercheck FE");
+            ((IPollable)processor).Poll();
+            Assert.True(SpinWait.SpinUntil(() => seen("5V bad 1"), 5000));
+
+            speaker.Dispose();
+            ((IPollable)processor).Poll();
+            Assert.True(SpinWait.SpinUntil(() => seen("link 0"), 5000));
+            processor.Disconnect();
+            ((IDisposable)processor).Dispose();
+        }
+    }
+}
