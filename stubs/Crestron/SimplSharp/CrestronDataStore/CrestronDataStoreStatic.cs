@@ -1,6 +1,7 @@
 // Stand-in for the processor's non-volatile data store (Crestron.SimplSharp.CrestronDataStore): each value is
 // kept under its type and tag in a JSON file, local.json for this program and global.json for all programs, in
 // the folder CRESTRON_DATASTORE_DIR (default: <temp>/crestron-datastore). Every call reads and writes the file.
+// A tag that is not set gives CDS_TAG_NOT_FOUND and 0, false or "".
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,7 +53,7 @@ namespace Crestron.SimplSharp.CrestronDataStore
 
         static CDS_ERROR Get<T>(bool global, string type, string tag, out T value)
         {
-            value = default(T);
+            value = typeof(T) == typeof(string) ? (T)(object)"" : default(T);
             if (!_initialized) return CDS_ERROR.CDS_NOT_INITIALIZED;
             string text;
             lock (Lock)
