@@ -1,13 +1,24 @@
-// Stand-in for Crestron.SimplSharp.InitialParametersClass: what the processor tells a program about where it runs.
+// Stand-in for Crestron.SimplSharp.InitialParametersClass: the processor's start parameters and platform flags
+// (a 4-series-like Linux processor running this program as application 1). The host may set them.
 using System;
 
 namespace Crestron.SimplSharp
 {
     public static class InitialParametersClass
     {
-        /// <summary>True: this stand-in always runs on .NET (not the processor's own runtime).</summary>
+        public static uint ApplicationNumber { get; set; } = 1;
+        public static string FirmwareVersion { get; set; } = "2.8000.0";
+        public static string ProgramIDTag { get; set; } = "SimplHost";
+        public static uint NumberOfExternalEthernetInterfaces { get; set; } = 0;
+        public static bool IsShowExtraDevEnabled { get; set; } = false;
+
+        public static bool IsPlatformLinuxCS() { return true; }
+        public static bool IsPlatformWindowsCe() { return false; }
         public static bool IsRunningOnMonoOrDotNet() { return true; }
         /// <summary>Set by SIMPL+ modules to their SocketInfo's resolver.</summary>
         public static Func<string, string> ResolveHostName;
+
+        /// <summary>FirmwareVersion as a Version (null when it does not parse).</summary>
+        public static Version m_FirmwareVersionAsVersion { get { Version v; return Version.TryParse(FirmwareVersion, out v) ? v : null; } }
     }
 }
