@@ -417,6 +417,8 @@ namespace TalraTix
             }
         }
         #endregion Stopping public Event
+        public static Timer newTimer<T>(this TimeSpan dueTime, T state, Action<T> act) => newTimer(dueTime, state, act, Infinite);
+
         public static Timer newTimer<T>(this TimeSpan dueTime, T state, Action<T> act, TimeSpan period)
         {
             return new Timer(o => act((T)o), state, dueTime, period);
@@ -838,6 +840,12 @@ namespace TalraTix
             return default(R);
         }, new Tuple<Func<T, R>, string, T>(act, msg, prm), cancellationToken);
 
+        public static bool Catch(Action act, string msg)
+        {
+            try { act(); return true; }
+            catch (Exception ex) { AM.Ex(ex, msg); return false; }
+        }
+
         public static void Invoke(Action act, string msg)
         {
             InvokeSys(null, (o) =>
@@ -996,6 +1004,8 @@ namespace TalraTix
             }
 
         }
+
+        public static bool FileWrite(string file, string val) => FileWrite(file, val, false);
 
         public static bool FileWrite(string file, string val, bool append)
         {

@@ -56,8 +56,8 @@ public static class AMHttp
 
                 switch (kvp.Key)
                 {
-                    case hdr_contLen: contLen = int.Parse(kvp.Value); break;
-                    case hdr_auth: auth = kvp.Value; break;
+                    case AMHttpRequest.hdr_contLen: contLen = int.Parse(kvp.Value); break;
+                    case AMHttpRequest.hdr_auth: auth = kvp.Value; break;
                 }
                 req = sr.ReadLine();
             }

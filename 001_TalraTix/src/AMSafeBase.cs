@@ -331,4 +331,9 @@ public class AMSafeBase
         }
         return default;
     }
+
+    public bool DoCatch(Action act) => DoCatch(act, "");
+    public bool DoCatch<T>(T o, Action<T> act) => DoCatch(o, act, "", "");
+    public T? GetCatch<V, T>(V o, Func<V, T> fun) => GetCatch(o, fun, "");
+    public void Invoke<T>(T o, Action<T> act) => Invoke(o, act, "");
 }

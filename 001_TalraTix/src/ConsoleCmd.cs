@@ -97,7 +97,7 @@ public class ConsoleCmd
 
 	public void Add(string cmdTxt2, string hlp2, Action<string?> act2)
 	{
-		Cmds.Add(cmdTxt2.ToLower(), new CmdHlpAct(cmdTxt2, hlp2.StartsWith(cmdTxt2) ? hlp2 : $"{cmdTxt2} {hlp2}", act2));
+		Cmds[cmdTxt2.ToLower()] = (new CmdHlpAct(cmdTxt2, hlp2.StartsWith(cmdTxt2) ? hlp2 : $"{cmdTxt2} {hlp2}", act2));
 	}
 
 	public static int[] GetRange(string s)

@@ -3,6 +3,7 @@ using System;
 namespace TalraTix {
 	public class DER_:IEquatable<DER_> {
 		public static DER_ PEM_VERSION0=new DER_(2,new byte[1]);
+		public const byte PEM_INT=TAG.INTEGER;
 		public readonly byte Tag;
 		public readonly byte[] Value;
 		public static class TAG {

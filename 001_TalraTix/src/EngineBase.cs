@@ -3,7 +3,7 @@ namespace TalraTix {
     /// Engine root: owns the console command list and the offline-device registry that touch panels
     /// render after bind.
     /// </summary>
-    public abstract class EngineBase0 : IReg, IProcIXF {
+    public abstract class EngineBase0 : IReg, IProcIXF, IDebug2 {
         public bool HasBindCompleted;
         public abstract void ControlSystem_BindCompleted();
 

@@ -391,7 +391,7 @@ public class Observable<T> : Observable, IObservable<T>, IObservable where T : I
         // The old value is captured before Value is overwritten, so handlers receive both; the
         // handler body runs through AM.Invoke, which may defer it, so it reads the captured pair
         // rather than Value.
-        var change = new ak<T, T>(Value, value);
+        var change = new { ovalue = Value, nvalue = value };
         Value = value;
         AM.Invoke(change, o =>
         {

@@ -411,6 +411,8 @@ namespace TalraTix
             return act;
         }
 
+        public static void DoOS(this ISig2 sig) => sig.DoOS(1);
+
         public static void DoOS(this ISig2 sig, int val, int ms = 100)
         {
             // The value goes out at once and a background task resets it to 0 after ms
@@ -511,16 +513,18 @@ namespace TalraTix
             sig.SetVal(on ? 1 : 0);
             return on;
         }
-        public static bool SetVal(this ISig2 sig, bool val, bool callSetValBind = true, bool callOnSigChanged = true)
+        public static bool SetVal(this ISig2 sig, bool val, bool callSetValBind = true, bool callOnSigChanged = true, bool debug = false)
         {
+            if (debug) AM.Notice($"{sig}.SetVal({val})");
             if (sig.SigType == SigType_e.S) throw new Exception(sig + "ISig2_ext.SetVal cannot set bool value to string");
             // true is stored as 65535, while SetValRefresh(bool) stores 1. IsOn treats any nonzero
             // value as on, so both read as on.
             sig.SetVal(val ? 65535 : 0, null, callSetValBind, callOnSigChanged);
             return val;
         }
-        public static int SetVal(this ISig2 sig, int val, bool callSetValBind = true, bool callOnSigChanged = true)
+        public static int SetVal(this ISig2 sig, int val, bool callSetValBind = true, bool callOnSigChanged = true, bool debug = false)
         {
+            if (debug) AM.Notice($"{sig}.SetVal({val})");
             if (sig.SigType == SigType_e.S) throw new Exception(sig + "ISig2_ext.SetVal cannot set int value to string");
             sig.SetVal(val, null, callSetValBind, callOnSigChanged);
             return val;

@@ -22,7 +22,7 @@ namespace TalraTix {
         /// <summary>
         /// All state changes run under Sync, so the timer callback and presses do not interleave.
         /// </summary>
-        public void DoPress(int press) => Sync.DoCatch(new ah<int>(press), o => {
+        public void DoPress(int press) => Sync.DoCatch(new { p = press }, o => {
             try {
                 // Must be read before disposing: a release only counts as a short press while the
                 // long-press timer was still pending.

@@ -52,7 +52,7 @@ namespace TalraTix
         /// Bluetooth, index 1 is aux/line.
         /// </summary>
         public NaxBtio1G_(string id, string name, uint regID, IProcIXF proc)
-            : base(id, name, regID, DTYPE, 2, 2, inputsUseGainsUsers: false, routePreventsSafetyMute: false, proc)
+            : base(id, name, regID, DTYPE, 2, 2, hasPlayers: false, hasZoneTX: false, proc)
         {
             // One routing signal for each zone, in the same order as Zones.
             Routing = new Sig2AFBI[] {
@@ -87,7 +87,7 @@ namespace TalraTix
     {
         public const string DTYPE = "DM-NAX-8ZSA";
         public DmNax8Zsa_(string id, string name, uint regID, IProcIXF proc)
-            : base(id, name, regID, DTYPE, 8, 8, inputsUseGainsUsers: true, routePreventsSafetyMute: true, proc)
+            : base(id, name, regID, DTYPE, 8, 8, hasPlayers: true, hasZoneTX: true, proc)
         {
 
         }

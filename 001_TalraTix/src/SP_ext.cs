@@ -85,9 +85,9 @@ public class SP_Sig<T> : Observable<T> where T : IEquatable<T>
     public override void SetValue(T value)
     {
         if (IsOut)
-            Dev.Out_sync.Invoke<ab<T>>(new ab<T>(value), o => { _setOut(o.value); base.SetValue(o.value); }, $"{this}.SetValue {value}");
+            Dev.Out_sync.Invoke(new { value }, o => { _setOut(o.value); base.SetValue(o.value); }, $"{this}.SetValue {value}");
         else
-            TalraTix.AM.Invoke<ab<T>>(new ab<T>(value), o => base.SetValue(o.value), $"{this}.SetValue {value}");
+            TalraTix.AM.Invoke(new { value }, o => base.SetValue(o.value), $"{this}.SetValue {value}");
     }
 
 }

@@ -21,6 +21,11 @@ namespace TalraTix
 
 		private readonly AMSafeBase sync;
 
+		public Sig2DelayOff(string id, ISig2 load, TimeSpan delay) : base(SigType_e.D, true, id)
+		{
+			Load = load; Delay = delay; EnableTimer = delay > TimeSpan.Zero; sync = new AMSafeBase(id);
+		}
+
 		[MethodImpl(MethodImplOptions.AggressiveInlining)]
 		public void CancelTimer()
 		{

@@ -61,7 +61,7 @@ namespace TalraTix
 						break;
 				}
 			}
-			SetValIfDiff(_check());
+			this.SetValIfDiff(_check());
 		}, $"{this}CheckSigs");
 
 		public override string ToString() => GetType().Name + "[" + ID + "]";

@@ -28,7 +28,7 @@ namespace TalraTix {
 		public int MaxDebug => Math.Max(Val,_master?.Debug4.MaxDebug??0);
 
 		void MasterDebugChanged(object sender, EventArgs e) {
-			if(sender==_master) SetVal(_master.Debug4.MaxDebug,null,retagIx:true,flash:true);
+			if(sender==_master) SetVal(_master.Debug4.MaxDebug,null);
 		}
 	}
 	public class Debug_ {

@@ -58,7 +58,7 @@ public class UI2Dev_ {
         return GetRamp(up > 0, ui, toMin > 0);
     }
     public ushort GetRamp(bool up, ushort ui, bool toMin = true) =>
-        Sync.GetCatch(new at<bool, ushort, bool>(up, ui, toMin), o => _GetRamp(o.up, o.ui, o.toMin));
+        Sync.GetCatch(new { up, ui, toMin }, o => _GetRamp(o.up, o.ui, o.toMin));
     ushort _GetRamp(bool up, ushort ui, bool toMin = true) {
         ToMin = toMin;
         var prev = LastRamp;
@@ -79,7 +79,7 @@ public class UI2Dev_ {
     });
 
     public int GetDev10(ushort uiIn) =>
-        Sync.GetCatch(new au<ushort>(uiIn), o => {
+        Sync.GetCatch(new { uiIn }, o => {
             var uiIn = o.uiIn;
             uiIn = uiIn > MaxUI ? MaxUI : uiIn;
             if (uiIn > MinUI & uiIn < MaxUI) {
@@ -97,7 +97,7 @@ public class UI2Dev_ {
 
     int LastDev_fb = int.MinValue;
     public ushort GetUI10(int devFb) =>
-        Sync.GetCatch(new av<int>(devFb), o => {
+        Sync.GetCatch(new { devFb }, o => {
             var devFb = o.devFb;
             if (devFb > _minU && devFb < _maxU) {
                 if (LastDev_fb == devFb) return LastUI_fb;

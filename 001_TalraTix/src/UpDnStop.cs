@@ -12,7 +12,7 @@ public class UpDnStop {
     public act_e LastAction { get; private set; }
     public event Action<act_e>? ActionChanged;
 
-    public void OnLastAction(act_e act) => Sync.DoCatch(new aw<act_e>(act), o => {
+    public void OnLastAction(act_e act) => Sync.DoCatch(new { a = act }, o => {
         if (o.a == act_e.Stop) {
             if (_UpDnButton.LongPress.Val != 0) _UpDnButton.Reset();
             else if (_UpDnButton.Press.Val != 0) _UpDnButton.Press.SetVal(0, true);

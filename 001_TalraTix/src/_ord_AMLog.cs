@@ -272,7 +272,7 @@ namespace TalraTix
         }
         public List<FileRec_> GetRecs(int ix0, int ix1)
         {
-            return Sync.GetCatch(new g<int,int>(ix0, ix1), (o) => _GetRecs(o.ix0, o.ix1), "");
+            return Sync.GetCatch(new { ix0, ix1 }, (o) => _GetRecs(o.ix0, o.ix1), "");
         }
         /// <summary>
         /// Returns records from index ix0 up to, but not including, ix1, counting from the newest.

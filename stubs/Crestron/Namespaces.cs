@@ -4,3 +4,17 @@ namespace Crestron.SimplSharpPro { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.CrestronThread { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.Diagnostics { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.DeviceSupport { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Net { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Net.Http { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Net.Https { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.DeviceSupport { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.CrestronWebSocketClient { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.CrestronEthernet { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.WebScripting { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Ssh { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Cresnet { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharpPro.UI { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharpPro.UI.Buttons { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharpPro.EthernetCommunication { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharpPro.Gateways { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharpProInternal { internal static class NamespaceMarker { } }

@@ -33,6 +33,18 @@ namespace Crestron.SimplSharp
             return true;
         }
 
+        /// <summary>A processor console command: `showhw` answers this machine's processor type; others run the
+        /// registered commands.</summary>
+        public static bool SendControlSystemCommand(string command, ref string response)
+        {
+            if (command.Trim().Equals("showhw", StringComparison.OrdinalIgnoreCase))
+            {
+                response = "Processor Type: " + System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture;
+                return true;
+            }
+            return RunCommand(command, out response);
+        }
+
         /// <summary>Host side: runs a registered command; false when no such command is registered.</summary>
         public static bool RunCommand(string line, out string response)
         {

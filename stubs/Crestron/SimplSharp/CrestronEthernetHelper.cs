@@ -1,0 +1,40 @@
+// Stand-in for Crestron.SimplSharp.CrestronEthernetHelper: IP and MAC of this machine's first running
+// non-loopback adapter (System.Net.NetworkInformation).
+using System.Linq;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+
+namespace Crestron.SimplSharp
+{
+    public enum EthernetAdapterType { EthernetUnknownAdapter = 0, EthernetLANAdapter = 1, EthernetCSAdapter = 2, EthernetLAN2Adapter = 3 }
+
+    public static class CrestronEthernetHelper
+    {
+        public enum ETHERNET_PARAMETER_TO_GET { GET_CURRENT_IP_ADDRESS = 0, GET_MAC_ADDRESS = 2, GET_HOSTNAME = 5 }
+
+        public static short GetAdapterdIdForSpecifiedAdapterType(EthernetAdapterType type) { return (short)(type == EthernetAdapterType.EthernetCSAdapter ? 1 : 0); }
+
+        static NetworkInterface Adapter()
+        {
+            var all = NetworkInterface.GetAllNetworkInterfaces();
+            return all.FirstOrDefault(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                ?? all.FirstOrDefault();
+        }
+
+        public static string GetEthernetParameter(ETHERNET_PARAMETER_TO_GET parameter, short adapterId)
+        {
+            var nic = Adapter();
+            switch (parameter)
+            {
+                case ETHERNET_PARAMETER_TO_GET.GET_MAC_ADDRESS:
+                    var b = nic?.GetPhysicalAddress().GetAddressBytes() ?? new byte[0];
+                    return string.Join(".", b.Select(x => x.ToString("x2")));
+                case ETHERNET_PARAMETER_TO_GET.GET_HOSTNAME:
+                    return System.Net.Dns.GetHostName();
+                default:
+                    var ip = nic?.GetIPProperties().UnicastAddresses.FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
+                    return ip == null ? "0.0.0.0" : ip.Address.ToString();
+            }
+        }
+    }
+}
