@@ -22,7 +22,7 @@ public class ConsoleCmd
 	public ConsoleCmd(string cmd1, string hlp1) : this(cmd1, hlp1, null) { }
 	public ConsoleCmd(string cmd1, string? hlp1, Action<string?>? act1)
 	{
-		Cmd1 = new CmdHlpAct(cmd1, string.IsNullOrEmpty(hlp1) ? $"{cmd1} commands" : hlp1, act1 ?? ((s1) => Act(s1!)));
+		Cmd1 = new CmdHlpAct(cmd1, string.IsNullOrEmpty(hlp1) ? $"{cmd1} commands" : hlp1, act1);
 		Add("debug", "", (s1) =>
 		{
 			if (string.IsNullOrEmpty(s1))
