@@ -5,8 +5,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        private bool _micMute;
-        private TCBar TcBar { get; set; }
         /// <summary>
         /// Reads the mute flag from a device report; the trigger still fires when the report has no
         /// "enabled" value, so listeners get the last known mute state again.

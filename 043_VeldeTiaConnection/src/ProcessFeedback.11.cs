@@ -7,7 +7,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        private TCBar TcBar { get; set; }
 
         public void ProcessAudioOutputEqKey(dynamic jObj)
         {

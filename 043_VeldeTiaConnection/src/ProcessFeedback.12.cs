@@ -5,7 +5,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        private TCBar TcBar { get; set; }
 
         #region Websocket JSON Parsing
         /// <summary>

@@ -4,9 +4,8 @@ using Crestron.SimplSharp;
 
 namespace VeldeTia.Connection
 {
-    public class ProcessFeedback
+    public partial class ProcessFeedback
     {
-        private TCBar TcBar { get; set; }
 
         public void ProcessAudioInputMicNoiseGateKey(dynamic jObj)
         {

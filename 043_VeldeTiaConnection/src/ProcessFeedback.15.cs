@@ -3,9 +3,8 @@ using Crestron.SimplSharp;
 
 namespace VeldeTia.Connection
 {
-    public class ProcessFeedback
+    public partial class ProcessFeedback
     {
-        private TCBar TcBar { get; set; }
 
         /// <summary>
         /// Expects jObj to be a parsed JSON object keyed by the API path.

@@ -3,9 +3,8 @@ using Crestron.SimplSharp;
 
 namespace VeldeTia.Connection
 {
-	public class ProcessFeedback
+	public partial class ProcessFeedback
 	{
-		private TCBar TcBar { get; set; }
 
 		/// <summary>
 		/// Expects the parsed message keyed by "/api/video/input/internalCamera/aiAccess"; each AI

@@ -4,7 +4,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        private TCBar TcBar { get; set; }
 
         public void ProcessVideoInputCameraControlKey(dynamic jObj)
         {

@@ -8,11 +8,6 @@ namespace VeldeTia.Connection
     public partial class ProcessFeedback
     {      
         #region AuxInput - Channel
-        /// <summary>
-        /// Gets or sets the tc bar.
-        /// </summary>
-        /// <value>The tc bar.</value>		
-        private TCBar TcBar { get; set; }       
 
         #endregion
 

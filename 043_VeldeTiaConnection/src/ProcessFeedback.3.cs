@@ -8,7 +8,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        private TCBar TcBar { get; set; }
 
 		public void ProcessDeviceStateKey(dynamic jObj)
 		{

@@ -5,7 +5,6 @@ namespace VeldeTia.Connection
 {
 	public partial class ProcessFeedback
 	{
-		private TCBar TcBar { get; set; }
 
 		/// <summary>
 		/// Receive and Process the '/api/device/site' feedack for the device.

@@ -7,7 +7,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        TCBar TcBar { get; set; }
 
         public void ProcessDeviceIdentificationKey(dynamic jObj)
         {

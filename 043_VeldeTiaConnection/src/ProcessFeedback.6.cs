@@ -14,7 +14,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        TCBar TcBar { get; set; }
 
 
         public void ProcessDeviceIdentityKey(dynamic jObj)

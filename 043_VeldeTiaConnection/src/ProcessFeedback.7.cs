@@ -6,7 +6,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        private TCBar TcBar { get; set; }
 
         /// <summary>
         /// TcBar must be set first, because the debug check sits outside the try, so a null TcBar

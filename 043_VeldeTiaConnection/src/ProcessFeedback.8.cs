@@ -16,7 +16,6 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        TCBar TcBar { get; set; }
         public void ProcessDeviceSoundPromptsKey(dynamic jObj)
         {
 

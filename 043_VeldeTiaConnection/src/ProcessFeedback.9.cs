@@ -6,14 +6,7 @@ namespace VeldeTia.Connection
 {
     public partial class ProcessFeedback
     {
-        private bool _micMute;
-        private bool _micEnabled;
 
-        /// <summary>
-        /// The enclosing type is expected to assign this before either handler runs; the handlers
-        /// read Debug and set values on it without a null check.
-        /// </summary>
-        private TCBar TcBar { get; set; }
 
         public void ProcessAudioInputsMicLevelKey(object jObj)
         {
@@ -52,7 +45,7 @@ namespace VeldeTia.Connection
                 if (json[@"/api/audio/inputs/internalMic"]["enabled"] != null)
                     _micEnabled = (bool)json[@"/api/audio/inputs/internalMic"]["enabled"];
                 if (json[@"/api/audio/inputs/internalMic"]["enabled"] != null)
-                    TcBar.AudioInputMicEnable = ((bool)json[@"/api/audio/inputs/internalMic"]["enabled"])?1:0;
+                    TcBar.AudioInputMicEnable = (short)(((bool)json[@"/api/audio/inputs/internalMic"]["enabled"])?1:0);
                 
                 TcBar.TriggerAudioInputMicEnable();
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
-using IxroRex.Events;
+using PrireVo;
+using PrireVo.Events;
 using Crestron.SimplSharp;
 using Newtonsoft.Json.Linq;
 
@@ -15,13 +16,13 @@ namespace IxroRex.Connection
     public class ProcessFeedback
     {
 
-        private TCC Tcc { get; set; }
+        private TCCM Tcc { get; set; }
         private UpdateSessionIDEvent SessionIdEvent { get; set; }
 
         //if debug is true show comments
         bool _debug = false;
 
-        public ProcessFeedback(TCC tcc, UpdateSessionIDEvent sessionIdEvent)
+        public ProcessFeedback(TCCM tcc, UpdateSessionIDEvent sessionIdEvent)
         {
             Tcc = tcc;
 

@@ -1,6 +1,7 @@
 using System;
 using PrireVo.Events;
 using PrireVo.Connection;
+using IxroRex.Connection;
 using PrireVo.EventArguments;
 using Crestron.SimplSharp;
 
@@ -36,6 +37,7 @@ namespace PrireVo
         public event EventHandler UpdateBeamDirection;
         public event EventHandler UpdateExclusionZones;
         public event EventHandler UpdatePriorityZones;
+        public event EventHandler UpdatePassthrough;
         #endregion
 
         #region "Event Classes Instantiation"
@@ -94,6 +96,10 @@ namespace PrireVo
         public short[] ExclusionZone = new short[5];
         public short PriorityZone = 0;
         public short VoiceLift = 0;
+        /// <summary>
+        /// The last message whose path no other field covers, as JSON text.
+        /// </summary>
+        public string PassthroughFeedback = "";
         #endregion
 
         #region "Constructors"
@@ -550,6 +556,18 @@ namespace PrireVo
             catch (Exception e)
             {
                 CrestronConsole.PrintLine("triggerPriorityZones e.message: {0}\n", e.Message);
+            }
+        }
+        public void triggerPassthroughUpdate()
+        {
+            try
+            {
+                if (UpdatePassthrough != null)
+                    UpdatePassthrough(this, null);
+            }
+            catch (Exception e)
+            {
+                CrestronConsole.PrintLine("triggerPassthroughUpdate e.message: {0}\n", e.Message);
             }
         }
         #endregion

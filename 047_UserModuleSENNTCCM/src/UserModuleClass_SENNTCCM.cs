@@ -137,7 +137,7 @@ namespace UserModule_SENNTCCM
         Crestron.Logos.SplusObjects.StringOutput ERRORS;
         Crestron.Logos.SplusObjects.StringOutput PASS_THRU_OUT;
         InOutArray<AnalogOutput> AUDIO_EQ_LEVEL_FB;
-        IxroRex.TCC SENNTCC;
+        PrireVo.TCCM SENNTCC;
         StringParameter IP_HOSTNAME;
         StringParameter PASSWORD;
         SplusNVRAM _SplusNVRAM;
@@ -989,7 +989,7 @@ public void SENNHEISER_CONNECTION ( Object __sender__ , EventArgs E )
 
     { 
     // The sender cast checks its type but is not used. All reads go through SENNTCC.
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1008,7 +1008,7 @@ public void SENNHEISER_CONNECTION ( Object __sender__ , EventArgs E )
 public void SENNHEISER_SITE_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1028,7 +1028,7 @@ public void SENNHEISER_SITE_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_IDENTIFICATION_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1044,7 +1044,7 @@ public void SENNHEISER_IDENTIFICATION_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_STATE_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         // This handler is subscribed but sets no outputs. WARNINGS and ERRORS are never written
@@ -1060,7 +1060,7 @@ public void SENNHEISER_STATE_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_IDENTITY_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1078,7 +1078,7 @@ public void SENNHEISER_IDENTITY_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_FIRMWARE_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1098,7 +1098,7 @@ public void SENNHEISER_FIRMWARE_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_LED_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1128,7 +1128,7 @@ public void SENNHEISER_LED_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_AUDIOLEVEL_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1148,7 +1148,7 @@ public void SENNHEISER_AUDIOLEVEL_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_AUDIOMUTE_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1164,7 +1164,7 @@ public void SENNHEISER_AUDIOMUTE_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_AUDIOOUTPUT_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1180,7 +1180,7 @@ public void SENNHEISER_AUDIOOUTPUT_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_AUDIOEQ_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1210,7 +1210,7 @@ public void SENNHEISER_AUDIOEQ_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_VOICELIFT_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1226,7 +1226,7 @@ public void SENNHEISER_VOICELIFT_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_SENSITIVITY_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1248,7 +1248,7 @@ public void SENNHEISER_SENSITIVITY_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_BEAM_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1269,7 +1269,7 @@ public void SENNHEISER_BEAM_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_EXCLUSIONZONES_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1295,7 +1295,7 @@ public void SENNHEISER_EXCLUSIONZONES_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_PRIORITYZONE_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1314,7 +1314,7 @@ public void SENNHEISER_PRIORITYZONE_INFO ( Object __sender__ , EventArgs E )
 public void SENNHEISER_PASSTHROUGH_INFO ( Object __sender__ , EventArgs E )
 
     { 
-    _ = (IxroRex.TCC)__sender__;
+    _ = (PrireVo.TCCM)__sender__;
     try
     {
         SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
@@ -1611,7 +1611,7 @@ public override object FunctionMain (  object __obj__ )
         
         // The device object is created here, before FunctionMain runs INIT, which subscribes to
         // its events.
-        SENNTCC  = new IxroRex.TCC();
+        SENNTCC  = new PrireVo.TCCM();
         
         
     }

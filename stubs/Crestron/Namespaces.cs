@@ -4,3 +4,10 @@ namespace Crestron.SimplSharpPro { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.CrestronThread { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.Diagnostics { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.DeviceSupport { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Net.Http { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Net.Https { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Ssh { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Ssh.Common { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Cryptography.X509Certificates { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.CrestronWebSocketClient { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.WebScripting { internal static class NamespaceMarker { } }

@@ -11,6 +11,7 @@ using System.Net.Http;
 using System.IO;
 using System.Text;
 using PrireVo.Commands;
+using IxroRex.Connection;
 
 namespace PrireVo.Connection
 {
@@ -365,21 +366,21 @@ namespace PrireVo.Connection
 
                                 if (SubscriptionList.Contains(APICommands.apiAudioInputsMicLevel))
                                 {
-                                    Tccm.AudioTracking = (ushort)1;
+                                    Tccm.AudioTracking = (short)1;
                                 }
                                 else
                                 {
-                                    Tccm.AudioTracking = (ushort)0;
+                                    Tccm.AudioTracking = (short)0;
                                 }
 
                                 Tccm.triggerAudioInputsMicLevel();
                                 if (SubscriptionList.Contains(APICommands.apiAudioInputMicBeam))
                                 {
-                                    Tccm.PositionTracking = (ushort)1;
+                                    Tccm.PositionTracking = (short)1;
                                 }
                                 else
                                 {
-                                    Tccm.PositionTracking = (ushort)0;
+                                    Tccm.PositionTracking = (short)0;
                                 }
                                 Tccm.triggerBeamDirection();
                             }
