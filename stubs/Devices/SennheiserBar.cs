@@ -246,6 +246,7 @@ namespace Devices
   ""/api/audio/inputs/internalMic/priorityZones"": [{""enabled"": false}],
   ""/api/audio/inputs/usb"": {""level"": -20},
   ""/api/audio/inputs/bluetooth"": {""level"": -30},
+  ""/api/audio/inputs/usb/speakerMicLevels"": {""signalLevel"": -35},
   ""/api/interfaces/bluetooth"": {""enabled"": false},
   ""/api/video/input/internalCamera"": {""enabled"": true},
   ""/api/video/input/internalCamera/aiAccess"": {""autoFramingEnabled"": false, ""personTilingEnabled"": false},

@@ -79,7 +79,7 @@ namespace PrireVo.Connection
                     using (var response = await client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
                     {
                         if (_debug) CrestronConsole.PrintLine("StartSubscriptions Request Sent\n");
-                        SessionStatusEvent.UpdateSessionState(true);
+                        if (response.IsSuccessStatusCode) SessionStatusEvent.UpdateSessionState(true);
                         using (Stream stream = await response.Content.ReadAsStreamAsync())
                         using (StreamReader reader = new StreamReader(stream))
                         {
