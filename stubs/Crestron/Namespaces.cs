@@ -4,3 +4,5 @@ namespace Crestron.SimplSharpPro { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.CrestronThread { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.Diagnostics { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.DeviceSupport { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharpPro.UI { internal static class NamespaceMarker { } }
+namespace SSMono.IO { internal static class NamespaceMarker { } }

@@ -111,8 +111,8 @@ namespace DalraNo
             Name = rx.name;
             Host = rx.ip;
             Communication = rx.status == 1 ? CommunicationStatus.Online : CommunicationStatus.Offline;
-            DviOff = rx.dvi == 1 ? DviOff.ON : DviOff.OFF;
-            AudioState = rx.audio == 1 ? AudioState.ON : AudioState.OFF;
+            DviOff = rx.dvi == 1 ? DviOff.On : DviOff.Off;
+            AudioState = rx.audio == 1 ? AudioState.Enabled : AudioState.Disabled;
             VideoStreamId = rx.vstream;
             AudioStreamId = rx.astream;
             Playlist = rx.playlist;
@@ -126,11 +126,11 @@ namespace DalraNo
         public void UpdateState(string[] status)
         {
             Communication = status[1] == "1" ? CommunicationStatus.Online : CommunicationStatus.Offline;
-            DviOff = status[2] == "1" ? DviOff.ON : DviOff.OFF;
-            Scaler = status[3] == "1" ? ScalerState.ON : ScalerState.OFF;
-            DisplayState = status[4] == "1" ? DisplayState.ON : DisplayState.OFF;
+            DviOff = status[2] == "1" ? DviOff.On : DviOff.Off;
+            Scaler = status[3] == "1" ? ScalerState.On : ScalerState.Off;
+            DisplayState = status[4] == "1" ? DisplayState.On : DisplayState.Off;
             Mode = status[5];
-            AudioState = status[6] == "1" ? AudioState.ON : AudioState.OFF;
+            AudioState = status[6] == "1" ? AudioState.Enabled : AudioState.Disabled;
         	int.TryParse(status[7], out var videoStreamId);
         	VideoStreamId = videoStreamId;
         	int.TryParse(status[8], out var audioStreamId);
@@ -172,7 +172,7 @@ namespace DalraNo
             Host = tx.ip;
             Communication = tx.status == 1 ? CommunicationStatus.Online : CommunicationStatus.Offline;
             DviOff = 0; // not implemented
-            AudioState = tx.audio == 1 ? AudioState.ON : AudioState.OFF;
+            AudioState = tx.audio == 1 ? AudioState.Enabled : AudioState.Disabled;
             VideoStreamId = tx.stream;
             Playlist = tx.playlist;
             Colorspace = tx.colorspace;
@@ -188,10 +188,10 @@ namespace DalraNo
         {
             Communication = status[1] == "1" ? CommunicationStatus.Online : CommunicationStatus.Offline;
             DviOff = 0;
-            Scaler = status[3] == "1" ? ScalerState.ON : ScalerState.OFF;
-            SourceState = status[4] == "1" ? SourceState.ON : SourceState.OFF;
+            Scaler = status[3] == "1" ? ScalerState.On : ScalerState.Off;
+            SourceState = status[4] == "1" ? SourceState.SourceDetected : SourceState.NoSource;
             Mode = status[5];
-            AudioState = status[6] == "1" ? AudioState.ON : AudioState.OFF;
+            AudioState = status[6] == "1" ? AudioState.Enabled : AudioState.Disabled;
         	int.TryParse(status[7], out var videoStreamId);
         	VideoStreamId = videoStreamId;
         	int.TryParse(status[8], out var audioStreamId);
