@@ -785,9 +785,9 @@ public void ONDECODERUPDATE ( object __sender__ )
         // The mode string picks exactly one of the live, local and off feedbacks.
         UPDATEMODE (  __context__ , __EventInfo__ . Mode) ; 
         __context__.SourceCodeLine = 360;
-        // The HDMI audio feedback comes from the event's Colorspace field. UPDATEHDMIAUDIO expects
+        // The HDMI audio feedback comes from the event's HdmiAudio field. UPDATEHDMIAUDIO expects
         // it to be "auto", "on" or "off".
-        UPDATEHDMIAUDIO (  __context__ , __EventInfo__ . Colorspace) ; 
+        UPDATEHDMIAUDIO (  __context__ , __EventInfo__ . HdmiAudio) ; 
         
         
     }

@@ -46,7 +46,6 @@ namespace Devices
             new Device { Kind = "tx", Name = "Encoder 1", Ip = "192.0.2.11", Stream = 1 },
             new Device { Kind = "tx", Name = "Encoder 2", Ip = "192.0.2.12", Stream = 2 },
             new Device { Kind = "rx", Name = "Decoder 1", Ip = "192.0.2.21", Stream = 1, AudioStream = 1 },
-            new Device { Kind = "rx", Name = "Decoder 2", Ip = "192.0.2.22", Stream = 2, AudioStream = 2 },
             new Device { Kind = "atr", Name = "Audio 1", Ip = "192.0.2.31", Stream = 3, AudioStream = 1 },
         };
         readonly HashSet<string> _monitored = new HashSet<string>();

@@ -135,7 +135,7 @@ namespace DalraNo
 
                     // Raised before the devices are registered. An element kind missing from the
                     // reply may leave its list null, which throws here and skips the whole list.
-                    NCommandDevices(new NCommandDevicesEventArgs(statusXml.RxList.Count, statusXml.TxList.Count, statusXml.AtrList.Count));
+                    NCommandDevices(new NCommandDevicesEventArgs(statusXml.TxList.Count, statusXml.RxList.Count, statusXml.AtrList.Count));
 
                     // View the first AtrDevice (if any)
                     if (statusXml.AtrList.Count > 0)

@@ -1,0 +1,26 @@
+using Crestron.Logos.SplusObjects;
+using Devices;
+using UserModule_NETIO_SPLUS_V1_1;
+using Xunit;
+
+namespace Tests
+{
+    public class NetioV11Tests
+    {
+        [Fact]
+        public void Initialize_ThenSetNewName_RenamesOutlet()
+        {
+            var pdu = new NetioPdu(); pdu.Start(0);
+            var m = new ModuleRun(new UserModuleClass_NETIO_SPLUS_V1_1("pdu", "1", CrestronStringEncoding.eEncodingASCII));
+            Assert.Equal("", m.S("DEVICEMODEL"));
+            m.Set("USERNAME", "admin"); m.Set("PASSWORD", "admin"); m.Set("IP", "127.0.0.1:" + pdu.Port);
+            m.Push("INITIALIZE");
+            Assert.Equal("netio-standin", m.S("DEVICENAME"));
+            m.Set("NEWNAME", "Projector", 2);
+            m.Push("SETNEWNAME", 2);
+            Assert.Equal("Projector", pdu.Outlets[1].Name);
+            Assert.Equal("Projector", m.S("OUTPUTNAME", 2));
+            pdu.Dispose();
+        }
+    }
+}
