@@ -57,6 +57,7 @@ namespace Devices
         protected override void Handle(NetworkStream client, string line)
         {
             var w = line.Trim().Split(' ', 3);
+            if (w[0].Length == 0) return;
             if (w[0] == "getStatus")
             {
                 lock (Devices)

@@ -55,7 +55,7 @@ namespace Devices
         {
             var req = c.Request;
             string body = new System.IO.StreamReader(req.InputStream).ReadToEnd();
-            Report("<< " + req.HttpMethod + " " + req.Url.AbsolutePath + (body.Length > 0 ? " " + body : ""));
+            Report("<< " + req.HttpMethod + " " + req.Url.AbsolutePath + " " + System.Text.RegularExpressions.Regex.Replace(body, @"\s+", ""));
             var auth = req.Headers["Authorization"];
             if (auth != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password)))
             { c.Response.StatusCode = 401; Report(">> 401"); return; }
