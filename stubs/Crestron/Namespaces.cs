@@ -6,3 +6,4 @@ namespace Crestron.SimplSharpPro.Diagnostics { internal static class NamespaceMa
 namespace Crestron.SimplSharpPro.DeviceSupport { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.UI { internal static class NamespaceMarker { } }
 namespace SSMono.IO { internal static class NamespaceMarker { } }
+namespace SimplSharpHelperInterface { internal static class NamespaceMarker { } }
