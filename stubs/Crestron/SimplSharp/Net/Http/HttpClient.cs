@@ -1,17 +1,25 @@
 // Stand-in for Crestron.SimplSharp.Net.Http.HttpClient, handed on to System.Net.Http. Timeout is in seconds.
-// DispatchAsyncEx runs the request on the thread pool and reports to the callback.
+// Dispatch/DispatchAsyncEx send an HttpClientRequest (the async one on the thread pool, reporting to the callback);
+// Get/Post are the blocking calls with basic authentication from UserName/Password: a reply that is not a success throws.
 using System;
+using System.Net.Http;
+using System.Net.Http.Headers;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace Crestron.SimplSharp.Net.Http
 {
     public class HttpClient : IDisposable
     {
+        static readonly System.Net.Http.HttpClient Client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
+
         public HttpClient() { Timeout = 60; TimeoutEnabled = true; KeepAlive = true; }
 
         public int Timeout { get; set; }
         public bool TimeoutEnabled { get; set; }
         public bool KeepAlive { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
 
         public HttpClientResponse Dispatch(HttpClientRequest request)
         {
@@ -33,6 +41,26 @@ namespace Crestron.SimplSharp.Net.Http
                 }
                 callback(response, HTTP_CALLBACK_ERROR.NO_ERROR, userObject);
             });
+        }
+
+        public string Get(string url) { return Send(new HttpRequestMessage(HttpMethod.Get, url)); }
+
+        public string Post(string url, byte[] data)
+        {
+            return Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(data) });
+        }
+
+        string Send(HttpRequestMessage request)
+        {
+            if (!string.IsNullOrEmpty(UserName))
+                request.Headers.Authorization = new AuthenticationHeaderValue("Basic",
+                    Convert.ToBase64String(Encoding.UTF8.GetBytes(UserName + ":" + Password)));
+            using (var response = Client.Send(request))
+            {
+                response.EnsureSuccessStatusCode();
+                using (var reader = new System.IO.StreamReader(response.Content.ReadAsStream()))
+                    return reader.ReadToEnd();
+            }
         }
 
         public void Dispose() { }
