@@ -290,6 +290,7 @@ namespace Crestron.SimplSharp.Scheduler
     {
         public TIMEREVENT_REQUEST_HEADER_STRUCT header;
         public UInt32 HashKey;
+        public Int32 param;
     };
     public unsafe struct UNREGISTER_EVENTGROUP_REQ_STRUCT
     {
@@ -415,7 +416,7 @@ namespace Crestron.SimplSharp.Scheduler
                         && astruct.type != ReasonAckPending)
                     {
                         if (RequestedEvent.Acknowledgeable == false
-                            && RequestedEvent.Recurrence.Recurrence == eScheduledEventRecurrence.Once
+                            && RequestedEvent.Recurrence.Recurrence == ScheduledEventCommon.eRecurrence.NotSet
                             || astruct.type == ReasonDeadEvent)
                         {
                             try
@@ -866,7 +867,7 @@ throw new Exception("StartUpEvent: Exception Thrown = (" + e.Message + ")");
             MessageQueForUnmanagedCode = Marshal.AllocHGlobal((int)MessageQueForUnmanagedCodeLen);
             // Keeps the callback delegate reachable for the engine; if it were collected, the next
             // native callback would jump into freed code.
-            gch_MessageCallBackFromUnmanagedCode = GCHandle.Alloc(MsgCallbackFn, GCHandleType.Pinned);
+            gch_MessageCallBackFromUnmanagedCode = GCHandle.Alloc(MsgCallbackFn, GCHandleType.Normal);
     
             // The engine writes each packet into this one shared buffer and then calls back with
             // its length, so the buffer and the delegate must stay alive until cleanup on program

@@ -155,7 +155,7 @@ namespace Crestron.SimplSharp.Scheduler
                     throw new ArgumentOutOfRangeException("DateAndTime", "Event datetime is earlier than current datetime.");
                 }
 
-                if (Recurrence.Recurrence != ScheduledEventCommon.eRecurrence.None)
+                if (Recurrence.Recurrence != ScheduledEventCommon.eRecurrence.NotSet)
                 {
                     if (DateAndTime.EventType == ScheduledEventCommon.eEventType.RelativeEvent)
                     {
@@ -220,7 +220,7 @@ namespace Crestron.SimplSharp.Scheduler
                         throw new ArgumentOutOfRangeException("MinuteOffsets", "Astronomical minute offset is out of range.");
                     }
 
-                    if (DateAndTime.AstronomicalEvent == ScheduledEventCommon.eAstroTime.None)
+                    if (DateAndTime.AstronomicalEvent == ScheduledEventCommon.eAstronomicalEvent.NotSet)
                     {
                         res = ScheduledEventCommon.eResultCodes.InvalidDateTimeSettings;
                         throw new ArgumentOutOfRangeException("AstronomicalEvent", "Astronomical event type is invalid.");
@@ -979,7 +979,7 @@ namespace Crestron.SimplSharp.Scheduler
                 ScheduledEventInternals.RetrieveEventCriticalSection.Enter();
                 var evtAckCmdReqStr = new ScheduledEventInternals.ACKEVENT_REQ_STRUCT();
                 evtAckCmdReqStr.header.message_len = (ushort)Marshal.SizeOf(evtAckCmdReqStr);
-                evtAckCmdReqStr.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.AcknowledgeEventReq;
+                evtAckCmdReqStr.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.AknowledgeEventReq;
                 evtAckCmdReqStr.header.message_handle = ScheduledEventInternals.GetCommunicationHandle();
                 if (ScheduledEventCommon.IsHashKeyValid(HashKey) != false)
                 {
@@ -1014,7 +1014,7 @@ namespace Crestron.SimplSharp.Scheduler
                         // A non-recurring event is removed from both PendingTimerEvents and its
                         // group once it is acknowledged. A recurring event stays in both for later
                         // occurrences.
-                        if (res == ScheduledEventCommon.eResultCodes.Success && Recurrence.Recurrence == ScheduledEventCommon.eRecurrence.None)
+                        if (res == ScheduledEventCommon.eResultCodes.Success && Recurrence.Recurrence == ScheduledEventCommon.eRecurrence.NotSet)
                         {
                             try
                             {

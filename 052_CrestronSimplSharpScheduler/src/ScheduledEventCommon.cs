@@ -152,7 +152,7 @@ namespace Crestron.SimplSharp.Scheduler
 
                 //Set up name change request structure
                 friendlynamestr.header.message_len = (UInt16)Marshal.SizeOf(friendlynamestr);
-                friendlynamestr.header.message_type = (UInt16)ScheduledEventInternals.eMessageTypes.FriendlyNameChangeRequest;
+                friendlynamestr.header.message_type = (UInt16)ScheduledEventInternals.eMessageTypes.FriendlyNameChangeReq;
                 friendlynamestr.header.message_handle = ScheduledEventInternals.GetCommunicationHandle();
 
                 ScheduledEventInternals.CPendingRequest pendingrequest;
@@ -410,7 +410,7 @@ namespace Crestron.SimplSharp.Scheduler
                 retrieveeventgroup = new ScheduledEventInternals.EVENTGROUPNAME_CMD_REQ_STR();
 
                 retrieveeventgroup.header.message_len = (UInt16)Marshal.SizeOf(retrieveeventgroup);
-                retrieveeventgroup.header.message_type = (UInt16)ScheduledEventInternals.eMessageTypes.RetrieveEventGroupNamesRequest;
+                retrieveeventgroup.header.message_type = (UInt16)ScheduledEventInternals.eMessageTypes.RetrieveEventGroupNamesReq;
                 retrieveeventgroup.header.message_handle = ScheduledEventInternals.GetCommunicationHandle();
                 // The index is narrowed to UInt16 for the request field. For example, 65536 would
                 // be sent as 0.
@@ -1011,7 +1011,9 @@ namespace Crestron.SimplSharp.Scheduler
             /// </summary>
             Workdays = 62,
             Weekends = 65,
-            All = 127
+            All = 127,
+            Daily = 0x80,
+            Onetime = 0x100
         }
 
         /// <summary>

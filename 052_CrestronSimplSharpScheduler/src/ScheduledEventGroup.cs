@@ -154,7 +154,7 @@ namespace Crestron.SimplSharp.Scheduler
                     ScheduledEventInternals.REGISTER_EVENTGROUP_REQ_STRUCT _eventstruct = new ScheduledEventInternals.REGISTER_EVENTGROUP_REQ_STRUCT();
 
                     _eventstruct.header.message_len = (ushort)Marshal.SizeOf(_eventstruct);
-                    _eventstruct.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.RegisterEventGroup;
+                    _eventstruct.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.RegisterEventGroupReq;
                     _eventstruct.header.message_handle = ScheduledEventInternals.GetCommunicationHandle();
                     // The service is told the group has a callback, so registering without a
                     // subscriber throws, and the outer catch rethrows it as a plain Exception.
@@ -286,7 +286,7 @@ namespace Crestron.SimplSharp.Scheduler
                     ScheduledEventInternals.UNREGISTER_EVENTGROUP_REQ_STRUCT _eventstruct = new ScheduledEventInternals.UNREGISTER_EVENTGROUP_REQ_STRUCT();
 
                     _eventstruct.header.message_len = (ushort)Marshal.SizeOf(_eventstruct);
-                    _eventstruct.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.UnRegisterEventGroup;
+                    _eventstruct.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.UnRegisterEventGroupReq;
                     _eventstruct.header.message_handle = ScheduledEventInternals.GetCommunicationHandle();
 
                     int i;
@@ -788,7 +788,7 @@ namespace Crestron.SimplSharp.Scheduler
                     ScheduledEventInternals.DELETE_REQ_STR delstr = new ScheduledEventInternals.DELETE_REQ_STR();
 
                     delstr.header.message_len = (ushort)Marshal.SizeOf(delstr);
-                    delstr.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.DeleteEvent;
+                    delstr.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.DeleteEventReq;
                     delstr.header.message_handle = ScheduledEventInternals.GetCommunicationHandle();
                     delstr.HashKey = sch.HashKey;
 
@@ -948,7 +948,7 @@ namespace Crestron.SimplSharp.Scheduler
                 TotalEntries = 0;
 
                 retreventstr.header.message_len = (ushort)Marshal.SizeOf(retreventstr);
-                retreventstr.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.RetrieveEventGroup;
+                retreventstr.header.message_type = (ushort)ScheduledEventInternals.eMessageTypes.RetrieveEventGroupReq;
                 retreventstr.header.message_handle = ScheduledEventInternals.GetCommunicationHandle();
                 retreventstr.SchObjIndex = (ushort)EntryIndex;
                 retreventstr.EventGroupName[0] = '\0';

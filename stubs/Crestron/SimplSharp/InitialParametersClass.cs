@@ -1,0 +1,19 @@
+// Stand-in for Crestron.SimplSharp.InitialParametersClass: the processor's start parameters and platform flags
+// (a 4-series-like Linux processor running this program as application 1). The host may set them.
+using System;
+
+namespace Crestron.SimplSharp
+{
+    public static class InitialParametersClass
+    {
+        public static uint ApplicationNumber { get; set; } = 1;
+        public static string FirmwareVersion { get; set; } = "2.8000.0";
+        public static string ProgramIDTag { get; set; } = "SimplHost";
+        public static uint NumberOfExternalEthernetInterfaces { get; set; } = 0;
+        public static bool IsShowExtraDevEnabled { get; set; } = false;
+
+        public static bool IsPlatformLinuxCS() { return true; }
+        public static bool IsPlatformWindowsCe() { return false; }
+        public static bool IsRunningOnMonoOrDotNet() { return true; }
+    }
+}
