@@ -26,10 +26,9 @@ struct SchObj { char16_t group[100], name[100], desc[128]; DateTime dt; Recur re
 struct Trigger { RepHdr h; uint32_t hashKey, registered; int32_t par; uint32_t reason; };
 
 enum { ReplyOffset = 0x63, TriggerType = 0x82, NotFound = -4, AlreadyDefined = 2, InvalidMsg = -17 };
-enum { Expired = 0, Dead = 1, AckPending = 2, Snoozed = 3 };
-static const int AckReminderSeconds = 60;
+enum { Expired = 0, Dead = 1, SnoozeOver = 2 }; // trigger reasons, as the SIMPL# eAsyncTrigType numbers them
 
-struct Event { SchObj obj; bool active = true, paused = false, ackPending = false; time_t due = 0, snoozeDue = 0, ackDue = 0, ackEnd = 0; uint32_t fired = 0; };
+struct Event { SchObj obj; bool active = true, paused = false, ackPending = false; time_t due = 0, snoozeDue = 0, ackEnd = 0; uint32_t fired = 0; };
 
 static std::mutex stateMx, sendMx;
 static std::map<uint32_t, Event> events;
@@ -125,9 +124,9 @@ static std::vector<Trigger> dueTriggers(time_t now)
         bool drop = false;
         if (e.active && !e.paused)
         {
-            if (e.snoozeDue && e.snoozeDue <= now) { e.snoozeDue = 0; out.push_back(trigger(it->first, Snoozed)); }
-            if (e.ackPending && e.ackEnd && e.ackEnd <= now) { out.push_back(trigger(it->first, Dead)); drop = true; }
-            else if (e.ackPending && e.ackDue <= now) { e.ackDue = now + AckReminderSeconds; out.push_back(trigger(it->first, AckPending)); }
+            if (e.snoozeDue && e.snoozeDue <= now) { e.snoozeDue = 0; out.push_back(trigger(it->first, SnoozeOver)); }
+            // an unacknowledged one-time event dies when its acknowledge time runs out
+            if (e.ackPending && !e.due && e.ackEnd && e.ackEnd <= now) { out.push_back(trigger(it->first, Dead)); drop = true; }
             if (!drop && e.due && e.due <= now && e.obj.dt.eventtype != 3)
             {
                 out.push_back(trigger(it->first, Expired));
@@ -135,7 +134,7 @@ static std::vector<Trigger> dueTriggers(time_t now)
                 if (e.obj.acknowledge)
                 {
                     int minutes = e.obj.exp.hour * 60 + e.obj.exp.minute;
-                    e.ackPending = true; e.ackDue = now + AckReminderSeconds; e.ackEnd = minutes ? now + minutes * 60 : 0;
+                    e.ackPending = true; e.ackEnd = minutes ? now + minutes * 60 : 0;
                 }
                 e.due = nextDue(e, now);
                 drop = !e.due && !e.ackPending && !e.snoozeDue;
@@ -279,7 +278,7 @@ int CrestronEventTimerRequest(const void* packet, uint32_t len)
     if (!packet || len < sizeof(ReqHdr)) return -13;
     std::vector<uint8_t> reply;
     int n = handle((const uint8_t*)packet, len, reply);
-    send(reply.data(), n);
+    if (((const ReqHdr*)packet)->type != 0x14) send(reply.data(), n); // the start-up packet gets no reply
     return 0;
 }
 }
