@@ -67,7 +67,7 @@ namespace Crestron.SimplSharp.Onvif
                 //If these callbacks are InterProcess or InterProcess64, keep them allocated using GCHandle, else CEC CPUs will encounter intermittment crashes and DK CPU models will crash consistently
                 _onvifDiscoveryCallbackFn = OnvifDiscoveryCallbackFunction;
                 // Allocated once for the life of the process, with no matching Free.
-                _onvifDiscoveryCallbackFnHandle = GCHandle.Alloc(_onvifDiscoveryCallbackFn, GCHandleType.Pinned);
+                _onvifDiscoveryCallbackFnHandle = GCHandle.Alloc(_onvifDiscoveryCallbackFn, GCHandleType.Normal);
             }
 
             //Exit Event to be used for proper shutdown
@@ -318,9 +318,9 @@ namespace Crestron.SimplSharp.Onvif
         {
             if(_oDiscoveryThread != null)
             {
-                // Abort runs the thread's finally block, which clears the field, releases the
-                // mutex and raises QueryEnd.
-                _oDiscoveryThread.Abort();
+                // Interrupt ends the thread's sleep; its finally block clears the field, releases
+                // the mutex and raises QueryEnd.
+                _oDiscoveryThread.Interrupt();
             }
 
             _username = "";
@@ -353,7 +353,7 @@ namespace Crestron.SimplSharp.Onvif
                             ProcessDiscoveryData(discoveryData);
 
                             // Sleeps the full period after each scan that lasts for the duration.
-                            // Abort during the sleep ends the loop.
+                            // Interrupt during the sleep ends the loop.
                             Thread.Sleep((int)_period * 1000);
                         }
                         else
@@ -364,6 +364,9 @@ namespace Crestron.SimplSharp.Onvif
                         }
                     }
                 }
+            }
+            catch (ThreadInterruptedException)
+            {
             }
             finally
             {
