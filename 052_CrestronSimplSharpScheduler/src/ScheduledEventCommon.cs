@@ -481,7 +481,7 @@ namespace Crestron.SimplSharp.Scheduler
 
             try
             {
-                helperkey = Registry.LocalMachine.OpenSubKey(@"Crestron\Start\CrestronTimerEventEngine", false);
+                helperkey = Registry.LocalMachine?.OpenSubKey(@"Crestron\Start\CrestronTimerEventEngine", false);
                 if ((helperkey != null))
                 {
                     // Defaults are a 5000 reply timeout, a 1024 maximum message size, 500 messages

@@ -120,7 +120,7 @@ namespace Crestron.AutoUpdateApiCommon
             ShowExtraDevAutoUpdate = false;
             try
             {
-                key = Registry.LocalMachine.OpenSubKey(@"Crestron\System\", false);
+                key = Registry.LocalMachine?.OpenSubKey(@"Crestron\System\", false);
                 if (key != null) // Is there a registry key for the open sub key?
                 {
                     // A missing value reads as 0, so both flags stay false.

@@ -5,6 +5,7 @@ using Crestron.SimplSharp;
 using Crestron.SimplSharp.AutoUpdate;
 using Crestron.Infrastructure;
 using Crestron.AutoUpdateApiCommon;
+using Crestron.AutoUpdateInterface;
 using Crestron.SimplSharp.Scheduler;
 
 namespace Crestron.AutoUpdateApiInternal
@@ -123,7 +124,7 @@ namespace Crestron.AutoUpdateApiInternal
 			RegistryKey rKey;
 			// Registry values override the field defaults only when the key exists; otherwise the
 			// defaults below apply unchanged.
-			rKey = rKey = Registry.LocalMachine.OpenSubKey("Crestron\\Start\\AutoUpdateInterface\\", false);
+			rKey = rKey = Registry.LocalMachine?.OpenSubKey("Crestron\\Start\\AutoUpdateInterface\\", false);
 			if (rKey != null)
 			{
                 // Convert.ToUInt32 throws on a negative or non-numeric registry value, and values

@@ -819,7 +819,7 @@ namespace Crestron.SimplSharp
                 {
 
                     //	Open the registry key for read-only-access.
-                    rKey = Registry.LocalMachine.OpenSubKey("Crestron\\Start\\AutoUpdateInterface\\", false);
+                    rKey = Registry.LocalMachine?.OpenSubKey("Crestron\\Start\\AutoUpdateInterface\\", false);
                     if (rKey != null)
                     {
                         // Extract the Log File Directory from the registry key.
