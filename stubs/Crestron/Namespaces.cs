@@ -5,3 +5,4 @@ namespace Crestron.SimplSharpPro.CrestronThread { internal static class Namespac
 namespace Crestron.SimplSharpPro.Diagnostics { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.DeviceSupport { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Scheduler.Astronomy { internal static class NamespaceMarker { } }
+namespace SimplSharpHelperInterface { internal static class NamespaceMarker { } }

@@ -1,7 +1,5 @@
-// Stand-in for Crestron.SimplSharp.InitialParametersClass: the processor's start parameters and platform flags
-// (a 4-series-like Linux processor running this program as application 1). The host may set them.
-using System;
-
+// Stand-in for Crestron.SimplSharp.InitialParametersClass: what the processor tells a program about where it runs
+// (a 4-series-like Linux processor running this program as application 1). The host may set the values.
 namespace Crestron.SimplSharp
 {
     public static class InitialParametersClass
@@ -14,6 +12,7 @@ namespace Crestron.SimplSharp
 
         public static bool IsPlatformLinuxCS() { return true; }
         public static bool IsPlatformWindowsCe() { return false; }
+        /// <summary>True: this stand-in always runs on .NET (not the processor's own runtime).</summary>
         public static bool IsRunningOnMonoOrDotNet() { return true; }
     }
 }
