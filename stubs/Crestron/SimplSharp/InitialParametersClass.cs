@@ -1,5 +1,7 @@
 // Stand-in for Crestron.SimplSharp.InitialParametersClass: what the processor tells a program about where it runs
 // (a 4-series-like Linux processor running this program as application 1). The host may set the values.
+using System;
+
 namespace Crestron.SimplSharp
 {
     public static class InitialParametersClass
@@ -14,5 +16,7 @@ namespace Crestron.SimplSharp
         public static bool IsPlatformWindowsCe() { return false; }
         /// <summary>True: this stand-in always runs on .NET (not the processor's own runtime).</summary>
         public static bool IsRunningOnMonoOrDotNet() { return true; }
+        /// <summary>Set by SIMPL+ modules to their SocketInfo's resolver.</summary>
+        public static Func<string, string> ResolveHostName;
     }
 }
