@@ -78,17 +78,17 @@ namespace SimplHost
                     Assign(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Success ? int.Parse(m.Groups[3].Value) : 0, m.Groups[4].Value);
                     return true;
                 }
-                m = Regex.Match(line, @"^([\w.]+)\.(\w+)\s*\((.*)\)\s*(?:->\s*(\w+))?$");
+                m = Regex.Match(line, @"^([\w.\[\]]+)\.(\w+)\s*\((.*)\)\s*(?:->\s*(\w+))?$");
                 if (m.Success)
                 {
                     Call(m.Groups[1].Value, m.Groups[2].Value, SplitArgs(m.Groups[3].Value), m.Groups[4].Success ? m.Groups[4].Value : null);
                     return true;
                 }
-                m = Regex.Match(line, @"^(\w+)\.(\w+)$");
-                if (m.Success && _objects.ContainsKey(m.Groups[1].Value))
+                m = Regex.Match(line, @"^(\w+(?:\.\w+|\[\d+\])+)\s*(?:->\s*(\w+))?$");
+                if (m.Success && _objects.ContainsKey(m.Groups[1].Value.Split('.', '[')[0]))
                 {
-                    var o = _objects[m.Groups[1].Value];
-                    Print(line + " = " + Describe(GetMember(o.GetType(), m.Groups[2].Value, o)));
+                    var value = Resolve(m.Groups[1].Value);
+                    if (m.Groups[2].Success) Keep(m.Groups[2].Value, value); else Print(line + " = " + Describe(value));
                     return true;
                 }
                 string response;
@@ -234,8 +234,8 @@ namespace SimplHost
         void Call(string target, string member, List<string> args, string keepAs)
         {
             object obj = null; Type type;
-            if (_objects.TryGetValue(target, out obj)) type = obj.GetType();
-            else type = FindType(target);
+            if (_objects.ContainsKey(target.Split('.', '[')[0])) { obj = Resolve(target); type = obj.GetType(); }
+            else { type = FindType(target); HookStatic(type); }
             var flags = BindingFlags.Public | (obj == null ? BindingFlags.Static : BindingFlags.Instance | BindingFlags.Static);
             var candidates = type.GetMethods(flags).Where(mi => mi.Name == member && mi.GetParameters().Length == args.Count)
                 .Select(mi => new { mi, a = Convert(mi.GetParameters(), args) }).Where(x => x.a != null).ToList();
@@ -252,6 +252,35 @@ namespace SimplHost
             if (c.mi.ReturnType != typeof(void)) Print(target + "." + member + " -> " + Describe(result));
         }
 
+        /// <summary>A kept object followed by members and indexes: name.Member[2].Other</summary>
+        object Resolve(string path)
+        {
+            var parts = Regex.Matches(path, @"\w+|\[\d+\]").Cast<Match>().Select(x => x.Value).ToList();
+            object o = _objects[parts[0]];
+            foreach (var part in parts.Skip(1))
+            {
+                if (o == null) throw new NullReferenceException(path);
+                if (part[0] != '[') { o = GetMember(o.GetType(), part, o); continue; }
+                int i = int.Parse(part.Substring(1, part.Length - 2));
+                if (o is Array a) o = a.GetValue(i);
+                else if (o is System.Collections.IList l) o = l[i];
+                else o = o.GetType().GetProperty("Item", new[] { typeof(int) }).GetValue(o, new object[] { i });
+            }
+            return o;
+        }
+
+        readonly HashSet<Type> _hookedTypes = new HashSet<Type>();
+
+        /// <summary>Static events of a type print too, from its first static use on.</summary>
+        void HookStatic(Type type)
+        {
+            if (!_hookedTypes.Add(type)) return;
+            foreach (var ev in type.GetEvents(BindingFlags.Public | BindingFlags.Static))
+            {
+                try { ev.AddEventHandler(null, Printer(type.Name + "." + ev.Name, ev.EventHandlerType, null)); } catch (Exception) { }
+            }
+        }
+
         static object GetMember(Type type, string member, object obj)
         {
             var p = type.GetProperty(member);
@@ -262,11 +291,12 @@ namespace SimplHost
 
         // ---- conversion from text ---------------------------------------------------------------------------
 
-        static object[] Convert(ParameterInfo[] ps, List<string> args)
+        object[] Convert(ParameterInfo[] ps, List<string> args)
         {
             var result = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
             {
+                if (_objects.TryGetValue(args[i], out var kept) && kept != null && ps[i].ParameterType.IsInstanceOfType(kept)) { result[i] = kept; continue; }
                 try { result[i] = ConvertOne(ps[i].ParameterType, args[i]); }
                 catch (Exception) { return null; }
             }
@@ -287,6 +317,7 @@ namespace SimplHost
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t == typeof(bool)) return s == "1" || bool.Parse(s);
             if (t == typeof(char)) return s[0];
+            if (t == typeof(Guid)) return Guid.Parse(s);
             if (t == typeof(TimeSpan)) return TimeSpan.Parse(s, CultureInfo.InvariantCulture);
             if (t == typeof(DateTime)) return DateTime.Parse(s, CultureInfo.InvariantCulture);
             if (Nullable.GetUnderlyingType(t) is Type u) return ConvertOne(u, text);
@@ -397,7 +428,7 @@ namespace SimplHost
 
         void PrintEvent(string prefix, object self, object[] args)
         {
-            Print(prefix + ": " + string.Join(", ", args.Where(a => a != self && (a == null || a.GetType() != typeof(EventArgs))).Select(a => a == null ? "null" : Describe(a))));
+            Print(prefix + ": " + string.Join(", ", args.Where(a => (self == null || a != self) && (a == null || a.GetType() != typeof(EventArgs))).Select(a => a == null ? "null" : Describe(a))));
         }
     }
 }
