@@ -1,0 +1,48 @@
+using Devices;
+using SimplHost;
+using Xunit;
+
+namespace Tests.ElbeNo
+{
+    /// <summary>031's router wrapper on 021's SIMPL socket adapter and the SW-P-08 driver, with the socket played over TCP to the router stand-in.</summary>
+    public class ProbelTests
+    {
+        [Fact]
+        public void RouteReachesTheRouterAndTalliesDriveDestinationChanged()
+        {
+            using var router = new ProbelRouter();
+            router.Start(0);
+            var host = new Host(null);
+            host.Execute("new p ElbeNo.SimplRossProbelDriver");
+            using var socket = new SimplSocket(host["p"], router.Port, "ExternalConnectChanged", "ExternalTransmitChanged", "ExternalConnectFeedback", "ExternalReceived");
+            host.Execute("p.Register()");
+            Assert.NotNull(host.WaitFor("p.SourceChanged: SourceUpdatedEventArgs {Id=5, Name=SRC 5}"));
+            Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=3, CurrentSource=1, Name=DST 3}"));
+            host.Execute("p.Route(5, 3)");
+            Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=3, CurrentSource=5, Name=DST 3}"));
+            Assert.Equal(4, router.Crosspoints[0, 2]);
+            router.Command("route 6 0");
+            Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=1, CurrentSource=7, Name=DST 1}"));
+        }
+
+        [Fact]
+        public void SourceZeroRoutesTheBlankingSourceAndOutOfRangeRoutesAreDropped()
+        {
+            using var router = new ProbelRouter();
+            router.Start(0);
+            var host = new Host(null);
+            host.Execute("new p ElbeNo.SimplRossProbelDriver");
+            using var socket = new SimplSocket(host["p"], router.Port, "ExternalConnectChanged", "ExternalTransmitChanged", "ExternalConnectFeedback", "ExternalReceived");
+            host.Execute("p.BlankingSource = 16");
+            host.Execute("p.Register()");
+            Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=16, CurrentSource=1, Name=DST 16}"));
+            host.Execute("p.Route(0, 2)");
+            Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=2, CurrentSource=16, Name=DST 2}"));
+            host.Execute("p.Route(17, 4)");
+            host.Execute("p.Route(3, 17)");
+            host.Execute("wait 300");
+            Assert.Equal(0, router.Crosspoints[0, 3]);
+            Assert.DoesNotContain(host.Lines, l => l.Contains("{Id=4, CurrentSource=17"));
+        }
+    }
+}
