@@ -35,6 +35,9 @@ namespace Tests
 
         static void Handler<T>(Action<object> action, object sender, T args) { action(args); }
 
+        /// <summary>Connects as the program does when its connect signal is held high.</summary>
+        public void Connect() { _tcp.Connect(); }
+
         public void Dispose() { _tcp.Disconnect(); }
     }
 }
