@@ -5,6 +5,7 @@ using Xunit;
 namespace Tests.NorviDor
 {
     /// <summary>029's SIMPL TCP client on the DotNetTcpClient transport, driven as the host drives it, against a TCP echo peer.</summary>
+    [Collection("ProgramStop")]
     public class TcpClientTests
     {
         [Fact]

@@ -8,6 +8,7 @@ using Xunit;
 namespace Tests.LorveNex
 {
     /// <summary>033's SIMPL SSH client on the DotNetSshClient transport (SSH.NET) against a local sshd (start-sshd.sh).</summary>
+    [Collection("ProgramStop")]
     public class SshClientTests
     {
         static readonly string Port = Environment.GetEnvironmentVariable("SSH_TEST_PORT") ?? "2222";
