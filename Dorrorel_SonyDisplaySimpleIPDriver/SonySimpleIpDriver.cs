@@ -32,7 +32,7 @@ namespace Dorrorel_SonyDisplaySimpleIPDriver
     /// <summary>
     /// A display on its simple IP control protocol: 24-byte frames "*S" + type (C control, E enquiry, A answer,
     /// N notify) + function (POWR, VOLU, AMUT, PMUT, INPT) + 16-character parameter + LF. On connection it asks for
-    /// every state; answers to enquiries and the display's notifications drive the events.
+    /// every state; answers to these enquiries and the display's notifications of changes drive the events.
     /// </summary>
     public class SonySimpleIpDriver : IDorrorelLogger, IDorrorelRegistration
     {
@@ -92,12 +92,8 @@ namespace Dorrorel_SonyDisplaySimpleIPDriver
             foreach (var f in new[] { "POWR", "VOLU", "AMUT", "PMUT", "INPT" }) Send('E', f, Query);
         }
 
-        /// <summary>A control command, then an enquiry of the same function so the answer shows the new state.</summary>
-        void Control(string function, string parameter)
-        {
-            Send('C', function, parameter);
-            Send('E', function, Query);
-        }
+        /// <summary>A control command: the display answers it with zeros (F's when refused) and notifies the change.</summary>
+        void Control(string function, string parameter) { Send('C', function, parameter); }
 
         void Send(char type, string function, string parameter)
         {
