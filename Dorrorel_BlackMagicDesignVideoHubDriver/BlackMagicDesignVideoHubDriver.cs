@@ -31,7 +31,7 @@ namespace Dorrorel_BlackMagicDesignVideoHubDriver
         }
 
         /// <summary>How long a request waits for ACK or NAK, in ms.</summary>
-        public int ReplyTimeout { get; set; } = 2000;
+        const int ReplyTimeout = 2000;
 
         public event EventHandler<DeviceInfoUpdatedEventArgs> DeviceInfoUpdated;
         public event EventHandler<LabelChangedEventArgs> InputLabelChanged;

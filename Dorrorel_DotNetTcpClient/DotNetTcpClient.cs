@@ -27,7 +27,7 @@ namespace Dorrorel_DotNetTcpClient
         public string IpAddress { get; set; }
         public ushort Port { get; set; }
         /// <summary>Wait before another connection attempt, in ms.</summary>
-        public int ReconnectDelay { get; set; } = 5000;
+        const int ReconnectDelay = 5000;
 
         public event EventHandler<StatusChangedEventArgs> StatusChanged;
         public event EventHandler<DataReceivedEventArgs> DataReceived;

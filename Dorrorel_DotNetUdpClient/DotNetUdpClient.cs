@@ -11,7 +11,7 @@ using Serilog;
 namespace Dorrorel_DotNetUdpClient
 {
     /// <summary>
-    /// A UDP link to one peer (IpAddress:Port): Connect opens a local socket aimed at the peer and listens for its
+    /// A UDP link to one peer (IpAddress:Port): Connect opens a local socket (a free port) aimed at the peer and listens for its
     /// datagrams; text goes out and comes in as Latin-1. Status codes raised: Connecting, Connected, ConnectFailed,
     /// Disconnected, ConfigurationIncomplete, AddressResolutionFailed.
     /// </summary>
@@ -25,8 +25,6 @@ namespace Dorrorel_DotNetUdpClient
 
         public string IpAddress { get; set; }
         public ushort Port { get; set; }
-        /// <summary>Local port to listen on; 0 takes a free one.</summary>
-        public ushort LocalPort { get; set; }
 
         public event EventHandler<StatusChangedEventArgs> StatusChanged;
         public event EventHandler<DataReceivedEventArgs> DataReceived;
@@ -73,7 +71,7 @@ namespace Dorrorel_DotNetUdpClient
                 try
                 {
                     var remote = IPAddress.Parse(IpAddress);
-                    client = new UdpClient(new IPEndPoint(remote.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any, LocalPort));
+                    client = new UdpClient(new IPEndPoint(remote.AddressFamily == AddressFamily.InterNetworkV6 ? IPAddress.IPv6Any : IPAddress.Any, 0));
                     client.Connect(remote, Port);
                 }
                 catch (Exception ex)
