@@ -1,4 +1,4 @@
-// Stand-in for Independentsoft.Msg.Recipient: one recipient of a message.
+// One recipient of a message.
 namespace Independentsoft.Msg
 {
     public class Recipient

@@ -1,4 +1,4 @@
-// Stand-in for Independentsoft.Msg.Attachment: one attachment of a message.
+// One attachment of a message.
 namespace Independentsoft.Msg
 {
     public class Attachment

@@ -1,4 +1,4 @@
-// Stand-in for the Independentsoft.Msg enums (MAPI values where MAPI gives them).
+// The message enums (MAPI values where MAPI gives them).
 namespace Independentsoft.Msg
 {
     public enum Sensitivity { None = 0, Personal = 1, Private = 2, Confidential = 3 }

@@ -1,4 +1,4 @@
-// Stand-in for Independentsoft.Msg (the vendor's Outlook .msg library): the data of a message as GetMessageFile
+// The message data classes that Service.GetMessageFile fills: the data of a message as GetMessageFile
 // fills it, with its recipients, attachments and extended properties. Writing .msg files is not part of it.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for Independentsoft.Msg.ExtendedProperty and its tags (ExtendedPropertyId, ExtendedPropertyName):
+// ExtendedProperty and its tags (ExtendedPropertyId, ExtendedPropertyName):
 // a named property of a message and its value.
 using System;
 
