@@ -16,6 +16,9 @@ namespace Crestron.SimplSharp
         public static bool IsPlatformWindowsCe() { return false; }
         public static bool IsRunningOnMonoOrDotNet() { return true; }
 
+        /// <summary>Set by a SIMPL+ module's socket info: resolves a host name for the module.</summary>
+        public static Func<string, string> ResolveHostName;
+
         /// <summary>FirmwareVersion as a Version (null when it does not parse).</summary>
         public static Version m_FirmwareVersionAsVersion { get { Version v; return Version.TryParse(FirmwareVersion, out v) ? v : null; } }
     }

@@ -9,5 +9,6 @@ namespace Crestron.SimplSharp.CrestronIO
         public StreamWriter(System.IO.Stream stream, Encoding encoding) : base(new System.IO.StreamWriter(stream, encoding)) { }
         public StreamWriter(string path) : base(new System.IO.StreamWriter(path)) { }
         public StreamWriter(string path, bool append) : base(new System.IO.StreamWriter(path, append)) { }
+        public StreamWriter(string path, bool append, Encoding encoding) : base(new System.IO.StreamWriter(path, append, encoding)) { }
     }
 }

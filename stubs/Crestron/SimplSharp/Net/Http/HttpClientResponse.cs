@@ -5,10 +5,11 @@ namespace Crestron.SimplSharp.Net.Http
 {
     public class HttpClientResponse
     {
-        readonly byte[] _body;
+        byte[] _body;
+        public HttpClientResponse() : this(0, null) { }
         public HttpClientResponse(int code, byte[] body) { Code = code; _body = body ?? new byte[0]; }
-        public int Code { get; private set; }
-        public string ContentString { get { return Encoding.UTF8.GetString(_body); } }
+        public int Code { get; set; }
+        public string ContentString { get { return Encoding.UTF8.GetString(_body); } set { _body = Encoding.UTF8.GetBytes(value ?? ""); } }
         public byte[] ContentBytes { get { return _body; } }
         public CrestronIO.Stream ContentStream { get { return new CrestronIO.MemoryStream((byte[])_body.Clone()); } }
     }
