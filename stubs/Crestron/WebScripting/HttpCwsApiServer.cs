@@ -60,7 +60,7 @@ namespace Crestron.WebScripting
         internal bool AllRouteAuthentication { get; private set; }
 
         /// <summary>The server's base URL, e.g. http://127.0.0.1:port/cws/path/.</summary>
-        public string BaseUrl { get { return "http://127.0.0.1:" + Port + "/cws" + (_path == "/" ? "" : _path) + "/"; } }
+        internal string BaseUrl { get { return "http://127.0.0.1:" + Port + "/cws" + (_path == "/" ? "" : _path) + "/"; } }
 
         public bool Register()
         {
@@ -118,6 +118,12 @@ namespace Crestron.WebScripting
         {
             var basePath = "/cws" + (_path == "/" ? "" : _path);
             var path = c.Request.Url.AbsolutePath;
+            if (!string.Equals(path, basePath, StringComparison.OrdinalIgnoreCase) && !path.StartsWith(basePath + "/", StringComparison.OrdinalIgnoreCase))
+            {
+                c.Response.StatusCode = 404;
+                c.Response.Close();
+                return;
+            }
             var pathInfo = path.Length > basePath.Length ? path.Substring(basePath.Length) : "";
             var context = new HttpCwsApiContext(this, c, pathInfo);
             try
