@@ -15,8 +15,7 @@ namespace Crestron.SimplSharp
         public static bool IsPlatformLinuxCS() { return true; }
         public static bool IsPlatformWindowsCe() { return false; }
         public static bool IsRunningOnMonoOrDotNet() { return true; }
-
-        /// <summary>Set by a SIMPL+ module's socket info: resolves a host name for the module.</summary>
+        /// <summary>Set by SIMPL+ modules to their SocketInfo's resolver.</summary>
         public static Func<string, string> ResolveHostName;
 
         /// <summary>FirmwareVersion as a Version (null when it does not parse).</summary>

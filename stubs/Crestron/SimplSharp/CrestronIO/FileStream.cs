@@ -1,4 +1,4 @@
-// Stand-in for Crestron.SimplSharp.CrestronIO.FileStream, handed on to System.IO.FileStream.
+// Stand-in for Crestron.SimplSharp.CrestronIO.FileStream: a file on this machine (System.IO.FileStream).
 namespace Crestron.SimplSharp.CrestronIO
 {
     public class FileStream : Stream

@@ -5,11 +5,10 @@ namespace Crestron.SimplSharp.Net.Http
 {
     public class HttpClientResponse
     {
-        byte[] _body;
-        public HttpClientResponse() : this(0, null) { }
+        readonly byte[] _body;
         public HttpClientResponse(int code, byte[] body) { Code = code; _body = body ?? new byte[0]; }
-        public int Code { get; set; }
-        public string ContentString { get { return Encoding.UTF8.GetString(_body); } set { _body = Encoding.UTF8.GetBytes(value ?? ""); } }
+        public int Code { get; private set; }
+        public string ContentString { get { return Encoding.UTF8.GetString(_body); } }
         public byte[] ContentBytes { get { return _body; } }
         public CrestronIO.Stream ContentStream { get { return new CrestronIO.MemoryStream((byte[])_body.Clone()); } }
     }
