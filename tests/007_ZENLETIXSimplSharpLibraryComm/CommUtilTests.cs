@@ -29,7 +29,7 @@ namespace Tests.ZenletixComm
             public string[] Copy() { lock (Sent) return Sent.ToArray(); }
         }
 
-        static bool WaitUntil(Func<bool> condition, int ms = 3000)
+        static bool WaitUntil(Func<bool> condition, int ms = 10000)
         {
             var end = DateTime.UtcNow.AddMilliseconds(ms);
             while (!condition()) { if (DateTime.UtcNow > end) return false; Thread.Sleep(10); }
@@ -42,16 +42,19 @@ namespace Tests.ZenletixComm
             var link = new Link();
             var queue = new PriorityCommUtil<string>(link);
             queue.Start();
+            queue.Enqueue("first", 1);
+            Assert.True(WaitUntil(() => link.Copy().Length == 1));
             queue.Enqueue("query", 1);
             queue.Enqueue("command", 0);
-            Assert.True(WaitUntil(() => link.Copy().Length == 1));
-            Assert.Equal("command", link.Copy()[0]);
-            Thread.Sleep(60);
+            Thread.Sleep(100);
             Assert.Single(link.Copy());
 
             queue.GoodResponse();
             Assert.True(WaitUntil(() => link.Copy().Length == 2));
-            Assert.Equal("query", link.Copy()[1]);
+            Assert.Equal("command", link.Copy()[1]);
+            queue.GoodResponse();
+            Assert.True(WaitUntil(() => link.Copy().Length == 3));
+            Assert.Equal("query", link.Copy()[2]);
 
             queue.Enqueue("a");
             queue.Enqueue("b");

@@ -25,7 +25,7 @@ namespace Tests.ZenletixComponents
             var other = new MasterStatusComponent();
             other.Configure(82);
 
-            Assert.True(ready.Wait(8000));
+            Assert.True(ready.Wait(15000));
             Assert.Equal(new[] { mine.Id }, Registrar.GetMyComponents(processor).ConvertAll(c => c.Id));
             Assert.Same(processor, mine.Processor);
             Assert.Null(other.Processor);

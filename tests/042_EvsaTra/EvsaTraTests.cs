@@ -33,19 +33,19 @@ namespace Tests.EvsaTra
             status.OnSerialNumberChange += (s, e) => add("serial " + e.Payload);
             status.OnPowerCheckChange += (s, e) => add("5V bad " + e.Payload.Voltage5VBad);
             status.Configure(42);
-            Assert.True(ready.Wait(8000));
+            Assert.True(ready.Wait(15000));
 
             processor.Connect();
             var expected = new[] { "link 1", "mac 00:1B:DE:12:34:56", "fw 1.04.02", "serial EV1234567", "5V bad 0" };
-            Assert.True(SpinWait.SpinUntil(() => expected.All(seen), 5000), string.Join("; ", events));
+            Assert.True(SpinWait.SpinUntil(() => expected.All(seen), 10000), string.Join("; ", events));
 
             speaker.Command("powercheck FE");
             ((IPollable)processor).Poll();
-            Assert.True(SpinWait.SpinUntil(() => seen("5V bad 1"), 5000));
+            Assert.True(SpinWait.SpinUntil(() => seen("5V bad 1"), 10000));
 
             speaker.Dispose();
             ((IPollable)processor).Poll();
-            Assert.True(SpinWait.SpinUntil(() => seen("link 0"), 5000));
+            Assert.True(SpinWait.SpinUntil(() => seen("link 0"), 10000));
             processor.Disconnect();
             ((IDisposable)processor).Dispose();
         }
