@@ -1,19 +1,38 @@
-// Sends the requests of the Net.Http / Net.Https stand-ins through System.Net.Http.
+// Sends the requests of the Net.Http / Net.Https stand-ins through System.Net.Http. A verified TLS peer must chain to
+// the system's roots or to a certificate of the processor's own store (TrustedCertificates).
 using System;
 using System.Net.Http;
 using System.Net.Security;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 
 namespace Crestron.SimplSharp.Net.Http
 {
     internal static class HttpDispatcher
     {
+        /// <summary>Host side: a PEM file of the certificates that the processor trusts besides the system's
+        /// (CRESTRON_TRUSTED_CERTS), e.g. the certificate of a loopback HTTPS server.</summary>
+        internal static string TrustedCertificates = Environment.GetEnvironmentVariable("CRESTRON_TRUSTED_CERTS");
+
+        static bool Verify(X509Certificate2 certificate, SslPolicyErrors errors)
+        {
+            if (errors == SslPolicyErrors.None) return true;
+            if (errors != SslPolicyErrors.RemoteCertificateChainErrors || certificate == null || string.IsNullOrEmpty(TrustedCertificates)) return false;
+            using (var chain = new X509Chain())
+            {
+                chain.ChainPolicy.TrustMode = X509ChainTrustMode.CustomRootTrust;
+                chain.ChainPolicy.RevocationMode = X509RevocationMode.NoCheck;
+                chain.ChainPolicy.CustomTrustStore.ImportFromPemFile(TrustedCertificates);
+                return chain.Build(certificate);
+            }
+        }
+
         /// <summary>Sends one request; a transport error or time-out throws HttpException.</summary>
         public static HttpClientResponse Send(UrlParser url, RequestType type, CrestronIO.Stream contentStream, string contentString,
             int timeoutSeconds, bool timeoutEnabled, bool keepAlive, bool autoRedirect, bool verifyPeer)
         {
             var handler = new SocketsHttpHandler { AllowAutoRedirect = autoRedirect };
-            if (!verifyPeer) handler.SslOptions = new SslClientAuthenticationOptions { RemoteCertificateValidationCallback = (s, c, ch, e) => true };
+            handler.SslOptions = new SslClientAuthenticationOptions { RemoteCertificateValidationCallback = (s, c, ch, e) => !verifyPeer || Verify(c as X509Certificate2, e) };
             using (var client = new System.Net.Http.HttpClient(handler))
             {
                 client.Timeout = timeoutEnabled && timeoutSeconds > 0 ? TimeSpan.FromSeconds(timeoutSeconds) : Timeout.InfiniteTimeSpan;

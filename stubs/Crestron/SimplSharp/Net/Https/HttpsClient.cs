@@ -1,5 +1,6 @@
 // Stand-in for Crestron.SimplSharp.Net.Https.HttpsClient, handed on to System.Net.Http (TLS). Timeout is in
-// seconds; without PeerVerification any server certificate is taken. A transport error throws
+// seconds; without PeerVerification any server certificate is taken, with it the system's roots and
+// TrustedCertificates (CRESTRON_TRUSTED_CERTS) are trusted. A transport error throws
 // Net.Http.HttpException; DispatchAsyncEx runs on the thread pool and reports to the callback.
 using System;
 using System.Threading.Tasks;
@@ -17,6 +18,9 @@ namespace Crestron.SimplSharp.Net.Https
         public bool AllowAutoRedirect { get; set; }
         public bool HostVerification { get; set; }
         public bool PeerVerification { get; set; }
+
+        /// <summary>Host side: a PEM file of the certificates that the processor trusts besides the system's.</summary>
+        public static string TrustedCertificates { get { return HttpDispatcher.TrustedCertificates; } set { HttpDispatcher.TrustedCertificates = value; } }
 
         public HttpsClientResponse Dispatch(HttpsClientRequest request)
         {
