@@ -327,6 +327,8 @@ namespace SimplHost
                     return System.Convert.ChangeType(ParseNumber(s), t, CultureInfo.InvariantCulture);
                 return System.Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
             }
+            var fromText = t.GetConstructor(new[] { typeof(string) });
+            if (fromText != null) return fromText.Invoke(new object[] { s });
             throw new FormatException("cannot make a " + t.Name + " from text");
         }
 
