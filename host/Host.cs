@@ -72,7 +72,22 @@ namespace SimplHost
                         Create(words[1], words[2], Tokenize(line.Substring(line.IndexOf(words[2], StringComparison.Ordinal) + words[2].Length)));
                         return true;
                 }
-                var m = Regex.Match(line, @"^(\w+)\.([\w#]+)\s*(?:\[(\d+)\])?\s*=\s*(.*)$");
+                var m = Regex.Match(line, @"^(\w+(?:\.\w+|\[\d+\])*)\.(\w+)\s*=\s*(.*)$");
+                if (m.Success && m.Groups[1].Value.IndexOfAny(new[] { '.', '[' }) > 0 && IsPath(m.Groups[1].Value))
+                {
+                    var target = Resolve(m.Groups[1].Value);
+                    SetMember(target, m.Groups[2].Value, m.Groups[3].Value);
+                    return true;
+                }
+                m = Regex.Match(line, @"^(\w+(?:\.\w+|\[\d+\])*\.\w+)\[(\d+)\]\s*=\s*(.*)$");
+                if (m.Success && IsPath(m.Groups[1].Value) && !(_objects.TryGetValue(m.Groups[1].Value.Split('.')[0], out var mod) && mod is SplusObject))
+                {
+                    var list = (System.Collections.IList)Resolve(m.Groups[1].Value);
+                    var et = list.GetType().IsArray ? list.GetType().GetElementType() : list.GetType().GetGenericArguments().FirstOrDefault() ?? typeof(object);
+                    list[int.Parse(m.Groups[2].Value)] = Convert(new[] { et }, m.Groups[3].Value);
+                    return true;
+                }
+                m = Regex.Match(line, @"^(\w+)\.([\w#]+)\s*(?:\[(\d+)\])?\s*=\s*(.*)$");
                 if (m.Success && _objects.ContainsKey(m.Groups[1].Value))
                 {
                     Assign(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Success ? int.Parse(m.Groups[3].Value) : 0, m.Groups[4].Value);
@@ -85,7 +100,7 @@ namespace SimplHost
                     return true;
                 }
                 m = Regex.Match(line, @"^(\w+(?:\.\w+|\[\d+\])+)\s*(?:->\s*(\w+))?$");
-                if (m.Success && _objects.ContainsKey(m.Groups[1].Value.Split('.', '[')[0]))
+                if (m.Success && IsPath(m.Groups[1].Value))
                 {
                     var value = Resolve(m.Groups[1].Value);
                     if (m.Groups[2].Success) Keep(m.Groups[2].Value, value); else Print(line + " = " + Describe(value));
@@ -200,11 +215,31 @@ namespace SimplHost
         {
             var obj = _objects[name];
             if (obj is SplusObject) { SetSignal(name, _signals[obj], member, index, value); return; }
+            SetMember(obj, member, value);
+        }
+
+        void SetMember(object obj, string member, string value)
+        {
             var type = obj.GetType();
             var p = type.GetProperty(member);
-            if (p != null) { p.SetValue(obj, ConvertOne(p.PropertyType, Unquote(value))); return; }
+            if (p != null) { p.SetValue(obj, Convert(new[] { p.PropertyType }, value)); return; }
             var f = type.GetField(member) ?? throw new ArgumentException(type.Name + " has no member " + member);
-            f.SetValue(obj, ConvertOne(f.FieldType, Unquote(value)));
+            f.SetValue(obj, Convert(new[] { f.FieldType }, value));
+        }
+
+        object Convert(Type[] t, string value)
+        {
+            value = value.Trim();
+            if (_objects.TryGetValue(value, out var kept) && kept != null && t[0].IsInstanceOfType(kept)) return kept;
+            return ConvertOne(t[0], Unquote(value));
+        }
+
+        /// <summary>A path starts at a kept object, or at a type's static member.</summary>
+        bool IsPath(string path)
+        {
+            var first = path.Split('.', '[')[0];
+            if (_objects.ContainsKey(first)) return true;
+            try { return path.Contains('.') && FindType(first) != null; } catch (ArgumentException) { return false; }
         }
 
         void SetSignal(string name, Dictionary<string, object> map, string signal, int index, string value)
@@ -234,10 +269,13 @@ namespace SimplHost
         void Call(string target, string member, List<string> args, string keepAs)
         {
             object obj = null; Type type;
-            if (_objects.ContainsKey(target.Split('.', '[')[0])) { obj = Resolve(target); type = obj.GetType(); }
-            else { type = FindType(target); HookStatic(type); }
+            Type named = null;
+            if (!_objects.ContainsKey(target.Split('.', '[')[0])) try { named = FindType(target); } catch (ArgumentException) { }
+            if (named == null) { obj = Resolve(target); type = obj.GetType(); }
+            else { type = named; HookStatic(type); }
             var flags = BindingFlags.Public | (obj == null ? BindingFlags.Static : BindingFlags.Instance | BindingFlags.Static);
-            var candidates = type.GetMethods(flags).Where(mi => mi.Name == member && mi.GetParameters().Length == args.Count)
+            var candidates = type.GetMethods(flags).Where(mi => mi.Name == member && (mi.GetParameters().Length == args.Count
+                    || mi.GetParameters().Length == args.Count + 1 && mi.GetParameters().Last().IsDefined(typeof(ParamArrayAttribute), false)))
                 .Select(mi => new { mi, a = Convert(mi.GetParameters(), args) }).Where(x => x.a != null).ToList();
             if (candidates.Count == 0) throw new ArgumentException(type.Name + " has no method " + member + " taking " + args.Count + " arguments like these");
             var c = candidates[0];
@@ -249,15 +287,24 @@ namespace SimplHost
                 result = rp != null && task.GetType().IsGenericType && rp.PropertyType.Name != "VoidTaskResult" ? rp.GetValue(task) : null;
             }
             if (keepAs != null) { Keep(keepAs, result); return; }
-            if (c.mi.ReturnType != typeof(void)) Print(target + "." + member + " -> " + Describe(result));
+            var outs = c.mi.GetParameters().Where(p => p.ParameterType.IsByRef).Select(p => ", " + p.Name + "=" + Describe(c.a[p.Position]));
+            if (c.mi.ReturnType != typeof(void) || outs.Any()) Print(target + "." + member + " -> " + (c.mi.ReturnType == typeof(void) ? "" : Describe(result)) + string.Concat(outs));
         }
 
         /// <summary>A kept object followed by members and indexes: name.Member[2].Other</summary>
         object Resolve(string path)
         {
             var parts = Regex.Matches(path, @"\w+|\[\d+\]").Cast<Match>().Select(x => x.Value).ToList();
-            object o = _objects[parts[0]];
-            foreach (var part in parts.Skip(1))
+            object o;
+            int start = 1;
+            if (!_objects.TryGetValue(parts[0], out o))
+            {
+                var type = FindType(parts[0]);
+                HookStatic(type);
+                o = GetMember(type, parts[1], null);
+                start = 2;
+            }
+            foreach (var part in parts.Skip(start))
             {
                 if (o == null) throw new NullReferenceException(path);
                 if (part[0] != '[') { o = GetMember(o.GetType(), part, o); continue; }
@@ -296,7 +343,9 @@ namespace SimplHost
             var result = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
             {
+                if (i == args.Count) { result[i] = Array.CreateInstance(ps[i].ParameterType.GetElementType(), 0); continue; }
                 if (_objects.TryGetValue(args[i], out var kept) && kept != null && ps[i].ParameterType.IsInstanceOfType(kept)) { result[i] = kept; continue; }
+                if (ps[i].IsOut) { var et = ps[i].ParameterType.GetElementType(); result[i] = et.IsValueType ? Activator.CreateInstance(et) : null; continue; }
                 try { result[i] = ConvertOne(ps[i].ParameterType, args[i]); }
                 catch (Exception) { return null; }
             }
