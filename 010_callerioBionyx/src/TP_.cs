@@ -27,7 +27,7 @@ namespace callerioBionyx
 		readonly EBEngine eng;
 
 		public TP_( EBEngine eng )
-			: base( "[TP00]", "[TP00]", TPBase.Types.iPad, 3, "callerioBionyx-iPadX.sgd", "callerioBionyx-iPad" )
+			: base( "[TP00]", "[TP00]", TPBase.Types.CrestronApp, 3, "callerioBionyx-iPadX.sgd", "callerioBionyx-iPad" )
 		{
 			// A failure here is only logged, so any list not yet created stays null and the page
 			// is still built.

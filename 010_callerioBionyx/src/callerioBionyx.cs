@@ -7,7 +7,7 @@ using TalraTix;
 using Crestron.SimplSharp;
 
 using mellaZa;
-using mellaZa.DB_;
+using static mellaZa.DB_;
 
 namespace callerioBionyx;
 

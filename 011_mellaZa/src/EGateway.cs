@@ -31,7 +31,7 @@ namespace mellaZa
         public readonly CmdList Cmds = new CmdList("pro");
         public const int MaxFailsForMulti_default = 5;
         public int MaxFailsForMulti = MaxFailsForMulti_default;
-        public readonly AMLog0 Log = new AMLog0("callerio", "BionyxLog", AMLog0.FileFrequency_e.Daily);
+        public readonly AMLog0 Log = new AMLog0("callerio", "BionyxLog", AMLog0.FileFrequency_e.daily);
         public readonly CFunList HouseFunctions;
         private List<EScanner> _scannersList;
         private EScanner _cmdScanner;
@@ -78,7 +78,7 @@ namespace mellaZa
                 Cmds.Add("EditRule", "rule ix", s => CmdScanner.CurFun.SetEditRuleStr(s));
                 Cmds.Add("SaveRule", "", s => CmdScanner.CurFun.SaveEditRule(false));
                 Cmds.Add("DeleteRule", "", s => CmdScanner.CurFun.SaveEditRule(true));
-                Cmds.Add("SetRuleUser", "user ix", s => CmdScanner.CurFun.SetEditRuleUser(_UserList.Get(s, this)));
+                Cmds.Add("SetRuleUser", "user ix", s => CmdScanner.CurFun.SetEditRuleUser(_UserList.Get(s, this, "SetRuleUser")));
 
                 #endregion Commands
             }
@@ -236,7 +236,7 @@ namespace mellaZa
                 logrec.F3_UserId = userid;
                 logrec.F4_UserName = user?.ListLabel ?? "";
                 logrec.F1_ScanId = acqDevId ?? throw new ArgumentException("null acquiring device ID");
-                var scanner = acqDevId == Serial ? this : null;
+                EScanner scanner = acqDevId == Serial ? this : null;
                 if (scanner == null) Scanners.TryGetValue(acqDevId, out scanner);
                 logrec.F2_ScanName = scanner?.Name ?? "Unknown";
                 logrec.F5_FingerIx = fingerIx ?? 0;
