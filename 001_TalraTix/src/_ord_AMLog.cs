@@ -498,7 +498,7 @@ namespace TalraTix
         }
         protected override IEnumerable<AMLog0.FileRec_> GetItems(int ix0, int count)
         {
-            return Log.GetRecs(ix0, count);
+            return Log.GetRecs(ix0, ix0 + count);
         }
         protected override string CreateUi(int ix, string itemIxStr)
         {

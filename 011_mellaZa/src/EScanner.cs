@@ -15,7 +15,9 @@ namespace mellaZa {
 		public string Serial = "";
 		public EGateway Gateway { get; protected internal set; }
 		public DB_ DB => Gateway._DB;
-		public readonly CFunList DoorFunctions;
+		/// <summary>Made on first use, after the scanner has its name (the list's ID).</summary>
+		public CFunList DoorFunctions => _doorFunctions ??= new CFunList(this, false);
+		CFunList _doorFunctions;
 		public CFun CurFun { get; private set; }
 		protected bool hasInit;
 		public int FailCount;
@@ -37,7 +39,6 @@ namespace mellaZa {
 			IsGateway = isGateway;
 			for(int i = 0; i < UI2Finger.Length; i++)
 				Finger2UI[UI2Finger[i]] = i;
-			DoorFunctions = new CFunList(this, false);
 		}
 
 		public string LogName => ToString() + " ";
@@ -80,8 +81,9 @@ namespace mellaZa {
 			OnCurFunChanged();
 		}
 
-		public virtual void OnCurFunChanged() => AM.Notice(CurFun?.Breadcrump ?? this + " no current function");
-		public virtual void OnCurRuleChanged() => AM.Notice(CurFun?.BreadcrumpEditRule ?? this + " no current function");
+		/// <summary>A function or rule of this scanner was chosen or saved: the console's current one is shown.</summary>
+		public virtual void OnCurFunChanged() { if(CurFun != null) AM.Notice(CurFun.Breadcrump); }
+		public virtual void OnCurRuleChanged() { if(CurFun != null) AM.Notice(CurFun.BreadcrumpEditRule); }
 
 		/// <summary>
 		/// A match (result 10) opens the door, resets the fail count and runs the door functions
