@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using System.Linq;
 using TalraTix;
 
 namespace mellaZa {
@@ -81,8 +81,11 @@ namespace mellaZa {
 			OnCurFunChanged();
 		}
 
-		/// <summary>A function or rule of this scanner was chosen or saved: the console's current one is shown.</summary>
-		public virtual void OnCurFunChanged() { if(CurFun != null) AM.Notice(CurFun.Breadcrump); }
+		/// <summary>A function or rule of this scanner was chosen or saved: the console's current function is
+		/// shown with its rules, numbered as the EditRule command takes them.</summary>
+		public virtual void OnCurFunChanged() {
+			if(CurFun != null) AM.Notice(CurFun.Breadcrump + " rules: " + string.Join(", ", CurFun.UIRules.Select(r => r.IX + ":" + r.ListLabel)));
+		}
 		public virtual void OnCurRuleChanged() { if(CurFun != null) AM.Notice(CurFun.BreadcrumpEditRule); }
 
 		/// <summary>
