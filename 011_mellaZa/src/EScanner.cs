@@ -46,11 +46,12 @@ namespace mellaZa {
 
 		/// <summary>
 		/// Loads the door functions of this scanner (by serial) from the gateway's DB; a plain
-		/// scanner then registers itself, the gateway does so at the end of its own Init.
+		/// scanner then registers itself with the gateway, which does so at the end of its own Init.
 		/// </summary>
 		public virtual void Init() {
 			if(hasInit) { AM.Error(this + ".Init() Already initialized!"); return; }
 			hasInit = true;
+			Gateway ??= GatewayReg.Engines[GATEWAY_ID];	// a door scanner after the first one: the one gateway
 			DB.Sync.DoCatch(() => DoorFunctions.UpdateFunctions(DB.GetScanner(this).GetDoorFuns));
 			if(!IsGateway)
 				RegScanner(this);

@@ -33,5 +33,17 @@ namespace Tests
             Assert.True(r.Saw("SCANFAILMULTI_OS=0"));
             Assert.Equal(2, r.Count("SCANFAIL_OS=1"));
         }
+        [Fact]
+        public void SecondDoor_GetsOnlyItsOwnScans()
+        {
+            using var r = new BionyxRig();
+            var back = new SplusModule(typeof(UserModule_BIONYXSCANNERSP.UserModuleClass_BIONYXSCANNERSP), ("ENGINEID", int.Parse(r.Eng.ID)),
+                ("NAMEPRM", "Back"), ("SERIAL", "SER2"), ("DOORFUNNAME[1]", "Gate"));
+            back.Pulse("INIT");
+            Assert.True(ModuleRun.Until(() => back.Out("INIT_FB") == "1"));
+            Assert.Equal(200, r.Ctl.Scan("SER2", "12345678", 1));
+            Assert.True(ModuleRun.Until(() => back.Out("LASTUSERID") == "12345678"));
+            Assert.False(r.Saw("SCANOK_OS=1", 300));
+        }
     }
 }
