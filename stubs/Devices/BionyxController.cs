@@ -1,7 +1,7 @@
 // Stand-in for the Bionyx fingerprint access controller: on each scan it POSTs a JSON event (type 10 = finger,
 // result 10 = match, 30 = no match) to the processor's CWS path /cws/callerioX on 127.0.0.1:<port>, with
 // "Authorization: Bearer <token>" once a token is set. Console lines: "token <t>",
-// "scan <acqDevId> <userId> <fingerIndex -5..-1|1..5> [result]". It reports the HTTP status of each POST.
+// "scan <acqDevId> <userId or -> <fingerIndex -5..-1|1..5> [result]". It reports the HTTP status of each POST.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -22,7 +22,7 @@ namespace Devices
             var body = new JsonObject
             {
                 ["type"] = 10, ["result"] = result, ["time"] = DateTime.Now.ToString("s"), ["ctlDevId"] = "ctl1", ["acqDevId"] = acqDevId,
-                ["params"] = new JsonObject { ["userId"] = userId, ["fingerIndex"] = fingerIndex }
+                ["params"] = new JsonObject { ["userId"] = userId == "-" || userId == "" ? null : userId, ["fingerIndex"] = fingerIndex }
             }.ToJsonString();
             var post = new HttpRequestMessage(HttpMethod.Post, "http://127.0.0.1:" + Port + "/cws/callerioX") { Content = new StringContent(body, Encoding.UTF8, "application/json") };
             if (Token.Length > 0) post.Headers.TryAddWithoutValidation("Authorization", "Bearer " + Token);
