@@ -20,7 +20,7 @@ namespace mellaZa {
 		CFunList _doorFunctions;
 		public CFun CurFun { get; private set; }
 		protected bool hasInit;
-		public int FailCount;
+		int FailCount;
 
 		/// <summary>Panel finger button n (1..10) toggles finger bit UI2Finger[n-1]: buttons go in
 		/// left/right pairs from the thumbs out; Finger2UI is the inverse.</summary>
