@@ -277,6 +277,16 @@ namespace SimplHost
             var candidates = type.GetMethods(flags).Where(mi => mi.Name == member && (mi.GetParameters().Length == args.Count
                     || mi.GetParameters().Length == args.Count + 1 && mi.GetParameters().Last().IsDefined(typeof(ParamArrayAttribute), false)))
                 .Select(mi => new { mi, a = Convert(mi.GetParameters(), args) }).Where(x => x.a != null).ToList();
+            if (candidates.Count == 0 && obj != null)
+            {
+                // an extension method of the object's type, as the code calls it
+                var withObj = new List<string> { target }.Concat(args).ToList();
+                candidates = AllTypes().Where(t => t.IsSealed && t.IsAbstract && t.IsDefined(typeof(System.Runtime.CompilerServices.ExtensionAttribute), false))
+                    .SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static))
+                    .Where(mi => mi.Name == member && !mi.IsGenericMethodDefinition && mi.GetParameters().Length == withObj.Count && mi.GetParameters()[0].ParameterType.IsInstanceOfType(obj))
+                    .Select(mi => new { mi, a = Convert(mi.GetParameters().Skip(1).ToArray(), args) }).Where(x => x.a != null)
+                    .Select(x => new { x.mi, a = new[] { obj }.Concat(x.a).ToArray() }).ToList();
+            }
             if (candidates.Count == 0) throw new ArgumentException(type.Name + " has no method " + member + " taking " + args.Count + " arguments like these");
             var c = candidates[0];
             var result = c.mi.Invoke(c.mi.IsStatic ? null : obj, c.a);
@@ -357,6 +367,7 @@ namespace SimplHost
             bool quoted = text.Length >= 2 && text[0] == '"' && text[text.Length - 1] == '"';
             var s = quoted ? Unescape(text.Substring(1, text.Length - 2)) : text;
             if (t.IsByRef) t = t.GetElementType();
+            if (text == "null" && !t.IsValueType) return null;
             if (t == typeof(string)) return s;
             if (t == typeof(SimplSharpString)) return new SimplSharpString(s);
             if (t == typeof(object)) return s;
