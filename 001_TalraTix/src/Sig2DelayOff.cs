@@ -52,7 +52,7 @@ namespace TalraTix
 				if (EnableTimer || v != 0)
 				{
 					base.SetVal(v, null, o.callSetValBind, o.callOnSigChanged);
-					Load.DoCmd(v == 0 ? "OFF" : "ON");
+					Load.DoCmd(v == 0 ? "OFF 1" : "ON 1");
 				}
 			}
 			else
@@ -68,7 +68,7 @@ namespace TalraTix
 							return;
 						CancelTimer();
 						base.SetVal(0, null, o1.callSetValBind, o1.callOnSigChanged);
-						Load.DoCmd("OFF");
+						Load.DoCmd("OFF 1");
 					}, ""));
 				}
 			}
