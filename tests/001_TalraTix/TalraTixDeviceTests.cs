@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Crestron.SimplSharp;
+using SimplHost;
+using TalraTix;
+using Xunit;
+
+namespace Tests.TalraTix001
+{
+    /// <summary>What the application builds on 001: devices by model, climate stages, schedules, SIMPL+ queues.</summary>
+    public class TalraTixDeviceTests
+    {
+        [Fact]
+        public void DevicesAreBuiltByModelTakeCommandsAndAreListedOffline()
+        {
+            var printed = new List<string>();
+            var prev = CrestronConsole.Output;
+            CrestronConsole.Output = s => { prev(s); lock (printed) printed.Add(s); };
+            try
+            {
+                var host = new Host(null);
+                host.Execute("new eng Engine_");
+                host.Execute("Device2.CreateDevice(dim1, Hall, DIN-1DIMU4, Cresnet, 3, null) -> dim1");
+                host.Execute("Device2.CreateDevice(sw1, Relays, DIN-8SW8, Cresnet, 4, null) -> sw1");
+                host.Execute("Device2.CreateDevice(io1, IO, DIN-IO8, Cresnet, 5, null) -> io1");
+                host.Execute("Device2.CreateDevice(kp1, Keypad, CLWI-KPLCN, Cresnet, 6, null) -> kp1");
+                host.Execute("Device2.CreateDevice(th1, Stat, HZ-THSTAT, Cresnet, 7, null) -> th1");
+                var dim = (Din1DimU4_)host["dim1"]; var sw = (Din8Sw8i_)host["sw1"]; var kp = (ClwiKplcn_)host["kp1"]; var th = (HzThstat_)host["th1"];
+                Assert.NotNull(host["io1"]);
+
+                dim.L[0].DoCmd("SET 50");
+                Assert.Equal(50, ((IDim2)dim.L[0]).UI.Val);
+                Assert.InRange(dim.L[0].Val, 1, 65534);
+                sw.L[2].DoCmd("ON 1");
+                Assert.Equal(65535, sw.L[2].Val);
+                kp.FB[0].DoCmd("TOG 1");
+                Assert.Equal(65535, kp.FB[0].Val);
+                th.HeatSetpoint.FB.SetVal(215);
+                Assert.Equal(215, th.Signals["HeatSetpoint_fb"].Val);
+
+                var eng = (Engine_)host["eng"];
+                eng.AddOffline(new Device2[] { dim, sw });
+                sw.Online.SetVal(1);
+                host.Execute("pro offline");
+                lock (printed) Assert.Contains("1 Offline Devices:", printed);
+                lock (printed) Assert.Contains("dim1", printed);
+            }
+            finally { CrestronConsole.Output = prev; }
+        }
+
+        [Fact]
+        public void ClimateDemandStagesTheRelays()
+        {
+            var logic = new ClimaLogic_(floorHeat: true, stages: 2);
+            var power = new Sig2D("power"); var st1 = new Sig2D("st1"); var st2 = new Sig2D("st2");
+            var relays = new RelaysDT(power, st1, st2);
+            logic.ODemand.Changed += d => relays.SetStage(d);
+            logic.OSetSpaceSystemMode(ClimaLogic_.MODE_HEAT);
+            logic.OSetSetpoint(215);
+            logic.OSetCurTemp(209);
+            Assert.Equal(1, logic.ODemand.Val);
+            logic.OSetCurTemp(199);
+            Assert.Equal(2, logic.ODemand.Val);
+            logic.OSetCurTemp(189);
+            Assert.Equal(3, logic.ODemand.Val);
+            Assert.Equal(new[] { 65535, 65535, 65535 }, new[] { power.Val, st1.Val, st2.Val });
+            logic.OSetCurTemp(222);
+            Assert.Equal(0, logic.ODemand.Val);
+            Assert.Equal(0, power.Val);
+            logic.OSetSpaceSystemMode(ClimaLogic_.MODE_COOL);
+            Assert.Equal(2, logic.ODemand.Val);
+            Assert.Equal(new[] { 65535, 65535, 0 }, new[] { power.Val, st1.Val, st2.Val });
+        }
+
+        [Theory]
+        [InlineData(80000, 170000, 120000, true)]
+        [InlineData(80000, 170000, 180000, false)]
+        [InlineData(230000, 60000, 10000, true)]
+        [InlineData(230000, 60000, 120000, false)]
+        public void SchedulerWindowsAnswerAlsoOvernight(int from, int to, int now, bool on)
+        {
+            var ev = new Scheduler_().Add(from, to);
+            var alarms = new List<bool>();
+            ev.Alarm += (s, v) => alarms.Add(v);
+            Assert.Equal(on, ev.CheckEvent(now, out _));
+            Assert.Equal(on ? new[] { true } : new bool[0], alarms);
+        }
+
+        [Fact]
+        public void SimplPlusDrainsTheSignalQueue()
+        {
+            var sp = new SPConsumer_("room");
+            var calls = 0;
+            sp.SigsChanged = () => Interlocked.Increment(ref calls);
+            var a = new Sig2A("lvl", 0, 5); var s = new Sig2S("txt", 0, 7);
+            a.SetVal(300); s.SetVal("hi");
+            sp.OnSigChanged(a); sp.OnSigChanged(s, callSigsChanged: false);
+            var g = sp.GetNext();
+            Assert.Equal((1u << 28) | (5u << 16) | 300u, g);
+            Assert.Equal(300u, sp.GetNextU32());
+            g = sp.GetNext();
+            Assert.Equal(2u, (g >> 28) & 3);
+            Assert.Equal("hi", sp.GetNextS());
+            Assert.Equal(0u, sp.GetNext());
+            SpinWait.SpinUntil(() => calls == 1, 2000);
+            Assert.Equal(1, calls);
+        }
+    }
+}
