@@ -108,3 +108,30 @@ namespace Tests.TalraTix001
         }
     }
 }
+
+namespace Tests.TalraTix001
+{
+    public class TalraTixAvTests
+    {
+        [Fact]
+        public void CameraDoorAndKnxStringsAreBuilt()
+        {
+            var cam = new Visca4_cl { ViscaID = 2 };
+            var sent = new List<string>();
+            cam.TX_cb = (i, s) => { lock (sent) sent.Add(s.ToString()); };
+            Assert.Equal("\x82\x01\x04\x3F\x02\x03\xFF", cam.GetCamRecall(3));
+            cam.IsViscaIP = 1;
+            cam.QPTZ();
+            Assert.True(SpinWait.SpinUntil(() => { lock (sent) return sent.Count == 1; }, 2000));
+            Assert.Equal("\x01\x10\x00\x05\x00\x00\x00\x02\x82\x09\x06\x12\xFF", sent[0]);
+            cam.Visca_RX("\x01\x11\x00\x0A\x00\x00\x00\x02\xA0\x01\x02\x03\x04\x00\x00\x0F\x0F\xFF");
+            Assert.Equal((0x1234, 0x00FF), (cam.PanPos, cam.TiltPos));
+
+            Assert.Equal("rtsp://admin:pw@127.0.0.1:554/h264_stream", new Door2N_("d1", "Door", "127.0.0.1", "admin", "pw", true).Rtsp);
+            Assert.Null(new Door2N_("d2", "Door", "127.0.0.1", "a@b", "pw", false).Rtsp);
+
+            var k = new KNX_.Dat_(2, 7, "DPST-5-1", "1/2/3", true);
+            Assert.Equal((KNX_.KType_e.k1Byte, "K1/2/3", "G2K007_fb"), (k.KType, k.Key, k.KSig.ID));
+        }
+    }
+}
