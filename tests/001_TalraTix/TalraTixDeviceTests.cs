@@ -135,3 +135,24 @@ namespace Tests.TalraTix001
         }
     }
 }
+
+namespace Tests.TalraTix001
+{
+    public class TalraTixNaxTests
+    {
+        [Fact]
+        public void NaxZoneRoutesAnInputAFollowingZoneAndItsVolume()
+        {
+            var nax = (DmNax8Zsa_)Device2.CreateDevice("nax1", "Audio", "DM-NAX-8ZSA", RegisterType_e.Cresnet, 9, null);
+            var z1 = nax.Zones[0]; var z2 = nax.Zones[1];
+            z2.SetRouting(z1);
+            z1.SetRouting(nax.Inputs[2], null);
+            Assert.Equal(3, z1.Routing.FB.Val);
+            Assert.True(SpinWait.SpinUntil(() => z2.Routing.FB.Val == 3, 3000));
+            z1.SetVol(40);
+            Assert.Equal(40, z1.Volume.UI.Val);
+            z1.ZoneOff();
+            Assert.Equal(0, z1.Routing.FB.Val);
+        }
+    }
+}
