@@ -156,3 +156,41 @@ namespace Tests.TalraTix001
         }
     }
 }
+
+namespace Tests.TalraTix001
+{
+    public class TalraTixPanelTests
+    {
+        public class Panel : TPBase
+        {
+            [SigAttr(10)] public Sig2D Welcome;
+            [SigAttr(11)] public Sig2DI Btn;
+            [SigAttr(5)] public Sig2S Title;
+            public readonly SO_DAS List;
+            public Panel() : base("[TP01]", "Panel", Types.TSW770, 3) { List = new SO_DAS(this, 1, 4, 'D'); }
+            protected override ISig2 Page_Welcome_go => Welcome;
+            public override void BindCompleted() => BindCompleted0();
+            protected override KeyValuePair<int, System.Reflection.FieldInfo>[] SigFields => IDAS_e.GetSigFields(this);
+        }
+
+        [Fact]
+        public void PanelJoinsItsSignalsAndListsItems()
+        {
+            var p = new Panel();
+            Assert.Contains(p.Welcome, p.Sigs_I[0]);
+            Assert.Contains(p.Title, p.Sigs_I[2]);
+            Assert.Same(p.Btn, p.Sigs_O[0][11]);
+            Assert.Equal(11u, p.Btn.Num);
+
+            SO_DAS.Item_ clicked = null;
+            p.List.ItemClicked += i => clicked = i;
+            p.List.SetItems(new[] { "a", "b", "c", "d", "e" }, (o, item) => item.S.SetVal(o));
+            Assert.Equal(4, p.List.SetNoOfItems.Val);
+            Assert.Equal("b", p.List.Items[1].S.ValS);
+            p.List.SetFb(2);
+            Assert.Equal(4UL, p.List.FbM);
+            p.List.Clicked.SetVal(2);
+            Assert.True(SpinWait.SpinUntil(() => clicked == p.List.Items[1], 2000));
+        }
+    }
+}
