@@ -1,5 +1,7 @@
-// Stand-in for Crestron.SimplSharp.CrestronEthernetHelper: IP and MAC of this machine's first running
-// non-loopback adapter (System.Net.NetworkInformation).
+// Stand-in for Crestron.SimplSharp.CrestronEthernetHelper: this machine's Ethernet parameters, from its first running
+// non-loopback adapter (System.Net.NetworkInformation); the MAC is the setting CRESTRON_MAC, else that adapter's,
+// as "xx:xx:xx:xx:xx:xx": never made up.
+using System;
 using System.Linq;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
@@ -17,8 +19,8 @@ namespace Crestron.SimplSharp
         static NetworkInterface Adapter()
         {
             var all = NetworkInterface.GetAllNetworkInterfaces();
-            return all.FirstOrDefault(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback)
-                ?? all.FirstOrDefault();
+            return all.FirstOrDefault(n => n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback
+                                           && n.GetPhysicalAddress().GetAddressBytes().Length == 6) ?? all.FirstOrDefault();
         }
 
         public static string GetEthernetParameter(ETHERNET_PARAMETER_TO_GET parameter, short adapterId)
@@ -27,8 +29,10 @@ namespace Crestron.SimplSharp
             switch (parameter)
             {
                 case ETHERNET_PARAMETER_TO_GET.GET_MAC_ADDRESS:
+                    var mac = Environment.GetEnvironmentVariable("CRESTRON_MAC");
+                    if (!string.IsNullOrEmpty(mac)) return mac;
                     var b = nic?.GetPhysicalAddress().GetAddressBytes() ?? new byte[0];
-                    return string.Join(".", b.Select(x => x.ToString("x2")));
+                    return string.Join(":", b.Select(x => x.ToString("x2")));
                 case ETHERNET_PARAMETER_TO_GET.GET_HOSTNAME:
                     return System.Net.Dns.GetHostName();
                 default:

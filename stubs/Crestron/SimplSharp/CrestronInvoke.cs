@@ -1,4 +1,5 @@
-// Stand-in for Crestron.SimplSharp.CrestronInvoke (run a callback on a processor thread), handed on to the .NET thread pool.
+// Stand-in for Crestron.SimplSharp.CrestronInvoke: runs a function on a thread of its own (it may block, e.g. an
+// event stream reader).
 using System.Threading;
 
 namespace Crestron.SimplSharp
@@ -7,7 +8,15 @@ namespace Crestron.SimplSharp
 
     public static class CrestronInvoke
     {
-        public static void BeginInvoke(CrestronSharpHelperDelegate callback, object userObj) { ThreadPool.QueueUserWorkItem(o => callback(o), userObj); }
         public static void BeginInvoke(CrestronSharpHelperDelegate callback) { BeginInvoke(callback, null); }
+
+        public static void BeginInvoke(CrestronSharpHelperDelegate callback, object userObj)
+        {
+            new Thread(() =>
+            {
+                try { callback(userObj); }
+                catch (System.Exception e) { ErrorLog.Exception("CrestronInvoke", e); }
+            }) { IsBackground = true }.Start();
+        }
     }
 }

@@ -3,6 +3,6 @@ namespace Crestron.SimplSharp.CrestronIO
 {
     public class BinaryWriter : System.IO.BinaryWriter
     {
-        public BinaryWriter(FileStream stream) : base(stream) { }
+        public BinaryWriter(System.IO.Stream stream) : base(stream) { }
     }
 }

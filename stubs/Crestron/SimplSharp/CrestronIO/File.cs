@@ -1,6 +1,4 @@
 // Stand-in for Crestron.SimplSharp.CrestronIO.File, handed on to System.IO.File.
-using System.IO;
-
 namespace Crestron.SimplSharp.CrestronIO
 {
     public static class File
