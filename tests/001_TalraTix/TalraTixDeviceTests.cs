@@ -194,3 +194,28 @@ namespace Tests.TalraTix001
         }
     }
 }
+
+namespace Tests.TalraTix001
+{
+    public class TalraTixSceneTests
+    {
+        [Fact]
+        public void SceneSwitchesItsLoadGroupsAndTheFanGoesOffLater()
+        {
+            var light = new Sig2D("light"); var fan = new Sig2D("fan"); var night = new Sig2D("night");
+            var fanDelay = new Sig2DelayOff("fanDelay", fan, TimeSpan.FromMilliseconds(400));
+            var scene = new Scene_("bath", "Bath", false, null);
+            scene.DoAddLoad(light, Scene_.loadType_e.On_Off, false);
+            scene.DoAddLoad(fanDelay, Scene_.loadType_e.On_Off, false);
+            scene.DoAddLoad(night, Scene_.loadType_e.Off_NA, false);
+            scene.SetFanDelayOffScene();
+            night.SetVal(65535);
+
+            scene.DoCmd("TOG 1");
+            Assert.Equal((65535, 65535, 0), (light.Val, fan.Val, night.Val));
+            scene.DoCmd("TOG 1");
+            Assert.Equal((0, 65535), (light.Val, fan.Val));
+            Assert.True(SpinWait.SpinUntil(() => fan.Val == 0, 3000));
+        }
+    }
+}
