@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Crestron.SimplSharp;
 using SimplHost;
@@ -105,6 +106,12 @@ namespace Tests.TalraTix001
             Assert.Equal(0u, sp.GetNext());
             SpinWait.SpinUntil(() => calls == 1, 2000);
             Assert.Equal(1, calls);
+
+            var rx = new RXSigs_(4, 2, 2);
+            rx.SetA(2, 77); rx.SetD(3, 1); rx.SetS(1, "x");
+            Assert.Equal(0u, rx.GetA(2));
+            while (rx.GetNext() != 0) { }
+            Assert.Equal((77, 1, "x"), (rx.GetA(2), rx.GetD(3), rx.GetS(1)));
         }
     }
 }
@@ -129,6 +136,15 @@ namespace Tests.TalraTix001
 
             Assert.Equal("rtsp://admin:pw@127.0.0.1:554/h264_stream", new Door2N_("d1", "Door", "127.0.0.1", "admin", "pw", true).Rtsp);
             Assert.Null(new Door2N_("d2", "Door", "127.0.0.1", "a@b", "pw", false).Rtsp);
+
+            var denon = new DenonVol_cl { PaceMS = 0 };
+            denon.Init(100, 100);
+            denon.Vol.UI2Dev.MaxDev = 980;
+            Assert.True(denon.GetTX(0) < 0);
+            denon.NextPace = DateTime.MinValue;
+            var dev = denon.GetTX(50);
+            Assert.InRange(dev, (short)1, (short)999);
+            Assert.Equal(50, denon.GetRX((ushort)dev));
 
             var k = new KNX_.Dat_(2, 7, "DPST-5-1", "1/2/3", true);
             Assert.Equal((KNX_.KType_e.k1Byte, "K1/2/3", "G2K007_fb"), (k.KType, k.Key, k.KSig.ID));
@@ -191,6 +207,11 @@ namespace Tests.TalraTix001
             Assert.Equal(4UL, p.List.FbM);
             p.List.Clicked.SetVal(2);
             Assert.True(SpinWait.SpinUntil(() => clicked == p.List.Items[1], 2000));
+
+            var sgd = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(sgd, new[] { "ObjTp=Symbol", "Hint=Menu(List) ID=7", "SGControlType=Vertical List", "]",
+                "ObjTp=Symbol", "Hint=Keys(Pad) ID=3", "SGControlType=Keypad", "]" });
+            Assert.Equal(new[] { "Keys[3] Keypad", "Menu[7] Vertical List" }, Smart_sgd.GetSmartObjects(sgd).Select(o => o.ToString()));
         }
     }
 }
