@@ -240,3 +240,41 @@ namespace Tests.TalraTix001
         }
     }
 }
+
+namespace Tests.TalraTix001
+{
+    public class TalraTixClimaTests
+    {
+        [Fact]
+        public void ClimateScreenFollowsTheThermostatAndSetsItsSetpoints()
+        {
+            var th = (HzThstat_)Device2.CreateDevice("th9", "Stat", "HZ-THSTAT", RegisterType_e.Cresnet, 9, null);
+            var cl = new Clima_("room9");
+            th.BindClima(cl);
+            cl.Refresh();
+            th.RegulationTemp_FB.SetVal(215);
+            Assert.True(SpinWait.SpinUntil(() => cl.RegulationTemp_FBC10.Val == 215, 2000));
+            cl.SetpointC10.FB.SetVal(220);
+            Assert.Equal((220, 220, 220), (th.Auto1ptSetpoint.FB.Val, th.CoolSetpoint.FB.Val, th.HeatSetpoint.FB.Val));
+            th.SpaceSystemMode.SetVal((int)ClimaUI_.SpaceSystemMode_e.Heat);
+            th.HeatSetpoint.SetVal(205);
+            Assert.True(SpinWait.SpinUntil(() => cl.SetpointC10.Val == 205, 2000));
+        }
+    }
+
+    public class TalraTixTriDeviceTests
+    {
+        public class Sw8 : SW8I_ { public Sw8(string id) : base(id) { } }
+
+        [Fact]
+        public void SimplPlusWrapperJoinsItsDeviceByKey()
+        {
+            var dev = new Sw8("K7");
+            var sp = new TriDeviceSP0 { Prefix = "SW8I", ID = "K7]" };
+            sp.Init();
+            sp.InitFinished();
+            Assert.True(dev.IsOnline.Value);
+            Assert.Equal(8, dev.Loads.Count);
+        }
+    }
+}
