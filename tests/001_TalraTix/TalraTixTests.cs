@@ -79,6 +79,16 @@ namespace Tests.TalraTix001
             lp.DoPress(1);
             Assert.True(Until(() => lp.LongPress.Val == 1));
 
+            AMThread jobs = null;
+            var order = new List<string>();
+            jobs = new AMThread("jobs", () => jobs.WaitQueues(ms: 50), 2);
+            jobs.Enqueue(() => { lock (order) order.Add("low"); }, "low", 1);
+            jobs.Enqueue(() => { lock (order) order.Add("high"); }, "high", 0);
+            Assert.True(jobs.TryStart());
+            Assert.True(Until(() => { lock (order) return order.Count == 2; }));
+            Assert.Equal(new[] { "high", "low" }, order);
+            jobs.Stop();
+
             var calls = new List<DateTime>();
             var pacer = new Pacer_((s, c) => { lock (calls) calls.Add(DateTime.UtcNow); }) { Pace = TimeSpan.FromMilliseconds(300) };
             pacer.DoPace(); pacer.DoPace();
