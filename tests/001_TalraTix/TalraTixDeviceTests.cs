@@ -237,6 +237,20 @@ namespace Tests.TalraTix001
             scene.DoCmd("TOG 1");
             Assert.Equal((0, 65535), (light.Val, fan.Val));
             Assert.True(SpinWait.SpinUntil(() => fan.Val == 0, 3000));
+
+            var up = (GlsOirlcl_)Device2.CreateDevice("occ1", "Up", "GLS-OIRLCL", RegisterType_e.Cresnet, 11, null);
+            var down = (GlsOirlcl_)Device2.CreateDevice("occ2", "Down", "GLS-OIRLCL", RegisterType_e.Cresnet, 12, null);
+            var l1 = new Sig2D("l1"); var l2 = new Sig2D("l2"); var l3 = new Sig2D("l3");
+            var stairs = new Stairs_();
+            stairs.AddSensor(up, "up", new ISig2[] { l1, l2 });
+            stairs.AddSensor(down, "down", new ISig2[] { l2, l3 });
+            stairs.FinalizeLoads();
+            up.Raw_Occupancy.SetVal(1);
+            Assert.True(SpinWait.SpinUntil(() => l1.Val != 0 && l2.Val != 0, 2000));
+            Assert.Equal(0, l3.Val);
+            up.Raw_Occupancy.SetVal(0); down.Raw_Occupancy.SetVal(1);
+            Assert.True(SpinWait.SpinUntil(() => l1.Val == 0 && l3.Val != 0, 2000));
+            Assert.NotEqual(0, l2.Val);
         }
     }
 }
