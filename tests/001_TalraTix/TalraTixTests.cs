@@ -82,9 +82,11 @@ namespace Tests.TalraTix001
             AMThread jobs = null;
             var order = new List<string>();
             jobs = new AMThread("jobs", () => jobs.WaitQueues(ms: 50), 2);
-            jobs.Enqueue(() => { lock (order) order.Add("low"); }, "low", 1);
-            jobs.Enqueue(() => { lock (order) order.Add("high"); }, "high", 0);
-            Assert.True(jobs.TryStart());
+            jobs.loop_sync.DoCatch(() =>
+            {
+                jobs.Enqueue(() => { lock (order) order.Add("low"); }, "low", 1);
+                jobs.Enqueue(() => { lock (order) order.Add("high"); }, "high", 0);
+            });
             Assert.True(Until(() => { lock (order) return order.Count == 2; }));
             Assert.Equal(new[] { "high", "low" }, order);
             jobs.Stop();
