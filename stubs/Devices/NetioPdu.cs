@@ -83,7 +83,7 @@ namespace Devices
                     case 0: case 1: outlet.State = action; break;
                     case 2: case 3: // short off / short on: back to the other state after Delay
                         outlet.State = action == 2 ? 0 : 1;
-                        new Timer(_ => { lock (Outlets) outlet.State = action == 2 ? 1 : 0; }, null, outlet.Delay, Timeout.Infinite);
+                        System.Threading.Tasks.Task.Delay(outlet.Delay).ContinueWith(_ => { lock (Outlets) outlet.State = action == 2 ? 1 : 0; });
                         break;
                     case 4: outlet.State ^= 1; break;
                 }
