@@ -12,7 +12,7 @@ namespace Crestron.SimplSharp
 
     public static class CrestronEthernetHelper
     {
-        public enum ETHERNET_PARAMETER_TO_GET { GET_CURRENT_IP_ADDRESS = 0, GET_MAC_ADDRESS = 2, GET_HOSTNAME = 5 }
+        public enum ETHERNET_PARAMETER_TO_GET { GET_CURRENT_IP_ADDRESS = 0, GET_MAC_ADDRESS = 2, GET_HOSTNAME = 5, GET_DOMAIN_NAME = 6 }
 
         public static short GetAdapterdIdForSpecifiedAdapterType(EthernetAdapterType type) { return (short)(type == EthernetAdapterType.EthernetCSAdapter ? 1 : 0); }
 
@@ -35,6 +35,8 @@ namespace Crestron.SimplSharp
                     return string.Join(":", b.Select(x => x.ToString("x2")));
                 case ETHERNET_PARAMETER_TO_GET.GET_HOSTNAME:
                     return System.Net.Dns.GetHostName();
+                case ETHERNET_PARAMETER_TO_GET.GET_DOMAIN_NAME:
+                    return IPGlobalProperties.GetIPGlobalProperties().DomainName;
                 default:
                     var ip = nic?.GetIPProperties().UnicastAddresses.FirstOrDefault(a => a.Address.AddressFamily == AddressFamily.InterNetwork);
                     return ip == null ? "0.0.0.0" : ip.Address.ToString();

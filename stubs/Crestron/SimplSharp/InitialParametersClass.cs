@@ -10,6 +10,7 @@ namespace Crestron.SimplSharp
         public static string FirmwareVersion { get; set; } = "2.8000.0";
         public static string ProgramIDTag { get; set; } = "SimplHost";
         public static uint NumberOfExternalEthernetInterfaces { get; set; } = 0;
+        public static uint NumberOfEthernetInterfaces { get; set; } = 1;
         public static bool IsShowExtraDevEnabled { get; set; } = false;
 
         public static bool IsPlatformLinuxCS() { return true; }

@@ -9,6 +9,7 @@ namespace Crestron.SimplSharp.CrestronIO
     {
         public static bool Exists(string path) { return System.IO.Directory.Exists(path); }
         public static void Create(string path) { System.IO.Directory.CreateDirectory(path); }
+        public static void CreateDirectory(string path) { System.IO.Directory.CreateDirectory(path); }
         public static string GetApplicationDirectory() { return Folder("CRESTRON_APP_DIR"); }
         public static string GetApplicationRootDirectory() { return Folder(Environment.GetEnvironmentVariable("CRESTRON_APP_ROOT") != null ? "CRESTRON_APP_ROOT" : "CRESTRON_APP_DIR"); }
 
