@@ -38,7 +38,7 @@ namespace Dgi_VisionarySolutionsDecoderDriver
 
         public VisionarySolutionsDecoderDriver(IDorrorelCommunication communication)
         {
-            _protocol = new VisionaryProtocol(communication);
+            _protocol = new VisionaryProtocol(communication) { PollSections = new[] { "stream", "video", "videotiming", "videowall" } };
             _protocol.SectionReceived += OnSection;
         }
 

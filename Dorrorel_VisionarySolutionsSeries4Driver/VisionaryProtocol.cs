@@ -31,6 +31,8 @@ namespace Dorrorel_VisionarySolutionsSeries4Driver
 
         public ILogger ClassLogger { get; set; } = Log.Logger;
         public TimeSpan PollInterval { get; set; } = TimeSpan.FromSeconds(10);
+        /// <summary>The sections a poll asks for (all by default).</summary>
+        public string[] PollSections { get; set; } = Sections;
 
         /// <summary>A section's state as the device reported it (section name, key/value pairs).</summary>
         public event Action<string, IDictionary<string, string>> SectionReceived;
@@ -59,7 +61,7 @@ namespace Dorrorel_VisionarySolutionsSeries4Driver
 
         public void Poll()
         {
-            foreach (var section in Sections) Send("get " + section);
+            foreach (var section in PollSections) Send("get " + section);
         }
 
         public void Set(string section, string key, object value)
