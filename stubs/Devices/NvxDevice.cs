@@ -1,0 +1,173 @@
+// Stand-in for a DM-NVX encoder/decoder's web API as 024 uses it (HTTPS, self-signed certificate, JSON under
+// "Device"): POST /userlogin.html (login=<user>&&passwd=<password>; 403 when wrong) opens a session (cookie userid,
+// header CREST-XSRF-TOKEN), GET /logout ends it; with a session: GET /Device/DeviceInfo, DeviceSpecific,
+// DeviceCapabilities, EdidMgmnt, AudioVideoInputOutput/GlobalConfig and .../Inputs; POST .../GlobalConfig
+// {GlobalEdid, GlobalEdidType} (all inputs follow it) and .../Inputs [..., {Ports:[..., {Edid:{Name, Type}}]}].
+// It keeps the EDID tables and each input's current EDID. Console: "edid <name>" adds a custom EDID.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace Devices
+{
+    public class NvxDevice : DeviceStandIn
+    {
+        public string User = "admin", Password = "secret", Name = "NVX-STANDIN", Mode = "Transmitter";
+        public string GlobalEdid = "DM Default", GlobalEdidType = "System";
+        public readonly Dictionary<string, List<string>> Tables = new Dictionary<string, List<string>>
+        {
+            ["System"] = new List<string> { "DM Default", "4K60 HDR", "1080p Stereo" },
+            ["Copy"] = new List<string> { "Copy of Display" },
+            ["Custom"] = new List<string>()
+        };
+        /// <summary>The current EDID of each input's (single) port.</summary>
+        public readonly string[] InputEdid = { "DM Default", "DM Default" };
+        readonly HashSet<string> _sessions = new HashSet<string>();
+        TcpListener _listener;
+        X509Certificate2 _certificate;
+
+        public override void Start(int port)
+        {
+            using (var rsa = RSA.Create(2048))
+            {
+                var request = new CertificateRequest("CN=127.0.0.1", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                using (var cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1)))
+                    _certificate = X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null);
+            }
+            _listener = new TcpListener(IPAddress.Loopback, port);
+            _listener.Start();
+            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
+            new Thread(() =>
+            {
+                try { while (true) { var c = _listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+        }
+
+        public override void Dispose() { _listener?.Stop(); }
+
+        void Serve(TcpClient client)
+        {
+            try
+            {
+                using var ssl = new SslStream(client.GetStream());
+                ssl.AuthenticateAsServer(_certificate);
+                var head = new StringBuilder();
+                int b;
+                while (!head.ToString().EndsWith("\r\n\r\n") && (b = ssl.ReadByte()) >= 0) head.Append((char)b);
+                var lines = head.ToString().Split("\r\n");
+                var first = lines[0].Split(' ');
+                var headers = lines.Skip(1).Where(l => l.Contains(':'))
+                    .ToDictionary(l => l.Substring(0, l.IndexOf(':')).Trim().ToLowerInvariant(), l => l.Substring(l.IndexOf(':') + 1).Trim());
+                var body = new byte[headers.TryGetValue("content-length", out var len) ? int.Parse(len) : 0];
+                for (int got = 0, n; got < body.Length && (n = ssl.Read(body, got, body.Length - got)) > 0; got += n) { }
+                var text = Encoding.UTF8.GetString(body);
+                Report("<< " + first[0] + " " + first[1] + (text.Length > 0 ? " " + text : ""));
+                headers.TryGetValue("cookie", out var cookie);
+                var session = (cookie ?? "").Split(';').Select(c => c.Trim()).FirstOrDefault(c => c.StartsWith("userid="))?.Substring(7);
+                int code = 200;
+                string answer, extra = "";
+                lock (_sessions) answer = Route(first[0], first[1], text, session, ref code, ref extra);
+                Report(">> " + code + " " + answer);
+                var bytes = Encoding.UTF8.GetBytes(answer);
+                var reply = Encoding.ASCII.GetBytes($"HTTP/1.1 {code} {(code == 200 ? "OK" : "Error")}\r\nContent-Type: application/json\r\nContent-Length: {bytes.Length}\r\n{extra}Connection: close\r\n\r\n");
+                ssl.Write(reply);
+                ssl.Write(bytes);
+                ssl.Flush();
+            }
+            catch (Exception e) { Report("connection: " + e.Message); }
+            client.Close();
+        }
+
+        string Route(string method, string path, string body, string session, ref int code, ref string extra)
+        {
+            if (path == "/userlogin.html")
+            {
+                if (method == "GET") return "";
+                var form = body.Split("&&").Select(p => p.Split('=', 2)).Where(p => p.Length == 2).ToDictionary(p => p[0], p => Uri.UnescapeDataString(p[1]));
+                if (!form.TryGetValue("login", out var u) || !form.TryGetValue("passwd", out var p) || u != User || p != Password) { code = 403; return "{\"error\":\"login failed\"}"; }
+                var id = Guid.NewGuid().ToString("N");
+                _sessions.Add(id);
+                extra = $"Set-Cookie: userid={id}; Path=/; Secure\r\nCREST-XSRF-TOKEN: {Guid.NewGuid():N}\r\n";
+                return "";
+            }
+            if (session == null || !_sessions.Contains(session)) { code = 401; return "{\"error\":\"not logged in\"}"; }
+            if (path == "/logout") { _sessions.Remove(session); return ""; }
+            if (method == "POST") return Post(path, JsonNode.Parse(body)?["Device"]);
+            JsonNode value = path switch
+            {
+                "/Device/DeviceInfo" => new JsonObject { ["Name"] = Name, ["Model"] = "DM-NVX-360" },
+                "/Device/DeviceSpecific" => new JsonObject { ["DeviceMode"] = Mode },
+                "/Device/DeviceCapabilities" => new JsonObject { ["PortConfig"] = new JsonObject { ["NumberOfHdmiInputs"] = InputEdid.Length, ["NumberOfDmOutputs"] = 0, ["NumberOfHdmiOutputs"] = 1 } },
+                "/Device/EdidMgmnt" => new JsonObject
+                {
+                    ["CopyEdidList"] = Table("Copy"), ["SystemEdidList"] = Table("System"), ["CustomEdidList"] = Table("Custom")
+                },
+                "/Device/AudioVideoInputOutput/GlobalConfig" => new JsonObject { ["GlobalEdid"] = GlobalEdid, ["GlobalEdidType"] = GlobalEdidType },
+                "/Device/AudioVideoInputOutput/Inputs" => new JsonArray(InputEdid.Select(e => (JsonNode)new JsonObject
+                {
+                    ["Ports"] = new JsonArray(new JsonObject { ["Edid"] = new JsonObject { ["CurrentEdid"] = e } })
+                }).ToArray()),
+                _ => null
+            };
+            if (value == null) { code = 404; return "{\"error\":\"no such path\"}"; }
+            var names = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
+            for (var i = names.Length - 1; i >= 0; i--) value = new JsonObject { [names[i]] = value };
+            return value.ToJsonString();
+        }
+
+        JsonObject Table(string type)
+        {
+            var o = new JsonObject();
+            var list = Tables[type];
+            for (var i = 0; i < list.Count; i++) o["Edid" + (i + 1)] = new JsonObject { ["Name"] = list[i] };
+            return o;
+        }
+
+        string Post(string path, JsonNode device)
+        {
+            string Result(int id, string info) => new JsonObject
+            {
+                ["Actions"] = new JsonArray(new JsonObject { ["Results"] = new JsonArray(new JsonObject { ["Path"] = path, ["StatusId"] = id, ["StatusInfo"] = info }) })
+            }.ToJsonString();
+            bool Known(string name, string type) => name != null && type != null && Tables.TryGetValue(type, out var t) && t.Contains(name);
+            var avio = device?["AudioVideoInputOutput"];
+            if (path == "/Device/AudioVideoInputOutput/GlobalConfig" && avio?["GlobalConfig"] is JsonObject g)
+            {
+                string name = (string)g["GlobalEdid"], type = (string)g["GlobalEdidType"];
+                if (!Known(name, type)) return Result(1, "Unknown EDID");
+                GlobalEdid = name; GlobalEdidType = type;
+                for (var i = 0; i < InputEdid.Length; i++) InputEdid[i] = name;
+                return Result(0, "OK");
+            }
+            if (path == "/Device/AudioVideoInputOutput/Inputs" && avio?["Inputs"] is JsonArray inputs)
+            {
+                for (var i = 0; i < inputs.Count; i++)
+                {
+                    var edid = inputs[i]?["Ports"]?[0]?["Edid"];
+                    if (edid == null) continue;
+                    if (i >= InputEdid.Length) return Result(1, "No such input");
+                    if (!Known((string)edid["Name"], (string)edid["Type"])) return Result(1, "Unknown EDID");
+                    InputEdid[i] = (string)edid["Name"];
+                }
+                return Result(0, "OK");
+            }
+            return Result(1, "Not supported");
+        }
+
+        public override void Command(string line)
+        {
+            if (line.StartsWith("edid ")) lock (_sessions) Tables["Custom"].Add(line.Substring(5));
+            else base.Command(line);
+        }
+    }
+}
