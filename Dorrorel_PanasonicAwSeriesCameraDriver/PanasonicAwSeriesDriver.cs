@@ -75,7 +75,7 @@ namespace Dorrorel_PanasonicAwSeriesCameraDriver
             if (Interlocked.Exchange(ref _polling, 1) == 1) return;
             try
             {
-                foreach (var query in new[] { "#O", "#D1", "#S", "#TAA", "#TAS", "#TAU", "#TAG", "#TAT" })
+                foreach (var query in new[] { "#O", "#D1", "#S", "#TAA", "#TAU", "#TAG", "#TAT" })
                     if (Ptz(query).Result == null) return;
                 Camera("QID").Wait();
             }

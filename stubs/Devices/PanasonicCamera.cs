@@ -52,7 +52,7 @@ namespace Devices
             if (cmd.StartsWith("C") && Number(1)) { Presets.Remove(n); return "c" + cmd.Substring(1); }
             if (cmd.StartsWith("R") && Number(1)) { if (!Presets.Contains(n)) return "eR3"; LastPreset = n; return "s" + cmd.Substring(1); }
             if (cmd.StartsWith("TAA")) { Flag(cmd, "TAA", ref Tracking); if (!Tracking) TrackingStarted = false; return "tAA" + (Tracking ? 1 : 0); }
-            if (cmd.StartsWith("TAS")) { Flag(cmd, "TAS", ref TrackingStarted); TrackingStarted &= Tracking; Lost = false; return "tAS" + (TrackingStarted ? 1 : 0); }
+            if (cmd.StartsWith("TAS")) { if (cmd.Length > 3) Lost = false; Flag(cmd, "TAS", ref TrackingStarted); TrackingStarted &= Tracking; return "tAS" + (TrackingStarted ? 1 : 0); }
             if (cmd.StartsWith("TAU")) { Flag(cmd, "TAU", ref AutoStart); return "tAU" + (AutoStart ? 1 : 0); }
             if (cmd.StartsWith("TAG")) { if (Number(3) && n >= 0 && n <= 2) Angle = n; return "tAG" + Angle; }
             if (cmd == "TAT") return "tAT" + (TrackingStarted ? (Lost ? 0 : 2) : 1);
