@@ -4,6 +4,7 @@ namespace Crestron.SimplSharpPro { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.CrestronThread { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.Diagnostics { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.DeviceSupport { internal static class NamespaceMarker { } }
+namespace Crestron.SimplSharp.Scheduler.Astronomy { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Net.Https { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Ssh { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Ssh.Common { internal static class NamespaceMarker { } }
