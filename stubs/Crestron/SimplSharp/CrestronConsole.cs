@@ -13,19 +13,12 @@ namespace Crestron.SimplSharp
     {
         static readonly Dictionary<string, SimplSharpProConsoleCmdFunction> Commands =
             new Dictionary<string, SimplSharpProConsoleCmdFunction>(StringComparer.OrdinalIgnoreCase);
-        [ThreadStatic] static List<string> _responses;
 
         /// <summary>Host side: where printed text goes (the host's console by default).</summary>
         public static Action<string> Output = s => Console.WriteLine(s);
 
         public static void PrintLine(string message, params object[] args) { Output(args == null || args.Length == 0 ? message : string.Format(message, args)); }
         public static void Print(string message, params object[] args) { PrintLine(message, args); }
-
-        public static void ConsoleCommandResponse(string message, params object[] args)
-        {
-            var text = args == null || args.Length == 0 ? message : string.Format(message, args);
-            if (_responses != null) _responses.Add(text); else Output(text);
-        }
 
         public static bool AddNewConsoleCommand(SimplSharpProConsoleCmdFunction userFunction, string userCmdName, string userCmdHelp, ConsoleAccessLevelEnum accessLevel)
         {
@@ -52,9 +45,8 @@ namespace Crestron.SimplSharp
             var parts = line.Trim().Split(new[] { ' ' }, 2);
             SimplSharpProConsoleCmdFunction f;
             lock (Commands) if (!Commands.TryGetValue(parts[0], out f)) return false;
-            _responses = new List<string>();
-            try { f(parts.Length > 1 ? parts[1] : ""); }
-            finally { response = string.Join(Environment.NewLine, _responses); _responses = null; }
+            f(parts.Length > 1 ? parts[1] : "");
+            response = "";
             return true;
         }
     }

@@ -71,9 +71,7 @@ namespace Crestron.SimplSharp
         public static void Sleep(int ms) { Thread.Sleep(ms); }
         public static void AllowOtherAppsToRun() { Thread.Yield(); }
 
-        /// <summary>Host side: raises the processor's events.</summary>
+        /// <summary>Host side: raises the program-status event.</summary>
         public static void RaiseProgramStatus(eProgramStatusEventType t) { ProgramStatusEventHandler?.Invoke(t); }
-        public static void RaiseSystemEvent(eSystemEventType t) { SystemEventHandler?.Invoke(t); }
-        public static void RaiseEthernetEvent(EthernetEventArgs e) { EthernetEventHandler?.Invoke(e); }
     }
 }

@@ -23,7 +23,7 @@ namespace Crestron.SimplSharp.Net.Http
 
         public HttpClientResponse Dispatch(HttpClientRequest request)
         {
-            return HttpDispatcher.Send(request.Url, request.RequestType, request.ContentStream, request.ContentString,
+            return HttpDispatcher.Send(request.Url, request.RequestType, request.ContentStream,
                 Timeout, TimeoutEnabled, KeepAlive, false, true);
         }
 

@@ -1,5 +1,5 @@
 // Stand-in for Crestron.SimplSharp.Net.Http.HttpClientRequest: URL, method and body (ContentStream from its
-// position, else ContentString) of a request.
+// position) of a request.
 namespace Crestron.SimplSharp.Net.Http
 {
     public class HttpClientRequest
@@ -7,7 +7,6 @@ namespace Crestron.SimplSharp.Net.Http
         public HttpClientRequest() { Url = new UrlParser(); RequestType = RequestType.Get; }
         public UrlParser Url { get; set; }
         public RequestType RequestType { get; set; }
-        public string ContentString { get; set; }
         public CrestronIO.Stream ContentStream { get; set; }
     }
 }

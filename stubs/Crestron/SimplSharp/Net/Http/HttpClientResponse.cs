@@ -1,6 +1,4 @@
 // Stand-in for Crestron.SimplSharp.Net.Http.HttpClientResponse: status code and body of a reply.
-using System.Text;
-
 namespace Crestron.SimplSharp.Net.Http
 {
     public class HttpClientResponse
@@ -8,8 +6,7 @@ namespace Crestron.SimplSharp.Net.Http
         readonly byte[] _body;
         public HttpClientResponse(int code, byte[] body) { Code = code; _body = body ?? new byte[0]; }
         public int Code { get; private set; }
-        public string ContentString { get { return Encoding.UTF8.GetString(_body); } }
-        public byte[] ContentBytes { get { return _body; } }
+        internal byte[] ContentBytes { get { return _body; } }
         public CrestronIO.Stream ContentStream { get { return new CrestronIO.MemoryStream((byte[])_body.Clone()); } }
     }
 }

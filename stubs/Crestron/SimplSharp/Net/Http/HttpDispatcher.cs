@@ -28,7 +28,7 @@ namespace Crestron.SimplSharp.Net.Http
         }
 
         /// <summary>Sends one request; a transport error or time-out throws HttpException.</summary>
-        public static HttpClientResponse Send(UrlParser url, RequestType type, CrestronIO.Stream contentStream, string contentString,
+        public static HttpClientResponse Send(UrlParser url, RequestType type, CrestronIO.Stream contentStream,
             int timeoutSeconds, bool timeoutEnabled, bool keepAlive, bool autoRedirect, bool verifyPeer)
         {
             var handler = new SocketsHttpHandler { AllowAutoRedirect = autoRedirect };
@@ -44,8 +44,6 @@ namespace Crestron.SimplSharp.Net.Http
                     contentStream.CopyTo(body);
                     message.Content = new ByteArrayContent(body.ToArray());
                 }
-                else if (contentString != null)
-                    message.Content = new StringContent(contentString);
                 try
                 {
                     using (var reply = client.Send(message))

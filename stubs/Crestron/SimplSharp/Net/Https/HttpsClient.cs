@@ -24,7 +24,7 @@ namespace Crestron.SimplSharp.Net.Https
 
         public HttpsClientResponse Dispatch(HttpsClientRequest request)
         {
-            var r = HttpDispatcher.Send(request.Url, request.RequestType, request.ContentStream, request.ContentString,
+            var r = HttpDispatcher.Send(request.Url, request.RequestType, request.ContentStream,
                 Timeout, TimeoutEnabled, KeepAlive, AllowAutoRedirect, PeerVerification || HostVerification);
             return new HttpsClientResponse(r.Code, r.ContentBytes);
         }

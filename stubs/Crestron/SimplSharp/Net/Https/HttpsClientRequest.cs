@@ -1,5 +1,5 @@
 // Stand-in for Crestron.SimplSharp.Net.Https.HttpsClientRequest: URL, method and body (ContentStream from its
-// position, else ContentString) of a request.
+// position) of a request.
 using Crestron.SimplSharp.Net.Http;
 
 namespace Crestron.SimplSharp.Net.Https
@@ -9,7 +9,6 @@ namespace Crestron.SimplSharp.Net.Https
         public HttpsClientRequest() { Url = new UrlParser(); RequestType = RequestType.Get; }
         public UrlParser Url { get; set; }
         public RequestType RequestType { get; set; }
-        public string ContentString { get; set; }
         public CrestronIO.Stream ContentStream { get; set; }
     }
 }

@@ -1,6 +1,4 @@
 // Stand-in for Crestron.SimplSharp.Net.Https.HttpsClientResponse: status code and body of a reply.
-using System.Text;
-
 namespace Crestron.SimplSharp.Net.Https
 {
     public class HttpsClientResponse
@@ -8,7 +6,6 @@ namespace Crestron.SimplSharp.Net.Https
         readonly byte[] _body;
         public HttpsClientResponse(int code, byte[] body) { Code = code; _body = body ?? new byte[0]; }
         public int Code { get; private set; }
-        public string ContentString { get { return Encoding.UTF8.GetString(_body); } }
         public CrestronIO.Stream ContentStream { get { return new CrestronIO.MemoryStream((byte[])_body.Clone()); } }
     }
 }
