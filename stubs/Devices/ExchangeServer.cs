@@ -8,14 +8,12 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 using System.Xml.Linq;
 
 namespace Devices
 {
-    public class ExchangeServer : DeviceStandIn
+    public class ExchangeServer : HttpDevice
     {
         static readonly XNamespace Soap = "http://schemas.xmlsoap.org/soap/envelope/";
         static readonly XNamespace T = "http://schemas.microsoft.com/exchange/services/2006/types";
@@ -43,7 +41,6 @@ namespace Devices
         public string PlayOnPhoneDialString = "100", TelephoneAccessFolderEmail = "", TelephoneAccessNumbers = "+1 555 0100";
         public int PinResets;
         int _next;
-        HttpListener _listener;
 
         public ExchangeServer()
         {
@@ -65,42 +62,12 @@ namespace Devices
 
         public string Url(string path) { return "http://127.0.0.1:" + Port + path; }
 
-        public override void Start(int port)
-        {
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start();
-                port = ((IPEndPoint)probe.LocalEndpoint).Port;
-                probe.Stop();
-            }
-            Port = port;
-            _listener = new HttpListener();
-            _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            _listener.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        void Serve()
-        {
-            try
-            {
-                while (true)
-                {
-                    var context = _listener.GetContext();
-                    ThreadPool.QueueUserWorkItem(_ => Answer(context));
-                }
-            }
-            catch (Exception) { }
-        }
-
-        void Answer(HttpListenerContext context)
+        protected override void Handle(HttpListenerContext context, string body)
         {
             int status = 200;
             string reply;
             try
             {
-                string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
                 var request = XDocument.Parse(body).Root;
                 string path = context.Request.Url.AbsolutePath.ToLowerInvariant();
                 if (path.EndsWith("/autodiscover.xml")) reply = Pox(request);
@@ -123,13 +90,7 @@ namespace Devices
                 status = 400;
                 reply = e.Message;
             }
-            Report(">> " + status);
-            var bytes = Encoding.UTF8.GetBytes(reply);
-            context.Response.StatusCode = status;
-            context.Response.ContentType = "text/xml; charset=utf-8";
-            context.Response.ContentLength64 = bytes.Length;
-            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-            context.Response.Close();
+            Reply(context, status, reply, "text/xml; charset=utf-8");
         }
 
         class FaultException : Exception
@@ -392,11 +353,6 @@ namespace Devices
             if (w[0] == "mail" && w.Length > 1) Report("delivered " + AddMessage(line.Substring(5), "conv" + (_next + 1), "", null, null).Id);
             else if (w[0] == "call" && w.Length == 3) { lock (Calls) if (Calls.TryGetValue(w[1], out var c)) c.State = w[2]; Report("call " + w[1] + " " + w[2]); }
             else base.Command(line);
-        }
-
-        public override void Dispose()
-        {
-            try { _listener?.Stop(); } catch (Exception) { }
         }
     }
 }

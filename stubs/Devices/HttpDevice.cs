@@ -53,14 +53,14 @@ namespace Devices
         /// <summary>Answers one request (method, path and body).</summary>
         protected abstract void Handle(HttpListenerContext ctx, string body);
 
-        protected void Reply(HttpListenerContext ctx, int status, string json)
+        protected void Reply(HttpListenerContext ctx, int status, string json, string contentType = "application/json")
         {
             try
             {
                 Report(">> " + status + (json.Length > 0 ? " " + json : ""));
                 var bytes = Encoding.UTF8.GetBytes(json);
                 ctx.Response.StatusCode = status;
-                ctx.Response.ContentType = "application/json";
+                ctx.Response.ContentType = contentType;
                 ctx.Response.ContentLength64 = bytes.Length;
                 ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
                 ctx.Response.Close();

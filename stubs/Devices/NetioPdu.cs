@@ -6,15 +6,13 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using System.Threading;
 
 namespace Devices
 {
-    public class NetioPdu : DeviceStandIn
+    public class NetioPdu : HttpDevice
     {
         public class Outlet { public int Id; public string Name; public int State; public int Delay = 2000; public int Watts; }
         public class Input { public int Id; public string Name; public int Count; public int TempC = 21; }
@@ -24,50 +22,19 @@ namespace Devices
         public readonly Input[] Inputs = Enumerable.Range(1, 2).Select(i => new Input { Id = i, Name = "input_" + i }).ToArray();
         const int Voltage = 230;
         readonly DateTime _start = DateTime.UtcNow;
-        HttpListener _http;
 
-        public override void Start(int port)
-        {
-            if (port == 0)
-            {
-                var probe = new TcpListener(IPAddress.Loopback, 0);
-                probe.Start(); port = ((IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
-            }
-            Port = port;
-            _http = new HttpListener();
-            _http.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            _http.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        void Serve()
-        {
-            while (_http.IsListening)
-            {
-                HttpListenerContext c;
-                try { c = _http.GetContext(); } catch (Exception) { return; }
-                try { Answer(c); } catch (Exception e) { Report("error: " + e.Message); c.Response.StatusCode = 500; }
-                c.Response.Close();
-            }
-        }
-
-        void Answer(HttpListenerContext c)
+        protected override void Handle(HttpListenerContext c, string body)
         {
             var req = c.Request;
-            string body = new System.IO.StreamReader(req.InputStream).ReadToEnd();
-            Report("<< " + req.HttpMethod + " " + req.Url.AbsolutePath + " " + System.Text.RegularExpressions.Regex.Replace(body, @"\s+", ""));
             var auth = req.Headers["Authorization"];
-            if (auth != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password)))
-            { c.Response.StatusCode = 401; Report(">> 401"); return; }
-            if (req.Url.AbsolutePath != "/netio.json") { c.Response.StatusCode = 404; return; }
+            if (auth != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(User + ":" + Password))) { Reply(c, 401, ""); return; }
+            if (req.Url.AbsolutePath != "/netio.json") { Reply(c, 404, ""); return; }
             if (req.HttpMethod == "POST")
             {
                 try { foreach (var o in JsonNode.Parse(body)["Outputs"].AsArray()) Apply(o); }
-                catch (Exception) { c.Response.StatusCode = 400; Report(">> 400"); return; }
+                catch (Exception) { Reply(c, 400, ""); return; }
             }
-            var bytes = Encoding.UTF8.GetBytes(State());
-            c.Response.ContentType = "application/json";
-            c.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            Reply(c, 200, State());
         }
 
         void Apply(JsonNode o)
@@ -127,7 +94,5 @@ namespace Devices
                 else base.Command(line);
             }
         }
-
-        public override void Dispose() { try { _http?.Close(); } catch (Exception) { } }
     }
 }
