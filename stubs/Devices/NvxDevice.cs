@@ -6,20 +6,14 @@
 // It keeps the EDID tables and each input's current EDID. Console: "edid <name>" adds a custom EDID.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Security;
 using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json.Nodes;
-using System.Threading;
 
 namespace Devices
 {
-    public class NvxDevice : DeviceStandIn
+    public class NvxDevice : TlsDevice
     {
         public string User = "admin", Password = "secret", Name = "NVX-STANDIN", Mode = "Transmitter";
         public string GlobalEdid = "DM Default", GlobalEdidType = "System";
@@ -32,51 +26,17 @@ namespace Devices
         /// <summary>The current EDID of each input's (single) port.</summary>
         public readonly string[] InputEdid = { "DM Default", "DM Default" };
         readonly HashSet<string> _sessions = new HashSet<string>();
-        TcpListener _listener;
-        X509Certificate2 _certificate;
-
-        public override void Start(int port)
-        {
-            using (var rsa = RSA.Create(2048))
-            {
-                var request = new CertificateRequest("CN=127.0.0.1", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                using (var cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1)))
-                    _certificate = X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null);
-            }
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            new Thread(() =>
-            {
-                try { while (true) { var c = _listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
-        }
-
-        public override void Dispose() { _listener?.Stop(); }
-
-        void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             try
             {
-                using var ssl = new SslStream(client.GetStream());
-                ssl.AuthenticateAsServer(_certificate);
-                var head = new StringBuilder();
-                int b;
-                while (!head.ToString().EndsWith("\r\n\r\n") && (b = ssl.ReadByte()) >= 0) head.Append((char)b);
-                var lines = head.ToString().Split("\r\n");
-                var first = lines[0].Split(' ');
-                var headers = lines.Skip(1).Where(l => l.Contains(':'))
-                    .ToDictionary(l => l.Substring(0, l.IndexOf(':')).Trim().ToLowerInvariant(), l => l.Substring(l.IndexOf(':') + 1).Trim());
-                var body = new byte[headers.TryGetValue("content-length", out var len) ? int.Parse(len) : 0];
-                for (int got = 0, n; got < body.Length && (n = ssl.Read(body, got, body.Length - got)) > 0; got += n) { }
-                var text = Encoding.UTF8.GetString(body);
-                Report("<< " + first[0] + " " + first[1] + (text.Length > 0 ? " " + text : ""));
+                using var ssl = Secure(client);
+                var (method, path, headers, text) = ReadRequest(ssl);
                 headers.TryGetValue("cookie", out var cookie);
                 var session = (cookie ?? "").Split(';').Select(c => c.Trim()).FirstOrDefault(c => c.StartsWith("userid="))?.Substring(7);
                 int code = 200;
                 string answer, extra = "";
-                lock (_sessions) answer = Route(first[0], first[1], text, session, ref code, ref extra);
+                lock (_sessions) answer = Route(method, path, text, session, ref code, ref extra);
                 Report(">> " + code + " " + answer);
                 var bytes = Encoding.UTF8.GetBytes(answer);
                 var reply = Encoding.ASCII.GetBytes($"HTTP/1.1 {code} {(code == 200 ? "OK" : "Error")}\r\nContent-Type: application/json\r\nContent-Length: {bytes.Length}\r\n{extra}Connection: close\r\n\r\n");

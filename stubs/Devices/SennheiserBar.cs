@@ -9,25 +9,20 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
 
 namespace Devices
 {
-    public abstract class SennheiserSseDevice : DeviceStandIn
+    public abstract class SennheiserSseDevice : TlsDevice
     {
         const string StreamPath = "/api/ssc/state/subscriptions";
         public string Password = "secret";
         readonly Dictionary<string, JsonNode> _state = new Dictionary<string, JsonNode>();
         readonly Dictionary<string, Session> _sessions = new Dictionary<string, Session>();
-        TcpListener _listener;
-        X509Certificate2 _certificate;
 
         class Session
         {
@@ -50,28 +45,9 @@ namespace Devices
             lock (_state) return _state.TryGetValue(path, out var v) ? v.ToJsonString() : null;
         }
 
-        public override void Start(int port)
-        {
-            using (var rsa = RSA.Create(2048))
-            {
-                var request = new CertificateRequest("CN=127.0.0.1", rsa, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-                using (var cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1)))
-                    _certificate = X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null);
-            }
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            new Thread(() =>
-            {
-                try { while (true) { var c = _listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
-        }
-
         public override void Dispose()
         {
-            _listener?.Stop();
+            base.Dispose();
             lock (_sessions) foreach (var s in _sessions.Values) s.Stream.Dispose();
         }
 
@@ -82,22 +58,12 @@ namespace Devices
             else base.Command(line);
         }
 
-        void Serve(TcpClient client)
+        protected override void Serve(TcpClient client)
         {
             try
             {
-                var ssl = new SslStream(client.GetStream());
-                ssl.AuthenticateAsServer(_certificate);
-                string head = ReadHead(ssl);
-                var lines = head.Split("\r\n");
-                var first = lines[0].Split(' ');
-                string method = first[0], path = first[1];
-                var headers = lines.Skip(1).Where(l => l.Contains(':'))
-                    .ToDictionary(l => l.Substring(0, l.IndexOf(':')).Trim().ToLowerInvariant(), l => l.Substring(l.IndexOf(':') + 1).Trim());
-                var body = new byte[headers.TryGetValue("content-length", out var len) ? int.Parse(len) : 0];
-                for (int got = 0, n; got < body.Length && (n = ssl.Read(body, got, body.Length - got)) > 0; got += n) { }
-                string text = Encoding.UTF8.GetString(body);
-                Report("<< " + method + " " + path + (text.Length > 0 ? " " + text : ""));
+                var ssl = Secure(client);
+                var (method, path, headers, text) = ReadRequest(ssl);
                 headers.TryGetValue("authorization", out var auth);
                 if (auth != "Basic " + Convert.ToBase64String(Encoding.ASCII.GetBytes("api:" + Password)))
                     Answer(ssl, 401, "Unauthorized", "{\"error\":\"unauthorized\"}", "WWW-Authenticate: Basic realm=\"api\"\r\n");
@@ -107,19 +73,6 @@ namespace Devices
             }
             catch (Exception e) { Report("connection: " + e.Message); }
             client.Close();
-        }
-
-        static string ReadHead(Stream s)
-        {
-            var head = new List<byte>();
-            int b;
-            while ((b = s.ReadByte()) >= 0)
-            {
-                head.Add((byte)b);
-                int n = head.Count;
-                if (n >= 4 && head[n - 4] == '\r' && head[n - 3] == '\n' && head[n - 2] == '\r' && head[n - 1] == '\n') break;
-            }
-            return Encoding.ASCII.GetString(head.ToArray());
         }
 
         void Answer(Stream s, int code, string reason, string json, string extraHeaders = "")
