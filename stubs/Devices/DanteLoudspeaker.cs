@@ -9,43 +9,23 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace Devices
 {
-    public class DanteLoudspeaker : DeviceStandIn
+    public class DanteLoudspeaker : UdpDevice
     {
-        UdpClient _udp;
         public byte[] Mac = { 0x00, 0x1B, 0xDE, 0x12, 0x34, 0x56 };
         public string Firmware = "1.04.02", Serial = "EV1234567", Assembly = "ICC-SA-2";
         public byte Volume = 120, Flags1, PowerCheck = 0xFF, Preset = 1;
 
-        public override void Start(int port)
+        protected override void Receive(byte[] data, IPEndPoint from)
         {
-            _udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
-            Port = ((IPEndPoint)_udp.Client.LocalEndPoint).Port;
-            new Thread(Receive) { IsBackground = true }.Start();
-        }
-
-        public override void Dispose() { _udp?.Close(); }
-
-        void Receive()
-        {
-            while (true)
-            {
-                var from = new IPEndPoint(IPAddress.Any, 0);
-                byte[] data;
-                try { data = _udp.Receive(ref from); }
-                catch (SocketException) { continue; }
-                catch (Exception) { return; }
-                Report("<< " + BitConverter.ToString(data));
-                var reply = Answer(data);
-                if (reply == null) continue;
-                Report(">> " + BitConverter.ToString(reply));
-                try { _udp.Send(reply, reply.Length, from); } catch (Exception) { }
-            }
+            Report("<< " + BitConverter.ToString(data));
+            var reply = Answer(data);
+            if (reply == null) return;
+            Report(">> " + BitConverter.ToString(reply));
+            SendTo(reply, from);
         }
 
         /// <summary>CRC-16/CCITT-FALSE, high byte first, as the driver appends it.</summary>

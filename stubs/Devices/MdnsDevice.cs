@@ -5,58 +5,39 @@
 using System;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Threading;
 using Makaretu.Dns;
 
 namespace Devices
 {
-    public class MdnsDevice : DeviceStandIn
+    public class MdnsDevice : UdpDevice
     {
         const string ServiceType = "_dorrorel._tcp.local";
-        UdpClient _udp;
         public string Name = "simpl-device";
 
-        public override void Start(int port)
+        protected override void Receive(byte[] data, IPEndPoint from)
         {
-            _udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
-            Port = ((IPEndPoint)_udp.Client.LocalEndPoint).Port;
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        void Serve()
-        {
-            while (true)
+            var query = new Message();
+            try { query.Read(data, 0, data.Length); } catch (Exception) { return; }
+            if (query.IsResponse) return;
+            var answer = query.CreateResponse();
+            var instance = new DomainName(Name + "." + ServiceType);
+            var host = new DomainName(Name + ".local");
+            foreach (var q in query.Questions)
             {
-                IPEndPoint from = null;
-                byte[] data;
-                try { data = _udp.Receive(ref from); }
-                catch (SocketException) { continue; }
-                catch (Exception) { return; }
-                var query = new Message();
-                try { query.Read(data, 0, data.Length); } catch (Exception) { continue; }
-                if (query.IsResponse) continue;
-                var answer = query.CreateResponse();
-                var instance = new DomainName(Name + "." + ServiceType);
-                var host = new DomainName(Name + ".local");
-                foreach (var q in query.Questions)
+                Report("<< query " + q.Name + " " + q.Type);
+                var name = q.Name.ToString();
+                if (name.Equals("_services._dns-sd._udp.local", StringComparison.OrdinalIgnoreCase))
+                    answer.Answers.Add(new PTRRecord { Name = q.Name, DomainName = ServiceType });
+                else if (name.Equals(ServiceType, StringComparison.OrdinalIgnoreCase))
                 {
-                    Report("<< query " + q.Name + " " + q.Type);
-                    var name = q.Name.ToString();
-                    if (name.Equals("_services._dns-sd._udp.local", StringComparison.OrdinalIgnoreCase))
-                        answer.Answers.Add(new PTRRecord { Name = q.Name, DomainName = ServiceType });
-                    else if (name.Equals(ServiceType, StringComparison.OrdinalIgnoreCase))
-                    {
-                        answer.Answers.Add(new PTRRecord { Name = ServiceType, DomainName = instance });
-                        answer.AdditionalRecords.Add(new SRVRecord { Name = instance, Target = host, Port = (ushort)Port });
-                        answer.AdditionalRecords.Add(new ARecord { Name = host, Address = IPAddress.Loopback });
-                    }
+                    answer.Answers.Add(new PTRRecord { Name = ServiceType, DomainName = instance });
+                    answer.AdditionalRecords.Add(new SRVRecord { Name = instance, Target = host, Port = (ushort)Port });
+                    answer.AdditionalRecords.Add(new ARecord { Name = host, Address = IPAddress.Loopback });
                 }
-                if (answer.Answers.Count == 0) continue;
-                Report(">> " + string.Join(", ", answer.Answers.Concat(answer.AdditionalRecords).Select(r => r.ToString())));
-                var bytes = answer.ToByteArray();
-                _udp.Send(bytes, bytes.Length, from);
             }
+            if (answer.Answers.Count == 0) return;
+            Report(">> " + string.Join(", ", answer.Answers.Concat(answer.AdditionalRecords).Select(r => r.ToString())));
+            SendTo(answer.ToByteArray(), from);
         }
 
         public override void Command(string line)
@@ -64,7 +45,5 @@ namespace Devices
             if (line.StartsWith("name ")) Name = line.Substring(5).Trim();
             else base.Command(line);
         }
-
-        public override void Dispose() { _udp?.Dispose(); }
     }
 }

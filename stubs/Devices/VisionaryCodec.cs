@@ -7,13 +7,11 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace Devices
 {
-    public class VisionaryCodec : DeviceStandIn
+    public class VisionaryCodec : UdpDevice
     {
         public readonly Dictionary<string, Dictionary<string, string>> Sections = new Dictionary<string, Dictionary<string, string>>
         {
@@ -28,7 +26,6 @@ namespace Devices
             ["usb"] = Values("Enabled=true KvmFast=false UsbMode=Device"),
         };
         public string LastCec = "", LastIr = "";
-        UdpClient _udp;
         IPEndPoint _peer;
 
         static Dictionary<string, string> Values(string pairs)
@@ -36,30 +33,15 @@ namespace Devices
             return pairs.Split(' ').Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1], StringComparer.OrdinalIgnoreCase);
         }
 
-        public override void Start(int port)
+        protected override void Receive(byte[] data, IPEndPoint from)
         {
-            _udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
-            Port = ((IPEndPoint)_udp.Client.LocalEndPoint).Port;
-            new Thread(() =>
+            _peer = from;
+            foreach (var line in Encoding.Latin1.GetString(data).Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Length > 0))
             {
-                while (true)
-                {
-                    IPEndPoint from = null;
-                    try
-                    {
-                        var text = Encoding.Latin1.GetString(_udp.Receive(ref from));
-                        _peer = from;
-                        foreach (var line in text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l.Length > 0))
-                        {
-                            Report("<< " + line);
-                            var reply = Handle(line);
-                            if (reply != null) Send(reply, from);
-                        }
-                    }
-                    catch (SocketException) { }
-                    catch (Exception) { return; }
-                }
-            }) { IsBackground = true }.Start();
+                Report("<< " + line);
+                var reply = Handle(line);
+                if (reply != null) Send(reply, from);
+            }
         }
 
         /// <summary>Applies one command; returns the section to answer with, or null.</summary>
@@ -88,8 +70,7 @@ namespace Devices
             string text;
             lock (Sections) text = section + "\r\n" + string.Concat(Sections[section].Select(p => p.Key + "=" + p.Value + "\r\n")) + "\r\n";
             Report(">> " + section);
-            var bytes = Encoding.Latin1.GetBytes(text);
-            try { _udp.Send(bytes, bytes.Length, to); } catch (Exception) { }
+            SendTo(Encoding.Latin1.GetBytes(text), to);
         }
 
         public override void Command(string line)
@@ -99,7 +80,5 @@ namespace Devices
             if (section == null || w[0] != "set") return;
             if (_peer != null) Send(section, _peer);
         }
-
-        public override void Dispose() { _udp?.Dispose(); }
     }
 }
