@@ -23,13 +23,11 @@ namespace Devices
         public virtual void Command(string line) { Report("unknown command: " + line); }
     }
 
-    /// <summary>A TCP device that speaks in text lines: each complete line goes to Handle, which writes replies.</summary>
-    public abstract class TcpLineDevice : DeviceStandIn
+    /// <summary>A TCP device: each client is served by Converse on its own thread.</summary>
+    public abstract class TcpDevice : DeviceStandIn
     {
         TcpListener _listener;
         readonly List<NetworkStream> _clients = new List<NetworkStream>();
-        protected virtual string NewLine { get { return "\n"; } }
-        protected virtual Encoding Encoding { get { return Encoding.ASCII; } }
 
         public override void Start(int port)
         {
@@ -57,31 +55,52 @@ namespace Devices
         {
             var stream = client.GetStream();
             lock (_clients) _clients.Add(stream);
-            OnConnected(stream);
-            var pending = new StringBuilder();
-            var buf = new byte[4096];
-            try
-            {
-                int n;
-                while ((n = stream.Read(buf, 0, buf.Length)) > 0)
-                {
-                    pending.Append(Encoding.GetString(buf, 0, n));
-                    string text = pending.ToString();
-                    int pos;
-                    while ((pos = text.IndexOf(NewLine, StringComparison.Ordinal)) >= 0)
-                    {
-                        var line = text.Substring(0, pos).TrimEnd('\r');
-                        text = text.Substring(pos + NewLine.Length);
-                        if (line.Length == 0) continue;
-                        Report("<< " + line);
-                        Handle(stream, line);
-                    }
-                    pending.Clear().Append(text);
-                }
-            }
+            try { Converse(stream); }
             catch (Exception) { }
             lock (_clients) _clients.Remove(stream);
             client.Close();
+        }
+
+        /// <summary>Reads and answers one client until it goes.</summary>
+        protected abstract void Converse(NetworkStream client);
+
+        /// <summary>The clients connected now.</summary>
+        protected NetworkStream[] Clients { get { lock (_clients) return _clients.ToArray(); } }
+
+        public override void Dispose()
+        {
+            _listener?.Stop();
+            lock (_clients) foreach (var c in _clients) c.Close();
+        }
+    }
+
+    /// <summary>A TCP device that speaks in text lines: each complete line goes to Handle, which writes replies.</summary>
+    public abstract class TcpLineDevice : TcpDevice
+    {
+        protected virtual string NewLine { get { return "\n"; } }
+        protected virtual Encoding Encoding { get { return Encoding.ASCII; } }
+
+        protected override void Converse(NetworkStream stream)
+        {
+            OnConnected(stream);
+            var pending = new StringBuilder();
+            var buf = new byte[4096];
+            int n;
+            while ((n = stream.Read(buf, 0, buf.Length)) > 0)
+            {
+                pending.Append(Encoding.GetString(buf, 0, n));
+                string text = pending.ToString();
+                int pos;
+                while ((pos = text.IndexOf(NewLine, StringComparison.Ordinal)) >= 0)
+                {
+                    var line = text.Substring(0, pos).TrimEnd('\r');
+                    text = text.Substring(pos + NewLine.Length);
+                    if (line.Length == 0) continue;
+                    Report("<< " + line);
+                    Handle(stream, line);
+                }
+                pending.Clear().Append(text);
+            }
         }
 
         protected virtual void OnConnected(NetworkStream client) { }
@@ -100,15 +119,7 @@ namespace Devices
         /// <summary>Writes one whole line to every connected client (unsolicited notifications).</summary>
         public void Broadcast(string line)
         {
-            NetworkStream[] all;
-            lock (_clients) all = _clients.ToArray();
-            foreach (var c in all) { try { Send(c, line); } catch (Exception) { } }
-        }
-
-        public override void Dispose()
-        {
-            _listener?.Stop();
-            lock (_clients) foreach (var c in _clients) c.Close();
+            foreach (var c in Clients) { try { Send(c, line); } catch (Exception) { } }
         }
     }
 }

@@ -6,56 +6,31 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace Devices
 {
-    public class ProbelRouter : DeviceStandIn
+    public class ProbelRouter : TcpDevice
     {
         const byte Dle = 0x10, Stx = 0x02, Etx = 0x03, Ack = 0x06, Nak = 0x15;
         public const int Size = 16;
-        TcpListener _listener;
-        readonly List<NetworkStream> _clients = new List<NetworkStream>();
         /// <summary>Source per level and destination (0-based).</summary>
         public readonly int[,] Crosspoints = new int[16, Size];
         public readonly string[] SourceNames = Enumerable.Range(1, Size).Select(i => "SRC " + i).ToArray();
         public readonly string[] DestinationNames = Enumerable.Range(1, Size).Select(i => "DST " + i).ToArray();
 
-        public override void Start(int port)
+        protected override void Converse(NetworkStream stream)
         {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            new Thread(() =>
-            {
-                try { while (true) { var c = _listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
-        }
-
-        void Serve(TcpClient client)
-        {
-            var stream = client.GetStream();
-            lock (_clients) _clients.Add(stream);
             var buffer = new List<byte>();
             var read = new byte[1024];
-            try
+            int n;
+            while ((n = stream.Read(read, 0, read.Length)) > 0)
             {
-                int n;
-                while ((n = stream.Read(read, 0, read.Length)) > 0)
-                {
-                    buffer.AddRange(read.Take(n));
-                    byte[] body;
-                    while ((body = NextMessage(buffer)) != null) Handle(stream, body);
-                }
+                buffer.AddRange(read.Take(n));
+                byte[] body;
+                while ((body = NextMessage(buffer)) != null) Handle(stream, body);
             }
-            catch (Exception) { }
-            lock (_clients) _clients.Remove(stream);
-            client.Close();
         }
 
         /// <summary>Takes the next whole message (data, count, checksum) out of the buffer, dropping DLE ACK/NAK.</summary>
@@ -144,9 +119,7 @@ namespace Devices
 
         void BroadcastMessage(byte[] bytes)
         {
-            NetworkStream[] all;
-            lock (_clients) all = _clients.ToArray();
-            foreach (var c in all) { try { Write(c, bytes); } catch (Exception) { } }
+            foreach (var c in Clients) { try { Write(c, bytes); } catch (Exception) { } }
         }
 
         public override void Command(string line)
@@ -158,12 +131,6 @@ namespace Devices
                 BroadcastMessage(Tally(0x04, 0, dst));
             }
             else base.Command(line);
-        }
-
-        public override void Dispose()
-        {
-            _listener?.Stop();
-            lock (_clients) foreach (var c in _clients) c.Close();
         }
     }
 }
