@@ -8,7 +8,6 @@ using Xunit;
 namespace Tests.LorveNex
 {
     /// <summary>033's SIMPL SSH client on the DotNetSshClient transport (SSH.NET) against a local sshd (start-sshd.sh).</summary>
-    [Collection("ProgramStop")]
     public class SshClientTests
     {
         static readonly string Port = Environment.GetEnvironmentVariable("SSH_TEST_PORT") ?? "2222";
@@ -48,7 +47,7 @@ namespace Tests.LorveNex
             Assert.NotNull(host.WaitFor("s.ConnectionChanged: UShortEventArgs {Value=1}"));
             host.Execute("s.Send(\"echo sum=$((40+2))\\n\")");
             Assert.NotNull(host.WaitFor("sum=42", 10000));
-            host.Execute("quit");
+            host.Execute("s.Disconnect()");
             Assert.NotNull(host.WaitFor("s.StatusChanged: UShortEventArgs {Value=3}"));
             Assert.NotNull(host.WaitFor("s.ConnectionChanged: UShortEventArgs {Value=0}"));
         }

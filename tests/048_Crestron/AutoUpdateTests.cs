@@ -11,7 +11,6 @@ using AU = Crestron.SimplSharp.AutoUpdate.AutoUpdate;
 namespace Tests.AutoUpdateApi
 {
     /// <summary>048: the AutoUpdate API through the named-queue stand-in, against the AutoUpdate engine stand-in.</summary>
-    [Collection("ProgramWide")]
     public class AutoUpdateTests
     {
         readonly List<string> _events = new List<string>();

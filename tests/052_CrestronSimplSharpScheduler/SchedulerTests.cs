@@ -7,15 +7,7 @@ using Xunit;
 
 namespace Tests.Scheduler
 {
-    /// <summary>
-    /// Runs alone: another test's host "quit" raises the program-stopping event, which stops the scheduler and closes
-    /// the AutoUpdate queues for the rest of the process.
-    /// </summary>
-    [CollectionDefinition("ProgramWide", DisableParallelization = true)]
-    public class ProgramWide { }
-
     /// <summary>052: events kept and fired by the timer engine stand-in, and the managed sun calculation.</summary>
-    [Collection("ProgramWide")]
     public class SchedulerTests
     {
         readonly List<string> _fired = new List<string>();
