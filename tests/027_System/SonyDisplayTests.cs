@@ -38,8 +38,9 @@ namespace Tests.TalteTix
             Assert.NotNull(host.WaitFor("d.InputChanged: SimplInputEventArgs {OnHdmi1=0, OnHdmi2=1}"));
             Assert.Equal(35, display.Get("VOLU"));
             Assert.Equal(100000002, display.Get("INPT"));
+            var from = host.Lines.Count;
             display.Command("POWR 0");
-            Assert.NotNull(host.WaitFor("d.PowerChanged: SimplPowerEventArgs {IsOff=1, IsOn=0, IsPoweringOff=0, IsPoweringOn=0}", 5000, 10));
+            Assert.NotNull(host.WaitFor("d.PowerChanged: SimplPowerEventArgs {IsOff=1, IsOn=0, IsPoweringOff=0, IsPoweringOn=0}", 5000, from));
         }
 
         [Fact]
