@@ -164,7 +164,7 @@ namespace Tests.ZenletixWeb
                 var asyncReply = Async(cb => HttpsRequestUtil.PerformRequestAsync(async, cb));
                 Assert.Equal("secure c", asyncReply.Data);
             }
-            finally { HttpsClient.TrustedCertificates = null; }
+            finally { HttpsClient.TrustedCertificates = null; File.Delete(pem); }
         }
     }
 }

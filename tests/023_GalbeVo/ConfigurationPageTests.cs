@@ -51,7 +51,7 @@ namespace Tests.GalbeVo
                 Assert.Contains("\"Foyer\"", saved);
                 Assert.Contains("\"10.0.0.6\"", saved);
             }
-            finally { Environment.SetEnvironmentVariable("CRESTRON_APP_ROOT", null); }
+            finally { Environment.SetEnvironmentVariable("CRESTRON_APP_ROOT", null); Directory.Delete(root, true); }
         }
     }
 }

@@ -24,11 +24,12 @@ namespace Tests._040_UserModulePRAYTIMESPROCESSORV20
 
             m.Set("CALCULATIONMETHOD_SELECT", 2);
             m.Set("MINUTEADJUSTMENT_FAJR_SELECT", 5);
-            m.Pulse("SAVEPARAMETERS");
+            m.Press("SAVEPARAMETERS");
             Assert.Contains("calc_method,2", File.ReadAllText(path));
-            m.Pulse("CALCULATE");
+            m.Press("CALCULATE");
             Assert.Equal("2", m.Out("CALCULATIONMETHOD_ACTIVE"));
             Assert.Equal("5", m.Out("MINUTEADJUSTMENT_FAJR_ACTIVE"));
+            File.Delete(path);
         }
 
         [Fact]
@@ -46,6 +47,7 @@ namespace Tests._040_UserModulePRAYTIMESPROCESSORV20
             {
                 Environment.SetEnvironmentVariable("CRESTRON_APP_DIR", null);
                 new PrayTimesEngine().dataFilePathType = 0;
+                Directory.Delete(dir, true);
             }
         }
 
