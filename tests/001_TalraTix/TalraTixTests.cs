@@ -15,13 +15,6 @@ namespace Tests.TalraTix001
     /// <summary>The TalraTix framework (001): its runtime, timers, signals, registries, storage, HTTP, console and licence.</summary>
     public class TalraTixTests
     {
-        static bool Until(Func<bool> cond, int ms = 5000)
-        {
-            var end = DateTime.UtcNow.AddMilliseconds(ms);
-            while (!cond()) { if (DateTime.UtcNow > end) return false; Thread.Sleep(10); }
-            return true;
-        }
-
         static string UserDir(string name) => AM.PathCombine(AM.DIR_USER, "t001_" + name + "_" + Guid.NewGuid().ToString("N"));
 
         [Fact]
@@ -56,12 +49,12 @@ namespace Tests.TalraTix001
         {
             var ros = new ROS(1.0);
             ros.Trig();
-            Assert.True(Until(() => ros.OnFB.Val != 0));
+            Assert.True(SplusModule.Until(() => ros.OnFB.Val != 0));
             Thread.Sleep(500);
             ros.Trig();
             Thread.Sleep(700);
             Assert.NotEqual(0, ros.OnFB.Val);
-            Assert.True(Until(() => ros.OnFB.Val == 0));
+            Assert.True(SplusModule.Until(() => ros.OnFB.Val == 0));
 
             var load = new Sig2D("load");
             var delayOff = new Sig2DelayOff("fan", load, TimeSpan.FromMilliseconds(300));
@@ -69,15 +62,15 @@ namespace Tests.TalraTix001
             Assert.NotEqual(0, load.Val);
             delayOff.SetVal(0);
             Assert.NotEqual(0, load.Val);
-            Assert.True(Until(() => load.Val == 0));
+            Assert.True(SplusModule.Until(() => load.Val == 0));
 
             var lp = new LongPress_ { LongTime = TimeSpan.FromMilliseconds(100) };
             var shorts = 0;
             lp.ShortPress += _ => Interlocked.Increment(ref shorts);
             lp.DoPress(1); lp.DoPress(0);
-            Assert.True(Until(() => shorts == 1));
+            Assert.True(SplusModule.Until(() => shorts == 1));
             lp.DoPress(1);
-            Assert.True(Until(() => lp.LongPress.Val == 1));
+            Assert.True(SplusModule.Until(() => lp.LongPress.Val == 1));
 
             AMThread jobs = null;
             var order = new List<string>();
@@ -87,14 +80,14 @@ namespace Tests.TalraTix001
                 jobs.Enqueue(() => { lock (order) order.Add("low"); }, "low", 1);
                 jobs.Enqueue(() => { lock (order) order.Add("high"); }, "high", 0);
             });
-            Assert.True(Until(() => { lock (order) return order.Count == 2; }));
+            Assert.True(SplusModule.Until(() => { lock (order) return order.Count == 2; }));
             Assert.Equal(new[] { "high", "low" }, order);
             jobs.Stop();
 
             var calls = new List<DateTime>();
             var pacer = new Pacer_((s, c) => { lock (calls) calls.Add(DateTime.UtcNow); }) { Pace = TimeSpan.FromMilliseconds(300) };
             pacer.DoPace(); pacer.DoPace();
-            Assert.True(Until(() => { lock (calls) return calls.Count == 2; }));
+            Assert.True(SplusModule.Until(() => { lock (calls) return calls.Count == 2; }));
             Assert.True((calls[1] - calls[0]).TotalMilliseconds >= 250);
         }
 
@@ -114,7 +107,7 @@ namespace Tests.TalraTix001
             Assert.Equal(0, lamp.Val);
             lamp.DoCmd("ON 0");
             Assert.Equal(0, lamp.Val);
-            Assert.True(Until(() => changed == 2));
+            Assert.True(SplusModule.Until(() => changed == 2));
         }
 
         [Fact]
@@ -126,7 +119,7 @@ namespace Tests.TalraTix001
             reg.RegCallBack("7", e => got = e);
             Thread.Sleep(50);
             Assert.True(reg.RegEngine(eng, "7"));
-            Assert.True(Until(() => got == eng));
+            Assert.True(SplusModule.Until(() => got == eng));
             Assert.False(reg.RegEngine(new Engine_(), "7"));
 
             var hit = 0;
@@ -147,7 +140,7 @@ namespace Tests.TalraTix001
             db.Level = 1; db.Save();
             db.Level = 5; db.Save();
             var file = AM.PathCombine(AM.DIR_USER, id);
-            Assert.True(Until(() => AM.FileExist(file, false)));
+            Assert.True(SplusModule.Until(() => AM.FileExist(file, false)));
             Assert.Equal(5, Settings.Load(id).Level);
 
             AM.FileWrite(file, "{broken");

@@ -22,15 +22,15 @@ namespace Tests
             using (var rig = new NCommandRig())
             {
                 rig.Init();
-                Assert.True(ModuleRun.Until(() => counts != null && tx.Count == 2 && rx != null && atr != null));
+                Assert.True(SplusModule.Until(() => counts != null && tx.Count == 2 && rx != null && atr != null));
                 Assert.Equal((2, 1, 1), (counts.TotalEncoders, counts.TotalDecoders, counts.TotalAudioTransmitters));
                 Assert.Equal(("Encoder 2", 2, "live"), (tx["192.0.2.12"].Name, (int)tx["192.0.2.12"].VideoStreamId, tx["192.0.2.12"].Mode));
                 Assert.Equal(("192.0.2.21", "1920x1080"), (rx.Host, rx.Resolution));
                 Assert.Equal(50, atr.LineoutVol);
                 rig.Ctl.Command("atrlovol 192.0.2.31 30");
-                Assert.True(ModuleRun.Until(() => atr.LineoutVol == 30));
+                Assert.True(SplusModule.Until(() => atr.LineoutVol == 30));
                 rx = null;
-                Assert.True(ModuleRun.Until(() => rx != null), "the next poll reports again");
+                Assert.True(SplusModule.Until(() => rx != null), "the next poll reports again");
             }
             PELSABEX_N_Command_Device.NCommandDevices -= c; PELSABEX_N_Command_Device.EncoderUpdate -= en;
             PELSABEX_N_Command_Device.DecoderUpdate -= de; PELSABEX_N_Command_Device.AtrUpdate -= at;

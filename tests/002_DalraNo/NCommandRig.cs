@@ -17,7 +17,7 @@ namespace Tests
         public NCommandRig() { Ctl.Log += _log.Enqueue; Ctl.Start(0); }
         public void Init() { Dev.Init("127.0.0.1", (ushort)Ctl.Port, 20, 0, 0); }
         /// <summary>Waits until the controller has received this line.</summary>
-        public bool Received(string line, int ms = 5000) { return ModuleRun.Until(() => _log.Any(l => l.TrimEnd() == "<< " + line), ms); }
+        public bool Received(string line, int ms = 5000) { return SplusModule.Until(() => _log.Any(l => l.TrimEnd() == "<< " + line), ms); }
         public void Dispose() { Dev.Stop(); Ctl.Dispose(); }
     }
 }

@@ -12,23 +12,23 @@ namespace Tests
         {
             using (var rig = new NCommandRig())
             {
-                var m = new ModuleRun(new UserModuleClass_CALLABEX_PELSABEX_DECODER("rx", "1", CrestronStringEncoding.eEncodingASCII),
+                var m = new SplusModule(new UserModuleClass_CALLABEX_PELSABEX_DECODER("rx", "1", CrestronStringEncoding.eEncodingASCII),
                     ("IP_ADDRESS", "192.0.2.21"));
                 rig.Init();
-                Assert.True(ModuleRun.Until(() => m.D("CONNECTED") == 1 && m.D("LIVE_FB") == 1));
-                Assert.Equal((1, 1, 1), (m.D("DVI_FB"), m.D("HDMI_AUDIO_AUTO_FB"), m.A("VIDEO_STREAM")));
-                m.Push("DVI_OFF");
-                Assert.True(ModuleRun.Until(() => m.D("DVI_FB") == 0));
-                m.Push("AUDIO_OFF");
-                Assert.True(ModuleRun.Until(() => m.D("AUDIO_STATE") == 0));
-                m.Push("HDMI_AUDIO_ON");
-                Assert.True(ModuleRun.Until(() => m.D("HDMI_AUDIO_ON_FB") == 1 && m.D("HDMI_AUDIO_AUTO_FB") == 0));
+                Assert.True(SplusModule.Until(() => m.Int("CONNECTED") == 1 && m.Int("LIVE_FB") == 1));
+                Assert.Equal((1, 1, 1), (m.Int("DVI_FB"), m.Int("HDMI_AUDIO_AUTO_FB"), m.Int("VIDEO_STREAM")));
+                m.Press("DVI_OFF");
+                Assert.True(SplusModule.Until(() => m.Int("DVI_FB") == 0));
+                m.Press("AUDIO_OFF");
+                Assert.True(SplusModule.Until(() => m.Int("AUDIO_STATE") == 0));
+                m.Press("HDMI_AUDIO_ON");
+                Assert.True(SplusModule.Until(() => m.Int("HDMI_AUDIO_ON_FB") == 1 && m.Int("HDMI_AUDIO_AUTO_FB") == 0));
                 m.Set("SWITCH_BY_ID", 2);
-                Assert.True(ModuleRun.Until(() => m.A("VIDEO_STREAM") == 2));
+                Assert.True(SplusModule.Until(() => m.Int("VIDEO_STREAM") == 2));
                 m.Set("SWITCH_AUDIO_BY_IP", "192.0.2.11");
-                Assert.True(ModuleRun.Until(() => m.A("AUDIO_STREAM") == 1));
+                Assert.True(SplusModule.Until(() => m.Int("AUDIO_STREAM") == 1));
                 m.Set("CROP_TOP", 1); m.Set("CROP_LEFT", 2); m.Set("CROP_BOTTON", 3); m.Set("CROP_RIGHT", 4);
-                m.Push("CROP");
+                m.Press("CROP");
                 Assert.True(rig.Received("cropref 192.0.2.21 1 2 3 4"));
                 m.Set("SEND_SERIAL", 5);
                 Assert.True(rig.Received("serial 192.0.2.21 5"));

@@ -8,12 +8,12 @@ namespace Tests
     [Collection("NCommand")]
     public class EncoderTests
     {
-        static ModuleRun Start(NCommandRig rig)
+        static SplusModule Start(NCommandRig rig)
         {
-            var m = new ModuleRun(new UserModuleClass_CALLABEX_PELSABEX_ENCODER("tx", "1", CrestronStringEncoding.eEncodingASCII),
+            var m = new SplusModule(new UserModuleClass_CALLABEX_PELSABEX_ENCODER("tx", "1", CrestronStringEncoding.eEncodingASCII),
                 ("IP_ADDRESS", "192.0.2.11"));
             rig.Init();
-            Assert.True(ModuleRun.Until(() => m.D("CONNECTED") == 1 && m.D("LIVE_FB") == 1 && m.S("DEVICE_NAME") == "Encoder 1"));
+            Assert.True(SplusModule.Until(() => m.Int("CONNECTED") == 1 && m.Int("LIVE_FB") == 1 && m.Out("DEVICE_NAME") == "Encoder 1"));
             return m;
         }
 
@@ -23,16 +23,16 @@ namespace Tests
             using (var rig = new NCommandRig())
             {
                 var m = Start(rig);
-                Assert.Equal((1, 1), (m.D("COLOR_SPACE_AUTO"), m.A("OUTPUT_STREAM_FB")));
-                m.Push("LOCAL");
-                Assert.True(ModuleRun.Until(() => m.D("LOCAL_FB") == 1 && m.D("LIVE_FB") == 0));
-                m.Push("ENCODER_OFF");
-                Assert.True(ModuleRun.Until(() => m.D("OFF_FB") == 1 && m.D("LOCAL_FB") == 0));
-                m.Push("AUDIO_OFF");
-                Assert.True(ModuleRun.Until(() => m.D("AUDIO_STATE") == 0));
-                m.Push("COLOR_CORRECTION_ON");
-                Assert.True(ModuleRun.Until(() => m.D("COLOR_SPACE_ON") == 1 && m.D("COLOR_SPACE_AUTO") == 0));
-                m.Push("HDMI_AUDIO_OFF");
+                Assert.Equal((1, 1), (m.Int("COLOR_SPACE_AUTO"), m.Int("OUTPUT_STREAM_FB")));
+                m.Press("LOCAL");
+                Assert.True(SplusModule.Until(() => m.Int("LOCAL_FB") == 1 && m.Int("LIVE_FB") == 0));
+                m.Press("ENCODER_OFF");
+                Assert.True(SplusModule.Until(() => m.Int("OFF_FB") == 1 && m.Int("LOCAL_FB") == 0));
+                m.Press("AUDIO_OFF");
+                Assert.True(SplusModule.Until(() => m.Int("AUDIO_STATE") == 0));
+                m.Press("COLOR_CORRECTION_ON");
+                Assert.True(SplusModule.Until(() => m.Int("COLOR_SPACE_ON") == 1 && m.Int("COLOR_SPACE_AUTO") == 0));
+                m.Press("HDMI_AUDIO_OFF");
                 Assert.True(rig.Received("disablehdmiaudio 192.0.2.11"));
                 m.Set("SEND_IR", "MENU");
                 Assert.True(rig.Received("sendir 192.0.2.11 MENU"));
@@ -40,8 +40,8 @@ namespace Tests
                 m.Set("SEND_HEX", "006D\r\n");
                 Assert.True(rig.Received("sendirraw 192.0.2.11 0000006D"));
                 rig.Ctl.Command("serialin 192.0.2.11 PWR=ON");
-                m.Push("READ_RESPONSE");
-                Assert.True(ModuleRun.Until(() => m.S("SERIAL_RESPONSE") == "PWR=ON"));
+                m.Press("READ_RESPONSE");
+                Assert.True(SplusModule.Until(() => m.Out("SERIAL_RESPONSE") == "PWR=ON"));
             }
         }
 
@@ -58,9 +58,9 @@ namespace Tests
                 rig.Ctl.Command("modeoff 192.0.2.12");
                 rig.Ctl.Command("serialin 192.0.2.12 OTHER");
                 rig.Dev.CustomCommand("readresponse 192.0.2.12");
-                Assert.True(ModuleRun.Until(() => other != null && other.Mode == "off" && reply != null));
+                Assert.True(SplusModule.Until(() => other != null && other.Mode == "off" && reply != null));
                 PELSABEX_N_Command_Device.EncoderUpdate -= h; PELSABEX_N_Command_Device.SerialResponse -= r;
-                Assert.Equal((1, 0, "Encoder 1", ""), (m.D("LIVE_FB"), m.D("OFF_FB"), m.S("DEVICE_NAME"), m.S("SERIAL_RESPONSE")));
+                Assert.Equal((1, 0, "Encoder 1", ""), (m.Int("LIVE_FB"), m.Int("OFF_FB"), m.Out("DEVICE_NAME"), m.Out("SERIAL_RESPONSE")));
             }
         }
     }

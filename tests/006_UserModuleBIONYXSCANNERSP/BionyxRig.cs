@@ -44,7 +44,7 @@ namespace Tests
             Door.M.OutputChanged += (s, v) => { lock (_outs) _outs.Add(names[s] + "=" + v); };
             if (!init) return;
             Eng.Init();
-            Door.Pulse("INIT");
+            Door.Press("INIT");
             if (!Saw("INIT_FB=1")) throw new TimeoutException("scanner not initialised");
             Ctl.Start(HttpCwsApiServer.Port);
         }
@@ -52,7 +52,7 @@ namespace Tests
         public EGateway Gateway => EScanner.GatewayReg.Engines[EScanner.GATEWAY_ID];
 
         /// <summary>Waits until the module has shown this output value ("NAME=value").</summary>
-        public bool Saw(string output, int ms = 5000) => ModuleRun.Until(() => { lock (_outs) return _outs.Contains(output); }, ms);
+        public bool Saw(string output, int ms = 5000) => SplusModule.Until(() => { lock (_outs) return _outs.Contains(output); }, ms);
         public int Count(string output) { lock (_outs) return _outs.Count(o => o == output); }
 
         /// <summary>The program stops: the DB is written now (as on the stop event) and the gateway lets go of its path.</summary>

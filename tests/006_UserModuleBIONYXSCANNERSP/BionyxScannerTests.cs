@@ -8,7 +8,7 @@ namespace Tests
         public void Init_WaitsForTheEngine_ThenInitFb()
         {
             using var r = new BionyxRig(init: false);
-            r.Door.Pulse("INIT");
+            r.Door.Press("INIT");
             Assert.False(r.Saw("INIT_FB=1", 300));
             r.Eng.Init();
             Assert.True(r.Saw("INIT_FB=1"));
@@ -39,10 +39,10 @@ namespace Tests
             using var r = new BionyxRig();
             var back = new SplusModule(typeof(UserModule_BIONYXSCANNERSP.UserModuleClass_BIONYXSCANNERSP), ("ENGINEID", int.Parse(r.Eng.ID)),
                 ("NAMEPRM", "Back"), ("SERIAL", "SER2"), ("DOORFUNNAME[1]", "Gate"));
-            back.Pulse("INIT");
-            Assert.True(ModuleRun.Until(() => back.Out("INIT_FB") == "1"));
+            back.Press("INIT");
+            Assert.True(SplusModule.Until(() => back.Out("INIT_FB") == "1"));
             Assert.Equal(200, r.Ctl.Scan("SER2", "12345678", 1));
-            Assert.True(ModuleRun.Until(() => back.Out("LASTUSERID") == "12345678"));
+            Assert.True(SplusModule.Until(() => back.Out("LASTUSERID") == "12345678"));
             Assert.False(r.Saw("SCANOK_OS=1", 300));
         }
     }

@@ -29,13 +29,6 @@ namespace Tests.ZenletixComm
             public string[] Copy() { lock (Sent) return Sent.ToArray(); }
         }
 
-        static bool WaitUntil(Func<bool> condition, int ms = 10000)
-        {
-            var end = DateTime.UtcNow.AddMilliseconds(ms);
-            while (!condition()) { if (DateTime.UtcNow > end) return false; Thread.Sleep(10); }
-            return true;
-        }
-
         [Fact]
         public void PriorityQueueSendsOneAtATimeLevelZeroFirstAndStrikesOutAfterThreeTimeouts()
         {
@@ -43,23 +36,23 @@ namespace Tests.ZenletixComm
             var queue = new PriorityCommUtil<string>(link);
             queue.Start();
             queue.Enqueue("first", 1);
-            Assert.True(WaitUntil(() => link.Copy().Length == 1));
+            Assert.True(SplusModule.Until(() => link.Copy().Length == 1));
             queue.Enqueue("query", 1);
             queue.Enqueue("command", 0);
             Thread.Sleep(100);
             Assert.Single(link.Copy());
 
             queue.GoodResponse();
-            Assert.True(WaitUntil(() => link.Copy().Length == 2));
+            Assert.True(SplusModule.Until(() => link.Copy().Length == 2));
             Assert.Equal("command", link.Copy()[1]);
             queue.GoodResponse();
-            Assert.True(WaitUntil(() => link.Copy().Length == 3));
+            Assert.True(SplusModule.Until(() => link.Copy().Length == 3));
             Assert.Equal("query", link.Copy()[2]);
 
             queue.Enqueue("a");
             queue.Enqueue("b");
             queue.Enqueue("c");
-            Assert.True(WaitUntil(() => link.Strikeouts == 1));
+            Assert.True(SplusModule.Until(() => link.Strikeouts == 1));
             Assert.Equal(3, link.Failed);
             Assert.Equal(0, queue.QueueSize());
             queue.Stop();

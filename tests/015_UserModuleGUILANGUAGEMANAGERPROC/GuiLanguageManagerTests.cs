@@ -6,11 +6,16 @@ using Xunit;
 namespace Tests._015_UserModuleGUILANGUAGEMANAGERPROC
 {
     // One class: the engine's state is static.
-    public class GuiLanguageManagerTests
+    public class GuiLanguageManagerTests : System.IDisposable
     {
-        static string CsvFile(string lang, int count)
+        readonly System.Collections.Generic.List<string> _files = new System.Collections.Generic.List<string>();
+
+        public void Dispose() { _files.ForEach(File.Delete); }
+
+        string CsvFile(string lang, int count)
         {
             var path = Path.GetTempFileName();
+            _files.Add(path);
             File.WriteAllLines(path, new[] { "comment,skipped", "ID,Name,Text" }
                 .Concat(Enumerable.Range(1, count).Select(i => i + ",n" + i + ",\"" + lang + " " + i + ", ok\"")));
             return path;
@@ -26,7 +31,7 @@ namespace Tests._015_UserModuleGUILANGUAGEMANAGERPROC
             Assert.Equal("en 150, ok", m.Out("GUI_TEXTS_LIST[150]"));
             Assert.Equal("1", m.Out("LANGUAGE_IS_SELECTED[1]"));
 
-            m.Pulse("GET_LANGUAGE_GUI_TEXTS[2]");
+            m.Press("GET_LANGUAGE_GUI_TEXTS[2]");
             Assert.Equal("15", m.Out("GUI_TEXTS_COUNT"));
             Assert.Equal("fr 1, ok", m.Out("GUI_TEXTS_LIST[1]"));
             Assert.Equal("0", m.Out("LANGUAGE_IS_SELECTED[1]"));
@@ -37,6 +42,7 @@ namespace Tests._015_UserModuleGUILANGUAGEMANAGERPROC
         public void WrongKeyAsTextOrLicenceFileStaysLocked()
         {
             var file = Path.GetTempFileName();
+            _files.Add(file);
             File.WriteAllText(file, "<License><LicenseKey>MSLM0123456789ABCDEF</LicenseKey><ActivationKey>ABCDEFGHIJKLMNOPQRST</ActivationKey></License>");
             foreach (var (key, act) in new[] { ("MSLM0123456789ABCDEF", "ABCDEFGHIJKLMNOPQRST"), (file, "") })
             {

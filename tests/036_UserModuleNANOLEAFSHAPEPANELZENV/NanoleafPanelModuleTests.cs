@@ -12,8 +12,8 @@ namespace Tests._036_UserModuleNANOLEAFSHAPEPANELZENV
         static SplusModule Connect(NanoleafRig rig, int accountId, string mac)
         {
             var m = new SplusModule(typeof(UserModuleClass_NANOLEAF_SHAPE_PANEL__ZENVATIX__V1_00), ("ACCOUNTMODULEID", accountId), ("MACADDRESS", mac));
-            m.Pulse("CONNECT");
-            Assert.True(NanoleafRig.Eventually(() => m.Out("SCENENAME[3]") == "Sunset"));
+            m.Press("CONNECT");
+            Assert.True(SplusModule.Until(() => m.Out("SCENENAME[3]") == "Sunset"));
             return m;
         }
 
@@ -40,19 +40,19 @@ namespace Tests._036_UserModuleNANOLEAFSHAPEPANELZENV
                 var m = Connect(rig, 22, "AABBCC000022");
                 var p = rig.Panel;
                 m.Set("BRIGHTNESS__POUND__", 65535);
-                Assert.True(NanoleafRig.Eventually(() => p.Brightness == 100 && m.Out("BRIGHTNESSFB__POUND__") == "65535" && m.Out("ISON") == "1"));
-                m.Pulse("SETOFF");
-                Assert.True(NanoleafRig.Eventually(() => !p.On && m.Out("ISOFF") == "1" && m.Out("BRIGHTNESSFB__POUND__") == "0"));
-                m.Pulse("SETON");
-                Assert.True(NanoleafRig.Eventually(() => p.On && m.Out("BRIGHTNESSFB__POUND__") == "65535"));
+                Assert.True(SplusModule.Until(() => p.Brightness == 100 && m.Out("BRIGHTNESSFB__POUND__") == "65535" && m.Out("ISON") == "1"));
+                m.Press("SETOFF");
+                Assert.True(SplusModule.Until(() => !p.On && m.Out("ISOFF") == "1" && m.Out("BRIGHTNESSFB__POUND__") == "0"));
+                m.Press("SETON");
+                Assert.True(SplusModule.Until(() => p.On && m.Out("BRIGHTNESSFB__POUND__") == "65535"));
                 m.Set("COLOURTEMPK__POUND__", 9000);
-                Assert.True(NanoleafRig.Eventually(() => p.ColourTemperature == 6500 && m.Out("COLOURTEMPKFB__POUND__") == "6500"));
+                Assert.True(SplusModule.Until(() => p.ColourTemperature == 6500 && m.Out("COLOURTEMPKFB__POUND__") == "6500"));
                 m.Set("HUE__POUND__", 120);
-                Assert.True(NanoleafRig.Eventually(() => p.Hue == 120 && m.Out("HUEFB__POUND__") == "120"));
+                Assert.True(SplusModule.Until(() => p.Hue == 120 && m.Out("HUEFB__POUND__") == "120"));
                 m.Set("SATURATION__POUND__", 32768);
-                Assert.True(NanoleafRig.Eventually(() => p.Saturation == 50 && m.Out("SATURATIONFB__POUND__") == "32767"));
-                m.Pulse("RECALLSCENE[2]");
-                Assert.True(NanoleafRig.Eventually(() => p.Effect == "Forest" && m.Out("CURRENTSCENE") == "Forest"));
+                Assert.True(SplusModule.Until(() => p.Saturation == 50 && m.Out("SATURATIONFB__POUND__") == "32767"));
+                m.Press("RECALLSCENE[2]");
+                Assert.True(SplusModule.Until(() => p.Effect == "Forest" && m.Out("CURRENTSCENE") == "Forest"));
             }
         }
 
@@ -65,7 +65,7 @@ namespace Tests._036_UserModuleNANOLEAFSHAPEPANELZENV
                 rig.Account.GetType().GetMethod("EvaluationModeTimer", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(rig.Account, new object[] { null });
                 Assert.Equal("licence 0", rig.Calls[rig.Calls.Count - 1]);
                 m.Set("BRIGHTNESS__POUND__", 65535);
-                m.Pulse("RECALLSCENE[3]");
+                m.Press("RECALLSCENE[3]");
                 Thread.Sleep(500);
                 Assert.Equal(50, rig.Panel.Brightness);
                 Assert.Equal("Northern Lights", rig.Panel.Effect);

@@ -9,11 +9,12 @@ namespace Tests
 {
     public class NetioV10Tests
     {
-        static (NetioPdu, ModuleRun) Start(string password = "admin")
+        static (NetioPdu, SplusModule) Start(string password = "admin", string onDevice = null)
         {
             var pdu = new NetioPdu();
+            if (onDevice != null) pdu.Command(onDevice);
             pdu.Start(0);
-            var m = new ModuleRun(new UserModuleClass_NETIO_SPLUS_V1_0("pdu", "1", CrestronStringEncoding.eEncodingASCII),
+            var m = new SplusModule(new UserModuleClass_NETIO_SPLUS_V1_0("pdu", "1", CrestronStringEncoding.eEncodingASCII),
                 ("USERNAME", "admin"), ("PASSWORD", password), ("IP", "127.0.0.1:" + pdu.Port));
             return (pdu, m);
         }
@@ -21,19 +22,17 @@ namespace Tests
         [Fact]
         public void Startup_PublishesDeviceMeasuresOutletsAndInputs()
         {
-            var pdu = new NetioPdu(); pdu.Command("on 3"); pdu.Start(0);
-            var m = new ModuleRun(new UserModuleClass_NETIO_SPLUS_V1_0("pdu", "1", CrestronStringEncoding.eEncodingASCII),
-                ("USERNAME", "admin"), ("PASSWORD", "admin"), ("IP", "127.0.0.1:" + pdu.Port));
-            Assert.Equal("PowerPDU 8QS", m.S("DEVICEMODEL"));
-            Assert.Equal("8", m.S("DEVICENUMOUTPUTS"));
-            Assert.Equal("230", m.S("GLOBALVOLTAGE"));
-            Assert.Equal("130", m.S("GLOBALCURRENT"));
-            Assert.Equal("output_3", m.S("OUTPUTNAME", 3));
-            Assert.Equal(1, m.D("POWERFB", 3));
-            Assert.Equal(0, m.D("POWERFB", 1));
-            Assert.Equal("30", m.S("LOAD", 3));
-            Assert.Equal("input_2", m.S("INPUTNAME", 2));
-            Assert.Equal("21", m.S("INPUTTEMPC", 1));
+            var (pdu, m) = Start(onDevice: "on 3");
+            Assert.Equal("PowerPDU 8QS", m.Out("DEVICEMODEL"));
+            Assert.Equal("8", m.Out("DEVICENUMOUTPUTS"));
+            Assert.Equal("230", m.Out("GLOBALVOLTAGE"));
+            Assert.Equal("130", m.Out("GLOBALCURRENT"));
+            Assert.Equal("output_3", m.Out("OUTPUTNAME[3]"));
+            Assert.Equal(1, m.Int("POWERFB[3]"));
+            Assert.Equal(0, m.Int("POWERFB[1]"));
+            Assert.Equal("30", m.Out("LOAD[3]"));
+            Assert.Equal("input_2", m.Out("INPUTNAME[2]"));
+            Assert.Equal("21", m.Out("INPUTTEMPC[1]"));
             pdu.Dispose();
         }
 
@@ -41,22 +40,22 @@ namespace Tests
         public void OutletActions_ChangeOutletAndFeedback_GetInfoRefreshes()
         {
             var (pdu, m) = Start();
-            m.Push("POWERON", 2);
+            m.Press("POWERON[2]");
             Assert.Equal(1, pdu.Outlets[1].State);
-            Assert.Equal(1, m.D("POWERFB", 2));
-            m.Push("POWERTOGGLE", 2);
-            Assert.Equal(0, m.D("POWERFB", 2));
-            m.Push("POWERON", 5); m.Push("POWEROFF", 5);
+            Assert.Equal(1, m.Int("POWERFB[2]"));
+            m.Press("POWERTOGGLE[2]");
+            Assert.Equal(0, m.Int("POWERFB[2]"));
+            m.Press("POWERON[5]"); m.Press("POWEROFF[5]");
             Assert.Equal(0, pdu.Outlets[4].State);
-            Assert.Equal(0, m.D("POWERFB", 5));
+            Assert.Equal(0, m.Int("POWERFB[5]"));
             pdu.Outlets[3].Delay = 100;
-            m.Push("POWERON", 4); m.Push("POWERRESET", 4);
-            Assert.Equal(0, m.D("POWERFB", 4));
-            Assert.True(ModuleRun.Until(() => pdu.Outlets[3].State == 1));
+            m.Press("POWERON[4]"); m.Press("POWERRESET[4]");
+            Assert.Equal(0, m.Int("POWERFB[4]"));
+            Assert.True(SplusModule.Until(() => pdu.Outlets[3].State == 1));
             pdu.Command("name 6 Screen");
-            m.Push("GETINFOPDU");
-            Assert.Equal(1, m.D("POWERFB", 4));
-            Assert.Equal("Screen", m.S("OUTPUTNAME", 6));
+            m.Press("GETINFOPDU");
+            Assert.Equal(1, m.Int("POWERFB[4]"));
+            Assert.Equal("Screen", m.Out("OUTPUTNAME[6]"));
             pdu.Dispose();
         }
 
@@ -64,8 +63,8 @@ namespace Tests
         public void WrongPassword_ReportsNothing()
         {
             var (pdu, m) = Start("wrong");
-            m.Push("POWERON", 1);
-            m.Push("GETINFOPDU");
+            m.Press("POWERON[1]");
+            m.Press("GETINFOPDU");
             Assert.Equal(0, m.Changes);
             Assert.Equal(0, pdu.Outlets[0].State);
             pdu.Dispose();

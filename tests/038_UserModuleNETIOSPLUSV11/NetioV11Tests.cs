@@ -11,15 +11,15 @@ namespace Tests
         public void Initialize_ThenSetNewName_RenamesOutlet()
         {
             var pdu = new NetioPdu(); pdu.Start(0);
-            var m = new ModuleRun(new UserModuleClass_NETIO_SPLUS_V1_1("pdu", "1", CrestronStringEncoding.eEncodingASCII));
-            Assert.Equal("", m.S("DEVICEMODEL"));
+            var m = new SplusModule(new UserModuleClass_NETIO_SPLUS_V1_1("pdu", "1", CrestronStringEncoding.eEncodingASCII));
+            Assert.Equal("", m.Out("DEVICEMODEL"));
             m.Set("USERNAME", "admin"); m.Set("PASSWORD", "admin"); m.Set("IP", "127.0.0.1:" + pdu.Port);
-            m.Push("INITIALIZE");
-            Assert.Equal("netio-standin", m.S("DEVICENAME"));
-            m.Set("NEWNAME", "Projector", 2);
-            m.Push("SETNEWNAME", 2);
+            m.Press("INITIALIZE");
+            Assert.Equal("netio-standin", m.Out("DEVICENAME"));
+            m.Set("NEWNAME[2]", "Projector");
+            m.Press("SETNEWNAME[2]");
             Assert.Equal("Projector", pdu.Outlets[1].Name);
-            Assert.Equal("Projector", m.S("OUTPUTNAME", 2));
+            Assert.Equal("Projector", m.Out("OUTPUTNAME[2]"));
             pdu.Dispose();
         }
     }

@@ -38,7 +38,7 @@ namespace Tests.Sennheiser
             Assert.True(m.WaitFor("AUDIO_OUTPUT_FB", 40));
             m.Press("STOP");
             Assert.True(m.WaitFor("ISCOMMUNICATING", 0));
-            int from = m.Mark;
+            int from = m.Changes;
             m.Press("START");
             Assert.True(m.WaitFor("ISCOMMUNICATING", 1, from));
             Assert.True(m.WaitFor("DEVICE_NAME", "Bar Room 1", from));
@@ -79,7 +79,7 @@ namespace Tests.Sennheiser
             Assert.True(m.WaitFor("PASS_THRU_OUT", "{\n  \"/api/audio/inputs/usb/speakerMicLevels\": {\n    \"signalLevel\": -35\n  }\n}"));
             m.Set("PASS_THRU_IN", "REMOVE:/api/audio/inputs/usb/speakerMicLevels");
             Thread.Sleep(1000);
-            int from = m.Mark;
+            int from = m.Changes;
             bar.Command("set /api/audio/inputs/usb/speakerMicLevels {\"signalLevel\":-10}");
             Assert.False(m.WaitFor("PASS_THRU_OUT", "{\n  \"/api/audio/inputs/usb/speakerMicLevels\": {\n    \"signalLevel\": -10\n  }\n}", from, 1500));
         }

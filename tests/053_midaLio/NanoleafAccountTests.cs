@@ -21,7 +21,7 @@ namespace Tests._053_midaLio
                     HandleHueUpdate = v => { }, HandleSaturationUpdate = v => { }, HandleCurrentSceneUpdate = s => { }
                 };
                 panel.Initialise(11, "aabbcc000011");
-                Assert.True(NanoleafRig.Eventually(() => panel.SerialNo == "S1234567"));
+                Assert.True(SplusModule.Until(() => panel.SerialNo == "S1234567"));
                 Assert.Contains((ushort)1, connected);
                 panel.Dispose();
             }

@@ -26,12 +26,6 @@ namespace Tests._053_midaLio
             Account.Initialise("user@example.com", password, "NOT-A-LICENCE", accountId);
         }
 
-        public static bool Eventually(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++) Thread.Sleep(50);
-            return condition();
-        }
-
         public void Dispose() { Account.Dispose(); Panel.Dispose(); Cloud.Dispose(); }
     }
 }
