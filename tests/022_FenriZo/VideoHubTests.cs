@@ -40,6 +40,7 @@ namespace Tests.FenriZo
             host.Execute("v.SetOutputLabel(1, Stage)");
             Assert.NotNull(host.WaitFor("v.OutputLabelChanged: OutputLabelChangedEventArgs {Index1Port=1, Label=Stage}", 5000, from));
             Assert.Equal("Stage", hub.OutputLabels[0]);
+            host.Execute("v.Unregister()");
         }
 
         [Fact]
@@ -64,6 +65,8 @@ namespace Tests.FenriZo
                 Assert.Contains(">> NAK", received);
                 Assert.DoesNotContain(received, l => l.StartsWith("<< VIDEO OUTPUT ROUTING:\n16 ") || l.StartsWith("<< VIDEO OUTPUT ROUTING:\n65535 "));
             }
+            other.Execute("a.Unregister()");
+            host.Execute("v.Unregister()");
         }
     }
 }

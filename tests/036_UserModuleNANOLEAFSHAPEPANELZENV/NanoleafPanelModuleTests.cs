@@ -17,6 +17,9 @@ namespace Tests._036_UserModuleNANOLEAFSHAPEPANELZENV
             return m;
         }
 
+        /// <summary>The module's panel stops its event stream (it retries at once, without end, once the stand-in is gone).</summary>
+        static void Stop(SplusModule m) { ((System.IDisposable)m.Sig("G_NANOLEAFPANEL")).Dispose(); }
+
         [Fact]
         public void ConnectPublishesThePanelState()
         {
@@ -29,6 +32,7 @@ namespace Tests._036_UserModuleNANOLEAFSHAPEPANELZENV
                 Assert.Equal("6500", m.Out("MAXCOLOURTEMP__POUND__"));
                 Assert.Equal("4000", m.Out("COLOURTEMPKFB__POUND__"));
                 Assert.Equal("Northern Lights", m.Out("SCENENAME[1]"));
+                Stop(m);
             }
         }
 
@@ -53,6 +57,7 @@ namespace Tests._036_UserModuleNANOLEAFSHAPEPANELZENV
                 Assert.True(SplusModule.Until(() => p.Saturation == 50 && m.Out("SATURATIONFB__POUND__") == "32767"));
                 m.Press("RECALLSCENE[2]");
                 Assert.True(SplusModule.Until(() => p.Effect == "Forest" && m.Out("CURRENTSCENE") == "Forest"));
+                Stop(m);
             }
         }
 
@@ -69,6 +74,7 @@ namespace Tests._036_UserModuleNANOLEAFSHAPEPANELZENV
                 Thread.Sleep(500);
                 Assert.Equal(50, rig.Panel.Brightness);
                 Assert.Equal("Northern Lights", rig.Panel.Effect);
+                Stop(m);
             }
         }
     }
