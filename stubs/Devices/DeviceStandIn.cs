@@ -32,7 +32,6 @@ namespace Devices
         public override void Start(int port)
         {
             _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _listener.Start();
             Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
             new Thread(Accept) { IsBackground = true }.Start();

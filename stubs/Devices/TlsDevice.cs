@@ -28,7 +28,6 @@ namespace Devices
                     _certificate = X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null);
             }
             _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Server.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.ReuseAddress, true);
             _listener.Start();
             Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
             new Thread(() =>
