@@ -6,7 +6,6 @@ namespace Dorrorel_NvxEdidManagement.Models
     public class DeviceInfo
     {
         public string Name { get; set; } = "";
-        public string Model { get; set; } = "";
     }
 
     public class DeviceSpecific
@@ -42,7 +41,6 @@ namespace Dorrorel_NvxEdidManagement.Models
     public class GlobalConfig
     {
         public string GlobalEdid { get; set; } = "";
-        public string GlobalEdidType { get; set; } = "";
     }
 
     public class Input
@@ -58,6 +56,5 @@ namespace Dorrorel_NvxEdidManagement.Models
     public class Edid
     {
         public string CurrentEdid { get; set; } = "";
-        public string CurrentEdidType { get; set; } = "";
     }
 }
