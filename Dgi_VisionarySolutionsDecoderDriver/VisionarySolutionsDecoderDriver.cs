@@ -95,14 +95,7 @@ namespace Dgi_VisionarySolutionsDecoderDriver
 
         public void SetEncoderIpAddress(string encoderIpAddress) { _protocol.Set("stream", "Host", encoderIpAddress); }
 
-        public void ActivateVideoWall(ushort maxColumns, ushort maxRows, ushort column, ushort row)
-        {
-            _protocol.Set("videowall", "MaxColumns", maxColumns);
-            _protocol.Set("videowall", "MaxRows", maxRows);
-            _protocol.Set("videowall", "Column", column);
-            _protocol.Set("videowall", "Row", row);
-            _protocol.Set("videowall", "Enabled", true);
-        }
+        public void ActivateVideoWall(ushort maxColumns, ushort maxRows, ushort column, ushort row) { _protocol.ActivateVideoWall(maxColumns, maxRows, column, row); }
 
         public void DeactivateVideoWall() { _protocol.Set("videowall", "Enabled", false); }
         public void SetOsdText(string osdText) { _protocol.Set("video", "OsdText", osdText); }

@@ -69,6 +69,16 @@ namespace Dorrorel_VisionarySolutionsSeries4Driver
             Send($"set {section} {key} {Format(value)}");
         }
 
+        /// <summary>Puts the unit in a video wall of maxColumns x maxRows at (column, row) and turns the wall on.</summary>
+        public void ActivateVideoWall(ushort maxColumns, ushort maxRows, ushort column, ushort row)
+        {
+            Set("videowall", "MaxColumns", maxColumns);
+            Set("videowall", "MaxRows", maxRows);
+            Set("videowall", "Column", column);
+            Set("videowall", "Row", row);
+            Set("videowall", "Enabled", true);
+        }
+
         public void Send(string command)
         {
             ClassLogger?.Debug("Sending {Command}", command);

@@ -75,14 +75,7 @@ namespace Dorrorel_VisionarySolutionsSeries4Driver
         /// <summary>Decodes the stream of the encoder at this address.</summary>
         public void SetHostIpAddress(string hostIpAddress) { _protocol.Set("stream", "Host", hostIpAddress); }
 
-        public void ActivateVideoWall(ushort maxColumns, ushort maxRows, ushort column, ushort row)
-        {
-            _protocol.Set("videowall", "MaxColumns", maxColumns);
-            _protocol.Set("videowall", "MaxRows", maxRows);
-            _protocol.Set("videowall", "Column", column);
-            _protocol.Set("videowall", "Row", row);
-            _protocol.Set("videowall", "Enabled", true);
-        }
+        public void ActivateVideoWall(ushort maxColumns, ushort maxRows, ushort column, ushort row) { _protocol.ActivateVideoWall(maxColumns, maxRows, column, row); }
 
         public void DeactivateVideoWall() { _protocol.Set("videowall", "Enabled", false); }
         public void SetOsdText(string osdText) { _protocol.Set("video", "OsdText", osdText); }
