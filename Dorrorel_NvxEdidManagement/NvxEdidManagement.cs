@@ -34,7 +34,6 @@ namespace Dorrorel_NvxEdidManagement
         /// <summary>Logs in; throws HttpRequestException when the device refuses the user or cannot be reached.</summary>
         public async Task ConnectAsync(string ipAddress, string userName, string password)
         {
-            if (string.IsNullOrWhiteSpace(ipAddress)) throw new ArgumentNullException(nameof(ipAddress));
             _client?.Dispose();
             _client = null;
             var handler = new HttpClientHandler { CookieContainer = new CookieContainer(), ServerCertificateCustomValidationCallback = (m, c, ch, e) => true };
@@ -112,18 +111,12 @@ namespace Dorrorel_NvxEdidManagement
         /// <summary>Sets the EDID all inputs use; type is the table it comes from ("Copy", "System" or "Custom").</summary>
         public Task SetGlobalEdidAsync(string name, string type)
         {
-            if (name == null) throw new ArgumentNullException(nameof(name));
-            if (type == null) throw new ArgumentNullException(nameof(type));
             return PostAsync("AudioVideoInputOutput/GlobalConfig", new JsonObject { ["GlobalEdid"] = name, ["GlobalEdidType"] = type });
         }
 
         /// <summary>Sets the EDID of one port of one input (both 0-based).</summary>
         public Task ApplyEdidAsync(int input, int port, string name, string type)
         {
-            if (name == null) throw new ArgumentNullException(nameof(name));
-            if (type == null) throw new ArgumentNullException(nameof(type));
-            if (input < 0) throw new ArgumentOutOfRangeException(nameof(input));
-            if (port < 0) throw new ArgumentOutOfRangeException(nameof(port));
             // Entries before the one that changes are sent empty: the device leaves them as they are.
             var ports = new JsonArray();
             for (var i = 0; i < port; i++) ports.Add(new JsonObject());

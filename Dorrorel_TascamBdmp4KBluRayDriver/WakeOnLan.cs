@@ -11,10 +11,10 @@ namespace Dorrorel_TascamBdmp4KBluRayDriver
         void Wake(string macAddress);
     }
 
-    /// <summary>Sends the Wake-on-LAN magic packet (6 x FF, then the MAC 16 times) as a UDP datagram to Target (the LAN broadcast, port 9, unless set).</summary>
+    /// <summary>Sends the Wake-on-LAN magic packet (6 x FF, then the MAC 16 times) as a UDP datagram to the LAN broadcast, port 9.</summary>
     public class WakeOnLanSender : IWakeOnLan
     {
-        public IPEndPoint Target { get; set; } = new IPEndPoint(IPAddress.Broadcast, 9);
+        static readonly IPEndPoint Target = new IPEndPoint(IPAddress.Broadcast, 9);
 
         public void Wake(string macAddress)
         {

@@ -30,7 +30,7 @@ namespace Dorrorel_VisionarySolutionsSeries4Driver
         }
 
         public ILogger ClassLogger { get; set; } = Log.Logger;
-        public TimeSpan PollInterval { get; set; } = TimeSpan.FromSeconds(10);
+        static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(10);
         /// <summary>The sections a poll asks for (all by default).</summary>
         public string[] PollSections { get; set; } = Sections;
 
