@@ -24,11 +24,6 @@ namespace Independentsoft.Exchange
 		private IDictionary<string, string> emailAddresses = new Dictionary<string, string>();
 		private IDictionary<string, string> phoneNumbers = new Dictionary<string, string>();
 
-		public Contact()
-		{
-			ItemClass = "IPM.Contact";
-		}
-
 		internal Contact(XmlTextReader reader)
 		{
 			Parse(reader);

@@ -12,10 +12,6 @@ namespace Independentsoft.Exchange
 		private Id id;
 		private FolderId parentFolderId;
 
-		public CreatedEvent()
-		{		
-		}
-
 		internal CreatedEvent(XmlTextReader reader)
 		{
 			Parse(reader);

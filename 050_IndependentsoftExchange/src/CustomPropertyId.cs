@@ -40,24 +40,6 @@ namespace Independentsoft.Exchange
 		}
 
 
-		public CustomPropertyId()
-		{
-		}
-
-
-		public CustomPropertyId(int id)
-		{
-			this.id = id;
-		}
-
-
-		public CustomPropertyId(int id, string set)
-		{
-			this.id = id;
-			this.set = set;
-		}
-
-
 		public CustomPropertyId(int id, string set, MapiPropertyType type)
 		{
 			this.id = id;

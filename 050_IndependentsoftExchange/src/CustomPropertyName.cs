@@ -40,24 +40,6 @@ namespace Independentsoft.Exchange
 		}
 
 
-		public CustomPropertyName()
-		{
-		}
-
-
-		public CustomPropertyName(string name)
-		{
-			this.name = name;
-		}
-
-
-		public CustomPropertyName(string name, string set)
-		{
-			this.name = name;
-			this.set = set;
-		}
-
-
 		public CustomPropertyName(string name, string set, MapiPropertyType type)
 		{
 			this.name = name;

@@ -11,16 +11,6 @@ namespace Independentsoft.Exchange
 	{
 		private int interval = 0;
 		
-		public DailyRecurrencePattern()
-		{
-
-		}
-
-		public DailyRecurrencePattern(int interval)
-		{
-			this.interval = interval;
-		}
-
 		internal DailyRecurrencePattern(XmlTextReader reader) 
 		{
 			Parse(reader);

@@ -11,16 +11,6 @@ namespace Independentsoft.Exchange
 	{
 		private int interval = 0;
 		
-		public DailyRegeneratingPattern()
-		{
-
-		}
-
-		public DailyRegeneratingPattern(int interval)
-		{
-			this.interval = interval;
-		}
-
 		internal DailyRegeneratingPattern(XmlTextReader reader) 
 		{
 			Parse(reader);

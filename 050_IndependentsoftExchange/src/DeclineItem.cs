@@ -8,15 +8,6 @@ namespace Independentsoft.Exchange
 	/// </summary>
 	public class DeclineItem : MeetingRegistrationResponse
 	{
-		public DeclineItem()
-		{ 
-		}
-
-		public DeclineItem(ItemId referenceItemId)
-		{
-			this.referenceItemId = referenceItemId;
-        }
-
         /// <summary>
         /// Expects the reader positioned at or inside an DeclineItem element; parsing stops at its
         /// end tag or on an empty element.

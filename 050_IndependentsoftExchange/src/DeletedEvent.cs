@@ -12,10 +12,6 @@ namespace Independentsoft.Exchange
 		private Id id;
 		private FolderId parentFolderId;
 
-		public DeletedEvent()
-		{		
-		}
-
 		internal DeletedEvent(XmlTextReader reader)
 		{
 			Parse(reader);

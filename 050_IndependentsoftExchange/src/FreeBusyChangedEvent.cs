@@ -12,10 +12,6 @@ namespace Independentsoft.Exchange
 		private Id id;
 		private FolderId parentFolderId;
 
-		public FreeBusyChangedEvent()
-		{		
-		}
-
 		internal FreeBusyChangedEvent(XmlTextReader reader)
 		{
 			Parse(reader);

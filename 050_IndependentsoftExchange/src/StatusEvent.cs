@@ -12,10 +12,6 @@ namespace Independentsoft.Exchange
 		private Id id;
 		private FolderId parentFolderId;
 
-		public StatusEvent()
-		{		
-		}
-
 		internal StatusEvent(XmlTextReader reader)
 		{
 			Parse(reader);
