@@ -30,7 +30,7 @@ namespace Dorrorel_VisionarySolutionsSeries4Driver
         }
 
         public ILogger ClassLogger { get; set; } = Log.Logger;
-        public TimeSpan PollInterval { get; set; } = TimeSpan.FromSeconds(10);
+        static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(10);
         /// <summary>The sections a poll asks for (all by default).</summary>
         public string[] PollSections { get; set; } = Sections;
 
@@ -67,6 +67,16 @@ namespace Dorrorel_VisionarySolutionsSeries4Driver
         public void Set(string section, string key, object value)
         {
             Send($"set {section} {key} {Format(value)}");
+        }
+
+        /// <summary>Puts the unit in a video wall of maxColumns x maxRows at (column, row) and turns the wall on.</summary>
+        public void ActivateVideoWall(ushort maxColumns, ushort maxRows, ushort column, ushort row)
+        {
+            Set("videowall", "MaxColumns", maxColumns);
+            Set("videowall", "MaxRows", maxRows);
+            Set("videowall", "Column", column);
+            Set("videowall", "Row", row);
+            Set("videowall", "Enabled", true);
         }
 
         public void Send(string command)
