@@ -15,8 +15,8 @@ namespace Tests
                 var m = new SplusModule(new UserModuleClass_CALLABEX_PELSABEX_AUDIO_TRANSCEIVER("atr", "1", CrestronStringEncoding.eEncodingASCII),
                     ("IP_ADDRESS", "192.0.2.31"));
                 rig.Init();
-                Assert.True(SplusModule.Until(() => m.Int("CONNECTED") == 1 && m.Out("DEVICE_NAME") == "Audio 1"));
-                Assert.Equal((3, 1, 50), (m.Int("TXSTREAM"), m.Int("RXSTREAM"), m.Int("LINEOUTVOL")));
+                Assert.True(SplusModule.Until(() => m.Int("CONNECTED") == 1 && m.Out("DEVICE_NAME") == "Audio 1"
+                    && (m.Int("TXSTREAM"), m.Int("RXSTREAM"), m.Int("LINEOUTVOL")) == (3, 1, 50)));
                 m.Press("VOLUME_UP");
                 Assert.True(SplusModule.Until(() => m.Int("LINEOUTVOL") == 51));
                 m.Press("HEADPHONE_VOLUME_DOWN");
