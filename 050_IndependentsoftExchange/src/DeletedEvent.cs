@@ -1,4 +1,3 @@
-using System;
 using System.Xml;
 
 namespace Independentsoft.Exchange
@@ -6,87 +5,10 @@ namespace Independentsoft.Exchange
 	/// <summary>
 	/// Notification that an item or folder was deleted.
 	/// </summary>
-	public class DeletedEvent : Event
+	public class DeletedEvent : ChangeEvent
 	{
-		private DateTime timeStamp;
-		private Id id;
-		private FolderId parentFolderId;
-
-		internal DeletedEvent(XmlTextReader reader)
+		internal DeletedEvent(XmlTextReader reader) : base(reader, "DeletedEvent")
 		{
-			Parse(reader);
-		}
-
-		/// <summary>
-		/// Reads child elements until the DeletedEvent end tag; the watermark goes to the field
-		/// inherited from Event.
-		/// </summary>
-		private void Parse(XmlTextReader reader)
-		{										
-			while(true)
-			{
-				if(reader.IsStartElement() && reader.LocalName == "Watermark" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
-				{
-					watermark = reader.ReadString();
-				}
-				else if(reader.IsStartElement() && reader.LocalName == "TimeStamp" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
-				{
-					string dateTimeString = reader.ReadString();
-					timeStamp = Util.ParseDateTime(dateTimeString);
-				}
-				else if(reader.IsStartElement() && reader.LocalName == "FolderId" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
-				{
-					// Id is a folder or an item id depending on which element arrives; a later one
-					// replaces an earlier one.
-					id = new FolderId(reader, "FolderId");
-				}
-				else if(reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
-				{
-					id = new ItemId(reader, "ItemId");
-				}
-				else if(reader.IsStartElement() && reader.LocalName == "ParentFolderId" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
-				{
-					parentFolderId = new FolderId(reader, "ParentFolderId");
-				}						
-
-				if(reader.LocalName == "DeletedEvent" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
-				{
-					if(reader.NodeType == XmlNodeType.EndElement)
-					{
-						break;
-					}
-					else if(reader.IsEmptyElement)
-					{
-						return;
-					}
-				}				
-				
-				reader.Read();
-			}
-		}
-
-		public DateTime TimeStamp
-		{
-			get
-			{
-				return timeStamp;
-			}		
-		}
-
-		public Id Id
-		{
-			get
-			{
-				return id;
-			}		
-		}
-
-		public FolderId ParentFolderId
-		{
-			get
-			{
-				return parentFolderId;
-			}		
 		}
 	}
 }
