@@ -11,8 +11,9 @@ namespace Tests.VelroLix
         {
             var host = new Host(null);
             host.Execute("new b VelroLix.SimplTascamBdMp4KbluRayDriver");
-            socket = new SimplSocket(host["b"], player.Port, "ComDriverConnectChanged", "ComDriverTransmitChanged", "ComDriverConnectFeedback", "ComDriverReceived");
-            socket.Connect();
+            host.Execute("new s SimplSocket b TCP 127.0.0.1 " + player.Port + " ComDriverConnectChanged ComDriverTransmitChanged ComDriverConnectFeedback ComDriverReceived");
+            host.Execute("s.Connect()");
+            socket = (SimplSocket)host["s"];
             Assert.NotNull(host.WaitFor("b.PowerStatusChanged: SimplPowerStatusEventArgs {IsPoweredOn=0, IsPoweredOff=1, IsPoweringOn=0, IsPoweringOff=0}"));
             return host;
         }

@@ -14,7 +14,8 @@ namespace Tests.ElbeNo
             router.Start(0);
             var host = new Host(null);
             host.Execute("new p ElbeNo.SimplRossProbelDriver");
-            using var socket = new SimplSocket(host["p"], router.Port, "ExternalConnectChanged", "ExternalTransmitChanged", "ExternalConnectFeedback", "ExternalReceived");
+            host.Execute("new s SimplSocket p TCP 127.0.0.1 " + router.Port + " ExternalConnectChanged ExternalTransmitChanged ExternalConnectFeedback ExternalReceived");
+            using var socket = (SimplSocket)host["s"];
             host.Execute("p.Register()");
             Assert.NotNull(host.WaitFor("p.SourceChanged: SourceUpdatedEventArgs {Id=5, Name=SRC 5}"));
             Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=3, CurrentSource=1, Name=DST 3}"));
@@ -32,7 +33,8 @@ namespace Tests.ElbeNo
             router.Start(0);
             var host = new Host(null);
             host.Execute("new p ElbeNo.SimplRossProbelDriver");
-            using var socket = new SimplSocket(host["p"], router.Port, "ExternalConnectChanged", "ExternalTransmitChanged", "ExternalConnectFeedback", "ExternalReceived");
+            host.Execute("new s SimplSocket p TCP 127.0.0.1 " + router.Port + " ExternalConnectChanged ExternalTransmitChanged ExternalConnectFeedback ExternalReceived");
+            using var socket = (SimplSocket)host["s"];
             host.Execute("p.BlankingSource = 16");
             host.Execute("p.Register()");
             Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=16, CurrentSource=1, Name=DST 16}"));
