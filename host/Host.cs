@@ -93,10 +93,11 @@ namespace SimplHost
                     Assign(m.Groups[1].Value, m.Groups[2].Value, m.Groups[3].Success ? int.Parse(m.Groups[3].Value) : 0, m.Groups[4].Value);
                     return true;
                 }
-                m = Regex.Match(line, @"^([\w.\[\]]+)\.(\w+)\s*\((.*)\)\s*(?:->\s*(\w+))?$");
+                m = Regex.Match(line, @"^([\w.\[\]]+)\.(\w+)\s*(?:<([\w.,\s]+)>)?\s*\((.*)\)\s*(?:->\s*(\w+))?$");
                 if (m.Success)
                 {
-                    Call(m.Groups[1].Value, m.Groups[2].Value, SplitArgs(m.Groups[3].Value), m.Groups[4].Success ? m.Groups[4].Value : null);
+                    var typeArgs = m.Groups[3].Success ? SplitArgs(m.Groups[3].Value).Select(TypeNamed).ToArray() : null;
+                    Call(m.Groups[1].Value, m.Groups[2].Value, typeArgs, SplitArgs(m.Groups[4].Value), m.Groups[5].Success ? m.Groups[5].Value : null);
                     return true;
                 }
                 m = Regex.Match(line, @"^(\w+(?:\.\w+|\[\d+\])+)\s*(?:->\s*(\w+))?$");
@@ -266,7 +267,7 @@ namespace SimplHost
 
         // ---- call -------------------------------------------------------------------------------------------
 
-        void Call(string target, string member, List<string> args, string keepAs)
+        void Call(string target, string member, Type[] typeArgs, List<string> args, string keepAs)
         {
             object obj = null; Type type;
             Type named = null;
@@ -276,6 +277,7 @@ namespace SimplHost
             var flags = BindingFlags.Public | (obj == null ? BindingFlags.Static : BindingFlags.Instance | BindingFlags.Static);
             var candidates = type.GetMethods(flags).Where(mi => mi.Name == member && (mi.GetParameters().Length == args.Count
                     || mi.GetParameters().Length == args.Count + 1 && mi.GetParameters().Last().IsDefined(typeof(ParamArrayAttribute), false)))
+                .Select(mi => Close(mi, typeArgs, args)).Where(mi => mi != null)
                 .Select(mi => new { mi, a = Convert(mi.GetParameters(), args) }).Where(x => x.a != null).ToList();
             if (candidates.Count == 0 && obj != null)
             {
@@ -299,6 +301,36 @@ namespace SimplHost
             if (keepAs != null) { Keep(keepAs, result); return; }
             var outs = c.mi.GetParameters().Where(p => p.ParameterType.IsByRef).Select(p => ", " + p.Name + "=" + Describe(c.a[p.Position]));
             if (c.mi.ReturnType != typeof(void) || outs.Any()) Print(target + "." + member + " -> " + (c.mi.ReturnType == typeof(void) ? "" : Describe(result)) + string.Concat(outs));
+        }
+
+        /// <summary>A generic method closed over the type arguments as C# writes them, else over those its arguments give.</summary>
+        MethodInfo Close(MethodInfo mi, Type[] typeArgs, List<string> args)
+        {
+            if (!mi.IsGenericMethodDefinition) return typeArgs == null ? mi : null;
+            var ps = mi.GetParameters();
+            typeArgs ??= mi.GetGenericArguments().Select(g => ps.FirstOrDefault(p => p.ParameterType == g && p.Position < args.Count) is ParameterInfo p ? TypeOfArgument(args[p.Position]) : null).ToArray();
+            if (typeArgs.Length != mi.GetGenericArguments().Length || typeArgs.Contains(null)) return null;
+            try { return mi.MakeGenericMethod(typeArgs); } catch (ArgumentException) { return null; }
+        }
+
+        /// <summary>The type C# gives an argument: a kept object's own, a literal's (42 int, 4.2 double, true bool), else string.</summary>
+        Type TypeOfArgument(string text)
+        {
+            if (_objects.TryGetValue(text, out var kept) && kept != null) return kept.GetType();
+            if (text == "true" || text == "false") return typeof(bool);
+            if (Regex.IsMatch(text, @"^-?\d+$")) return int.TryParse(text, out _) ? typeof(int) : typeof(long);
+            return Regex.IsMatch(text, @"^-?\d*\.\d+$") ? typeof(double) : typeof(string);
+        }
+
+        static readonly string[] Keywords = "bool byte sbyte char decimal double float int uint long ulong short ushort string object".Split(' ');
+        static readonly Type[] KeywordTypes = { typeof(bool), typeof(byte), typeof(sbyte), typeof(char), typeof(decimal), typeof(double), typeof(float),
+            typeof(int), typeof(uint), typeof(long), typeof(ulong), typeof(short), typeof(ushort), typeof(string), typeof(object) };
+
+        /// <summary>A type argument as C# writes it: a keyword or a type's name.</summary>
+        static Type TypeNamed(string name)
+        {
+            int i = Array.IndexOf(Keywords, name);
+            return i >= 0 ? KeywordTypes[i] : FindType(name);
         }
 
         /// <summary>A kept object followed by members and indexes: name.Member[2].Other</summary>

@@ -54,20 +54,43 @@ namespace Tests.ZenletixFiles
             finally { CrestronDataStoreStatic.Folder = before; Directory.Delete(folder, true); }
         }
 
-        [Fact]
-        public void DataStoreGetOfAnUnsetKeyOrOtherTypeGivesTheDefault()
+        /// <summary>Runs body with the data store in a new folder, then puts the store back.</summary>
+        static void InNewStore(Action body)
         {
             var folder = Path.Combine(Path.GetTempPath(), "t012-" + Guid.NewGuid().ToString("N"));
             var before = CrestronDataStoreStatic.Folder;
             CrestronDataStoreStatic.Folder = folder;
-            try
+            try { body(); }
+            finally { CrestronDataStoreStatic.Folder = before; if (Directory.Exists(folder)) Directory.Delete(folder, true); }
+        }
+
+        [Fact]
+        public void DataStoreGetOfAnUnsetKeyOrOtherTypeGivesTheDefault()
+        {
+            InNewStore(() =>
             {
                 DataStoreUtil.Set(DataStoreType.Local, "level", 5);
                 Assert.Equal(0L, DataStoreUtil.Get<long>(DataStoreType.Local, "level"));
                 Assert.Equal(0, DataStoreUtil.Get<int>(DataStoreType.Global, "level"));
                 Assert.Equal(string.Empty, DataStoreUtil.Get<string>(DataStoreType.Local, "never set"));
-            }
-            finally { CrestronDataStoreStatic.Folder = before; if (Directory.Exists(folder)) Directory.Delete(folder, true); }
+            });
+        }
+
+        [Fact]
+        public void TheHostCallsGenericMethodsWithTheTypeArgumentWrittenOrGivenByTheArguments()
+        {
+            InNewStore(() =>
+            {
+                var host = new SimplHost.Host(null);
+                host.Execute("DataStoreUtil.Set(Local, volume, 42)");
+                host.Execute("DataStoreUtil.Set(Local, room, \"Hall A\")");
+                host.Execute("DataStoreUtil.Get<int>(Local, volume)");
+                host.Execute("DataStoreUtil.Get<long>(Local, volume)");
+                host.Execute("DataStoreUtil.Get<string>(Local, room)");
+                host.Execute("DataStoreUtil.Get(Local, volume)");
+                Assert.Equal(new[] { "DataStoreUtil.Get -> 42", "DataStoreUtil.Get -> 0", "DataStoreUtil.Get -> Hall A",
+                    "error: ArgumentException: DataStoreUtil has no method Get taking 2 arguments like these" }, host.Lines);
+            });
         }
     }
 }
