@@ -26,12 +26,16 @@ namespace Tests.AutoUpdateApi
             return true;
         }
 
+        /// <summary>The API syncs with the engine once, at its first call: one test runs the jobs in their order.</summary>
         [Fact]
-        public void SettingsGoToTheEngineAndComeBackAsChangeEventsAndCheckNowReports()
+        public void StartSyncGivesEverySettingThenSettingsComeBackAsChangeEventsAndCheckNowReportsAfterACancel()
         {
             using var engine = new AutoUpdateEngine(InitialParametersClass.ApplicationNumber);
             AU.AutoUpdateChange += a => Record("change " + a.EventId);
             AU.TimeToPerformUpdateChange += a => Record("time " + a.DayToPerformUpdate + " " + a.Hour + ":" + a.Minute);
+            Assert.Equal("NOT SET", AU.RemoteServerLoginPassword);
+            Assert.Equal("NOT SET", AU.DeviceConnectLoginPassword);
+            Assert.Equal("", AU.ManifestUrl);
 
             AU.ManifestUrl = "http://127.0.0.1/manifest.txt";
             AU.Enabled = true;
@@ -50,6 +54,12 @@ namespace Tests.AutoUpdateApi
             Assert.True(WaitFor("change " + AutoUpdateChange.LastManifestCheckStatus));
             Assert.Equal("Manifest not reachable", AU.LastManifestCheckStatus);
             Assert.False(string.IsNullOrEmpty(AU.LastManifestCheckDateTime));
+
+            AU.CancelUpdate();
+            Assert.True(WaitFor("change " + AutoUpdateChange.UpdateCancelComplete));
+            lock (_events) _events.Clear();
+            AU.CheckNow();
+            Assert.True(WaitFor("change " + AutoUpdateChange.LastManifestCheckStatus));
         }
     }
 }
