@@ -300,7 +300,7 @@ namespace SimplHost
             }
             if (keepAs != null) { Keep(keepAs, result); return; }
             var outs = c.mi.GetParameters().Where(p => p.ParameterType.IsByRef).Select(p => ", " + p.Name + "=" + Describe(c.a[p.Position]));
-            if (c.mi.ReturnType != typeof(void) || outs.Any()) Print(target + "." + member + " -> " + (c.mi.ReturnType == typeof(void) ? "" : Describe(result)) + string.Concat(outs));
+            if (c.mi.ReturnType != typeof(void) || outs.Any()) Print(target + "." + member + " -> " + (c.mi.ReturnType == typeof(void) ? string.Concat(outs).Substring(2) : Describe(result) + string.Concat(outs)));
         }
 
         /// <summary>A generic method closed over the type arguments as C# writes them, else over those its arguments give.</summary>
