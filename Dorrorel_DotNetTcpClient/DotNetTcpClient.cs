@@ -12,7 +12,9 @@ namespace Dorrorel_DotNetTcpClient
     /// <summary>
     /// A TCP client link: Connect keeps the link up (a failed or dropped link is tried again every
     /// ReconnectDelay ms) until Disconnect. Text goes out and comes in as Latin-1.
-    /// Status codes raised: Connecting, Connected, ConnectionFailed, NotConnected, NullAddress, AddressDoesntExist.
+    /// Status codes raised: Connecting, Connected, Disconnected (the link dropped or was closed), Faulted (a connect
+    /// failed, no address is set or the name was not resolved). A status handler that throws stops neither the link
+    /// nor the call that raised the status.
     /// </summary>
     public class DotNetTcpClient : IDorrorelCommunication
     {
@@ -34,7 +36,7 @@ namespace Dorrorel_DotNetTcpClient
         public event EventHandler<ConnectionChangedEventArgs> ConnectionChanged;
 
         public bool IsConnected { get; private set; }
-        public StatusCodes Status { get; private set; } = StatusCodes.NotConnected;
+        public StatusCodes Status { get; private set; } = StatusCodes.Disconnected;
         public string ErrorMessage { get; private set; } = "";
 
         public ILogger ClassLogger
@@ -53,7 +55,7 @@ namespace Dorrorel_DotNetTcpClient
                 var address = await resolver.ResolveHostname(hostName);
                 if (address != null) { IpAddress = address.ToString(); return; }
                 ErrorMessage = "Failed to resolve " + hostName;
-                SetStatus(StatusCodes.AddressDoesntExist);
+                SetStatus(StatusCodes.Faulted);
             });
         }
 
@@ -86,7 +88,7 @@ namespace Dorrorel_DotNetTcpClient
                     if (string.IsNullOrEmpty(IpAddress))
                     {
                         ErrorMessage = "No address set";
-                        SetStatus(StatusCodes.NullAddress);
+                        SetStatus(StatusCodes.Faulted);
                     }
                     else
                     {
@@ -110,7 +112,7 @@ namespace Dorrorel_DotNetTcpClient
                     ClassLogger?.Error("Connection to {Address}:{Port} failed: {Error}", IpAddress, Port, ex.Message);
                     ErrorMessage = ex.Message;
                     if (IsConnected) Drop(client);
-                    else { client.Dispose(); SetStatus(StatusCodes.ConnectionFailed); }
+                    else { client.Dispose(); SetStatus(StatusCodes.Faulted); }
                 }
                 catch (Exception) { client.Dispose(); }
                 first.TrySetResult(false);
@@ -136,7 +138,7 @@ namespace Dorrorel_DotNetTcpClient
             lock (_lock) { if (_client == client) { _client = null; _stream = null; } }
             client.Dispose();
             SetConnected(false);
-            SetStatus(StatusCodes.NotConnected);
+            SetStatus(StatusCodes.Disconnected);
         }
 
         public void Disconnect()
@@ -154,7 +156,7 @@ namespace Dorrorel_DotNetTcpClient
             ClassLogger?.Debug("Disconnecting from {Address}:{Port}", IpAddress, Port);
             client.Dispose();
             SetConnected(false);
-            SetStatus(StatusCodes.NotConnected);
+            SetStatus(StatusCodes.Disconnected);
         }
 
         public Task DisconnectAsync()
@@ -186,7 +188,8 @@ namespace Dorrorel_DotNetTcpClient
         void SetStatus(StatusCodes status)
         {
             Status = status;
-            StatusChanged?.Invoke(this, new StatusChangedEventArgs { Status = status });
+            try { StatusChanged?.Invoke(this, new StatusChangedEventArgs { Status = status }); }
+            catch (Exception ex) { ClassLogger?.Warning("A status handler failed on {Status}: {Error}", status, ex.Message); }
         }
 
         void SetConnected(bool connected)

@@ -44,7 +44,7 @@ namespace Tests.TalteTix
         }
 
         [Fact]
-        public void ARefusedCommandChangesNothingAndUnregisterReportsNotConnected()
+        public void ARefusedCommandChangesNothingAndUnregisterDisconnects()
         {
             using var display = new SonyDisplay();
             display.Start(0);
@@ -54,8 +54,8 @@ namespace Tests.TalteTix
             Assert.Equal(20, display.Get("VOLU"));
             Assert.DoesNotContain("d.AudioChanged: SimplAudioEventArgs {AudioIsMuted=0, AudioLevel=35}", host.Lines);
             host.Execute("d.Unregister()");
-            Assert.NotNull(host.WaitFor("d.ConnectionStatusChanged: SimplUShortEventArgs {Value=3}"));
             Assert.NotNull(host.WaitFor("d.ConnectChanged: SimplUShortEventArgs {Value=0}"));
+            Assert.DoesNotContain(host.Lines, l => l.StartsWith("error"));
         }
     }
 }

@@ -8,17 +8,23 @@ namespace Tests.NorviDor
     [Collection("ProgramStop")]
     public class TcpClientTests
     {
+        static Host Connect(int port)
+        {
+            var host = new Host(null);
+            host.Execute("new t NorviDor.SimplTcpClientDriver");
+            host.Execute("t.IpAddress = localhost");
+            host.Execute($"t.Port = {port}");
+            host.Execute("wait 500");
+            host.Execute("t.Connect()");
+            return host;
+        }
+
         [Fact]
         public void ConnectsSendsReceivesAndDisconnectsOnProgramStop()
         {
             using var echo = new Echo();
             echo.Start(0);
-            var host = new Host(null);
-            host.Execute("new t NorviDor.SimplTcpClientDriver");
-            host.Execute("t.IpAddress = localhost");
-            host.Execute($"t.Port = {echo.Port}");
-            host.Execute("wait 500");
-            host.Execute("t.Connect()");
+            var host = Connect(echo.Port);
             Assert.NotNull(host.WaitFor("t.StatusChanged: UShortEventArgs {Value=1}"));
             Assert.NotNull(host.WaitFor("t.StatusChanged: UShortEventArgs {Value=2}"));
             Assert.NotNull(host.WaitFor("t.ConnectionChanged: UShortEventArgs {Value=1}"));
@@ -29,17 +35,23 @@ namespace Tests.NorviDor
         }
 
         [Fact]
-        public void ConnectionRefusedIsNotAConnection()
+        public void StatusIsFaultedOnARefusedConnectAndDisconnectedOnDisconnect()
         {
             using var echo = new Echo();
             echo.Start(0);
-            var port = echo.Port;
-            echo.Dispose();
-            var tcp = new Dorrorel_DotNetTcpClient.DotNetTcpClient { IpAddress = "127.0.0.1", Port = (ushort)port };
-            tcp.ConnectAsync().Wait(5000);
-            Assert.False(tcp.IsConnected);
-            Assert.Equal(Dorrorel_Core.Interfaces.Communications.StatusCodes.ConnectionFailed, tcp.Status);
-            tcp.Disconnect();
+            var closed = new Echo();
+            closed.Start(0);
+            var closedPort = closed.Port;
+            closed.Dispose();
+            var host = Connect(closedPort);
+            Assert.NotNull(host.WaitFor("t.StatusChanged: UShortEventArgs {Value=8}"));
+            host.Execute("t.Disconnect()");
+            host.Execute($"t.Port = {echo.Port}");
+            host.Execute("wait 300");
+            host.Execute("t.Connect()");
+            Assert.NotNull(host.WaitFor("t.StatusChanged: UShortEventArgs {Value=2}"));
+            host.Execute("t.Disconnect()");
+            Assert.NotNull(host.WaitFor("t.StatusChanged: UShortEventArgs {Value=4}"));
         }
     }
 }
