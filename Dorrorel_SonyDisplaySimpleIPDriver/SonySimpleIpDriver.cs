@@ -46,7 +46,7 @@ namespace Dorrorel_SonyDisplaySimpleIPDriver
         public SonySimpleIpDriver(IDorrorelCommunication communication)
         {
             _communication = communication;
-            _communication.ConnectionChanged += (s, e) => { if (e.IsConnected) RequestAll(); };
+            _communication.ConnectionChanged += (s, e) => { lock (_pending) _pending.Clear(); if (e.IsConnected) RequestAll(); };
         }
 
         public ILogger ClassLogger

@@ -44,6 +44,28 @@ namespace Tests.TalteTix
         }
 
         [Fact]
+        public void AfterTheDisplayRestartsItsStateIsAskedAgainAndACommandSentWhileItWasDownIsNotTakenForAnAnswer()
+        {
+            var display = new SonyDisplay();
+            display.Start(0);
+            var host = Register(display);
+            host.Execute("d.PowerOn()");
+            Assert.NotNull(host.WaitFor("d.PowerChanged: SimplPowerEventArgs {IsOff=0, IsOn=1, IsPoweringOff=0, IsPoweringOn=0}"));
+            display.Dispose();
+            Assert.NotNull(host.WaitFor("d.ConnectChanged: SimplUShortEventArgs {Value=0}"));
+            host.Execute("d.PowerOff()");
+            using var restarted = new SonyDisplay();
+            restarted.Command("POWR 1");
+            restarted.Start(display.Port);
+            var from = host.Lines.Count;
+            Assert.NotNull(host.WaitFor("d.ConnectChanged: SimplUShortEventArgs {Value=1}", 15000, from));
+            Assert.NotNull(host.WaitFor("d.PowerChanged: SimplPowerEventArgs {IsOff=0, IsOn=1, IsPoweringOff=0, IsPoweringOn=0}", 5000, from));
+            host.Execute("d.PowerOff()");
+            Assert.NotNull(host.WaitFor("d.PowerChanged: SimplPowerEventArgs {IsOff=1, IsOn=0, IsPoweringOff=0, IsPoweringOn=0}", 5000, from));
+            host.Execute("d.Unregister()");
+        }
+
+        [Fact]
         public void ARefusedCommandChangesNothingAndUnregisterDisconnects()
         {
             using var display = new SonyDisplay();
