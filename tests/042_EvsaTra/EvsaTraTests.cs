@@ -14,7 +14,7 @@ namespace Tests.EvsaTra
     public class EvsaTraTests
     {
         [Fact]
-        public void ConnectFeedsStatusFirmwareSerialAndMacAndReportsLinkLoss()
+        public void ConnectFeedsStatusFirmwareSerialAndMacReportsPowerCheckChangesOnceAndLinkLoss()
         {
             var events = new List<string>();
             Action<string> add = s => { lock (events) events.Add(s); };
@@ -39,9 +39,16 @@ namespace Tests.EvsaTra
             var expected = new[] { "link 1", "mac 00:1B:DE:12:34:56", "fw 1.04.02", "serial EV1234567", "5V bad 0" };
             Assert.True(SpinWait.SpinUntil(() => expected.All(seen), 10000), string.Join("; ", events));
 
+            // Two polls that find the same power-check bits raise no event; a change raises one.
+            int statusReplies = 0;
+            speaker.Log += l => { if (l.StartsWith(">> ") && l.Substring(3 + 27 * 3, 2) == "83") Interlocked.Increment(ref statusReplies); };
+            ((IPollable)processor).Poll();
+            ((IPollable)processor).Poll();
+            Assert.True(SpinWait.SpinUntil(() => statusReplies >= 2, 10000));
             speaker.Command("powercheck FE");
             ((IPollable)processor).Poll();
             Assert.True(SpinWait.SpinUntil(() => seen("5V bad 1"), 10000));
+            lock (events) Assert.Equal(new[] { "5V bad 0", "5V bad 1" }, events.Where(e => e.StartsWith("5V bad")));
 
             speaker.Dispose();
             ((IPollable)processor).Poll();

@@ -1,7 +1,8 @@
 namespace EvsaTra.Interfaces
 {
     /// <summary>
-    /// A status byte read bit by bit.
+    /// A status byte read bit by bit. Two of one type with the same byte are equal, so a state
+    /// reports a change only when the byte changes.
     /// </summary>
     public class ByteDataBase
     {
@@ -20,6 +21,16 @@ namespace EvsaTra.Interfaces
         protected ushort GetBit(int bit)
         {
             return (ushort)((Data >> bit) & 0x01);
+        }
+
+        public override bool Equals(object obj)
+        {
+            return obj != null && obj.GetType() == GetType() && ((ByteDataBase)obj).Data == Data;
+        }
+
+        public override int GetHashCode()
+        {
+            return Data;
         }
     }
 }
