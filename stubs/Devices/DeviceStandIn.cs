@@ -17,6 +17,8 @@ namespace Devices
         public int Port { get; protected set; }
         /// <summary>Starts listening on 127.0.0.1; port 0 takes a free one (see Port).</summary>
         public abstract void Start(int port);
+        /// <summary>Started from the console: the arguments after the port go to stand-ins that take more (NanoleafPanel).</summary>
+        public virtual void Start(int port, string[] more) { Start(port); }
         public abstract void Dispose();
         protected void Report(string line) { Log?.Invoke(line); }
         /// <summary>A line typed at the stand-in's console (e.g. a change made on the device's own panel).</summary>

@@ -1,7 +1,10 @@
 // Stand-in for a Nanoleaf Shapes light panel's local API (HTTP): GET /api/v1/<token> (its state), PUT .../state
 // (on, brightness, hue, sat, ct), PUT .../effects ({"select":name}) and the event stream GET .../events (server-sent
 // "id:"/"data:" lines: 1 state, 3 effects, 4 touch). A brightness of 0 switches it off, a higher one on.
-// Console lines: "gesture <n>" (a touch on the panel), "effect <name>" (a scene chosen on the panel).
+// Console lines: "gesture <n>" (a touch on the panel), "effect <name>" (a scene chosen on the panel), "port <n>" (the
+// panel's API moves to another port, 0: a free one; its event streams end). Like a real panel it answers mDNS queries
+// for _nanoleafapi._tcp.local (PTR, SRV with its API port, TXT id=<Id>, A 127.0.0.1) once StartMdns is called, or
+// when started with a second argument: dotnet run --project stubs/Devices -- NanoleafPanel <port> <mDNS port>.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,13 +16,41 @@ namespace Devices
 {
     public class NanoleafPanel : HttpDevice
     {
-        public string Token = "panel-token";
+        public string Token = "panel-token", Id = "AABBCCDDEEFF";
         public bool On;
         public int Brightness = 50, Hue, Saturation, ColourTemperature = 4000;
         public int CtMin = 1200, CtMax = 6500;
         public string ColourMode = "ct", Effect = "Northern Lights";
         public List<string> Effects = new List<string> { "Northern Lights", "Forest", "Sunset" };
         readonly List<HttpListenerResponse> _streams = new List<HttpListenerResponse>();
+        public readonly MdnsDevice Mdns = new MdnsDevice { ServiceType = "_nanoleafapi._tcp.local" };
+
+        public override void Start(int port, string[] more)
+        {
+            Start(port);
+            if (more.Length > 0) StartMdns(int.Parse(more[0]));
+        }
+
+        /// <summary>Answers mDNS queries for this panel on a UDP port of 127.0.0.1 (0: a free one, see Mdns.Port).</summary>
+        public void StartMdns(int port)
+        {
+            Mdns.Name = "Shapes-" + Id;
+            Mdns.ServicePort = Port;
+            Mdns.Text["id"] = Id;
+            Mdns.Log += Report;
+            Mdns.Start(port);
+            Report("mDNS responder on 127.0.0.1:" + Mdns.Port);
+        }
+
+        /// <summary>The panel's API moves to another port; mDNS answers give the new one.</summary>
+        void Move(int port)
+        {
+            EndStreams();
+            base.Dispose();
+            base.Start(port);
+            Mdns.ServicePort = Port;
+            Report("moved to 127.0.0.1:" + Port);
+        }
 
         string StateJson()
         {
@@ -115,13 +146,24 @@ namespace Devices
             var w = line.Split(' ', 2);
             if (w[0] == "gesture" && w.Length > 1) Push(4, int.Parse(w[1]), null);
             else if (w[0] == "effect" && w.Length > 1) SelectEffect(w[1]);
+            else if (w[0] == "port" && w.Length > 1) Move(int.Parse(w[1]));
             else base.Command(line);
+        }
+
+        void EndStreams()
+        {
+            lock (_streams)
+            {
+                foreach (var s in _streams) { try { s.Abort(); } catch (Exception) { } }
+                _streams.Clear();
+            }
         }
 
         public override void Dispose()
         {
-            lock (_streams) foreach (var s in _streams) { try { s.Abort(); } catch (Exception) { } }
+            EndStreams();
             base.Dispose();
+            Mdns.Dispose();
         }
     }
 }

@@ -1,4 +1,4 @@
-// The device stand-ins' console program: dotnet run --project stubs/Devices -- <device> <port>
+// The device stand-ins' console program: dotnet run --project stubs/Devices -- <device> <port> [more]
 // <device> is the name of a DeviceStandIn class in this project (any case); it prints what it receives and sends;
 // lines typed at its input are changes made on the device itself (see each stand-in's Command).
 using System;
@@ -14,14 +14,14 @@ namespace Devices
             var types = typeof(Program).Assembly.GetTypes().Where(t => typeof(DeviceStandIn).IsAssignableFrom(t) && !t.IsAbstract).ToList();
             if (args.Length < 2)
             {
-                Console.Error.WriteLine("usage: <device> <port>   devices: " + string.Join(", ", types.Select(t => t.Name)));
+                Console.Error.WriteLine("usage: <device> <port> [more, e.g. NanoleafPanel's mDNS port]   devices: " + string.Join(", ", types.Select(t => t.Name)));
                 return 2;
             }
             var type = types.FirstOrDefault(t => string.Equals(t.Name, args[0], StringComparison.OrdinalIgnoreCase));
             if (type == null) { Console.Error.WriteLine("no such device: " + args[0]); return 2; }
             var device = (DeviceStandIn)Activator.CreateInstance(type);
             device.Log += line => Console.WriteLine(line);
-            device.Start(int.Parse(args[1]));
+            device.Start(int.Parse(args[1]), args.Skip(2).ToArray());
             Console.WriteLine("{0} listening on 127.0.0.1:{1}", type.Name, device.Port);
             string line;
             while ((line = Console.ReadLine()) != null)
