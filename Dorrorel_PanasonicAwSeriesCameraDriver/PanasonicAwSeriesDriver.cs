@@ -36,7 +36,7 @@ namespace Dorrorel_PanasonicAwSeriesCameraDriver
         /// <summary>1 (slow) to 49 (fast).</summary>
         public ushort PanTiltSpeed { get; set; } = 25;
         public ushort ZoomSpeed { get; set; } = 25;
-        public TimeSpan PollInterval { get; set; } = TimeSpan.FromSeconds(2);
+        static readonly TimeSpan PollInterval = TimeSpan.FromSeconds(2);
 
         public event EventHandler<CameraStateEventArgs> CameraStateChanged;
         public event EventHandler<StatusChangedEventArgs> StatusChanged;
