@@ -7,14 +7,20 @@ namespace Tests.ElbeNo
     /// <summary>031's router wrapper on 021's SIMPL socket adapter and the SW-P-08 driver, with the socket played over TCP to the router stand-in.</summary>
     public class ProbelTests
     {
-        [Fact]
-        public void RouteReachesTheRouterAndTalliesDriveDestinationChanged()
+        static Host Start(ProbelRouter router)
         {
-            using var router = new ProbelRouter();
             router.Start(0);
             var host = new Host(null);
             host.Execute("new p ElbeNo.SimplRossProbelDriver");
             host.Execute("new s SimplSocket p TCP 127.0.0.1 " + router.Port + " ExternalConnectChanged ExternalTransmitChanged ExternalConnectFeedback ExternalReceived");
+            return host;
+        }
+
+        [Fact]
+        public void RouteReachesTheRouterAndTalliesDriveDestinationChanged()
+        {
+            using var router = new ProbelRouter();
+            var host = Start(router);
             using var socket = (SimplSocket)host["s"];
             host.Execute("p.Register()");
             Assert.NotNull(host.WaitFor("p.SourceChanged: SourceUpdatedEventArgs {Id=5, Name=SRC 5}"));
@@ -30,10 +36,7 @@ namespace Tests.ElbeNo
         public void SourceZeroRoutesTheBlankingSourceAndOutOfRangeRoutesAreDropped()
         {
             using var router = new ProbelRouter();
-            router.Start(0);
-            var host = new Host(null);
-            host.Execute("new p ElbeNo.SimplRossProbelDriver");
-            host.Execute("new s SimplSocket p TCP 127.0.0.1 " + router.Port + " ExternalConnectChanged ExternalTransmitChanged ExternalConnectFeedback ExternalReceived");
+            var host = Start(router);
             using var socket = (SimplSocket)host["s"];
             host.Execute("p.BlankingSource = 16");
             host.Execute("p.Register()");
