@@ -42,14 +42,14 @@ namespace Dorrorel_TascamBdmp4KBluRayDriver
             { ["NO"] = "NoDisc", ["BD"] = "BD", ["DV"] = "DVD", ["CD"] = "CD", ["OP"] = "TrayOpen" };
 
         readonly IDorrorelCommunication _communication;
-        readonly IWakeOnLan _wakeOnLan;
+        readonly WakeOnLanSender _wakeOnLan;
         readonly StringBuilder _buffer = new StringBuilder();
         readonly StatusChangedEventArgs _status = new StatusChangedEventArgs();
         ILogger _classLogger = Log.Logger.ForContext<TascamBdmp4KBluRayDriver>();
         Timer _poll;
         bool _polling;
 
-        public TascamBdmp4KBluRayDriver(IDorrorelCommunication communication, IWakeOnLan wakeOnLan)
+        public TascamBdmp4KBluRayDriver(IDorrorelCommunication communication, WakeOnLanSender wakeOnLan)
         {
             _communication = communication;
             _wakeOnLan = wakeOnLan ?? new WakeOnLanSender();

@@ -5,14 +5,8 @@ using System.Net.Sockets;
 
 namespace Dorrorel_TascamBdmp4KBluRayDriver
 {
-    /// <summary>Wakes a device by its MAC address.</summary>
-    public interface IWakeOnLan
-    {
-        void Wake(string macAddress);
-    }
-
-    /// <summary>Sends the Wake-on-LAN magic packet (6 x FF, then the MAC 16 times) as a UDP datagram to the LAN broadcast, port 9.</summary>
-    public class WakeOnLanSender : IWakeOnLan
+    /// <summary>Wakes a device by its MAC address: sends the Wake-on-LAN magic packet (6 x FF, then the MAC 16 times) as a UDP datagram to the LAN broadcast, port 9.</summary>
+    public class WakeOnLanSender
     {
         static readonly IPEndPoint Target = new IPEndPoint(IPAddress.Broadcast, 9);
 
