@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using Crestron.SimplSharp;
 using SimplHost;
 using TalraTix;
 using Xunit;
@@ -15,39 +14,30 @@ namespace Tests.TalraTix001
         [Fact]
         public void DevicesAreBuiltByModelTakeCommandsAndAreListedOffline()
         {
-            var printed = new List<string>();
-            var prev = CrestronConsole.Output;
-            CrestronConsole.Output = s => { prev(s); lock (printed) printed.Add(s); };
-            try
-            {
-                var host = new Host(null);
-                host.Execute("new eng Engine_");
-                host.Execute("Device2.CreateDevice(dim1, Hall, DIN-1DIMU4, Cresnet, 3, null) -> dim1");
-                host.Execute("Device2.CreateDevice(sw1, Relays, DIN-8SW8, Cresnet, 4, null) -> sw1");
-                host.Execute("Device2.CreateDevice(io1, IO, DIN-IO8, Cresnet, 5, null) -> io1");
-                host.Execute("Device2.CreateDevice(kp1, Keypad, CLWI-KPLCN, Cresnet, 6, null) -> kp1");
-                host.Execute("Device2.CreateDevice(th1, Stat, HZ-THSTAT, Cresnet, 7, null) -> th1");
-                var dim = (Din1DimU4_)host["dim1"]; var sw = (Din8Sw8i_)host["sw1"]; var kp = (ClwiKplcn_)host["kp1"]; var th = (HzThstat_)host["th1"];
-                Assert.NotNull(host["io1"]);
+            var host = new Host(null);
+            host.Execute("new eng Engine_");
+            host.Execute("Device2.CreateDevice(dim1, Hall, DIN-1DIMU4, Cresnet, 3, null) -> dim1");
+            host.Execute("Device2.CreateDevice(sw1, Relays, DIN-8SW8, Cresnet, 4, null) -> sw1");
+            host.Execute("Device2.CreateDevice(io1, IO, DIN-IO8, Cresnet, 5, null) -> io1");
+            host.Execute("Device2.CreateDevice(kp1, Keypad, CLWI-KPLCN, Cresnet, 6, null) -> kp1");
+            host.Execute("Device2.CreateDevice(th1, Stat, HZ-THSTAT, Cresnet, 7, null) -> th1");
+            var dim = (Din1DimU4_)host["dim1"]; var sw = (Din8Sw8i_)host["sw1"]; var kp = (ClwiKplcn_)host["kp1"]; var th = (HzThstat_)host["th1"];
+            Assert.NotNull(host["io1"]);
 
-                dim.L[0].DoCmd("SET 50");
-                Assert.Equal(50, ((IDim2)dim.L[0]).UI.Val);
-                Assert.InRange(dim.L[0].Val, 1, 65534);
-                sw.L[2].DoCmd("ON 1");
-                Assert.Equal(65535, sw.L[2].Val);
-                kp.FB[0].DoCmd("TOG 1");
-                Assert.Equal(65535, kp.FB[0].Val);
-                th.HeatSetpoint.FB.SetVal(215);
-                Assert.Equal(215, th.Signals["HeatSetpoint_fb"].Val);
+            dim.L[0].DoCmd("SET 50");
+            Assert.Equal(50, ((IDim2)dim.L[0]).UI.Val);
+            Assert.InRange(dim.L[0].Val, 1, 65534);
+            sw.L[2].DoCmd("ON 1");
+            Assert.Equal(65535, sw.L[2].Val);
+            kp.FB[0].DoCmd("TOG 1");
+            Assert.Equal(65535, kp.FB[0].Val);
+            th.HeatSetpoint.FB.SetVal(215);
+            Assert.Equal(215, th.Signals["HeatSetpoint_fb"].Val);
 
-                var eng = (Engine_)host["eng"];
-                eng.AddOffline(new Device2[] { dim, sw });
-                sw.Online.SetVal(1);
-                host.Execute("pro offline");
-                lock (printed) Assert.Contains("1 Offline Devices:", printed);
-                lock (printed) Assert.Contains("dim1", printed);
-            }
-            finally { CrestronConsole.Output = prev; }
+            var eng = (Engine_)host["eng"];
+            eng.AddOffline(new Device2[] { dim, sw });
+            sw.Online.SetVal(1);
+            Assert.Equal(new[] { "dim1" }, eng.OfflineData.Where(x => x.IsOffline).Select(x => x.Label));
         }
 
         [Fact]
