@@ -1,3 +1,4 @@
+using System;
 using Devices;
 using SimplHost;
 using Xunit;
@@ -5,17 +6,27 @@ using Xunit;
 namespace Tests.ElbeNo
 {
     /// <summary>031's router wrapper on 021's SIMPL socket adapter and the SW-P-08 driver, with the socket played over TCP to the router stand-in.</summary>
-    public class ProbelTests
+    public class ProbelTests : IDisposable
     {
+        readonly ProbelRouter router = new ProbelRouter();
+        readonly Host host = new Host(null);
+
+        public ProbelTests()
+        {
+            router.Start(0);
+            host.Execute("new p ElbeNo.SimplRossProbelDriver");
+            host.Execute("new s SimplSocket p TCP 127.0.0.1 " + router.Port + " ExternalConnectChanged ExternalTransmitChanged ExternalConnectFeedback ExternalReceived");
+        }
+
+        public void Dispose()
+        {
+            ((SimplSocket)host["s"]).Dispose();
+            router.Dispose();
+        }
+
         [Fact]
         public void RouteReachesTheRouterAndTalliesDriveDestinationChanged()
         {
-            using var router = new ProbelRouter();
-            router.Start(0);
-            var host = new Host(null);
-            host.Execute("new p ElbeNo.SimplRossProbelDriver");
-            host.Execute("new s SimplSocket p TCP 127.0.0.1 " + router.Port + " ExternalConnectChanged ExternalTransmitChanged ExternalConnectFeedback ExternalReceived");
-            using var socket = (SimplSocket)host["s"];
             host.Execute("p.Register()");
             Assert.NotNull(host.WaitFor("p.SourceChanged: SourceUpdatedEventArgs {Id=5, Name=SRC 5}"));
             Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=3, CurrentSource=1, Name=DST 3}"));
@@ -29,12 +40,6 @@ namespace Tests.ElbeNo
         [Fact]
         public void SourceZeroRoutesTheBlankingSourceAndOutOfRangeRoutesAreDropped()
         {
-            using var router = new ProbelRouter();
-            router.Start(0);
-            var host = new Host(null);
-            host.Execute("new p ElbeNo.SimplRossProbelDriver");
-            host.Execute("new s SimplSocket p TCP 127.0.0.1 " + router.Port + " ExternalConnectChanged ExternalTransmitChanged ExternalConnectFeedback ExternalReceived");
-            using var socket = (SimplSocket)host["s"];
             host.Execute("p.BlankingSource = 16");
             host.Execute("p.Register()");
             Assert.NotNull(host.WaitFor("p.DestinationChanged: DestinationUpdatedEventArgs {Id=16, CurrentSource=1, Name=DST 16}"));
