@@ -404,7 +404,6 @@ namespace SimplHost
             if (t == typeof(SimplSharpString)) return new SimplSharpString(s);
             if (t == typeof(object)) return s;
             if (quoted && t != typeof(byte[]) && t != typeof(char)) throw new FormatException();
-            if (text == "null" && !t.IsValueType) return null;
             if (t == typeof(byte[])) return Encoding.GetEncoding(28591).GetBytes(s);
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t == typeof(bool)) return s == "1" || bool.Parse(s);
