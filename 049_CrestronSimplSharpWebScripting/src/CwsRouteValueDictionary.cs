@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using Crestron.WebScripting;
 
 namespace Crestron.SimplSharp.WebScripting
@@ -11,21 +10,9 @@ namespace Crestron.SimplSharp.WebScripting
     {
         internal HttpCwsApiRouteValueDictionary _cwsApiRouteValueDictionary;
 
-        public CwsRouteValueDictionary() : this(new HttpCwsApiRouteValueDictionary()) { }
-
         internal CwsRouteValueDictionary(HttpCwsApiRouteValueDictionary dictionary)
         {
             _cwsApiRouteValueDictionary = dictionary;
         }
-
-        public object this[string key]
-        {
-            get { object v; return _cwsApiRouteValueDictionary.TryGetValue(key, out v) ? v : null; }
-            set { _cwsApiRouteValueDictionary[key] = value; }
-        }
-
-        public int Count { get { return _cwsApiRouteValueDictionary.Count; } }
-        public ICollection<string> Keys { get { return _cwsApiRouteValueDictionary.Keys; } }
-        public bool ContainsKey(string key) { return _cwsApiRouteValueDictionary.ContainsKey(key); }
     }
 }
