@@ -23,6 +23,29 @@ namespace Devices
         protected void Report(string line) { Log?.Invoke(line); }
         /// <summary>A line typed at the stand-in's console (e.g. a change made on the device's own panel).</summary>
         public virtual void Command(string line) { Report("unknown command: " + line); }
+
+        /// <summary>Runs an action on a background thread.</summary>
+        protected static void Run(Action action) { new Thread(() => action()) { IsBackground = true }.Start(); }
+
+        /// <summary>Serves each connection that accept gives on its own thread, until accept throws (the listener stopped).</summary>
+        protected static void AcceptEach<T>(Func<T> accept, Action<T> serve)
+        {
+            Run(() =>
+            {
+                try { while (true) { var c = accept(); Run(() => serve(c)); } }
+                catch (Exception) { }
+            });
+        }
+
+        /// <summary>Listens for TCP connections on 127.0.0.1 (port 0: a free one, see Port) and serves each with serve.</summary>
+        protected TcpListener Listen(int port, Action<TcpClient> serve)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            AcceptEach(listener.AcceptTcpClient, serve);
+            return listener;
+        }
     }
 
     /// <summary>A TCP device: each client is served by Converse on its own thread.</summary>
@@ -31,26 +54,7 @@ namespace Devices
         TcpListener _listener;
         readonly List<NetworkStream> _clients = new List<NetworkStream>();
 
-        public override void Start(int port)
-        {
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            new Thread(Accept) { IsBackground = true }.Start();
-        }
-
-        void Accept()
-        {
-            try
-            {
-                while (true)
-                {
-                    var client = _listener.AcceptTcpClient();
-                    new Thread(() => Serve(client)) { IsBackground = true }.Start();
-                }
-            }
-            catch (Exception) { }
-        }
+        public override void Start(int port) { _listener = Listen(port, Serve); }
 
         void Serve(TcpClient client)
         {
@@ -67,6 +71,19 @@ namespace Devices
 
         /// <summary>The clients connected now.</summary>
         protected NetworkStream[] Clients { get { lock (_clients) return _clients.ToArray(); } }
+
+        /// <summary>Writes bytes to one client, reported as shown.</summary>
+        protected void Write(NetworkStream client, byte[] bytes, string shown)
+        {
+            Report(">> " + shown);
+            lock (client) client.Write(bytes, 0, bytes.Length);
+        }
+
+        /// <summary>Sends to every connected client (unsolicited notifications); a client that fails is passed over.</summary>
+        protected void ToEachClient(Action<NetworkStream> send)
+        {
+            foreach (var c in Clients) { try { send(c); } catch (Exception) { } }
+        }
 
         public override void Dispose()
         {
@@ -110,17 +127,9 @@ namespace Devices
         protected abstract void Handle(NetworkStream client, string line);
 
         /// <summary>Writes one whole line to one client.</summary>
-        protected void Send(NetworkStream client, string line)
-        {
-            Report(">> " + line);
-            var bytes = Encoding.GetBytes(line + NewLine);
-            lock (client) client.Write(bytes, 0, bytes.Length);
-        }
+        protected void Send(NetworkStream client, string line) { Write(client, Encoding.GetBytes(line + NewLine), line); }
 
         /// <summary>Writes one whole line to every connected client (unsolicited notifications).</summary>
-        public void Broadcast(string line)
-        {
-            foreach (var c in Clients) { try { Send(c, line); } catch (Exception) { } }
-        }
+        public void Broadcast(string line) { ToEachClient(c => Send(c, line)); }
     }
 }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
 
 namespace Devices
 {
@@ -25,20 +24,7 @@ namespace Devices
             _listener = new HttpListener();
             _listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             _listener.Start();
-            new Thread(Accept) { IsBackground = true }.Start();
-        }
-
-        void Accept()
-        {
-            try
-            {
-                while (true)
-                {
-                    var ctx = _listener.GetContext();
-                    new Thread(() => Serve(ctx)) { IsBackground = true }.Start();
-                }
-            }
-            catch (Exception) { }
+            AcceptEach(_listener.GetContext, Serve);
         }
 
         void Serve(HttpListenerContext ctx)

@@ -8,7 +8,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net.Sockets;
-using System.Text;
 using System.Text.Json.Nodes;
 
 namespace Devices
@@ -37,12 +36,7 @@ namespace Devices
                 int code = 200;
                 string answer, extra = "";
                 lock (_sessions) answer = Route(method, path, text, session, ref code, ref extra);
-                Report(">> " + code + " " + answer);
-                var bytes = Encoding.UTF8.GetBytes(answer);
-                var reply = Encoding.ASCII.GetBytes($"HTTP/1.1 {code} {(code == 200 ? "OK" : "Error")}\r\nContent-Type: application/json\r\nContent-Length: {bytes.Length}\r\n{extra}Connection: close\r\n\r\n");
-                ssl.Write(reply);
-                ssl.Write(bytes);
-                ssl.Flush();
+                Answer(ssl, code, code == 200 ? "OK" : "Error", answer, extra);
             }
             catch (Exception e) { Report("connection: " + e.Message); }
             client.Close();

@@ -111,16 +111,9 @@ namespace Devices
             return frame.ToArray();
         }
 
-        void Write(NetworkStream client, byte[] bytes)
-        {
-            Report(">> " + BitConverter.ToString(bytes));
-            lock (client) client.Write(bytes, 0, bytes.Length);
-        }
+        void Write(NetworkStream client, byte[] bytes) { Write(client, bytes, BitConverter.ToString(bytes)); }
 
-        void BroadcastMessage(byte[] bytes)
-        {
-            foreach (var c in Clients) { try { Write(c, bytes); } catch (Exception) { } }
-        }
+        void BroadcastMessage(byte[] bytes) { ToEachClient(c => Write(c, bytes)); }
 
         public override void Command(string line)
         {

@@ -13,7 +13,6 @@ using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
-using System.Threading;
 
 namespace Devices
 {
@@ -73,17 +72,6 @@ namespace Devices
             }
             catch (Exception e) { Report("connection: " + e.Message); }
             client.Close();
-        }
-
-        void Answer(Stream s, int code, string reason, string json, string extraHeaders = "")
-        {
-            Report(">> " + code + " " + json);
-            var body = Encoding.UTF8.GetBytes(json);
-            var head = Encoding.ASCII.GetBytes("HTTP/1.1 " + code + " " + reason + "\r\nContent-Type: application/json\r\nContent-Length: "
-                + body.Length + "\r\n" + extraHeaders + "Connection: close\r\n\r\n");
-            s.Write(head, 0, head.Length);
-            s.Write(body, 0, body.Length);
-            s.Flush();
         }
 
         /// <summary>The event stream: a new session, its id first, then the pushed values until the client goes or the session is deleted.</summary>

@@ -1,16 +1,15 @@
 // Base of the HTTPS device stand-ins (NvxDevice, SennheiserSseDevice): a TCP listener on 127.0.0.1 with a
-// self-signed certificate for 127.0.0.1; each connection goes to Serve, which reads the request with ReadRequest.
+// self-signed certificate for 127.0.0.1; each connection goes to Serve, which reads the request with ReadRequest and
+// answers with Answer.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Security;
 using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Threading;
 
 namespace Devices
 {
@@ -27,14 +26,7 @@ namespace Devices
                 using (var cert = request.CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1)))
                     _certificate = X509CertificateLoader.LoadPkcs12(cert.Export(X509ContentType.Pfx), null);
             }
-            _listener = new TcpListener(IPAddress.Loopback, port);
-            _listener.Start();
-            Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
-            new Thread(() =>
-            {
-                try { while (true) { var c = _listener.AcceptTcpClient(); new Thread(() => Serve(c)) { IsBackground = true }.Start(); } }
-                catch (Exception) { }
-            }) { IsBackground = true }.Start();
+            _listener = Listen(port, Serve);
         }
 
         public override void Dispose() { _listener?.Stop(); }
@@ -48,6 +40,18 @@ namespace Devices
             var ssl = new SslStream(client.GetStream());
             ssl.AuthenticateAsServer(_certificate);
             return ssl;
+        }
+
+        /// <summary>Writes one JSON response (extraHeaders: whole header lines) and reports it.</summary>
+        protected void Answer(Stream s, int code, string reason, string json, string extraHeaders = "")
+        {
+            Report(">> " + code + " " + json);
+            var body = Encoding.UTF8.GetBytes(json);
+            var head = Encoding.ASCII.GetBytes("HTTP/1.1 " + code + " " + reason + "\r\nContent-Type: application/json\r\nContent-Length: "
+                + body.Length + "\r\n" + extraHeaders + "Connection: close\r\n\r\n");
+            s.Write(head, 0, head.Length);
+            s.Write(body, 0, body.Length);
+            s.Flush();
         }
 
         /// <summary>Reads one request (headers by lower-case name) and reports it.</summary>

@@ -3,7 +3,6 @@
 using System;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 
 namespace Devices
 {
@@ -15,7 +14,7 @@ namespace Devices
         {
             _udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, port));
             Port = ((IPEndPoint)_udp.Client.LocalEndPoint).Port;
-            new Thread(() =>
+            Run(() =>
             {
                 while (true)
                 {
@@ -27,7 +26,7 @@ namespace Devices
                     try { Receive(data, from); }
                     catch (Exception e) { Report("error: " + e.Message); }
                 }
-            }) { IsBackground = true }.Start();
+            });
         }
 
         /// <summary>Answers one datagram.</summary>
