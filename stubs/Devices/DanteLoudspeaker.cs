@@ -17,7 +17,7 @@ namespace Devices
     {
         public byte[] Mac = { 0x00, 0x1B, 0xDE, 0x12, 0x34, 0x56 };
         public string Firmware = "1.04.02", Serial = "EV1234567", Assembly = "ICC-SA-2";
-        public byte Volume = 120, Flags1, PowerCheck = 0xFF, Preset = 1;
+        public byte Volume = 120, PowerCheck = 0xFF, Preset = 1;
 
         protected override void Receive(byte[] data, IPEndPoint from)
         {
@@ -50,7 +50,7 @@ namespace Devices
             {
                 case 0x20: return Reply(d, address, 0xA0, Mac);
                 case 0x03:
-                    lock (this) return Reply(d, address, 0x83, new byte[] { 0, 0, 0, 0, Volume, Flags1, 0, 0, Preset, PowerCheck, 0x40, 0xC0, 0x3C, 0x00, 0, 0 });
+                    lock (this) return Reply(d, address, 0x83, new byte[] { 0, 0, 0, 0, Volume, 0, 0, 0, Preset, PowerCheck, 0x40, 0xC0, 0x3C, 0x00, 0, 0 });
                 case 0x30:
                     var text = new byte[64];
                     for (int i = 0; i < text.Length; i++) text[i] = (byte)' ';

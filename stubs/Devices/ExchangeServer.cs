@@ -31,7 +31,7 @@ namespace Devices
             public List<(string Id, string Name, byte[] Content)> Attachments = new List<(string, string, byte[])>();
         }
 
-        public class Call { public string State = "Connected", Cause = "None", Dial; }
+        public class Call { public string State = "Connected", Cause = "None"; }
 
         /// <summary>Mailboxes by address: display name.</summary>
         public readonly Dictionary<string, string> Users = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase) { { "user@example.com", "Test User" } };
@@ -39,7 +39,6 @@ namespace Devices
         public readonly Dictionary<string, Call> Calls = new Dictionary<string, Call>();
         public bool UmEnabled = true, OofStatus, MissedCallNotification = true;
         public string PlayOnPhoneDialString = "100", TelephoneAccessFolderEmail = "", TelephoneAccessNumbers = "+1 555 0100";
-        public int PinResets;
         int _next;
 
         public ExchangeServer()
@@ -175,11 +174,10 @@ namespace Devices
                 case "PlayOnPhone":
                 case "PlayOnPhoneGreeting":
                     {
-                        string dial = (string)op.Element(M + "DialString");
                         if (name == "PlayOnPhone" && Items.All(i => i.Id != (string)op.Element(M + "entryId")))
                             throw new FaultException("ErrorItemNotFound", "The specified object was not found in the store.");
                         string id;
-                        lock (Calls) { id = "call" + (Calls.Count + 1); Calls[id] = new Call { Dial = dial }; }
+                        lock (Calls) { id = "call" + (Calls.Count + 1); Calls[id] = new Call(); }
                         return Um(name, id);
                     }
                 case "GetCallInfo":
@@ -197,7 +195,7 @@ namespace Devices
                 case "SetTelephoneAccessFolderEmail": TelephoneAccessFolderEmail = (string)op.Element(M + "base64FolderID"); return Um(name, null);
                 case "SetOofStatus": OofStatus = (bool)op.Element(M + "status"); return Um(name, null);
                 case "SetMissedCallNotificationEnabled": MissedCallNotification = (bool)op.Element(M + "status"); return Um(name, null);
-                case "ResetPIN": PinResets++; return Um(name, null);
+                case "ResetPIN": return Um(name, null);
                 case "FindItem": return FindItem(op);
                 case "GetItem": return GetItem(op);
                 case "GetConversationItems": return GetConversationItems(op);

@@ -18,9 +18,7 @@ namespace Devices
         {
             public string Kind, Name, Ip, Mode = "live", HdmiAudio = "auto", ColorSpace = "auto", Resolution = "1920x1080", Serial = "";
             public int Online = 1, Stream, AudioStream, Playlist, Audio = 1, Dvi = 1, Scaler = 1, Display = 1, Source = 1,
-                HeadVol = 50, LineVol = 50, TxDisabled, RxMute, TxAudio = 1, RxAudio = 1, Volume = 50;
-            public string Crop = "0 0 0 0", Kvm = "", Usb = "";
-            public readonly int[] Relays = new int[3];
+                HeadVol = 50, LineVol = 50, TxDisabled, RxMute, TxAudio = 1, RxAudio = 1;
 
             public string Status()
             {
@@ -91,7 +89,6 @@ namespace Devices
                     case "atrhpvol": d.HeadVol = Math.Clamp(n, 0, 100); break;
                     case "atrmute": case "atrunmute": d.RxMute = cmd == "atrmute" ? 1 : 0; d.RxAudio = 1 - d.RxMute; break;
                     case "atrtxmute": case "atrtxunmute": d.TxDisabled = cmd == "atrtxmute" ? 1 : 0; d.TxAudio = 1 - d.TxDisabled; break;
-                    case "openrelay": case "closerelay": if (n >= 1 && n <= 2) d.Relays[n] = cmd == "openrelay" ? 1 : 0; break;
                     case "switch": // a stream number or the address of the sending device
                         var src = Devices.FirstOrDefault(x => x.Ip == arg && x.Kind != "rx");
                         int stream = src != null ? src.Stream : n;
@@ -111,11 +108,9 @@ namespace Devices
                     case "enablecc": d.ColorSpace = "on"; break;
                     case "disablecc": d.ColorSpace = "off"; break;
                     case "autocc": d.ColorSpace = "auto"; break;
-                    case "cropref": d.Crop = arg; break;
-                    case "volume": d.Volume = n; break;
-                    case "switchkvm": d.Kvm = arg; break;
-                    case "switchusb": d.Usb = arg; break;
                     case "serial": case "sendir": case "sendirraw": Report(d.Ip + " sends out: " + cmd + " " + arg); return;
+                    // settings that its status does not show
+                    case "openrelay": case "closerelay": case "cropref": case "volume": case "switchkvm": case "switchusb": return;
                     default: Report("unknown command: " + cmd); return;
                 }
             }

@@ -29,10 +29,9 @@ namespace Devices
 
         string Camera(string cmd) { return cmd == "QID" ? "OID:" + Title : "eR1"; }
 
-        static bool Flag(string cmd, string name, ref bool value)
+        static void Flag(string cmd, string name, ref bool value)
         {
             if (cmd.Length > name.Length) value = cmd[name.Length] == '1';
-            return true;
         }
 
         string Ptz(string cmd)
