@@ -96,7 +96,6 @@ namespace Devices
     public abstract class TcpLineDevice : TcpDevice
     {
         protected virtual string NewLine { get { return "\n"; } }
-        protected virtual Encoding Encoding { get { return Encoding.ASCII; } }
 
         protected override void Converse(NetworkStream stream)
         {
@@ -106,7 +105,7 @@ namespace Devices
             int n;
             while ((n = stream.Read(buf, 0, buf.Length)) > 0)
             {
-                pending.Append(Encoding.GetString(buf, 0, n));
+                pending.Append(Encoding.ASCII.GetString(buf, 0, n));
                 string text = pending.ToString();
                 int pos;
                 while ((pos = text.IndexOf(NewLine, StringComparison.Ordinal)) >= 0)
@@ -127,7 +126,7 @@ namespace Devices
         protected abstract void Handle(NetworkStream client, string line);
 
         /// <summary>Writes one whole line to one client.</summary>
-        protected void Send(NetworkStream client, string line) { Write(client, Encoding.GetBytes(line + NewLine), line); }
+        protected void Send(NetworkStream client, string line) { Write(client, Encoding.ASCII.GetBytes(line + NewLine), line); }
 
         /// <summary>Writes one whole line to every connected client (unsolicited notifications).</summary>
         public void Broadcast(string line) { ToEachClient(c => Send(c, line)); }
