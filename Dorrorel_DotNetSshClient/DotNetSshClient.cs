@@ -8,7 +8,6 @@ using Dorrorel_Core.Interfaces.Communications;
 using DorrorelRemoteDeviceConfiguration;
 using Renci.SshNet;
 using Renci.SshNet.Common;
-using Serilog;
 
 namespace Dorrorel_DotNetSshClient
 {
@@ -17,11 +16,10 @@ namespace Dorrorel_DotNetSshClient
     /// back through DataReceived. Status codes raised: Connecting, Connected, Disconnecting, Disconnected, Lost,
     /// Timeout, NoHost, Fail.
     /// </summary>
-    public class DotNetSshClient : IDorrorelCommunication
+    public class DotNetSshClient : DorrorelCommunicationBase
     {
         readonly object _lock = new object();
         readonly NetworkConfiguration _configuration;
-        ILogger _classLogger = Log.Logger.ForContext<DotNetSshClient>();
         SshClient _client;
         ShellStream _shell;
 
@@ -32,39 +30,19 @@ namespace Dorrorel_DotNetSshClient
         public string Username { get => _configuration.Username; set => _configuration.Username = value; }
         public string Password { get => _configuration.Password; set => _configuration.Password = value; }
 
-        public event EventHandler<StatusChangedEventArgs> StatusChanged;
-        public event EventHandler<DataReceivedEventArgs> DataReceived;
-        public event EventHandler<ConnectionChangedEventArgs> ConnectionChanged;
-
-        public bool IsConnected { get; private set; }
-        public StatusCodes Status { get; private set; } = StatusCodes.Disconnected;
-        public string ErrorMessage { get; private set; } = "";
-
-        public ILogger ClassLogger
-        {
-            get => _classLogger;
-            set => _classLogger = value?.ForContext<DotNetSshClient>();
-        }
-
         /// <summary>Looks the name up (DNS) in the background and then sets IpAddress.</summary>
         public void ResolveHostname(string hostName)
         {
             var resolver = new FenmeVan.ResolveHostnameDriver();
-            if (_classLogger != null) resolver.ClassLogger = _classLogger;
-            Task.Run(async () =>
-            {
-                var address = await resolver.ResolveHostname(hostName);
-                if (address != null) { IpAddress = address.ToString(); return; }
-                ErrorMessage = "Failed to resolve " + hostName;
-                SetStatus(StatusCodes.NoHost);
-            });
+            if (ClassLogger != null) resolver.ClassLogger = ClassLogger;
+            ResolveInBackground(hostName, resolver.ResolveHostname, address => IpAddress = address, StatusCodes.NoHost);
         }
 
         /// <summary>Starts the login in the background.</summary>
-        public void Connect() { _ = ConnectAsync(); }
+        public override void Connect() { _ = ConnectAsync(); }
 
         /// <summary>Logs in and opens the shell; completes when connected or failed.</summary>
-        public Task ConnectAsync()
+        public override Task ConnectAsync()
         {
             lock (_lock) if (_client != null) return Task.CompletedTask;
             return Task.Run(ConnectNow);
@@ -123,7 +101,7 @@ namespace Dorrorel_DotNetSshClient
                 {
                     var text = Encoding.UTF8.GetString(buffer, 0, n);
                     ClassLogger?.Verbose("Received: [{Message}]", TextFunctions.ByteArrayToMixAscii(Encoding.UTF8.GetBytes(text)));
-                    DataReceived?.Invoke(this, new DataReceivedEventArgs(text));
+                    RaiseDataReceived(text);
                 }
                 LinkLost(client, "Shell closed");
             }
@@ -146,7 +124,7 @@ namespace Dorrorel_DotNetSshClient
             SetStatus(StatusCodes.Lost);
         }
 
-        public void Disconnect()
+        public override void Disconnect()
         {
             SshClient client;
             lock (_lock)
@@ -163,9 +141,9 @@ namespace Dorrorel_DotNetSshClient
             SetStatus(StatusCodes.Disconnected);
         }
 
-        public Task DisconnectAsync() { return Task.Run(Disconnect); }
+        public override Task DisconnectAsync() { return Task.Run(Disconnect); }
 
-        public void Send(string msg)
+        public override void Send(string msg)
         {
             ShellStream shell;
             lock (_lock) shell = _shell;
@@ -179,23 +157,6 @@ namespace Dorrorel_DotNetSshClient
             catch (Exception ex) { ErrorMessage = ex.Message; ClassLogger?.Error("Send failed: {Error}", ex.Message); }
         }
 
-        public void Send(byte[] msg) { Send(Encoding.Latin1.GetString(msg)); }
-
-        public Task SendAsync(string msg) { Send(msg); return Task.CompletedTask; }
-
-        public Task SendAsync(byte[] msg) { Send(msg); return Task.CompletedTask; }
-
-        void SetStatus(StatusCodes status)
-        {
-            Status = status;
-            StatusChanged?.Invoke(this, new StatusChangedEventArgs { Status = status });
-        }
-
-        void SetConnected(bool connected)
-        {
-            if (IsConnected == connected) return;
-            IsConnected = connected;
-            ConnectionChanged?.Invoke(this, new ConnectionChangedEventArgs { IsConnected = connected });
-        }
+        public override void Send(byte[] msg) { Send(Encoding.Latin1.GetString(msg)); }
     }
 }

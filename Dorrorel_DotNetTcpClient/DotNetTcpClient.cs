@@ -5,7 +5,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dorrorel_Core.Functions;
 using Dorrorel_Core.Interfaces.Communications;
-using Serilog;
 
 namespace Dorrorel_DotNetTcpClient
 {
@@ -16,11 +15,10 @@ namespace Dorrorel_DotNetTcpClient
     /// failed, no address is set or the name was not resolved). A status handler that throws stops neither the link
     /// nor the call that raised the status.
     /// </summary>
-    public class DotNetTcpClient : IDorrorelCommunication
+    public class DotNetTcpClient : DorrorelCommunicationBase
     {
         static readonly Encoding Latin1 = Encoding.Latin1;
         readonly object _lock = new object();
-        ILogger _classLogger = Log.Logger.ForContext<DotNetTcpClient>();
         TcpClient _client;
         NetworkStream _stream;
         CancellationTokenSource _run;
@@ -31,38 +29,18 @@ namespace Dorrorel_DotNetTcpClient
         /// <summary>Wait before another connection attempt, in ms.</summary>
         const int ReconnectDelay = 5000;
 
-        public event EventHandler<StatusChangedEventArgs> StatusChanged;
-        public event EventHandler<DataReceivedEventArgs> DataReceived;
-        public event EventHandler<ConnectionChangedEventArgs> ConnectionChanged;
-
-        public bool IsConnected { get; private set; }
-        public StatusCodes Status { get; private set; } = StatusCodes.Disconnected;
-        public string ErrorMessage { get; private set; } = "";
-
-        public ILogger ClassLogger
-        {
-            get => _classLogger;
-            set => _classLogger = value?.ForContext<DotNetTcpClient>();
-        }
-
         /// <summary>Looks the name up (DNS) in the background and then sets IpAddress.</summary>
         public void ResolveHostname(string hostName)
         {
             var resolver = new FenmeVan.ResolveHostnameDriver();
-            if (_classLogger != null) resolver.ClassLogger = _classLogger;
-            Task.Run(async () =>
-            {
-                var address = await resolver.ResolveHostname(hostName);
-                if (address != null) { IpAddress = address.ToString(); return; }
-                ErrorMessage = "Failed to resolve " + hostName;
-                SetStatus(StatusCodes.Faulted);
-            });
+            if (ClassLogger != null) resolver.ClassLogger = ClassLogger;
+            ResolveInBackground(hostName, resolver.ResolveHostname, address => IpAddress = address, StatusCodes.Faulted);
         }
 
-        public void Connect() { StartLink(); }
+        public override void Connect() { StartLink(); }
 
         /// <summary>Completes when the first attempt has connected or failed.</summary>
-        public Task ConnectAsync() { return StartLink(); }
+        public override Task ConnectAsync() { return StartLink(); }
 
         Task StartLink()
         {
@@ -129,7 +107,7 @@ namespace Dorrorel_DotNetTcpClient
                 var bytes = new byte[n];
                 Array.Copy(buffer, bytes, n);
                 ClassLogger?.Verbose("Received: [{Message}]", TextFunctions.ByteArrayToMixAscii(bytes));
-                DataReceived?.Invoke(this, new DataReceivedEventArgs(Latin1.GetString(bytes)));
+                RaiseDataReceived(Latin1.GetString(bytes));
             }
         }
 
@@ -141,7 +119,7 @@ namespace Dorrorel_DotNetTcpClient
             SetStatus(StatusCodes.Disconnected);
         }
 
-        public void Disconnect()
+        public override void Disconnect()
         {
             TcpClient client;
             lock (_lock)
@@ -159,15 +137,15 @@ namespace Dorrorel_DotNetTcpClient
             SetStatus(StatusCodes.Disconnected);
         }
 
-        public Task DisconnectAsync()
+        public override Task DisconnectAsync()
         {
             Disconnect();
             return Task.CompletedTask;
         }
 
-        public void Send(string msg) { Send(Latin1.GetBytes(msg ?? "")); }
+        public override void Send(string msg) { Send(Latin1.GetBytes(msg ?? "")); }
 
-        public void Send(byte[] msg)
+        public override void Send(byte[] msg)
         {
             NetworkStream stream;
             lock (_lock) stream = _stream;
@@ -179,24 +157,6 @@ namespace Dorrorel_DotNetTcpClient
             ClassLogger?.Verbose("Sending: [{Message}]", TextFunctions.ByteArrayToMixAscii(msg));
             try { lock (stream) stream.Write(msg, 0, msg.Length); }
             catch (Exception ex) { ErrorMessage = ex.Message; ClassLogger?.Error("Send failed: {Error}", ex.Message); }
-        }
-
-        public Task SendAsync(string msg) { Send(msg); return Task.CompletedTask; }
-
-        public Task SendAsync(byte[] msg) { Send(msg); return Task.CompletedTask; }
-
-        void SetStatus(StatusCodes status)
-        {
-            Status = status;
-            try { StatusChanged?.Invoke(this, new StatusChangedEventArgs { Status = status }); }
-            catch (Exception ex) { ClassLogger?.Warning("A status handler failed on {Status}: {Error}", status, ex.Message); }
-        }
-
-        void SetConnected(bool connected)
-        {
-            if (IsConnected == connected) return;
-            IsConnected = connected;
-            ConnectionChanged?.Invoke(this, new ConnectionChangedEventArgs { IsConnected = connected });
         }
     }
 }

@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Dorrorel_Core.Functions;
 using Dorrorel_Core.Interfaces.Communications;
-using Serilog;
 
 namespace Dorrorel_DotNetUdpClient
 {
@@ -15,46 +14,25 @@ namespace Dorrorel_DotNetUdpClient
     /// datagrams; text goes out and comes in as Latin-1. Status codes raised: Connecting, Connected, ConnectFailed,
     /// Disconnected, ConfigurationIncomplete, AddressResolutionFailed.
     /// </summary>
-    public class DotNetUdpClient : IDorrorelCommunication
+    public class DotNetUdpClient : DorrorelCommunicationBase
     {
         static readonly Encoding Latin1 = Encoding.Latin1;
         readonly object _lock = new object();
-        ILogger _classLogger = Log.Logger.ForContext<DotNetUdpClient>();
         UdpClient _client;
         CancellationTokenSource _run;
 
         public string IpAddress { get; set; }
         public ushort Port { get; set; }
 
-        public event EventHandler<StatusChangedEventArgs> StatusChanged;
-        public event EventHandler<DataReceivedEventArgs> DataReceived;
-        public event EventHandler<ConnectionChangedEventArgs> ConnectionChanged;
-
-        public bool IsConnected { get; private set; }
-        public StatusCodes Status { get; private set; } = StatusCodes.Disconnected;
-        public string ErrorMessage { get; private set; } = "";
-
-        public ILogger ClassLogger
-        {
-            get => _classLogger;
-            set => _classLogger = value?.ForContext<DotNetUdpClient>();
-        }
-
         /// <summary>Looks the name up (DNS) in the background and then sets IpAddress.</summary>
         public void ResolveHostname(string hostName)
         {
             var resolver = new FenmeVan.ResolveHostnameDriver();
-            if (_classLogger != null) resolver.ClassLogger = _classLogger;
-            Task.Run(async () =>
-            {
-                var address = await resolver.ResolveHostname(hostName);
-                if (address != null) { IpAddress = address.ToString(); return; }
-                ErrorMessage = "Failed to resolve " + hostName;
-                SetStatus(StatusCodes.AddressResolutionFailed);
-            });
+            if (ClassLogger != null) resolver.ClassLogger = ClassLogger;
+            ResolveInBackground(hostName, resolver.ResolveHostname, address => IpAddress = address, StatusCodes.AddressResolutionFailed);
         }
 
-        public void Connect()
+        public override void Connect()
         {
             UdpClient client;
             CancellationTokenSource run;
@@ -90,7 +68,7 @@ namespace Dorrorel_DotNetUdpClient
             Task.Run(() => Receive(client, run.Token));
         }
 
-        public Task ConnectAsync() { Connect(); return Task.CompletedTask; }
+        public override Task ConnectAsync() { Connect(); return Task.CompletedTask; }
 
         async Task Receive(UdpClient client, CancellationToken token)
         {
@@ -100,7 +78,7 @@ namespace Dorrorel_DotNetUdpClient
                 {
                     var result = await client.ReceiveAsync(token);
                     ClassLogger?.Verbose("Received: [{Message}]", TextFunctions.ByteArrayToMixAscii(result.Buffer));
-                    DataReceived?.Invoke(this, new DataReceivedEventArgs(Latin1.GetString(result.Buffer)));
+                    RaiseDataReceived(Latin1.GetString(result.Buffer));
                 }
                 catch (SocketException ex)
                 {
@@ -111,7 +89,7 @@ namespace Dorrorel_DotNetUdpClient
             }
         }
 
-        public void Disconnect()
+        public override void Disconnect()
         {
             UdpClient client;
             lock (_lock)
@@ -127,11 +105,11 @@ namespace Dorrorel_DotNetUdpClient
             SetStatus(StatusCodes.Disconnected);
         }
 
-        public Task DisconnectAsync() { Disconnect(); return Task.CompletedTask; }
+        public override Task DisconnectAsync() { Disconnect(); return Task.CompletedTask; }
 
-        public void Send(string msg) { Send(Latin1.GetBytes(msg ?? "")); }
+        public override void Send(string msg) { Send(Latin1.GetBytes(msg ?? "")); }
 
-        public void Send(byte[] msg)
+        public override void Send(byte[] msg)
         {
             UdpClient client;
             lock (_lock) client = _client;
@@ -143,23 +121,6 @@ namespace Dorrorel_DotNetUdpClient
             ClassLogger?.Verbose("Sending: [{Message}]", TextFunctions.ByteArrayToMixAscii(msg));
             try { client.Send(msg, msg.Length); }
             catch (Exception ex) { ErrorMessage = ex.Message; ClassLogger?.Error("Send failed: {Error}", ex.Message); }
-        }
-
-        public Task SendAsync(string msg) { Send(msg); return Task.CompletedTask; }
-
-        public Task SendAsync(byte[] msg) { Send(msg); return Task.CompletedTask; }
-
-        void SetStatus(StatusCodes status)
-        {
-            Status = status;
-            StatusChanged?.Invoke(this, new StatusChangedEventArgs { Status = status });
-        }
-
-        void SetConnected(bool connected)
-        {
-            if (IsConnected == connected) return;
-            IsConnected = connected;
-            ConnectionChanged?.Invoke(this, new ConnectionChangedEventArgs { IsConnected = connected });
         }
     }
 }

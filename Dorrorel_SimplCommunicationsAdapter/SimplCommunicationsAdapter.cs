@@ -3,7 +3,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Dorrorel_Core.Functions;
 using Dorrorel_Core.Interfaces.Communications;
-using Serilog;
 
 namespace Dorrorel_SimplCommunicationsAdapter
 {
@@ -12,32 +11,18 @@ namespace Dorrorel_SimplCommunicationsAdapter
     /// and text go out through ComDriverConnectChanged (1/0) and ComDriverTransmitChanged; the program hands back
     /// the connection state (ComDriverConnectFeedback), the socket status (ComDriverStatus, 0-9) and received text.
     /// </summary>
-    public class SimplCommunicationsAdapter : IDorrorelCommunication
+    public class SimplCommunicationsAdapter : DorrorelCommunicationBase
     {
         static readonly Encoding Latin1 = Encoding.Latin1;
-        ILogger _classLogger = Log.Logger.ForContext<SimplCommunicationsAdapter>();
         TaskCompletionSource<bool> _connectWait, _disconnectWait;
-
-        public ILogger ClassLogger
-        {
-            get => _classLogger;
-            set => _classLogger = value?.ForContext<SimplCommunicationsAdapter>();
-        }
 
         /// <summary>The kind of link the program gives this driver (as the SIMPL program sets it).</summary>
         public ushort ComDriverCommunicationType { get; set; }
 
         public event EventHandler<ushort> ComDriverConnectChanged;
         public event EventHandler<string> ComDriverTransmitChanged;
-        public event EventHandler<StatusChangedEventArgs> StatusChanged;
-        public event EventHandler<DataReceivedEventArgs> DataReceived;
-        public event EventHandler<ConnectionChangedEventArgs> ConnectionChanged;
 
-        public bool IsConnected { get; private set; }
-        public StatusCodes Status { get; private set; } = StatusCodes.Disconnected;
-        public string ErrorMessage { get; private set; } = "";
-
-        public void Connect()
+        public override void Connect()
         {
             ClassLogger?.Debug("Connecting");
             _disconnectWait?.TrySetResult(false);
@@ -45,7 +30,7 @@ namespace Dorrorel_SimplCommunicationsAdapter
         }
 
         /// <summary>Asks the program to connect; completes on connected feedback, or when Disconnect is called.</summary>
-        public Task ConnectAsync()
+        public override Task ConnectAsync()
         {
             if (IsConnected) return Task.CompletedTask;
             var wait = _connectWait = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -53,7 +38,7 @@ namespace Dorrorel_SimplCommunicationsAdapter
             return IsConnected ? Task.CompletedTask : wait.Task;
         }
 
-        public void Disconnect()
+        public override void Disconnect()
         {
             ClassLogger?.Debug("Disconnecting");
             _connectWait?.TrySetResult(false);
@@ -61,7 +46,7 @@ namespace Dorrorel_SimplCommunicationsAdapter
         }
 
         /// <summary>Asks the program to disconnect; completes on disconnected feedback, or when Connect is called.</summary>
-        public Task DisconnectAsync()
+        public override Task DisconnectAsync()
         {
             if (!IsConnected) { Disconnect(); return Task.CompletedTask; }
             var wait = _disconnectWait = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -69,23 +54,20 @@ namespace Dorrorel_SimplCommunicationsAdapter
             return !IsConnected ? Task.CompletedTask : wait.Task;
         }
 
-        public void Send(string msg)
+        public override void Send(string msg)
         {
             ClassLogger?.Verbose("Sending: [{Message}]", TextFunctions.ByteArrayToMixAscii(Latin1.GetBytes(msg ?? "")));
             ComDriverTransmitChanged?.Invoke(this, msg ?? "");
         }
 
-        public void Send(byte[] msg) { Send(Latin1.GetString(msg)); }
-        public Task SendAsync(string msg) { Send(msg); return Task.CompletedTask; }
-        public Task SendAsync(byte[] msg) { Send(msg); return Task.CompletedTask; }
+        public override void Send(byte[] msg) { Send(Latin1.GetString(msg)); }
 
         /// <summary>The program's connection state: any value but 0 is connected.</summary>
         public void ComDriverConnectFeedback(ushort connected)
         {
             var isConnected = connected != 0;
             ClassLogger?.Debug("Connection Feedback: {Connected}", isConnected);
-            IsConnected = isConnected;
-            ConnectionChanged?.Invoke(this, new ConnectionChangedEventArgs { IsConnected = isConnected });
+            SetConnected(isConnected, true);
             (isConnected ? _connectWait : _disconnectWait)?.TrySetResult(true);
         }
 
@@ -110,14 +92,13 @@ namespace Dorrorel_SimplCommunicationsAdapter
                 default: return;
             }
             ErrorMessage = message;
-            Status = code;
-            StatusChanged?.Invoke(this, new StatusChangedEventArgs { Status = code });
+            SetStatus(code);
         }
 
         public void ComDriverReceived(string data)
         {
             ClassLogger?.Verbose("Received: [{Message}]", TextFunctions.ByteArrayToMixAscii(Latin1.GetBytes(data ?? "")));
-            DataReceived?.Invoke(this, new DataReceivedEventArgs(data ?? ""));
+            RaiseDataReceived(data ?? "");
         }
     }
 }
