@@ -6,7 +6,7 @@ using Serilog;
 namespace Dorrorel_Core.Interfaces.Communications
 {
     /// <summary>
-    /// What the links (TCP, UDP, SSH, the SIMPL adapter) share: the three events and the state they report, the logger
+    /// What the .NET links (TCP, UDP, SSH) share: the three events and the state they report, the logger
     /// (tagged with the link's class) and the async sends. A status handler that throws stops neither the link nor the
     /// call that raised the status: it is logged.
     /// </summary>
@@ -60,10 +60,10 @@ namespace Dorrorel_Core.Interfaces.Communications
             catch (Exception ex) { ClassLogger?.Warning("A status handler failed on {Status}: {Error}", status, ex.Message); }
         }
 
-        /// <summary>Raises ConnectionChanged when the state changes, or on every call with everyTime.</summary>
-        protected void SetConnected(bool connected, bool everyTime = false)
+        /// <summary>Raises ConnectionChanged when the state changes.</summary>
+        protected void SetConnected(bool connected)
         {
-            if (IsConnected == connected && !everyTime) return;
+            if (IsConnected == connected) return;
             IsConnected = connected;
             ConnectionChanged?.Invoke(this, new ConnectionChangedEventArgs { IsConnected = connected });
         }
