@@ -1,46 +1,26 @@
 using System;
 using System.IO;
 using System.Net;
-using System.Text;
 using System.Xml;
 using System.Collections.Generic;
+using Independentsoft.Exchange.UnifiedMessaging;
 
 namespace Independentsoft.Exchange
 {
 	/// <summary>
 	/// Represents the Exchange Web Services endpoint (the Client Access server's Exchange.asmx). Every
-	/// operation posts one SOAP request in the style of UnifiedMessagingService, after the licence check.
+	/// operation posts one SOAP request through UnifiedMessagingService's transport, after the licence check.
 	/// </summary>
 	public partial class Service
 	{
-		private int timeout = 100000;
-		private string url;
-		private Encoding requestEncoding = Encoding.UTF8;
-		private string mailboxCulture;
+		private UnifiedMessagingService transport;
 		internal RequestServerVersion requestServerVersion = RequestServerVersion.Exchange2007SP1;
-		private ICredentials credentials;
-		private Identity exchangeImpersonation;
-
-		public Service()
-		{
-		}
 
 		/// <param name="url">The url of the Exchange Web Services, e.g. https://server/EWS/Exchange.asmx</param>
-		public Service(string url) : this()
+		public Service(string url)
 		{
-			this.url = url;
-		}
-
-		public Service(string url, string username, string password)
-			: this(url)
-		{
-			this.credentials = new NetworkCredential(username, password);
-		}
-
-		public Service(string url, string username, string password, string domain)
-			: this(url)
-		{
-			this.credentials = new NetworkCredential(username, password, domain);
+			transport = new UnifiedMessagingService(url);
+			transport.AllowAutoRedirect = false;
 		}
 
 		/// <summary>
@@ -54,65 +34,15 @@ namespace Independentsoft.Exchange
 		}
 
 		/// <summary>
-		/// Posts one SOAP envelope wrapping requestBody and returns the whole response copied into a
-		/// MemoryStream positioned at 0. Network and HTTP failures surface as WebException.
+		/// Posts one SOAP envelope wrapping requestBody through the Unified Messaging service's transport and
+		/// returns the whole response in a MemoryStream positioned at 0. Network and HTTP failures surface as
+		/// WebException.
 		/// </summary>
 		internal Stream Post(string requestBody)
 		{
-			HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-			request.Method = "POST";
-			request.AllowAutoRedirect = false;
-			request.PreAuthenticate = true;
-			request.KeepAlive = true;
-			request.Timeout = timeout;
-			request.Credentials = credentials;
-			request.ContentType = "text/xml; charset=utf-8";
-			request.UserAgent = License.UserAgent;
+			transport.RequestServerVersion = requestServerVersion;
 
-			if (Crestron.SimplSharp.InitialParametersClass.IsRunningOnMonoOrDotNet() && credentials != null)
-			{
-				CredentialCache cc = new CredentialCache();
-				cc.Add(new Uri(url), "NTLM", credentials as NetworkCredential);
-				request.Credentials = cc;
-			}
-
-			string soapHeader = "<soap:Header>";
-			soapHeader += "<t:RequestServerVersion Version=\"" + EnumUtil.ParseRequestServerVersion(requestServerVersion) + "\"/>";
-
-			if (mailboxCulture != null)
-			{
-				soapHeader += "<t:MailboxCulture>" + Util.EncodeEscapeCharacters(mailboxCulture) + "</t:MailboxCulture>";
-			}
-
-			if (exchangeImpersonation != null)
-			{
-				soapHeader += exchangeImpersonation.ToXml();
-			}
-
-			soapHeader += "</soap:Header>";
-
-			string envelope = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:t=\"http://schemas.microsoft.com/exchange/services/2006/types\">"
-				+ soapHeader + "<soap:Body>" + requestBody + "</soap:Body></soap:Envelope>";
-
-			byte[] requestData = requestEncoding.GetBytes(envelope);
-			request.ContentLength = requestData.Length;
-
-			using (Stream requestStream = request.GetRequestStream())
-			{
-				requestStream.Write(requestData, 0, requestData.Length);
-			}
-
-			MemoryStream memoryStream = new MemoryStream();
-
-			using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
-			using (Stream stream = response.GetResponseStream())
-			{
-				stream.CopyTo(memoryStream);
-			}
-
-			memoryStream.Position = 0;
-
-			return memoryStream;
+			return transport.SendRequest(requestBody);
 		}
 
 		/// <summary>
@@ -121,35 +51,15 @@ namespace Independentsoft.Exchange
 		/// </summary>
 		internal static Exception ParseWebException(WebException webException, string requestBody)
 		{
-			HttpWebResponse response = webException.Response as HttpWebResponse;
-
-			if (response != null && response.StatusCode == HttpStatusCode.InternalServerError && response.ContentType != null && response.ContentType.IndexOf("text/xml") > -1)
-			{
-				using (Stream stream = response.GetResponseStream())
-				{
-					XmlTextReader reader = new XmlTextReader(stream);
-					reader.XmlResolver = null;
-
-					return new ServiceRequestException(reader, requestBody, webException);
-				}
-			}
-
-			string message = "Could not get the response for the request";
-
-			if (response != null)
-			{
-				message = response.StatusDescription;
-			}
-
-			return new Crestron.SimplSharp.Net.Http.HttpException(message, (Crestron.SimplSharp.Net.Http.HttpClientResponse)null);
+			return UnifiedMessagingService.ParseWebException(webException, requestBody);
 		}
 
 		/// <summary>
 		/// Reads every response message named responseMessageName; each one gets the reply's ServerVersionInfo.
 		/// </summary>
-		internal IList<ItemInfoResponse> ParseItemInfoResponse(Stream stream, string responseMessageName)
+		private static List<T> ParseResponses<T>(Stream stream, string responseMessageName, Func<XmlTextReader, T> create) where T : Response
 		{
-			List<ItemInfoResponse> responses = new List<ItemInfoResponse>();
+			List<T> responses = new List<T>();
 			ServerVersionInfo serverVersionInfo = null;
 			XmlTextReader reader = new XmlTextReader(stream);
 			reader.XmlResolver = null;
@@ -162,11 +72,11 @@ namespace Independentsoft.Exchange
 				}
 				else if (reader.IsStartElement() && reader.LocalName == responseMessageName && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
 				{
-					responses.Add(new ItemInfoResponse(reader, responseMessageName));
+					responses.Add(create(reader));
 				}
 			}
 
-			foreach (ItemInfoResponse response in responses)
+			foreach (T response in responses)
 			{
 				response.serverVersionInfo = serverVersionInfo;
 			}
@@ -174,31 +84,14 @@ namespace Independentsoft.Exchange
 			return responses;
 		}
 
+		internal IList<ItemInfoResponse> ParseItemInfoResponse(Stream stream, string responseMessageName)
+		{
+			return ParseResponses(stream, responseMessageName, reader => new ItemInfoResponse(reader, responseMessageName));
+		}
+
 		internal IList<ConversationItemResponse> ParseConversationItemResponse(Stream stream, string responseMessageName)
 		{
-			List<ConversationItemResponse> responses = new List<ConversationItemResponse>();
-			ServerVersionInfo serverVersionInfo = null;
-			XmlTextReader reader = new XmlTextReader(stream);
-			reader.XmlResolver = null;
-
-			while (reader.Read())
-			{
-				if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
-				{
-					serverVersionInfo = new ServerVersionInfo(reader);
-				}
-				else if (reader.IsStartElement() && reader.LocalName == responseMessageName && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
-				{
-					responses.Add(new ConversationItemResponse(reader));
-				}
-			}
-
-			foreach (ConversationItemResponse response in responses)
-			{
-				response.serverVersionInfo = serverVersionInfo;
-			}
-
-			return responses;
+			return ParseResponses(stream, responseMessageName, reader => new ConversationItemResponse(reader));
 		}
 
 		/// <summary>
@@ -328,32 +221,12 @@ namespace Independentsoft.Exchange
 
 		internal IList<FindItemResponse> ParseFindItemResponse(Stream stream, string request)
 		{
-			List<FindItemResponse> responses = new List<FindItemResponse>();
-			XmlTextReader reader = new XmlTextReader(stream);
-			reader.XmlResolver = null;
-			ServerVersionInfo serverVersionInfo = null;
-
-			while (reader.Read())
-			{
-				if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
-				{
-					serverVersionInfo = new ServerVersionInfo(reader);
-				}
-				else if (reader.IsStartElement() && reader.LocalName == "FindItemResponseMessage" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
-				{
-					responses.Add(new FindItemResponse(reader));
-				}
-			}
-
-			foreach (FindItemResponse response in responses)
-			{
-				response.serverVersionInfo = serverVersionInfo;
-			}
+			List<FindItemResponse> responses = ParseResponses(stream, "FindItemResponseMessage", reader => new FindItemResponse(reader));
 
 			// As in GetItems, only a lone error response is thrown.
 			if (responses.Count == 1 && responses[0].ResponseClass == ResponseClass.Error)
 			{
-				throw new ServiceRequestException(EnumUtil.ParseResponseCode(responses[0].ResponseCode), responses[0].Message, responses[0].XmlMessage, request, serverVersionInfo);
+				throw new ServiceRequestException(EnumUtil.ParseResponseCode(responses[0].ResponseCode), responses[0].Message, responses[0].XmlMessage, request, responses[0].ServerVersionInfo);
 			}
 
 			return responses;
@@ -475,51 +348,6 @@ namespace Independentsoft.Exchange
 			{
 				throw exception.ProcessException();
 			}
-		}
-
-		/// <summary>
-		/// Gets or sets the url of the Exchange Web Services.
-		/// </summary>
-		public string Url
-		{
-			get { return url; }
-			set { url = value; }
-		}
-
-		public ICredentials Credentials
-		{
-			get { return credentials; }
-			set { credentials = value; }
-		}
-
-		/// <summary>
-		/// Gets or sets the schema version the requests ask for; it also decides which property paths are sent.
-		/// </summary>
-		public RequestServerVersion RequestServerVersion
-		{
-			get { return requestServerVersion; }
-			set { requestServerVersion = value; }
-		}
-
-		public string MailboxCulture
-		{
-			get { return mailboxCulture; }
-			set { mailboxCulture = value; }
-		}
-
-		public Identity ExchangeImpersonation
-		{
-			get { return exchangeImpersonation; }
-			set { exchangeImpersonation = value; }
-		}
-
-		/// <summary>
-		/// Gets or sets the time-out of a request in milliseconds (100 seconds by default).
-		/// </summary>
-		public int Timeout
-		{
-			get { return timeout; }
-			set { timeout = value; }
 		}
 	}
 

@@ -104,7 +104,7 @@ namespace Independentsoft.Exchange.UnifiedMessaging
 		/// parses. Network and HTTP failures surface as WebException, which each public operation
 		/// turns into a richer exception.
 		/// </summary>
-		private Stream SendRequest(string requestBody)
+		internal Stream SendRequest(string requestBody)
 		{	
 			HttpWebRequest request = null;
 			Stream stream = null;
@@ -792,7 +792,7 @@ namespace Independentsoft.Exchange.UnifiedMessaging
 			return output;
 		}
 
-		private static Exception ParseWebException(WebException webException, string requestBody)
+		internal static Exception ParseWebException(WebException webException, string requestBody)
 		{
 			// The SOAP fault body is parsed only for a 500 with an XML content type. Any other
 			// failure, including no response at all, becomes an HttpException carrying just a
