@@ -234,13 +234,19 @@ namespace Independentsoft.Exchange
 
 		private IList<FindItemResponse> FindItemImplementation(IList<FolderId> parentFolders, ItemShape itemShape, Restriction restriction, IGroupBy groupBy, IList<PropertyOrder> propertyOrder, View view, ItemQueryTraversal traversal, QueryString queryString)
 		{
-			string request = CreateFindItemRequest(parentFolders, itemShape, restriction, groupBy, propertyOrder, view, traversal, queryString);
+			return Send(CreateFindItemRequest(parentFolders, itemShape, restriction, groupBy, propertyOrder, view, traversal, queryString), ParseFindItemResponse);
+		}
 
+		/// <summary>
+		/// Sends the request and parses its reply; HTTP failures become the exception ParseWebException gives.
+		/// </summary>
+		private T Send<T>(string request, Func<Stream, string, T> parse)
+		{
 			try
 			{
 				using (Stream stream = SendRequest(request))
 				{
-					return ParseFindItemResponse(stream, request);
+					return parse(stream, request);
 				}
 			}
 			catch (WebException webException)
@@ -331,23 +337,7 @@ namespace Independentsoft.Exchange
 
 		private IList<Attachment> GetAttachments(IList<AttachmentInfo> attachmentInfos, AttachmentShape attachmentShape)
 		{
-			string request = CreateGetAttachmentRequest(attachmentInfos, attachmentShape);
-
-			try
-			{
-				using (Stream stream = SendRequest(request))
-				{
-					return ParseAttachments(stream, request);
-				}
-			}
-			catch (WebException webException)
-			{
-				throw ParseWebException(webException, request);
-			}
-			catch (Exception exception)
-			{
-				throw exception.ProcessException();
-			}
+			return Send(CreateGetAttachmentRequest(attachmentInfos, attachmentShape), ParseAttachments);
 		}
 	}
 
