@@ -13,15 +13,17 @@ namespace Independentsoft.Exchange
 		
 		internal DailyRecurrencePattern(XmlTextReader reader) 
 		{
-			Parse(reader);
+			interval = ParseInterval(reader, "DailyRecurrence");
 		}
 
 		/// <summary>
-		/// Reads forward until the DailyRecurrence end tag, or stops at once on an empty
-		/// element.
+		/// Reads forward until the end tag of the element named localName, or stops at once on an empty
+		/// element, and gives its t:Interval (0 when absent). The daily regeneration pattern reads the same way.
 		/// </summary>
-		private void Parse(XmlTextReader reader)
+		internal static int ParseInterval(XmlTextReader reader, string localName)
 		{
+			int interval = 0;
+
 			while(true)
 			{
 				if (reader.IsStartElement() && reader.LocalName == "Interval" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
@@ -35,7 +37,7 @@ namespace Independentsoft.Exchange
 				}
 			    // This is a separate check, not an else, so a closing tag reached by ReadString
 			    // ends the loop in the same pass.
-			    if (reader.LocalName == "DailyRecurrence" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
+			    if (reader.LocalName == localName && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
 			    {
     			    if (reader.NodeType == XmlNodeType.EndElement)
 			        {
@@ -49,33 +51,30 @@ namespace Independentsoft.Exchange
                 
 		        reader.Read();
 			}
+
+			return interval;
 		}
 
-		public override string ToString() 
+		/// <summary>
+		/// The element named localName with its t:Interval; an interval of zero or less is left out.
+		/// </summary>
+		internal static string ToXml(string localName, int interval)
 		{
-			string xml = "<t:DailyRecurrence>";
+			string xml = "<t:" + localName + ">";
 
-			// An interval of zero or less is left out of the XML.
 			if(interval > 0)
 			{
 				xml += "<t:Interval>" + interval + "</t:Interval>";
 			}
 
-			xml +=  "</t:DailyRecurrence>";
+			xml +=  "</t:" + localName + ">";
 
 			return xml;
 		}
 
-		public int Interval
+		public override string ToString() 
 		{
-			get
-			{
-				return interval;
-			}
-			set
-			{
-				interval = value;
-			}
+			return ToXml("DailyRecurrence", interval);
 		}
 	}
 }
