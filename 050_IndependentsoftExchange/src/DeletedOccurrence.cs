@@ -4,12 +4,10 @@ using System.Xml;
 namespace Independentsoft.Exchange
 {
 	/// <summary>
-	/// An occurrence deleted from a recurring series: its original start.
+	/// An occurrence deleted from a recurring series.
 	/// </summary>
 	public class DeletedOccurrence
 	{
-		private DateTime startTime;
-
 		internal DeletedOccurrence(XmlTextReader reader)
 		{
 			Parse(reader);
@@ -22,11 +20,6 @@ namespace Independentsoft.Exchange
 		{
 			while (true)
 			{
-				if (reader.IsStartElement() && reader.LocalName == "Start" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
-				{
-					startTime = Util.ParseDateTime(reader.ReadString());
-				}
-
 				if (reader.LocalName == "DeletedOccurrence" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
 				{
 					break;
@@ -34,11 +27,6 @@ namespace Independentsoft.Exchange
 
 				reader.Read();
 			}
-		}
-
-		public DateTime StartTime
-		{
-			get { return startTime; }
 		}
 	}
 }

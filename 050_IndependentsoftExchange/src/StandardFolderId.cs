@@ -31,11 +31,6 @@ namespace Independentsoft.Exchange
 			return "<t:DistinguishedFolderId Id=\"" + EnumUtil.ParseStandardFolder(standardFolder) + "\"/>";
 		}
 
-		public StandardFolder StandardFolder
-		{
-			get { return standardFolder; }
-		}
-
 		public override string ToString()
 		{
 			return EnumUtil.ParseStandardFolder(standardFolder);
