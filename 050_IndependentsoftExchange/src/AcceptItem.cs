@@ -8,6 +8,8 @@ namespace Independentsoft.Exchange
 	/// </summary>
 	public class AcceptItem : MeetingRegistrationResponse
 	{
+		private string elementName = "AcceptItem";
+
 		public AcceptItem()
 		{ 
 		}
@@ -23,6 +25,15 @@ namespace Independentsoft.Exchange
         /// </summary>
         internal AcceptItem(XmlTextReader reader)
         {
+            Parse(reader);
+        }
+
+        /// <summary>
+        /// A response item of the same content under another element name (DeclineItem).
+        /// </summary>
+        internal AcceptItem(XmlTextReader reader, string elementName)
+        {
+            this.elementName = elementName;
             Parse(reader);
         }
 
@@ -200,11 +211,11 @@ namespace Independentsoft.Exchange
 
                 // Only the end tag of AcceptItem ends parsing, so nested elements with other names
                 // never stop it early.
-                if (reader.LocalName == "AcceptItem" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && reader.NodeType == XmlNodeType.EndElement)
+                if (reader.LocalName == elementName && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && reader.NodeType == XmlNodeType.EndElement)
                 {
                     break;
                 }
-                else if (reader.LocalName == "AcceptItem" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && reader.IsEmptyElement)
+                else if (reader.LocalName == elementName && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && reader.IsEmptyElement)
                 {
                     return ;
                 }
@@ -220,7 +231,7 @@ namespace Independentsoft.Exchange
 		/// </summary>
 		internal override string ToCreateXml()
 		{
-			string tmp = "<t:AcceptItem>";
+			string tmp = "<t:" + elementName + ">";
 
 				
 			if(itemClass != null)
@@ -314,7 +325,7 @@ namespace Independentsoft.Exchange
 				tmp = tmp + extendedProperties[i].ToString();
 			}
 
-			tmp = tmp + "</t:AcceptItem>";
+			tmp = tmp + "</t:" + elementName + ">";
 
 			return tmp;
 		}
