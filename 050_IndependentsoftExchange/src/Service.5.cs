@@ -17,9 +17,23 @@ namespace Independentsoft.Exchange
 		internal RequestServerVersion requestServerVersion = RequestServerVersion.Exchange2007SP1;
 
 		/// <param name="url">The url of the Exchange Web Services, e.g. https://server/EWS/Exchange.asmx</param>
-		public Service(string url)
+		public Service(string url) : this(url, (ICredentials)null)
 		{
-			transport = new UnifiedMessagingService(url);
+		}
+
+		public Service(string url, string username, string password)
+			: this(url, new NetworkCredential(username, password))
+		{
+		}
+
+		public Service(string url, string username, string password, string domain)
+			: this(url, new NetworkCredential(username, password, domain))
+		{
+		}
+
+		private Service(string url, ICredentials credentials)
+		{
+			transport = new UnifiedMessagingService(url, credentials);
 			transport.AllowAutoRedirect = false;
 		}
 
@@ -41,6 +55,7 @@ namespace Independentsoft.Exchange
 		internal Stream Post(string requestBody)
 		{
 			transport.RequestServerVersion = requestServerVersion;
+			transport.userAgent = License.UserAgent;
 
 			return transport.SendRequest(requestBody);
 		}

@@ -43,6 +43,9 @@ namespace Independentsoft.Exchange.UnifiedMessaging
 
         private X509Certificate clientCertificate;
 
+        // Service sends through this transport with the licence's user agent.
+        internal string userAgent = "Exchange Web Services .NET 3.0, www.independentsoft.example";
+
 		/// <summary>
 		/// Default constructor.
 		/// </summary>
@@ -124,7 +127,7 @@ namespace Independentsoft.Exchange.UnifiedMessaging
 				request.Credentials = credentials;
 
 				request.ContentType = "text/xml; charset=utf-8";
-				request.UserAgent = "Exchange Web Services .NET 3.0, www.independentsoft.example";
+				request.UserAgent = userAgent;
 
 				// On Mono or desktop .NET the credentials are re-registered under NTLM for this
 				// url. A credentials value that is not a NetworkCredential is added as null here,
