@@ -5,7 +5,6 @@ using System;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace Crestron.SimplSharp.Net.Http
 {
@@ -29,18 +28,8 @@ namespace Crestron.SimplSharp.Net.Http
 
         public void DispatchAsyncEx(HttpClientRequest request, HttpClientResponseCallback callback, object userObject)
         {
-            Task.Run(() =>
-            {
-                HttpClientResponse response;
-                try { response = Dispatch(request); }
-                catch (Exception e)
-                {
-                    ErrorLog.Error("HttpClient.DispatchAsyncEx: {0}", e.Message);
-                    callback(new HttpClientResponse(0, null), HTTP_CALLBACK_ERROR.COMPLETION_ERROR, userObject);
-                    return;
-                }
-                callback(response, HTTP_CALLBACK_ERROR.NO_ERROR, userObject);
-            });
+            HttpDispatcher.DispatchAsync("HttpClient", () => Dispatch(request), new HttpClientResponse(0, null),
+                (response, ok) => callback(response, ok ? HTTP_CALLBACK_ERROR.NO_ERROR : HTTP_CALLBACK_ERROR.COMPLETION_ERROR, userObject));
         }
 
         public string Get(string url) { return Send(new HttpRequestMessage(HttpMethod.Get, url)); }

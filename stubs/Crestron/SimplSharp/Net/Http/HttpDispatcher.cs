@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Crestron.SimplSharp.Net.Http
 {
@@ -25,6 +26,24 @@ namespace Crestron.SimplSharp.Net.Http
                 chain.ChainPolicy.CustomTrustStore.ImportFromPemFile(TrustedCertificates);
                 return chain.Build(certificate);
             }
+        }
+
+        /// <summary>DispatchAsyncEx of both clients: runs dispatch on the thread pool and reports its response and true,
+        /// or failed and false when it threw.</summary>
+        public static void DispatchAsync<T>(string client, Func<T> dispatch, T failed, Action<T, bool> report)
+        {
+            Task.Run(() =>
+            {
+                T response;
+                try { response = dispatch(); }
+                catch (Exception e)
+                {
+                    ErrorLog.Error("{0}.DispatchAsyncEx: {1}", client, e.Message);
+                    report(failed, false);
+                    return;
+                }
+                report(response, true);
+            });
         }
 
         /// <summary>Sends one request; a transport error or time-out throws HttpException.</summary>

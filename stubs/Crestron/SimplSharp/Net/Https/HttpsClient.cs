@@ -3,7 +3,6 @@
 // TrustedCertificates (CRESTRON_TRUSTED_CERTS) are trusted. A transport error throws
 // Net.Http.HttpException; DispatchAsyncEx runs on the thread pool and reports to the callback.
 using System;
-using System.Threading.Tasks;
 using Crestron.SimplSharp.Net.Http;
 
 namespace Crestron.SimplSharp.Net.Https
@@ -31,18 +30,8 @@ namespace Crestron.SimplSharp.Net.Https
 
         public void DispatchAsyncEx(HttpsClientRequest request, HttpsClientResponseCallback callback, object userObject)
         {
-            Task.Run(() =>
-            {
-                HttpsClientResponse response;
-                try { response = Dispatch(request); }
-                catch (Exception e)
-                {
-                    ErrorLog.Error("HttpsClient.DispatchAsyncEx: {0}", e.Message);
-                    callback(null, HTTPS_CALLBACK_ERROR.COMPLETION_ERROR, userObject);
-                    return;
-                }
-                callback(response, HTTPS_CALLBACK_ERROR.NO_ERROR, userObject);
-            });
+            HttpDispatcher.DispatchAsync("HttpsClient", () => Dispatch(request), null,
+                (response, ok) => callback(response, ok ? HTTPS_CALLBACK_ERROR.NO_ERROR : HTTPS_CALLBACK_ERROR.COMPLETION_ERROR, userObject));
         }
 
         public void Dispose() { }

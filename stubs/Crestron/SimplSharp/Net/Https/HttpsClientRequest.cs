@@ -1,14 +1,5 @@
-// Stand-in for Crestron.SimplSharp.Net.Https.HttpsClientRequest: URL, method and body (ContentStream from its
-// position) of a request.
-using Crestron.SimplSharp.Net.Http;
-
+// Stand-in for Crestron.SimplSharp.Net.Https.HttpsClientRequest: the same URL, method and body as an HTTP request.
 namespace Crestron.SimplSharp.Net.Https
 {
-    public class HttpsClientRequest
-    {
-        public HttpsClientRequest() { Url = new UrlParser(); RequestType = RequestType.Get; }
-        public UrlParser Url { get; set; }
-        public RequestType RequestType { get; set; }
-        public CrestronIO.Stream ContentStream { get; set; }
-    }
+    public class HttpsClientRequest : Http.HttpClientRequest { }
 }
