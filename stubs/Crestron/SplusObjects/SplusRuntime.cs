@@ -23,9 +23,8 @@ namespace Crestron.Logos.SplusObjects
 
     public class InputChangeHandlerWrapper
     {
-        public InputChangeHandlerWrapper(SmartThreadSPLUSGLobalEventHandler handler, bool b) { Handler = handler; Flag = b; }
+        public InputChangeHandlerWrapper(SmartThreadSPLUSGLobalEventHandler handler, bool b) { Handler = handler; }
         public SmartThreadSPLUSGLobalEventHandler Handler { get; private set; }
-        public bool Flag { get; private set; }
     }
 
     public class HandlerList : List<InputChangeHandlerWrapper>
@@ -54,7 +53,7 @@ namespace Crestron.Logos.SplusObjects
     {
         public DigitalInput(uint index, SplusObject owner) : this(index, index, owner) { }
         public DigitalInput(uint index, uint baseIndex, SplusObject owner) : base(index, baseIndex, owner) { }
-        public readonly HandlerList OnDigitalPush = new HandlerList(), OnDigitalRelease = new HandlerList(), OnDigitalChange = new HandlerList();
+        public readonly HandlerList OnDigitalPush = new HandlerList(), OnDigitalRelease = new HandlerList();
         public ushort Value { get; private set; }
         /// <summary>Host side: 0->1 fires push, 1->0 fires release.</summary>
         public void SetValue(ushort v)
@@ -62,7 +61,6 @@ namespace Crestron.Logos.SplusObjects
             v = (ushort)(v != 0 ? 1 : 0);
             if (v == Value) return;
             Value = v;
-            OnDigitalChange.Fire(this);
             (v == 1 ? OnDigitalPush : OnDigitalRelease).Fire(this);
         }
     }
@@ -80,7 +78,6 @@ namespace Crestron.Logos.SplusObjects
         public AnalogInput(uint index, uint baseIndex, SplusObject owner) : base(index, baseIndex, owner) { }
         public readonly HandlerList OnAnalogChange = new HandlerList();
         public ushort UshortValue { get; private set; }
-        public ushort Value { get { return UshortValue; } }
         /// <summary>Signed view of the 16-bit value.</summary>
         public int IntValue { get { return unchecked((short)UshortValue); } }
         public short ShortValue { get { return unchecked((short)UshortValue); } }
@@ -97,10 +94,9 @@ namespace Crestron.Logos.SplusObjects
     public class CrestronString
     {
         protected string _text = "";
-        public CrestronString(CrestronStringEncoding encoding, int maxLen, SplusObject owner) { MaxLength = maxLen; Owner = owner; }
+        public CrestronString(CrestronStringEncoding encoding, int maxLen, SplusObject owner) { MaxLength = maxLen; }
         public CrestronString(string text) { MaxLength = int.MaxValue; _text = text ?? ""; }
         public int MaxLength { get; private set; }
-        public SplusObject Owner { get; private set; }
         public virtual void UpdateValue(string s)
         {
             lock (this) { s = s ?? ""; _text = s.Length > MaxLength ? s.Substring(0, MaxLength) : s; }
@@ -124,19 +120,16 @@ namespace Crestron.Logos.SplusObjects
     {
         public StringInput(uint index, int maxLen, SplusObject owner) : this(index, index, maxLen, owner) { }
         public StringInput(uint index, uint baseIndex, int maxLen, SplusObject owner) : base(CrestronStringEncoding.eEncodingASCII, maxLen, owner)
-        { Index = index; BaseIndex = baseIndex; Signal = new InputSignal(this); }
-        public uint Index { get; private set; }
-        public uint BaseIndex { get; private set; }
+        { Signal = new InputSignal(index, baseIndex, owner); }
         /// <summary>The signal that handlers see in their SignalEventArgs.</summary>
         public SplusSignal Signal { get; private set; }
         public readonly HandlerList OnSerialChange = new HandlerList();
         /// <summary>Host side: a string input takes the new text, a buffer input appends it.</summary>
         public virtual void SetValue(string s) { UpdateValue(s); OnSerialChange.Fire(Signal); }
 
-        public class InputSignal : SplusSignal
+        class InputSignal : SplusSignal
         {
-            public InputSignal(StringInput s) : base(s.Index, s.BaseIndex, s.Owner) { Input = s; }
-            public StringInput Input { get; private set; }
+            public InputSignal(uint index, uint baseIndex, SplusObject owner) : base(index, baseIndex, owner) { }
         }
     }
 
@@ -158,15 +151,13 @@ namespace Crestron.Logos.SplusObjects
     public class StringParameter : CrestronString
     {
         public StringParameter(uint index, SplusObject owner) : this(index, index, owner) { }
-        public StringParameter(uint index, uint baseIndex, SplusObject owner) : base(CrestronStringEncoding.eEncodingASCII, 255, owner) { Index = index; }
-        public uint Index { get; private set; }
+        public StringParameter(uint index, uint baseIndex, SplusObject owner) : base(CrestronStringEncoding.eEncodingASCII, 255, owner) { }
         public void SetValue(string s) { UpdateValue(s); }
     }
 
     public class UShortParameter
     {
-        public UShortParameter(uint index, SplusObject owner) { Index = index; }
-        public uint Index { get; private set; }
+        public UShortParameter(uint index, SplusObject owner) { }
         public ushort Value { get; private set; }
         public void SetValue(ushort v) { Value = v; }
         public override string ToString() { return Value.ToString(); }
@@ -184,22 +175,18 @@ namespace Crestron.Logos.SplusObjects
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Field)]
     public class SplusStructAttribute : Attribute
     {
-        public SplusStructAttribute(int index, bool isStruct, bool isNvram) { Index = index; }
-        public int Index { get; private set; }
+        public SplusStructAttribute(int index, bool isStruct, bool isNvram) { }
     }
 
     public class SplusStructureBase
     {
-        public SplusStructureBase(SplusObject owner) { Owner = owner; }
-        public SplusObject Owner { get; private set; }
+        public SplusStructureBase(SplusObject owner) { }
         public void PopulateCustomAttributeList(bool b) { }
     }
 
     public class Wait
     {
         internal Timer Timer;
-        public Wait(string name) { Name = name; }
-        public string Name { get; private set; }
         public void RemoveFromList() { Timer?.Dispose(); }
     }
 
@@ -229,10 +216,9 @@ namespace Crestron.Logos.SplusObjects
         readonly List<Wait> _waits = new List<Wait>();
 
         protected SplusObject(string InstanceName, string ReferenceID, CrestronStringEncoding nEncodingType)
-        { this.InstanceName = InstanceName; this.ReferenceID = ReferenceID; }
+        { this.InstanceName = InstanceName; }
 
         public string InstanceName { get; private set; }
-        public string ReferenceID { get; private set; }
 
         protected Dictionary<uint, DigitalInput> m_DigitalInputList = new Dictionary<uint, DigitalInput>();
         protected Dictionary<uint, DigitalOutput> m_DigitalOutputList = new Dictionary<uint, DigitalOutput>();
@@ -279,7 +265,7 @@ namespace Crestron.Logos.SplusObjects
 
         protected void CreateWait(string name, int hundredths, WaitFunction f)
         {
-            var w = new Wait(name);
+            var w = new Wait();
             lock (_waits) _waits.Add(w);
             w.Timer = new Timer(_ =>
             {
