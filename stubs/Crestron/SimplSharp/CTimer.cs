@@ -17,7 +17,6 @@ namespace Crestron.SimplSharp
         readonly object _state;
 
         public CTimer(CTimerCallbackFunction callback, long dueTime) : this(callback, null, dueTime, Timeout.Infinite) { }
-        public CTimer(CTimerCallbackFunction callback, object userSpecific, long dueTime) : this(callback, userSpecific, dueTime, Timeout.Infinite) { }
         public CTimer(CTimerCallbackFunction callback, object userSpecific, long dueTime, long repeatPeriod)
         {
             _callback = callback; _state = userSpecific;
@@ -34,7 +33,6 @@ namespace Crestron.SimplSharp
             catch (Exception e) { ErrorLog.Exception("CTimer callback", e); }
         }
 
-        public void Reset() { Reset(Timeout.Infinite); }
         public void Reset(long dueTime) { Reset(dueTime, Timeout.Infinite); }
         public void Reset(long dueTime, long repeatPeriod)
         {

@@ -18,7 +18,6 @@ namespace Crestron.SimplSharp
         public static Action<string> Output = s => Console.WriteLine(s);
 
         public static void PrintLine(string message, params object[] args) { Output(args == null || args.Length == 0 ? message : string.Format(message, args)); }
-        public static void Print(string message, params object[] args) { PrintLine(message, args); }
 
         public static bool AddNewConsoleCommand(SimplSharpProConsoleCmdFunction userFunction, string userCmdName, string userCmdHelp, ConsoleAccessLevelEnum accessLevel)
         {

@@ -29,8 +29,6 @@ namespace Crestron.SimplSharp
     public class OSVersionInfo
     {
         public string Firmware { get { return Environment.OSVersion.VersionString; } }
-        public string VersionString { get { return Environment.OSVersion.VersionString; } }
-        public PlatformID Platform { get { return Environment.OSVersion.Platform; } }
     }
 
     public class SystemInformation

@@ -10,7 +10,6 @@ namespace Crestron.SimplSharp
         readonly BlockingCollection<Box> _items;
 
         public CrestronQueue(int capacity) { _items = new BlockingCollection<Box>(capacity); }
-        public int Count { get { return _items.Count; } }
         public bool Enqueue(T item) { return _items.TryAdd(new Box { Item = item }); }
         public T Dequeue() { return _items.Take().Item; }
     }

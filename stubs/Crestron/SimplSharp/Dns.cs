@@ -4,7 +4,6 @@ namespace Crestron.SimplSharp
 {
     public class IPHostEntry
     {
-        public string HostName { get; set; }
         public System.Net.IPAddress[] AddressList { get; set; }
     }
 
@@ -12,8 +11,7 @@ namespace Crestron.SimplSharp
     {
         public static IPHostEntry GetHostEntry(string hostNameOrAddress)
         {
-            var e = System.Net.Dns.GetHostEntry(hostNameOrAddress);
-            return new IPHostEntry { HostName = e.HostName, AddressList = e.AddressList };
+            return new IPHostEntry { AddressList = System.Net.Dns.GetHostEntry(hostNameOrAddress).AddressList };
         }
     }
 }

@@ -4,7 +4,6 @@ namespace Crestron.SimplSharp
     public class SimplSharpString
     {
         readonly string _text;
-        public SimplSharpString() : this("") { }
         public SimplSharpString(string text) { _text = text ?? ""; }
         public override string ToString() { return _text; }
         public static implicit operator SimplSharpString(string s) { return new SimplSharpString(s); }

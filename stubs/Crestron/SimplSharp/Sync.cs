@@ -9,7 +9,6 @@ namespace Crestron.SimplSharp
         readonly object _lock = new object();
         public void Enter() { Monitor.Enter(_lock); }
         public void Leave() { Monitor.Exit(_lock); }
-        public bool TryEnter() { return Monitor.TryEnter(_lock); }
         public void Dispose() { }
     }
 
@@ -19,7 +18,6 @@ namespace Crestron.SimplSharp
         public CEvent() : this(false, false) { }
         public CEvent(bool autoReset, bool initialState) { _event = new EventWaitHandle(initialState, autoReset ? EventResetMode.AutoReset : EventResetMode.ManualReset); }
         public void Close() { _event.Close(); }
-        public void Dispose() { _event.Dispose(); }
         public bool Reset() { return _event.Reset(); }
         public bool Set() { return _event.Set(); }
         public bool Wait() { return _event.WaitOne(); }
@@ -31,9 +29,7 @@ namespace Crestron.SimplSharp
     {
         readonly SemaphoreSlim _sem = new SemaphoreSlim(1, 1);
         public void Close() { }
-        public void Dispose() { _sem.Dispose(); }
         public void ReleaseMutex() { if (_sem.CurrentCount == 0) _sem.Release(); }
         public bool WaitForMutex() { _sem.Wait(); return true; }
-        public bool WaitForMutex(int ms) { return _sem.Wait(ms); }
     }
 }

@@ -6,7 +6,6 @@ namespace Crestron.SimplSharp.CrestronIO
     public class StreamReader : System.IO.StreamReader
     {
         public StreamReader(System.IO.Stream stream) : base(stream) { }
-        public StreamReader(System.IO.Stream stream, Encoding encoding) : base(stream, encoding) { }
         public StreamReader(string path) : base(path) { }
         public StreamReader(string path, Encoding encoding) : base(path, encoding) { }
     }

@@ -6,8 +6,6 @@ namespace Crestron.SimplSharp.CrestronIO
     public class StreamWriter : TextWriter
     {
         public StreamWriter(System.IO.Stream stream) : base(new System.IO.StreamWriter(stream)) { }
-        public StreamWriter(System.IO.Stream stream, Encoding encoding) : base(new System.IO.StreamWriter(stream, encoding)) { }
-        public StreamWriter(string path) : base(new System.IO.StreamWriter(path)) { }
         public StreamWriter(string path, bool append) : base(new System.IO.StreamWriter(path, append)) { }
         public StreamWriter(string path, bool append, Encoding encoding) : base(new System.IO.StreamWriter(path, append, encoding)) { }
     }

@@ -28,16 +28,16 @@ namespace Crestron.SimplSharp.CrestronSockets
         TcpClient _tcp;
         NetworkStream _stream;
         SocketStatus _status = SocketStatus.SOCKET_STATUS_NO_CONNECT;
+        readonly int _port;
 
         public TCPClient(string addressToConnectTo, int portNumber, int bufferSize)
         {
-            AddressClientConnectedTo = addressToConnectTo; PortNumber = portNumber;
+            AddressClientConnectedTo = addressToConnectTo; _port = portNumber;
             IncomingDataBuffer = new byte[bufferSize];
         }
 
         public event TCPClientSocketStatusChangeEventHandler SocketStatusChange;
-        public string AddressClientConnectedTo { get; set; }
-        public int PortNumber { get; set; }
+        public string AddressClientConnectedTo { get; private set; }
         public byte[] IncomingDataBuffer { get; private set; }
         public SocketStatus ClientStatus { get { return _status; } }
 
@@ -59,7 +59,7 @@ namespace Crestron.SimplSharp.CrestronSockets
             try
             {
                 var tcp = new TcpClient();
-                tcp.Connect(AddressClientConnectedTo, PortNumber);
+                tcp.Connect(AddressClientConnectedTo, _port);
                 _tcp = tcp; _stream = tcp.GetStream();
                 SetStatus(SocketStatus.SOCKET_STATUS_CONNECTED);
                 return SocketErrorCodes.SOCKET_OK;

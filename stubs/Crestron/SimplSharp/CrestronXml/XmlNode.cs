@@ -5,7 +5,7 @@ namespace Crestron.SimplSharp.CrestronXml
     {
         internal System.Xml.XmlNode Node;
         internal XmlNode(System.Xml.XmlNode node) { Node = node; }
-        public string InnerText { get { return Node.InnerText; } set { Node.InnerText = value; } }
+        public string InnerText { get { return Node.InnerText; } }
         public XmlNodeList SelectNodes(string xpath) { return new XmlNodeList(Node.SelectNodes(xpath)); }
         public XmlNode SelectSingleNode(string xpath)
         {

@@ -8,7 +8,6 @@ namespace Crestron.SimplSharp.Cryptography
         readonly System.Security.Cryptography.MD5 _md5 = System.Security.Cryptography.MD5.Create();
         public static MD5 Create() { return new MD5(); }
         public byte[] ComputeHash(byte[] buffer) { return _md5.ComputeHash(buffer); }
-        public byte[] ComputeHash(byte[] buffer, int offset, int count) { return _md5.ComputeHash(buffer, offset, count); }
         public void Dispose() { _md5.Dispose(); }
     }
 }

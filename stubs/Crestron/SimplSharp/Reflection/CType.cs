@@ -11,9 +11,7 @@ namespace Crestron.SimplSharp.Reflection
         public CType(Type type) { _type = type; }
         public Assembly Assembly { get { return _type.Assembly; } }
         public string FullName { get { return _type.FullName; } }
-        public string Name { get { return _type.Name; } }
         public static implicit operator CType(Type type) { return type == null ? null : new CType(type); }
-        public static implicit operator Type(CType type) { return type == null ? null : type._type; }
     }
 
     public static class CTypeExtensions
