@@ -18,14 +18,12 @@ namespace Zeroconf
     {
         string DisplayName { get; }
         string IPAddress { get; }
-        string Id { get; }
     }
 
     class ZeroconfHost : IZeroconfHost
     {
         public string DisplayName { get; set; }
         public string IPAddress { get; set; }
-        public string Id { get; set; }
     }
 
     public static class ZeroconfResolver
@@ -36,10 +34,10 @@ namespace Zeroconf
         const string ServicesName = "_services._dns-sd._udp.local";
 
         /// <summary>The advertised service types (keys, e.g. "_http._tcp.local."), each with the addresses that answered.</summary>
-        public static async Task<ILookup<string, string>> BrowseDomainsAsync(TimeSpan scanTime = default, CancellationToken cancellationToken = default)
+        public static async Task<ILookup<string, string>> BrowseDomainsAsync()
         {
             var found = new List<KeyValuePair<string, string>>();
-            await Query(new[] { ServicesName }, scanTime, cancellationToken, (message, from) =>
+            await Query(new[] { ServicesName }, (message, from) =>
             {
                 foreach (var ptr in message.Answers.OfType<PTRRecord>().Where(p => p.Name.ToString().Equals(ServicesName, StringComparison.OrdinalIgnoreCase)))
                     found.Add(new KeyValuePair<string, string>(ptr.DomainName.ToString() + ".", from));
@@ -48,12 +46,12 @@ namespace Zeroconf
         }
 
         /// <summary>Asks for the instances of each service type and returns those whose host address was given.</summary>
-        public static async Task<IReadOnlyList<IZeroconfHost>> ResolveAsync(IEnumerable<string> protocols, TimeSpan scanTime = default, CancellationToken cancellationToken = default)
+        public static async Task<IReadOnlyList<IZeroconfHost>> ResolveAsync(IEnumerable<string> protocols)
         {
             var names = protocols.Select(p => p.TrimEnd('.')).Distinct().ToArray();
             var hosts = new Dictionary<string, ZeroconfHost>(StringComparer.OrdinalIgnoreCase);
             if (names.Length == 0) return new List<IZeroconfHost>();
-            await Query(names, scanTime, cancellationToken, (message, from) =>
+            await Query(names, (message, from) =>
             {
                 var records = message.Answers.Concat(message.AdditionalRecords).ToList();
                 foreach (var ptr in records.OfType<PTRRecord>().Where(p => names.Contains(p.Name.ToString(), StringComparer.OrdinalIgnoreCase)))
@@ -65,30 +63,29 @@ namespace Zeroconf
                     hosts[instance.ToString()] = new ZeroconfHost
                     {
                         DisplayName = label,
-                        IPAddress = address?.Address.ToString() ?? "",
-                        Id = instance.ToString()
+                        IPAddress = address?.Address.ToString() ?? ""
                     };
                 }
             });
             return hosts.Values.Cast<IZeroconfHost>().ToList();
         }
 
-        static async Task Query(string[] names, TimeSpan scanTime, CancellationToken token, Action<Message, string> onAnswer)
+        /// <summary>Sends one query and passes each answer that comes within two seconds to onAnswer.</summary>
+        static async Task Query(string[] names, Action<Message, string> onAnswer)
         {
-            if (scanTime == default) scanTime = TimeSpan.FromSeconds(2);
             using (var udp = new UdpClient(new IPEndPoint(System.Net.IPAddress.Loopback, 0)))
-            using (var window = CancellationTokenSource.CreateLinkedTokenSource(token))
+            using (var window = new CancellationTokenSource())
             {
                 var query = new Message();
                 foreach (var name in names) query.Questions.Add(new Question { Name = name, Type = DnsType.PTR, Class = DnsClass.IN });
                 var bytes = query.ToByteArray();
                 await udp.SendAsync(bytes, bytes.Length, QueryEndPoint);
-                window.CancelAfter(scanTime);
+                window.CancelAfter(TimeSpan.FromSeconds(2));
                 while (true)
                 {
                     UdpReceiveResult result;
                     try { result = await udp.ReceiveAsync(window.Token); }
-                    catch (OperationCanceledException) { token.ThrowIfCancellationRequested(); return; }
+                    catch (OperationCanceledException) { return; }
                     catch (SocketException) { continue; }
                     var message = new Message();
                     try { message.Read(result.Buffer, 0, result.Buffer.Length); }
