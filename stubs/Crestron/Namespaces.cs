@@ -1,11 +1,9 @@
 // Stand-in for control-system namespaces that the project's files import but take nothing from (a marker type makes each namespace exist).
-namespace Crestron.SimplSharp.CrestronIO { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.CrestronThread { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.Diagnostics { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharpPro.DeviceSupport { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Scheduler.Astronomy { internal static class NamespaceMarker { } }
-namespace Crestron.SimplSharp.Net.Https { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Ssh { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Ssh.Common { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Cryptography.X509Certificates { internal static class NamespaceMarker { } }
@@ -14,8 +12,6 @@ namespace Crestron.SimplSharp.WebScripting { internal static class NamespaceMark
 namespace Crestron.SimplSharpPro.UI { internal static class NamespaceMarker { } }
 namespace SSMono.IO { internal static class NamespaceMarker { } }
 namespace SimplSharpHelperInterface { internal static class NamespaceMarker { } }
-namespace Crestron.SimplSharp.Net { internal static class NamespaceMarker { } }
-namespace Crestron.SimplSharp.Net.Http { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.DeviceSupport { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.CrestronEthernet { internal static class NamespaceMarker { } }
 namespace Crestron.SimplSharp.Cresnet { internal static class NamespaceMarker { } }

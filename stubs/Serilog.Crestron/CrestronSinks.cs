@@ -51,7 +51,6 @@ namespace Serilog.Crestron
 }
 
 // Imported by the drivers' files, nothing in them is named.
-namespace Serilog.Crestron.Sinks.CrestronConsole { internal static class NamespaceMarker { } }
 namespace Serilog.Crestron.Sinks.CrestronConsole.Themes { internal static class NamespaceMarker { } }
 
 namespace Serilog

@@ -40,7 +40,6 @@ namespace Crestron.WebScripting
                     return _port;
                 }
             }
-            set { lock (PortLock) _port = value; }
         }
 
         readonly string _path;
