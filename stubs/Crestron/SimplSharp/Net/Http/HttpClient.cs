@@ -2,7 +2,6 @@
 // Dispatch/DispatchAsyncEx send an HttpClientRequest (the async one on the thread pool, reporting to the callback);
 // Get/Post are the blocking calls with basic authentication from UserName/Password: a reply that is not a success throws.
 using System;
-using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
 
@@ -10,8 +9,6 @@ namespace Crestron.SimplSharp.Net.Http
 {
     public class HttpClient : IDisposable
     {
-        static readonly System.Net.Http.HttpClient Client = new System.Net.Http.HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-
         public HttpClient() { Timeout = 60; TimeoutEnabled = true; KeepAlive = true; }
 
         public int Timeout { get; set; }
@@ -32,24 +29,18 @@ namespace Crestron.SimplSharp.Net.Http
                 (response, ok) => callback(response, ok ? HTTP_CALLBACK_ERROR.NO_ERROR : HTTP_CALLBACK_ERROR.COMPLETION_ERROR, userObject));
         }
 
-        public string Get(string url) { return Send(new HttpRequestMessage(HttpMethod.Get, url)); }
+        public string Get(string url) { return Send(url, RequestType.Get, null); }
+        public string Post(string url, byte[] data) { return Send(url, RequestType.Post, new CrestronIO.MemoryStream(data)); }
 
-        public string Post(string url, byte[] data)
+        string Send(string url, RequestType type, CrestronIO.Stream body)
         {
-            return Send(new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(data) });
-        }
-
-        string Send(HttpRequestMessage request)
-        {
-            if (!string.IsNullOrEmpty(UserName))
-                request.Headers.Authorization = new AuthenticationHeaderValue("Basic",
-                    Convert.ToBase64String(Encoding.UTF8.GetBytes(UserName + ":" + Password)));
-            using (var response = Client.Send(request))
-            {
-                response.EnsureSuccessStatusCode();
-                using (var reader = new System.IO.StreamReader(response.Content.ReadAsStream()))
-                    return reader.ReadToEnd();
-            }
+            var target = new UrlParser();
+            target.Parse(url);
+            var authorization = string.IsNullOrEmpty(UserName) ? null : new AuthenticationHeaderValue("Basic",
+                Convert.ToBase64String(Encoding.UTF8.GetBytes(UserName + ":" + Password)));
+            var response = HttpDispatcher.Send(target, type, body, Timeout, TimeoutEnabled, KeepAlive, false, true, authorization);
+            if (response.Code < 200 || response.Code > 299) throw new HttpException("HTTP status " + response.Code, response);
+            using (var reader = new System.IO.StreamReader(response.ContentStream)) return reader.ReadToEnd();
         }
 
         public void Dispose() { }

@@ -48,7 +48,8 @@ namespace Crestron.SimplSharp.Net.Http
 
         /// <summary>Sends one request; a transport error or time-out throws HttpException.</summary>
         public static HttpClientResponse Send(UrlParser url, RequestType type, CrestronIO.Stream contentStream,
-            int timeoutSeconds, bool timeoutEnabled, bool keepAlive, bool autoRedirect, bool verifyPeer)
+            int timeoutSeconds, bool timeoutEnabled, bool keepAlive, bool autoRedirect, bool verifyPeer,
+            System.Net.Http.Headers.AuthenticationHeaderValue authorization = null)
         {
             var handler = new SocketsHttpHandler { AllowAutoRedirect = autoRedirect };
             handler.SslOptions = new SslClientAuthenticationOptions { RemoteCertificateValidationCallback = (s, c, ch, e) => !verifyPeer || Verify(c as X509Certificate2, e) };
@@ -57,6 +58,7 @@ namespace Crestron.SimplSharp.Net.Http
                 client.Timeout = timeoutEnabled && timeoutSeconds > 0 ? TimeSpan.FromSeconds(timeoutSeconds) : Timeout.InfiniteTimeSpan;
                 var message = new HttpRequestMessage(new HttpMethod(type.ToString().ToUpperInvariant()), url.Uri);
                 message.Headers.ConnectionClose = !keepAlive;
+                message.Headers.Authorization = authorization;
                 if (contentStream != null)
                 {
                     var body = new System.IO.MemoryStream();
