@@ -7,14 +7,5 @@ namespace Crestron.SimplSharp.CrestronIO
         public MemoryStream() : base(new System.IO.MemoryStream()) { }
         public MemoryStream(byte[] buffer) : base(new System.IO.MemoryStream(buffer)) { }
         public MemoryStream(System.IO.Stream stream) : base(stream) { }
-
-        public byte[] ToArray()
-        {
-            var m = InternalStream as System.IO.MemoryStream;
-            if (m != null) return m.ToArray();
-            var copy = new System.IO.MemoryStream();
-            InternalStream.CopyTo(copy);
-            return copy.ToArray();
-        }
     }
 }
