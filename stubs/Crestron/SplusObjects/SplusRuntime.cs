@@ -169,7 +169,7 @@ namespace Crestron.Logos.SplusObjects
         public InOutArray(uint size, SplusObject owner) { _items = new T[size]; }
         public int Count { get { return _items.Length; } }
         public T this[uint i] { get { return _items[i - 1]; } set { _items[i - 1] = value; } }
-        public T this[int i] { get { return _items[i - 1]; } set { _items[i - 1] = value; } }
+        public T this[int i] { get { return _items[i - 1]; } }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Field)]
