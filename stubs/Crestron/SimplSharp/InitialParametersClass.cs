@@ -1,17 +1,17 @@
 // Stand-in for Crestron.SimplSharp.InitialParametersClass: the processor's start parameters and platform flags
-// (a 4-series-like Linux processor running this program as application CRESTRON_APP_NUMBER, else 1). The host may set them.
+// (a 4-series-like Linux processor running this program as application CRESTRON_APP_NUMBER, else 1).
 using System;
 
 namespace Crestron.SimplSharp
 {
     public static class InitialParametersClass
     {
-        public static uint ApplicationNumber { get; set; } = uint.TryParse(Environment.GetEnvironmentVariable("CRESTRON_APP_NUMBER"), out var n) ? n : 1;
-        public static string FirmwareVersion { get; set; } = "2.8000.0";
-        public static string ProgramIDTag { get; set; } = "SimplHost";
-        public static uint NumberOfExternalEthernetInterfaces { get; set; } = 0;
-        public static uint NumberOfEthernetInterfaces { get; set; } = 1;
-        public static bool IsShowExtraDevEnabled { get; set; } = false;
+        public static uint ApplicationNumber { get; } = uint.TryParse(Environment.GetEnvironmentVariable("CRESTRON_APP_NUMBER"), out var n) ? n : 1;
+        public static string FirmwareVersion { get; } = "2.8000.0";
+        public static string ProgramIDTag { get; } = "SimplHost";
+        public static uint NumberOfExternalEthernetInterfaces { get; } = 0;
+        public static uint NumberOfEthernetInterfaces { get; } = 1;
+        public static bool IsShowExtraDevEnabled { get; } = false;
 
         public static bool IsPlatformLinuxCS() { return true; }
         public static bool IsPlatformWindowsCe() { return false; }
