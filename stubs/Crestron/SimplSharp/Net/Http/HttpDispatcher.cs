@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading;
+using System.Threading.Tasks;
 
 namespace Crestron.SimplSharp.Net.Http
 {
@@ -27,9 +28,28 @@ namespace Crestron.SimplSharp.Net.Http
             }
         }
 
+        /// <summary>DispatchAsyncEx of both clients: runs dispatch on the thread pool and reports its response and true,
+        /// or failed and false when it threw.</summary>
+        public static void DispatchAsync<T>(string client, Func<T> dispatch, T failed, Action<T, bool> report)
+        {
+            Task.Run(() =>
+            {
+                T response;
+                try { response = dispatch(); }
+                catch (Exception e)
+                {
+                    ErrorLog.Error("{0}.DispatchAsyncEx: {1}", client, e.Message);
+                    report(failed, false);
+                    return;
+                }
+                report(response, true);
+            });
+        }
+
         /// <summary>Sends one request; a transport error or time-out throws HttpException.</summary>
         public static HttpClientResponse Send(UrlParser url, RequestType type, CrestronIO.Stream contentStream,
-            int timeoutSeconds, bool timeoutEnabled, bool keepAlive, bool autoRedirect, bool verifyPeer)
+            int timeoutSeconds, bool timeoutEnabled, bool keepAlive, bool autoRedirect, bool verifyPeer,
+            System.Net.Http.Headers.AuthenticationHeaderValue authorization = null)
         {
             var handler = new SocketsHttpHandler { AllowAutoRedirect = autoRedirect };
             handler.SslOptions = new SslClientAuthenticationOptions { RemoteCertificateValidationCallback = (s, c, ch, e) => !verifyPeer || Verify(c as X509Certificate2, e) };
@@ -38,6 +58,7 @@ namespace Crestron.SimplSharp.Net.Http
                 client.Timeout = timeoutEnabled && timeoutSeconds > 0 ? TimeSpan.FromSeconds(timeoutSeconds) : Timeout.InfiniteTimeSpan;
                 var message = new HttpRequestMessage(new HttpMethod(type.ToString().ToUpperInvariant()), url.Uri);
                 message.Headers.ConnectionClose = !keepAlive;
+                message.Headers.Authorization = authorization;
                 if (contentStream != null)
                 {
                     var body = new System.IO.MemoryStream();
