@@ -161,7 +161,7 @@ namespace TalraTix
             _Notice = (msg) => Console.WriteLine(_getHeader("INFO") + msg);
             _Warn = (msg) => Console.WriteLine(_getHeader("WARN") + msg);
             _Error = (msg) => Console.WriteLine(_getHeader("ERRO") + msg);
-            _Ex = (ex, msg) => { Console.WriteLine("{0}{1} Exception: {2}", _getHeader("EXCE"),msg, ex.Message); throw (ex); };
+            _Ex = (ex, msg) => { Console.WriteLine("{0}{1} Exception: {2}", _getHeader("EXCE"),msg, ex.Message); };
             _Con = (msg) => Console.WriteLine(_getHeader("") + msg);
             _Sleep = (timeoutInMS) => Thread.Sleep(timeoutInMS);
             InvokeSys = (prm, act) => new Thread(new ParameterizedThreadStart(o => act(o))).Start(prm);
@@ -708,7 +708,7 @@ namespace TalraTix
         public static Task StartTask(this ITask task, CancellationTokenSource cts, Action<CancellationToken> act, string msg)
         {
             Task res; 
-            task.LastTask = res = Task(task.cts = cts, async (CancellationTokenSource k) =>
+            task.LastTask = res = Task(task.cts = cts, (CancellationTokenSource k) =>
             {
                 Exception ex = null;
                 try
@@ -884,7 +884,7 @@ namespace TalraTix
 
             });
 
-            ok &= ce.Wait(timeOutMS + 10);
+            ok = ce.Wait(timeOutMS + 10) && ok;
             cb(ok);
         }
 
@@ -962,7 +962,7 @@ namespace TalraTix
             try
             {
 
-                using (var b = new BinaryWriter(File.OpenWrite(file)))
+                using (var b = new BinaryWriter(File.Create(file)))
                 {
                     b.Write(buf, ix0, ix1 - ix0);
                 }
