@@ -64,8 +64,14 @@ public static class AMHttp
             if (contLen != 0)
             {
                 var buf = new char[contLen];
-                sr.Read(buf, 0, contLen);
-                content = new string(buf);
+                int got = 0;
+                while (got < contLen)
+                {
+                    int n = sr.Read(buf, got, contLen - got);
+                    if (n <= 0) break;
+                    got += n;
+                }
+                content = new string(buf, 0, got);
             }
             return new AMHttpRequest(method, url, ver, content, auth, headers);
         }
