@@ -8,6 +8,7 @@ namespace TalraTix {
     /// </summary>
     public class AMThread {
         private readonly object sLockSync = new object();
+        private bool launched;
         public readonly AMSafeBase loop_sync = new AMSafeBase("");
         public readonly AMSafeBase Queues_sync = new AMSafeBase("");
         public string ThreadName;
@@ -57,8 +58,10 @@ namespace TalraTix {
                 // itself running.
                 entered = AMCMonitor.TryEnter(sLockSync);
                 ThreadWait.Set();
-                if (entered)
+                if (entered && !launched) {
                     AM.Invoke(() => cThread(), this + ".cThread");
+                    launched = true;
+                }
                 else
                     return false;
             }
@@ -252,6 +255,7 @@ namespace TalraTix {
                 AM.Ex(e, $"*** Could not enter Thread {ThreadName} ***");
             }
             finally {
+                launched = false;
                 AMCMonitor.Exit(sLockSync);
             }
 
