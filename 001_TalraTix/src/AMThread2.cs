@@ -175,7 +175,7 @@ public class AMThread2
         {
             ok = AMCMonitor.TryEnter(sLockSync);
             ThreadWait.Set();
-            if (ok)
+            if (ok && (TaskEngine == null || TaskEngine.IsCompleted))
                 TaskEngine = Task.Factory.StartNew((Action)cThread, TaskCreationOptions.LongRunning);
             else
                 return false;
@@ -276,7 +276,6 @@ public class AMThread2
         {
             AMCMonitor.Enter(sLockSync);
             AM.Notice("*** Started Thread " + ThreadName + " ***");
-            Running = true;
             OnThreadStarted();
             // Each pass sleeps 1 ms and resets ThreadWait before running loop. A Set that arrives
             // during loop is therefore kept for the next wait.
@@ -306,7 +305,6 @@ public class AMThread2
                     AM.Ex(ex, $"{this}.loop.{ProcessStep}");
                 }
             }
-            OnThreadEnding();
         }
         catch (Exception ex)
         {
