@@ -390,7 +390,7 @@ namespace TalraTix
             // of the client timeout.
             if (!req.Timeout.HasValue)
                 req.Timeout = TimeSpan.FromSeconds(DEFAULT_TIMEOUT_SEC);
-            var tsk = ExecuteAsync(req, getContent, rr => { r = rr; }, method);
+            var tsk = Task.Run(() => ExecuteAsync(req, getContent, rr => { r = rr; }, method));
             // This blocks the calling thread until the request, including its callback, has
             // finished.
             tsk.Wait();
