@@ -64,7 +64,7 @@ public static class Bit_
         Interlocked.Exchange(ref timer, null)?.Dispose();
 
     public static string GetFmt000(this int max) => max <= 0 ? "0"
-        : "0000000".Substring(0, (int)Math.Ceiling(max / 100.0));
+        : new string('0', max.ToString().Length);
     public static string GetFmt000(this int val, int max) => val.ToString(max.GetFmt000());
 
     public static bool IsBitMulti(this uint val) => ((val - 1) & val) != 0;
@@ -184,7 +184,7 @@ public static class Bit_
         {
             bitIx += 16; val = val >> 16;
         }
-        return GetFirstBit((ushort)val, bitIx);
+        return GetLastBit((ushort)val, bitIx);
     }
     /// <summary>ushort type Last Bit value</summary>
     public static ushort GetLastBit(this ushort val, ushort bitIx = 0)
@@ -193,7 +193,7 @@ public static class Bit_
         if ((v2 & bitMaskL16) == 0)
         {
             if (val == 0) return 0;
-            v2 = v2 << bits; bitIx += bits;
+            v2 &= bitMask;
         }
         else { v2 >>= bits16; bitIx += bits16; }
         return (ushort)(LastBit[v2 & bitMask] + bitIx);
