@@ -30,9 +30,10 @@ namespace TalraTix
                 // character removed, so the key and the file path are not prefixed twice.
                 var id = ID.StartsWith(AM.DIR_USER) ? ID.Substring(AM.DIR_USER.Length + 1) : ID;
                 var act = DB_base<T>.Load(id);
+                if (act == null) continue;
                 act.ID = id;
                 // Dictionary.Add throws on a duplicate id, so one repeated id aborts the whole
-                // load. A failed Load returns null, so setting ID on it throws as well.
+                // load. A failed Load returns null, and that id is left out of the result.
                 rv.Add(id, act);
             }
             return rv;
