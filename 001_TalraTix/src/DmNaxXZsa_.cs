@@ -236,8 +236,8 @@ namespace TalraTix {
 				=> SetRouting(src, true, true, zone);
 
 			public void SetRouting(IRoutable src, bool callSetValBind = true, bool callOnSigChanged = true, Zone_ zone = null) {
-				// Player is null when the device has no players, and this line then throws.
-				Player.StopCasting();
+				// Player is null when the device has no players, and StopCasting is then skipped.
+				Player?.StopCasting();
 				LastRouting = src;
 
 				//Unsubscribe old
@@ -267,10 +267,10 @@ namespace TalraTix {
 			public void SetRouting(Zone_ zn, bool callSetValBind = true, bool callOnSigChanged = true) => _SetRoutingZone(zn, callSetValBind, callOnSigChanged);
 			private void _SetRoutingZone(Zone_ zn, bool callSetValBind = true, bool callOnSigChanged = true) {
 				try {
-					Player.StopCasting(); //Check that playback wont continue
+					Player?.StopCasting(); //Check that playback wont continue
 
 					//Unsubscribe old
-					SubscribedZones.UnSubscribeAll();
+					SubscribedZones?.UnSubscribeAll();
 					MasterZone?.SubscribedZones.UnSubscribe(this);
 
 					//Step 2. If the source has its own output, we subscribe to that
@@ -284,6 +284,7 @@ namespace TalraTix {
 
 			public void ZoneOff() {
 				_SetRoutingZone(null);
+				RX.SubscribedTX?.SubscribedRXs.UnSubscribe(RX);
 				setRouting(0);
 			}
 
@@ -293,7 +294,7 @@ namespace TalraTix {
 					AM.Sleep(50);
 					SetSubscribedZoneRouting(SubZones[i]);
 				}
-				SubscribedZones.DoAll(SetSubscribedZoneRouting);
+				SubscribedZones?.DoAll(SetSubscribedZoneRouting);
 			}
 
 			private void SetSubscribedZoneRouting(Zone_ zn) {
@@ -317,7 +318,7 @@ namespace TalraTix {
 				CastingIsActive_fb.SetVal(isActive, false, !ignore);
 				if (!isActive) {
 					//Zone_Off on (state) won't get triggered, so we update manually after short delay
-					Player.CheckProfileDelayed();
+					Player?.CheckProfileDelayed();
 				}
 				if (ignore) AM.Warn($"{this}.SetCastingIsActive_fb({isActive}) ignored!");
 			}
