@@ -89,8 +89,8 @@ namespace TalraTix {
                 foreach (var tp in TPs) {
                     var so_offline = tp.SO_offline_devs;
                     if (so_offline is not null) {
-                        // The item count is fixed by the first panel that has an offline list and
-                        // reused for every later panel.
+                        // The item count is set by the first panel that has an offline list and
+                        // capped by each later panel's own list size.
                         if (numOoffTPs == 0) {
                             numOoffTPs = Math.Min(so_offline.MaxItems, OfflineData.Count);
                             // Logs when entries are truncated by the list size or when nothing is
@@ -98,8 +98,9 @@ namespace TalraTix {
                             if (numOoffTPs != OfflineData.Count || numOoffTPs==0)
                                 AM.Error(this + $".SetOfflineTP OfflineData.Count {OfflineData.Count} > SO.MaxItems {so_offline.MaxItems}");
                         }
-                        so_offline.SetNumberOfItems(numOoffTPs);
-                        for (int i = 0; i < numOoffTPs; i++) {
+                        var numItems = Math.Min(numOoffTPs, so_offline.MaxItems);
+                        so_offline.SetNumberOfItems(numItems);
+                        for (int i = 0; i < numItems; i++) {
                             var Item = so_offline.Items[i];
                             var off = OfflineData[i];
                             so_offline.SetS(off.Label, i, 0);
