@@ -195,7 +195,7 @@ namespace TalraTix
 		{
 			if (!arr[1].TryGetValue((uint)ix, out var s))
 			{
-				var s1 = Set2AI(arr, id, ix, own);
+				var s1 = Set2AI(arr, id, ix - 1, own);
 				return s1;
 			}
 			return s;
@@ -205,7 +205,7 @@ namespace TalraTix
 		{
 			if (!arr[2].TryGetValue((uint)ix, out var s))
 			{
-				var s1 = Set2SI(arr, id, ix, own);
+				var s1 = Set2SI(arr, id, ix - 1, own);
 				return s1;
 			}
 			return s;
