@@ -202,7 +202,7 @@ public static class ISC_ext
         foreach (SigS sigS in iSigs.SigsS.Values)
             pos += sigS.SetISC(buf, pos);
         pos = 0;
-        if (buf[pos++] != 160)
+        if (buf[pos++] != 128)
             throw new Exception();
         if (buf[pos++] != 14)
             throw new Exception();
