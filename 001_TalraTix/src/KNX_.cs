@@ -41,7 +41,7 @@ namespace TalraTix {
                             out KType))
                         throw new Exception();
                     // Key, KSig and KType are left unset when the type is unknown; the exception
-                    // is only logged, so the object is still returned.
+                    // is logged and rethrown, so no object is returned.
                     Key = "K" + Address;
                     // E.g. gateway 2, data point 7, feedback gives "G2K007_fb".
                     var sigName = $"G{GatewayId}K" + DataPointNum.ToString("000") + (IsFB ? "_fb" : "");
@@ -51,7 +51,7 @@ namespace TalraTix {
                     else
                         KSig = new Sig2A(sigName, 0, 0, null, null, null);
                 }
-                catch (Exception e) { AM.Ex(e, this + "()"); }
+                catch (Exception e) { AM.Ex(e, this + "()"); throw; }
             }
             public static readonly Func<string> NOP = () => null;
             public Func<string> GET_CHANGE;
