@@ -116,8 +116,13 @@ namespace TalraTix {
             D.Add(GetKey(item), item);
             L.Insert(index, item);
         }
-        public bool Remove(TVal item) => D.Remove(GetKey(item)) && L.Remove(item);
-        public void RemoveAt(int index) { D.Remove(GetKey(L[index])); L.RemoveAt(index); }
+        public bool Remove(TVal item) { var i = L.IndexOf(item); var r = D.Remove(GetKey(item)) && L.Remove(item); if (r) ReIx(i); return r; }
+        public void RemoveAt(int index) { D.Remove(GetKey(L[index])); L.RemoveAt(index); ReIx(index); }
+        private void ReIx(int from) {
+            for (int i = from; i < L.Count; i++)
+                if (L[i] is IKeyIx<TKey> kim)
+                    kim.IX = i;
+        }
 
     }
 }
