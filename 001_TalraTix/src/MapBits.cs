@@ -184,7 +184,7 @@ namespace TalraTix {
                     var u_res = 0u;
                     // A chunk with no pairs keeps fr1 at -1 and fr2 at 0, so the loop runs zero
                     // times and every entry stays 0.
-                    for (int j = fr1; j < (fr2); j++) {
+                    for (int j = Math.Max(fr1, 0); j < (fr2); j++) {
                         var f = MBits.GetF(j);
                         var t = MBits.GetT(j);
                         u_res |= (((u_init >> f) & 1u) << t);
