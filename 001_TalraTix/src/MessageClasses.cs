@@ -113,16 +113,16 @@ namespace TalraTix
 
 				 // Already registered engines get the callback at once; otherwise it waits until
 				 // that ID is registered.
-				 if (_Engines.TryGetValue(o.engineID, out var _eng))
+				 if (_Engines.TryGetValue(engineID, out var _eng))
 				 {
 					 cb(_eng);
 				 }
 				 else
 				 {
-					 if (!_CallBacks.TryGetValue(o.engineID, out Queue<Action<T>> _cbDic))
+					 if (!_CallBacks.TryGetValue(engineID, out Queue<Action<T>> _cbDic))
 					 {
 						 _cbDic = new Queue<Action<T>>();
-						 _CallBacks.Add(o.engineID, _cbDic);
+						 _CallBacks.Add(engineID, _cbDic);
 					 }
 
 					 _cbDic.Enqueue(o.cb);
