@@ -91,9 +91,8 @@ namespace TalraTix
 				if (DelayStart.TotalMilliseconds >= 1)
 				{
 					State = State_enum.delayStart;
-					// Math.Max makes the delay at least 60000 ms whatever DelayStart is, e.g. 5 s
-					// still waits 60 s.
-					Task.Delay((int)Math.Max(DelayStart.TotalMilliseconds, 60000), _cts.Token).Wait();
+					// Waits for the configured DelayStart before starting.
+					Task.Delay((int)DelayStart.TotalMilliseconds, _cts.Token).Wait();
 				}
 
 				State = State_enum.started;
