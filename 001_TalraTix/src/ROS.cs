@@ -42,7 +42,7 @@ namespace TalraTix
 
 				cts = new CancellationTokenSource();
 
-				onTask = Task.Factory.StartNew(loop, cts.Token);
+				onTask = Task.Factory.StartNew(loop);
 
 			});
 		}
