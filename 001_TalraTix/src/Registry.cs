@@ -9,7 +9,7 @@ namespace TalraTix
 		/// After a local TX, the TX value is reported until IgnoreRX has elapsed since it, then the
 		/// received value.
 		/// </summary>
-		public T FB => TX.IsSet && TX.Elapsed >= IgnoreRX ? TX.Val : RX.Val;
+		public T FB => TX.IsSet && TX.Elapsed < IgnoreRX ? TX.Val : RX.Val;
 
 		public void SetRX(T val, string msg = null, bool debug = false)
 
