@@ -48,8 +48,8 @@ namespace TalraTix
 				RelayPower.SetVal(false);
 				if (stage != 0)
 				{
-					if (stage < Relays.Length)
-						Relays[stage].SetVal(false);
+					for (int i = stage; i < Relays.Length; i++)
+						Relays[i].SetVal(false);
 
 					// Counts down so that relay 0, the power relay, is set on last.
 					for (int i = stage - 1; i >= 0; i--)
