@@ -123,14 +123,14 @@ public class Sig2SFB : Sig2SI, ISig2FB
   public Sig2SFB(string id, SigIO io) : this(id, 0,0, null, null, null){ io?.TryAdd(this, true);}
 }
 /// <summary>
-/// Feedback pair with type and direction chosen at runtime; the feedback copies both, so it has the
-/// same direction as the main signal.
+/// Feedback pair with type and direction chosen at runtime; the feedback copies the type and takes
+/// the opposite direction of the main signal.
 /// </summary>
 public class Sig2FB : Sig2, ISig2FB
 {
   public ISig2 FB { get; private set; }    
   public Sig2FB(object userObject, SigType_e sigType, bool isInput, string id, int ix = 0, uint num = default, string name = default, IProcIX proc = default) : base(userObject, sigType, isInput, id, ix, num, name, proc)
   {
-    FB = new Sig2(userObject, sigType, isInput, id+FB_suffix, ix, num, name, proc);
+    FB = new Sig2(userObject, sigType, !isInput, id+FB_suffix, ix, num, name, proc);
   }
 }
