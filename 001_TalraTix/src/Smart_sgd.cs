@@ -42,9 +42,9 @@ namespace TalraTix {
                                     // Name is the text after "Hint" and one separator character,
                                     // up to the first '('.
                                     sgd.SGControlName = s.Substring("Hint".Length + 1).GetFirst('(', out name);
-                                    // ID is the text after the last '=' on the Hint line;
-                                    // non-numeric text makes Parse throw.
-                                    string t = s.Substring(s.LastIndexOf('=') + 1, s.Length - s.LastIndexOf('=') - 1);
+                                    // ID is the text after the last '=' on the Hint line, less any
+                                    // closing bracket; non-numeric text makes Parse throw.
+                                    string t = s.Substring(s.LastIndexOf('=') + 1, s.Length - s.LastIndexOf('=') - 1).TrimEnd(')', ']');
                                     sgd.ID_reg = UInt32.Parse(t);
                                 } else if(s.StartsWith("SGControlType"))
                                     sgd.SGControlType = s.Substring("SGControlType".Length + 1);
