@@ -49,7 +49,7 @@ namespace TalraTix
                 this.stepS = Math.Max(1, stepS);
 
                 // A list type not found in RefTypes gives IndexOf -1, the array access throws, and
-                // the catch below only logs, leaving the remaining readonly fields unset.
+                // the catch below logs it and rethrows.
                 uint[] deVt = offsets ?? RefDASenVis[RefTypes.IndexOf(listType)];
                 d0 = deVt[0];
                 a0 = deVt[1];
@@ -79,7 +79,7 @@ namespace TalraTix
 
                 Inputs = GetInputs();
             }
-            catch (Exception ex) { AM.Ex(ex, this + "()"); }
+            catch (Exception ex) { AM.Ex(ex, this + "()"); throw; }
         }
 
         /// <summary>
