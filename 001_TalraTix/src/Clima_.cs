@@ -7,8 +7,13 @@ public class Clima_ : ClimaUI_
 {
     public readonly List<Action> RefreshActions = new();
     public readonly Sig2AFB FanSpeedF;
+    public readonly Sig2S DisplayMessage;
 
-    public Clima_(string id) : base(id) => FanSpeedF = new Sig2AFB(this, id + ".FanSpeed", null);
+    public Clima_(string id) : base(id)
+    {
+        FanSpeedF = new Sig2AFB(this, id + ".FanSpeed", null);
+        DisplayMessage = new Sig2S(this, id + ".DisplayMessage", null);
+    }
 
     public void Refresh() { foreach (var a in RefreshActions) a(); }
 

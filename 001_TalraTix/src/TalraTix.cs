@@ -124,7 +124,7 @@ namespace TalraTix
                 th.CoolSetpoint.FB.SetVal(sp, true, false);
                 th.HeatSetpoint.FB.SetVal(sp, true, false);
             }));
-            DisplayMessage.BindGetRefreshAction(th.DisplayMessage);
+            cl.RefreshActions.Add(cl.DisplayMessage.BindGetRefresh(th.DisplayMessage, (s, d) => d.SetVal(s.ValS)));
 
             // Device setpoint feedback goes back to the screen tagged with its mode, already
             // converted by getC10.
@@ -172,7 +172,7 @@ namespace TalraTix
                 };
             });
             cl.RefreshActions.Add(cl.DisplayUnitF.BindGetRefreshAction(th.DisplayUnit.FB));
-            DisplayMessage.BindGetRefreshAction(th.DisplayMessage);
+            cl.RefreshActions.Add(cl.DisplayMessage.BindGetRefresh(th.DisplayMessage, (s, d) => d.SetVal(s.ValS)));
 
             th.Auto1ptSetpoint.SigChanged += (s, e) => cl.SetPointFromDeviceFeedback(ClimaUI_.SpaceSystemMode_e.Auto, getC10(th.Auto1ptSetpoint));
             th.CoolSetpoint.SigChanged += (s, e) => cl.SetPointFromDeviceFeedback(ClimaUI_.SpaceSystemMode_e.Cool, getC10(th.CoolSetpoint));
