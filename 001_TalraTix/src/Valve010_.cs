@@ -127,7 +127,7 @@ public class Valve010_ : IDebug4 {
                 VNormal = VNormal + dv;
                 return;
             }// reverse from dvLast, and forward dv.
-            dv -= dvLast / FullOpenSec;
+            dv -= Math.Sign(dv) * dvLast / FullOpenSec;
             LastDv = dv;
             LastValveAdjust = AM.Now;
             VNormal = VNormal + dv;
