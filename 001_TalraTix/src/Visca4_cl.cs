@@ -119,12 +119,14 @@ public class Visca4_cl
             if (ok)
                 switch (rx.Length - i)
                 {
-                    case 6:
-                        ZoomPos = getPos(rx, i + u1);
+                    case 7:
+                        ZoomPos = getPos(rx, i + 2);
                         break;
-                    case 10:
-                        PanPos = getPos(rx, i + 1);
-                        TiltPos = getPos(rx, i + 5);
+                    case 11:
+                        PanPos = getPos(rx, i + 2);
+                        TiltPos = getPos(rx, i + 6);
+                        PosValid = u1;
+                        PositionUpdated?.Invoke(this, EventArgs.Empty);
                         break;
                 }
 
