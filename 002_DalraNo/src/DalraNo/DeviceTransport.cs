@@ -72,7 +72,7 @@ namespace DalraNo {
             Array.Copy(client.IncomingDataBuffer, 0, b, 0, totalBytes);
 
             // A handler that throws here stops the loop, because the re-arm below is skipped.
-            Receive(new ReceiveEventArgs(b));
+            Receive?.Invoke(new ReceiveEventArgs(b));
 
             _client.ReceiveDataAsync(Recv);
         }
