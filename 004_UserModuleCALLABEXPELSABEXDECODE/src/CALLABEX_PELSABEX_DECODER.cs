@@ -462,6 +462,8 @@ object PLAYLIST_OnChange_11 ( Object __EventInfo__ )
         __context__.SourceCodeLine = 245;
         // This produces "local:N", for example "local:3" for playlist 3.
         MakeString ( __SPLS_TMPVAR__SENDSTR__2__ , "local:{0:d}", PLAYLIST  .UshortValue ) ; 
+        __context__.SourceCodeLine = 246;
+        DEV . SendCommand ( ADDR . ToString() , __SPLS_TMPVAR__SENDSTR__2__ . ToString() ,  "" ) ; 
         
         
     }
