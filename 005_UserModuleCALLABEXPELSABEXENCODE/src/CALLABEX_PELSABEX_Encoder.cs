@@ -462,6 +462,8 @@ object PLAYLIST_OnChange_12 ( object __EventInfo__ )
         __context__.SourceCodeLine = 272;
         // For example, a PLAYLIST of 3 gives MODE = "local:3".
         MakeString (  MODE , "local:{0:d}", (PLAYLIST  .UshortValue) ) ; 
+        __context__.SourceCodeLine = 273;
+        DEV . SendCommand ( ((System.Object)(ADDR) ).ToString(), ((System.Object)( MODE ) ).ToString(), "") ; 
         
         }
         catch(Exception e) { ObjectCatchHandler(e); }
