@@ -262,6 +262,9 @@ namespace ZENLETIX.SimplSharp.Library.Comm.Priority
             // With RetryFailCount 3, the first and second errors requeue the message and the third
             // drops it, so it is sent at most three times.
             var didretry = false;
+            this.myLock.Enter();
+            try
+            {
             resetStrikeout();
             incrementRetryCount();
             this.stopResponseTimer();
@@ -280,6 +283,11 @@ namespace ZENLETIX.SimplSharp.Library.Comm.Priority
 
             this.locked = false;
             this.ResetDequeuePacerTimer();
+            }
+            finally
+            {
+                this.myLock.Leave();
+            }
             return didretry;
         }
 
