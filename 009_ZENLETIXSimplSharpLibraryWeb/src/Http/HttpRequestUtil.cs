@@ -114,7 +114,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 							// body; the code is taken from that line. For "HTTP/1.1 204 No
 							// Content" the code is 204.
 							Match match = Regex.Match(strResponse, @"^HTTP\/1.1 (?<responseCode>[0-9]{3}) (?<responseDescription>.+)");
-							// When the status line does not match, no callback is made at all.
+							// When the status line does not match, the reply is reported as a failure.
 							if (match.Success)
 							{
 								short responseCode = short.Parse(match.Groups["responseCode"].Value);
@@ -138,6 +138,21 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 									httpResponse.Data = string.Empty;
 									httpResponse.ErrorMessage = strResponse;
 								}
+
+								if (UserState is Common.HttpRequestBriefcase)
+								{
+									Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
+									httpResponse.UserState = wrapperUserState.UserState;
+									if (wrapperUserState.Callback != null)
+										wrapperUserState.Callback(httpResponse);
+								}
+							}
+							else
+							{
+								httpResponse.Success = false;
+								httpResponse.Code = response.Code;
+								httpResponse.Data = string.Empty;
+								httpResponse.ErrorMessage = strResponse;
 
 								if (UserState is Common.HttpRequestBriefcase)
 								{
