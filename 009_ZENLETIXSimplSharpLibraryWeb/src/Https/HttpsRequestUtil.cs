@@ -49,10 +49,21 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 				}
 				// The caller's callback and state travel in the briefcase, because
 				// OnTransferResponse is static and gets only this object back.
-				client.DispatchAsyncEx(request, OnTransferResponse, wrapperUserState);
+				client.DispatchAsyncEx(request, (clientResponse, clientError, clientState) =>
+				{
+					try
+					{
+						OnTransferResponse(clientResponse, clientError, clientState);
+					}
+					finally
+					{
+						client.Dispose();
+					}
+				}, wrapperUserState);
 			}
 			catch (Crestron.SimplSharp.Net.Http.HttpException err)
 			{
+				client.Dispose();
 				response.Success = false;
 				// int.MinValue marks a failure with no HTTP status; it is replaced only when the
 				// exception carries a response.
@@ -74,6 +85,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 				response.Data = string.Empty;
 				response.ErrorMessage = "Exception: [ " + err.Message + " ]";
 				response.UserState = wrapperUserState.UserState;
+				client.Dispose();
 				if (OnHttpResponse != null)
 					OnHttpResponse(response);
 			}
@@ -88,6 +100,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 		private static void OnTransferResponse(HttpsClientResponse response, HTTPS_CALLBACK_ERROR error, object UserState)
 		{
 			Common.HttpResponse httpResponse = new Common.HttpResponse();
+			bool callbackInvoked = false;
 			try
 			{
 				if (error == HTTPS_CALLBACK_ERROR.NO_ERROR)
@@ -106,6 +119,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 							{
 								Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 								httpResponse.UserState = wrapperUserState.UserState;
+								callbackInvoked = true;
 								if (wrapperUserState.Callback != null)
 									wrapperUserState.Callback(httpResponse);
 							}
@@ -151,6 +165,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 								{
 									Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 									httpResponse.UserState = wrapperUserState.UserState;
+									callbackInvoked = true;
 									if (wrapperUserState.Callback != null)
 										wrapperUserState.Callback(httpResponse);
 								}
@@ -172,6 +187,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 							{
 								Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 								httpResponse.UserState = wrapperUserState.UserState;
+								callbackInvoked = true;
 								if (wrapperUserState.Callback != null)
 									wrapperUserState.Callback(httpResponse);
 							}
@@ -192,6 +208,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 					{
 						Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 						httpResponse.UserState = wrapperUserState.UserState;
+						callbackInvoked = true;
 						if (wrapperUserState.Callback != null)
 							wrapperUserState.Callback(httpResponse);
 					}
@@ -199,12 +216,13 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 			}
 			catch (Exception err)
 			{
-				// An exception inside a handler branch is logged and reported once more as a
-				// failure; Code keeps whatever value was set before the exception.
+				// An exception inside a handler branch is logged and, unless the callback was
+				// already reached, reported as a failure; Code keeps whatever value was set before
+				// the exception.
 				ErrorLog.Exception("OnTransferResponse.Exception", err);
 				// The callback is reached only through the briefcase; any other UserState gets no
 				// result.
-				if (UserState is Common.HttpRequestBriefcase)
+				if (!callbackInvoked && UserState is Common.HttpRequestBriefcase)
 				{
 					Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 					httpResponse.Success = false;
