@@ -107,13 +107,15 @@ public class EBEngine: SPBase{
 		} catch(Exception ex){ AM.Ex(ex, ToString()+".OnUserListChanged()"); }
 		AM.Task(()=> UserListChanged?.Invoke(), "OnUserListChanged");
 	}
-	public ushort GetUserListLen() => (ushort)Gateway.UserList.Count;
+	public ushort GetUserListLen() => (ushort)UserList.Items.Count;
 	public string GetUserListItem(ushort num){
 		try{
 			// Panel numbers are 1-based; the list is 0-based.
-			var user=Gateway.UserList.GetR(num-1, this, "GetUserListItem");
+			var item=UserList.Items.Get(num-1, this, "GetUserListItem");
+			var user=item?.UserObject;
 			if(user!=null)
 				return user.Name+"<br>"+user.Created.ToString("MMM dd, yy HH:mm:ss");
+			return item?.Label??"";
 		} catch(Exception ex){ AM.Ex(ex, ToString()+".GetUserListItem "+num); }
 		return "";
 	}
