@@ -112,7 +112,7 @@ namespace GUILanguageEngine4
         void ReadFile(string filePath, int maxGUITextsCount)
         {
             string strLine = "";
-            int lineCount;
+            int lineCount = 0;
             string parameterKeyComma = ",";
             // This splits only on commas that are followed by an even number of quotes, so commas
             // inside quoted fields stay part of the field.
@@ -197,7 +197,7 @@ namespace GUILanguageEngine4
                                 if (textIndex > -1)
                                 {
                                     // A data line with fewer fields than the text column index
-                                    // throws. The catch below then leaves the count unchanged.
+                                    // throws. The catch below then keeps the texts read so far.
                                     string guiText = strSplitted[textIndex];
                                     if (guiText.StartsWith("\"") && guiText.EndsWith("\""))
                                     {
@@ -226,6 +226,7 @@ namespace GUILanguageEngine4
                 catch (Exception e)
                 {
                     ErrorLog.Error("##### GUILanguageEngine LOG: Error Reading Data from File: {0}", e.Message);
+                    _guiTextsCount = Convert.ToUInt16(lineCount);
                     if (sr != null)
                     {
                         sr.Close();
