@@ -218,7 +218,7 @@ namespace RalleTia
         /// <summary>
         /// Handles the first Welcome or OK token after connecting. It detaches itself before
         /// acting, so it runs once per connection. A non-Welcome first token disconnects the link
-        /// and returns only after the 200 ms delay and a second check of the same token.
+        /// and returns after the 200 ms delay.
         /// </summary>
         private async void OnStartupCommunication(object sender, DataReceivedEventArgs e)
         {
@@ -238,6 +238,7 @@ namespace RalleTia
 
                 Unregister();
                 await Task.Delay(200);
+                return;
             }
         }
 
