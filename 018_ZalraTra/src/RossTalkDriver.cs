@@ -48,7 +48,12 @@ namespace ZalraTra
             var ConnectionTask = _communicationDriver.ConnectAsync();
             if (await Task.WhenAny(ConnectionTask, timoutTask) != timoutTask)
             {
-                return true;
+                if (ConnectionTask.Status == TaskStatus.RanToCompletion)
+                {
+                    return true;
+                }
+                ClassLogger.Error(ConnectionTask.Exception, "RossTalk Driver Error: Connection to Video Router Failed");
+                return false;
             }
             ClassLogger.Error("RossTalk Driver Error: Connection to Video Router Timed Out");
             await _communicationDriver.DisconnectAsync();
@@ -112,11 +117,17 @@ namespace ZalraTra
             // only after 60000 ms with no further route.
             _disconnectTimer.Change(60000,Timeout.Infinite);
             ClassLogger.Debug("Routing Source {Source} to Destination {Destination}",source,destination);
-            await _communicationDriver.SendAsync(GetRoutingString(source,destination));
-            // The pause runs while the semaphore is still held, so consecutive route commands
-            // reach the router at least WaitBetweenMessages ms apart (200 by default).
-            await Task.Delay(WaitBetweenMessages);
-            _routeInProgress.Release();
+            try
+            {
+                await _communicationDriver.SendAsync(GetRoutingString(source,destination));
+                // The pause runs while the semaphore is still held, so consecutive route commands
+                // reach the router at least WaitBetweenMessages ms apart (200 by default).
+                await Task.Delay(WaitBetweenMessages);
+            }
+            finally
+            {
+                _routeInProgress.Release();
+            }
 
         }
         private string GetRoutingString(ushort source,ushort destination)
