@@ -56,9 +56,8 @@ namespace EvleRa
             catch (System.Exception ex)
             {
                 ProcessDnsError("mDNS", hostName, ex.Message);
-                // Returns whatever an earlier successful call on this instance stored, or null if
-                // none succeeded, so a failure here can hand back a stale address.
-                return _ipAddress;
+                // Returns null, the same as when no matching device is found.
+                return null;
             }
         }
 
