@@ -172,6 +172,7 @@ namespace AldeVan
 
         public SimplPelvaTro()
         {
+            StatusChanged += (sender, args) => Status = args.Status;
         }
 
         /// <inheritdoc />
@@ -235,7 +236,7 @@ namespace AldeVan
 
         public event EventHandler<StatusChangedEventArgs> StatusChanged;
 
-        public StatusCodes Status { get; }
+        public StatusCodes Status { get; private set; }
 
         /// <summary>
         /// Codes outside 0–9 are ignored. ErrorMessage keeps its last value and no event is raised.
@@ -305,7 +306,7 @@ namespace AldeVan
                     ErrorMessage = "Link Lost";
                     StatusChanged?.Invoke(this,
                         new StatusChangedEventArgs
-                            {Status = StatusCodes.Connected});
+                            {Status = StatusCodes.Error});
                     break;
             }
         }
