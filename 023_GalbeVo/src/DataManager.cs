@@ -100,22 +100,25 @@ public class DataManager
         name = EncodeString(name.Trim());
         value = EncodeString(value.Trim());
 
-        // Only an existing group and name can change here. New entries are added only through
-        // RegisterParameter.
-        if (_systemParameters.TryGetValue(group, out var groupDict) && groupDict != null &&
-            groupDict.TryGetValue(name, out var currentValue))
+        lock (_registerCountLock)
         {
-            if (currentValue != value)
+            // Only an existing group and name can change here. New entries are added only through
+            // RegisterParameter.
+            if (_systemParameters.TryGetValue(group, out var groupDict) && groupDict != null &&
+                groupDict.TryGetValue(name, out var currentValue))
             {
-                _classLogger.Debug("Updating parameter [{Group}]:[{Name}] from [{OldValue}] to [{NewValue}]",
-                    group, name, currentValue, value);
-                _systemParameters[group][name] = value;
-                FieldUpdated?.Invoke(this, new FieldUpdatedEventArgs { Group = group, Label = name, Value = value });
-                return true;
-            }
+                if (currentValue != value)
+                {
+                    _classLogger.Debug("Updating parameter [{Group}]:[{Name}] from [{OldValue}] to [{NewValue}]",
+                        group, name, currentValue, value);
+                    _systemParameters[group][name] = value;
+                    FieldUpdated?.Invoke(this, new FieldUpdatedEventArgs { Group = group, Label = name, Value = value });
+                    return true;
+                }
 
-            _classLogger.Debug("Parameter [{Group}]:[{Name}] already has value [{Value}]", group, name, value);
-            return false;
+                _classLogger.Debug("Parameter [{Group}]:[{Name}] already has value [{Value}]", group, name, value);
+                return false;
+            }
         }
 
         _classLogger.Warning("Parameter [{Group}]:[{Name}] doesn't exist. Skipping update", group, name);
