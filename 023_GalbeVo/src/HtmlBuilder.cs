@@ -1,5 +1,6 @@
 using System.Net;
 using System.Text;
+using System.Text.Encodings.Web;
 using Serilog;
 
 namespace GalbeVo;
@@ -261,11 +262,11 @@ internal class HtmlBuilder(DataManager dataManager)
                                          <input class='theme-color' id='" + textFieldId +
                             "' style='font-size: 1.3em' type='text' value='" +
                             WebUtility.HtmlEncode(value) +
-                            "' oninput='onInputChanged(\"" + buttonId + "\")'>");
+                            "' oninput='onInputChanged(\"" + JsAttr(buttonId) + "\")'>");
         _dynamicHtml.Append(@"
                                          <button id='" + buttonId +
                             "' style='margin-left: 10px; font-size: 1.2em;' class='btn waves-effect waves-light red' onclick='updateFieldData(\"" +
-                            group + "\", \"" + textFieldId + "\", \"" + textFieldLabel + "\", \"" + buttonId +
+                            JsAttr(group) + "\", \"" + JsAttr(textFieldId) + "\", \"" + JsAttr(textFieldLabel) + "\", \"" + JsAttr(buttonId) +
                             "\")' disabled>Save</button><br>");
         _dynamicHtml.Append(@"
                                       </div>");
@@ -273,6 +274,12 @@ internal class HtmlBuilder(DataManager dataManager)
                                   </div>");
         _dynamicHtml.Append(@"
                               </div>");
+    }
+
+    private static string JsAttr(string text)
+    {
+        // Names are stored HTML-encoded: decode before encoding them as a script string.
+        return WebUtility.HtmlEncode(JavaScriptEncoder.Default.Encode(WebUtility.HtmlDecode(text ?? "")));
     }
 
     public string GetFullString()
