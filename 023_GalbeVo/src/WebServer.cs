@@ -246,7 +246,7 @@ internal class WebServer
 
     private void SendFile(HttpListenerContext ctx)
     {
-        var buf = Encoding.ASCII.GetBytes(FileManager.ReadStringFromFile());
+        var buf = Encoding.UTF8.GetBytes(FileManager.ReadStringFromFile());
         _classLogger.Debug("Downloading file: {FilePath}", FileManager.FilePath);
         ctx.Response.ContentType = Parameters.ContentType;
         var timestamp = DateTime.Now.ToString("yyyy-MM-ddTHH-mm-ss");
