@@ -126,10 +126,10 @@ namespace NorviDor
             get => _dotNetTcpClient.Port;
             set
             {
-                // The port is assigned on a new thread, so the getter may still return the old
-                // port right after setting it.
+                // The port is assigned on a new thread, and the setter waits for it to finish.
                 var thread1 = new Thread(() => _dotNetTcpClient.Port = value);
                 thread1.Start();
+                thread1.Join();
             }
         }
 
