@@ -108,6 +108,9 @@ namespace Crestron.PrayTimesEngine
         int timeZone,
             numIterations = 1;
 
+        // The part of the processor's zone offset that is not a whole hour, in hours.
+        double timeZoneFraction = 0;
+
         string[] prayTimes,
                  unformattedPrayTimes;
 
@@ -457,7 +460,7 @@ namespace Crestron.PrayTimesEngine
             {
                 // This converts local solar time to zone clock time. For example, at longitude
                 // 55.3 in zone 4 every time moves by 4 - 3.687 = +0.313 hours, about 19 minutes.
-                times[i] += timeZone - this.lng / 15.0;
+                times[i] += timeZone + timeZoneFraction - this.lng / 15.0;
             }
             times[2] += dhuhrMinutes / 60.0; //Dhuhr
             // A minutes-type Maghrib replaces the angle result computed in computeTimes. For
@@ -1274,11 +1277,19 @@ namespace Crestron.PrayTimesEngine
             DateTime Time = DateTime.Now;
             int year = Time.Year, month = Time.Month, day = Time.Day;
 
-            // Integer division drops any remainder, so only whole hours of the offset reach the
-            // calculation.
+            // Whole hours are passed as the zone, and any remaining minutes are carried in
+            // timeZoneFraction for the duration of the calculation.
             int time_zone = CrestronEnvironment.GetTimeZone().NumericOffset / 60;
+            timeZoneFraction = (CrestronEnvironment.GetTimeZone().NumericOffset % 60) / 60.0;
 
-            getDatePrayerTimes(year, month, day, latitudeString, longitudeString, time_zone);
+            try
+            {
+                getDatePrayerTimes(year, month, day, latitudeString, longitudeString, time_zone);
+            }
+            finally
+            {
+                timeZoneFraction = 0;
+            }
         }
 
         public void getPrayerTimes()
@@ -1288,8 +1299,16 @@ namespace Crestron.PrayTimesEngine
             int year = Time.Year, month = Time.Month, day = Time.Day;
 
             int time_zone = CrestronEnvironment.GetTimeZone().NumericOffset / 60;
+            timeZoneFraction = (CrestronEnvironment.GetTimeZone().NumericOffset % 60) / 60.0;
 
-            getDatePrayerTimes(year, month, day, _latitudeString, _longitudeString, time_zone);
+            try
+            {
+                getDatePrayerTimes(year, month, day, _latitudeString, _longitudeString, time_zone);
+            }
+            finally
+            {
+                timeZoneFraction = 0;
+            }
         }
 
         
