@@ -152,9 +152,9 @@ namespace EvsaTra
                 {
                     me.DebugMessage(DebugTypes.DEBUG_STATEMENT, "CommandProcessor.Connect | " + ipAddress);
                     myUDPClient.Connect();
-                    // The handler is added on every Connect and removed only in Disconnect while
-                    // listening; if Disconnect skips the removal, the next Connect adds a second
-                    // handler and each reply is processed twice.
+                    // Any handler left from an earlier Connect is removed before it is added, so
+                    // only one handler is ever attached.
+                    myUDPClient.DataReceived -= MyClient_MessageReceived;
                     myUDPClient.DataReceived += MyClient_MessageReceived;
                 }
             }
