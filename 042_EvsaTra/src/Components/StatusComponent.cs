@@ -116,6 +116,7 @@ namespace EvsaTra.Components
 				if (response.IsDeviceStatusData())
 				{
 					ProcessDeviceStatusData(response);
+					Ready = true;
 				}
 			}
 			catch (Exception e)
