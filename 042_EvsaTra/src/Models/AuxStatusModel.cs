@@ -24,6 +24,9 @@ namespace EvsaTra.Models
             // Ten-bit temperature built as in the master status: 0x40 and 0xC0 give 259.
             this.AmpTemperature = (ushort)((buffer.ByteAt(3) << 2) | (buffer.ByteAt(4) >> 6));
             this.PowerSupplyTemperature = (ushort)((buffer.ByteAt(5) << 2) | (buffer.ByteAt(6) >> 6));
+            this.Flags3 = new Flags3(buffer.ByteAt(7));
+            this.Flags4 = new Flags4(buffer.ByteAt(8));
+            this.Busy = buffer.ByteAt(9);
         }
     }
 }
