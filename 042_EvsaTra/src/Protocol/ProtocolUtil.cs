@@ -18,8 +18,8 @@ namespace EvsaTra.Protocol
         private static readonly byte[] PREFIX = new byte[] { 0x52, 0x48 };
 
         /// <summary>
-        /// Filled by SetProcessorMac and SetDeviceMac; they are appended to, never cleared, so a
-        /// second Set call makes the buffer longer than eight bytes.
+        /// Filled by SetProcessorMac and SetDeviceMac; each Set call clears the buffer first, so it
+        /// always holds eight bytes.
         /// </summary>
         private static ByteBuffer PROCESSORMACBUFFER = new ByteBuffer();
         private static ByteBuffer DEVICEMACBUFFER = new ByteBuffer();
