@@ -22,7 +22,7 @@ namespace EvsaTra.States
             if (!typeof(T).IsValueType && typeof(T).GetConstructor(Type.EmptyTypes) != null)
             {
                 this.State = Activator.CreateInstance<T>();
-                this.InitialState = Activator.CreateInstance<T>();
+                this.InitialState = this.State;
             }
             else
             {
