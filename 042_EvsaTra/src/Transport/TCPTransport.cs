@@ -21,7 +21,7 @@ namespace EvsaTra.Transport
 
         public TCPTransport() { }
 
-        public TCPTransport(string host, int port) : base(host, port)
+        public TCPTransport(string host, int port)
         {
             this.host = host;
             this.port = port;
