@@ -22,9 +22,8 @@ namespace EvsaTra.Transport
         public UDPTransport(string host, int port)
         {
             udpEndpoint = new IPEndPoint(IPAddress.Parse(host), port);
-            // This binds the client locally to the given endpoint, whereas Connect and Configure
-            // create a client that targets the endpoint remotely.
-            if(client == null) client = new UdpClient(udpEndpoint);
+            // Like Connect and Configure, this creates a client that targets the endpoint remotely.
+            if(client == null) client = new UdpClient(udpEndpoint.Address.ToString(), udpEndpoint.Port);
 
             this.IsListening = false;
 
@@ -99,6 +98,7 @@ namespace EvsaTra.Transport
         public async Task ListenForData()
         {
             byte[] buffer = new byte[1024];
+            UdpClient listenClient = client;
 
             try
             {
@@ -106,7 +106,7 @@ namespace EvsaTra.Transport
                 {
                     // Each datagram is delivered whole, and the 1024-byte buffer above is not
                     // used.
-                    var result = await client.ReceiveAsync();
+                    var result = await listenClient.ReceiveAsync();
                     byte[] bytesRead = result.Buffer;
 
 
@@ -133,8 +133,8 @@ namespace EvsaTra.Transport
             finally
             {
                 // Any exit from the loop, whether normal or by exception, leaves the transport
-                // disconnected.
-                Disconnect();
+                // disconnected, unless the client has since been replaced by a new Connect.
+                if (client == listenClient) Disconnect();
             }
         }
 
