@@ -288,14 +288,13 @@ namespace PrireVo.Connection
                     // this handler before any colour is read.
                     Tccm.LEDBrightness = (short)jObj["/api/device/leds/ring"]["brightness"];
                 }
-                // Indexing "micCustom" throws if the ring object lacks that child, because the
-                // null check is only on "color". The catch then skips micOn, micMute and the
-                // trigger, but brightness has already been stored.
-                if (jObj["/api/device/leds/ring"]["micCustom"]["color"] != null)
+                // Each child object is checked before its fields are read, so a partial ring
+                // update stores what it carries and still raises the trigger.
+                if (jObj["/api/device/leds/ring"]["micCustom"] != null && jObj["/api/device/leds/ring"]["micCustom"]["color"] != null)
                 {
                     Tccm.LEDCustomColor = ColorConverter(jObj["/api/device/leds/ring"]["micCustom"]["color"].ToString());
                 }
-                if (jObj["/api/device/leds/ring"]["micCustom"]["enabled"] != null)
+                if (jObj["/api/device/leds/ring"]["micCustom"] != null && jObj["/api/device/leds/ring"]["micCustom"]["enabled"] != null)
                 {
                     if ((bool)jObj["/api/device/leds/ring"]["micCustom"]["enabled"])
                     {
@@ -306,12 +305,12 @@ namespace PrireVo.Connection
                         Tccm.LEDCustomColorActive = 0;
                     }
                 }
-                if (jObj["/api/device/leds/ring"]["micOn"]["color"] != null)
+                if (jObj["/api/device/leds/ring"]["micOn"] != null && jObj["/api/device/leds/ring"]["micOn"]["color"] != null)
                 {
                     Tccm.LEDMicOnColor = ColorConverter(jObj["/api/device/leds/ring"]["micOn"]["color"].ToString());
                 }
 
-                if (jObj["/api/device/leds/ring"]["micMute"]["color"] != null)
+                if (jObj["/api/device/leds/ring"]["micMute"] != null && jObj["/api/device/leds/ring"]["micMute"]["color"] != null)
                 {
                     Tccm.LEDMicMuteColor = ColorConverter(jObj["/api/device/leds/ring"]["micMute"]["color"].ToString());
                 }
