@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 using Crestron.SimplSharp;
 using Newtonsoft.Json;
@@ -216,6 +217,7 @@ namespace PrireVo.Connection
 
         public String BuildSubscriptions()
         {
+            SubscriptionList = SubscriptionList.Select(FormatListItem).Distinct().ToList();
             if (!SubscriptionList.Contains(FormatListItem("/api/device/site")))
             {
                 SubscriptionList.Add(FormatListItem("/api/device/site"));
