@@ -34,11 +34,11 @@ namespace Crestron.SimplSharp
                         throw new NotSupportedException("AutoUpdate is not supported on this platform.");
                     }
 
-                    // Unlike the other events, this one attaches the handler before the platform
-                    // and credential checks in CreateInternalClass. A caller that fails
-                    // authentication still ends up subscribed, and then sees an exception.
-                    _autoUpdateInternal.AutoUpdateChange += value;
+                    // As with the other events, the platform and credential checks in
+                    // CreateInternalClass run before the handler is attached, so a caller that
+                    // fails authentication is never subscribed.
                     CreateInternalClass(ApiCall.AutoUpdateChangeAdd);
+                    _autoUpdateInternal.AutoUpdateChange += value;
                 }
                 remove 
                 {
@@ -704,12 +704,20 @@ namespace Crestron.SimplSharp
             {
                 try
                 {
-                    // This repeats the platform test itself and does not call CreateInternalClass.
-                    // As a result, GenerateDeviceLists skips the credential check and the
+                    // This repeats the platform test and the credential check itself and does not
+                    // call CreateInternalClass. As a result, GenerateDeviceLists skips the
                     // initial-state query.
                     if (CrestronEnvironment.DevicePlatform == eDevicePlatform.Server)
                     {
                         throw new NotSupportedException("AutoUpdate is not supported on this platform.");
+                    }
+
+                    if ((InitialParametersClass.ApplicationNumber != 0) && (Authentication.Enabled))
+                    {
+                        if (Authentication.GetAuthenticationToken(_username, _password).Access < Authentication.AuthorizationLevel.ConfigurationAccess)
+                        {
+                            throw new InvalidOperationException("User credentials cannot be authenticated.");
+                        }
                     }
 
                     _autoUpdateInternal.GenerateDeviceLists();
