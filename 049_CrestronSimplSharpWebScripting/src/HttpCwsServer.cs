@@ -123,7 +123,10 @@ namespace Crestron.SimplSharp.WebScripting
 		~HttpCwsServer() 
 		{ 
 			// Reuses Dispose, which unhooks the request handler before disposing the API server.
-			Dispose();
+			if( null != this._httpCwsApiServer )
+			{
+				Dispose();
+			}
 		}
 		
 		/// <summary>
