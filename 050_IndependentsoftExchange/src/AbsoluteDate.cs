@@ -79,9 +79,8 @@ namespace Independentsoft.Exchange
             // be an empty string.
             if (date.CompareTo(DateTime.MinValue) > 0)
             {
-                // Written in UTC with milliseconds and a Z suffix; a local 10:00 at UTC+2 is sent
-                // as 08:00:00.000Z.
-                retval += "<t:AbsoluteDate>" + date.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) + "</t:AbsoluteDate>";
+                // Written as a date only, taken as given without conversion to UTC.
+                retval += "<t:AbsoluteDate>" + date.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) + "</t:AbsoluteDate>";
             }
 
             return retval;

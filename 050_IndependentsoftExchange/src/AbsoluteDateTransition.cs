@@ -92,7 +92,7 @@ namespace Independentsoft.Exchange
             // written.
             if (date.CompareTo(DateTime.MinValue) > 0)
             {
-                // Sent as UTC with millisecond precision and a Z suffix, like AbsoluteDate.
+                // Sent as UTC with millisecond precision and a Z suffix.
                 retval += "<t:DateTime>" + date.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) + "</t:DateTime>";
             }
 
