@@ -75,6 +75,7 @@ namespace Independentsoft.Exchange
 		private DateTime							recurrenceStart;
 		private DateTime							recurrenceEnd;
 		private Priority								priority                                   = Exchange.Priority.None;
+		private IList<ExtendedProperty>			parsedTypedProperties                      = new List<ExtendedProperty>();
 
 		/// <summary>
 		/// Initializes a new instance of the Appointment class.
@@ -933,6 +934,11 @@ namespace Independentsoft.Exchange
 						}
 					}
 
+					if(IsWrittenAsTypedProperty(extendedProperty))
+					{
+						parsedTypedProperties.Add(extendedProperty);
+					}
+
 					extendedProperties.Add(extendedProperty);
 				}
 
@@ -955,6 +961,44 @@ namespace Independentsoft.Exchange
 				// reader on the end of the element they read.
 				reader.Read();
 			}	
+		}
+
+		private static bool IsWrittenAsTypedProperty(ExtendedProperty extendedProperty)
+		{
+			if(extendedProperty.PropertyPath is PropertyTag)
+			{
+				PropertyTag tag = (PropertyTag)extendedProperty.PropertyPath;
+
+				return (tag.Tag == MapiPropertyTag.PR_DISPLAY_NAME.Tag && tag.Type == MapiPropertyTag.PR_DISPLAY_NAME.Type) ||
+					(tag.Tag == MapiPropertyTag.PR_COMMENT.Tag && tag.Type == MapiPropertyTag.PR_COMMENT.Type) ||
+					(tag.Tag == MapiPropertyTag.PR_RTF_COMPRESSED.Tag && tag.Type == MapiPropertyTag.PR_RTF_COMPRESSED.Type);
+			}
+			else if(extendedProperty.PropertyPath is PropertyId)
+			{
+				PropertyId id = (PropertyId)extendedProperty.PropertyPath;
+
+				if(id.Set == StandardPropertySet.Common)
+				{
+					return (id.Id == 34054 && id.Type == MapiPropertyType.Boolean) ||
+						(id.Id == 34070 && id.Type == MapiPropertyType.SystemTime) ||
+						(id.Id == 34071 && id.Type == MapiPropertyType.SystemTime) ||
+						(id.Id == 34076 && id.Type == MapiPropertyType.Boolean) ||
+						(id.Id == 34078 && id.Type == MapiPropertyType.Boolean) ||
+						(id.Id == 34079 && id.Type == MapiPropertyType.String);
+				}
+				else if(id.Set == StandardPropertySet.Appointment)
+				{
+					return (id.Id == 33285 && id.Type == MapiPropertyType.Integer) ||
+						(id.Id == 33304 && id.Type == MapiPropertyType.Integer) ||
+						(id.Id == 33303 && id.Type == MapiPropertyType.Integer) ||
+						(id.Id == 33300 && id.Type == MapiPropertyType.Integer) ||
+						(id.Id == 33330 && id.Type == MapiPropertyType.String) ||
+						(id.Id == 33333 && id.Type == MapiPropertyType.SystemTime) ||
+						(id.Id == 33334 && id.Type == MapiPropertyType.SystemTime);
+				}
+			}
+
+			return false;
 		}
 
 		/// <summary>
@@ -1143,11 +1187,15 @@ namespace Independentsoft.Exchange
 				s += extendedProperty.ToString();
 			}
 
-			// The generic list is written after the typed properties. It still holds any
-			// properties read by Parse, including ones that were also copied into typed fields
-			// above.
+			// The generic list is written after the typed properties. Entries that Parse also
+			// copied into typed fields are skipped, since those fields are written above.
 			for(int i = 0; i < extendedProperties.Count; ++i) 
 			{
+				if(parsedTypedProperties.Contains(extendedProperties[i]))
+				{
+					continue;
+				}
+
 				s += extendedProperties[i].ToString();	
 			}	
 
