@@ -105,7 +105,7 @@ namespace Independentsoft.Exchange.Autodiscover
                 if (Crestron.SimplSharp.InitialParametersClass.IsRunningOnMonoOrDotNet())
                 {
                     CredentialCache cache = new CredentialCache();
-                    cache.Add(new Uri(url), "NTLM", credentials as NetworkCredential);
+                    cache.Add(new Uri(requestUrl), "NTLM", credentials as NetworkCredential);
                     webRequest.Credentials = cache;
                 }
 
