@@ -59,7 +59,10 @@ namespace Independentsoft.Exchange.Autodiscover
 							break;
 						}
 
-						reader.Read();
+						if (!reader.Read())
+						{
+							break;
+						}
 					}
 				}
 			}
