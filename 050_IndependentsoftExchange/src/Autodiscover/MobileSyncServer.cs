@@ -53,7 +53,6 @@ namespace Independentsoft.Exchange.Autodiscover
 					}
 				}
 
-				reader.Read();
 			}
 		}
 
