@@ -265,7 +265,7 @@ namespace Independentsoft.Exchange
 		}
 
 		/// <summary>
-		/// Element order is FolderClass, DisplayName, Comment, then extended properties, then
+		/// Element order is FolderClass, DisplayName, then extended properties with Comment first, then
 		/// PermissionSet. Null text fields are left out, and their values are escaped before they
 		/// go into the markup.
 		/// </summary>
@@ -285,7 +285,8 @@ namespace Independentsoft.Exchange
 
             if (comment != null)
             {
-                xml += "<t:Comment>" + Util.EncodeEscapeCharacters(comment) + "</t:Comment>";
+                ExtendedProperty commentProperty = new ExtendedProperty(MapiPropertyTag.PR_COMMENT, comment);
+                xml += commentProperty.ToString();
             }
 
             // IsHidden is sent only when true. If ExtendedProperties already holds PR_ATTR_HIDDEN,
