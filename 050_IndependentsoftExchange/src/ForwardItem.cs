@@ -279,7 +279,7 @@ namespace Independentsoft.Exchange
                 {
                     // NewBodyContent is read into a field of its own, separate from Body, and it
                     // is written back through a different serializer in ToCreateXml.
-                    this.newBody = new Body(reader);
+                    this.newBody = new Body(reader, "NewBodyContent");
                 }
                 else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
                 {
