@@ -37,7 +37,7 @@ namespace Independentsoft.Exchange
 				{
 					serverVersionInfo = new ServerVersionInfo(reader);
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "GetNonIndexableItemDetailsResponse" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/messages")
+				else if (reader.IsStartElement() && reader.LocalName == "GetNonIndexableItemStatisticsResponse" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/messages")
 				{
 					String responseClass = reader.GetAttribute("ResponseClass");
 
