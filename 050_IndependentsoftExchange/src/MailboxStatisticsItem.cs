@@ -11,7 +11,7 @@ namespace Independentsoft.Exchange
 		private string mailboxId;
 		private string displayName;
 		private int itemCount;
-		private int size;
+		private long size;
 
 		/// <summary>
 		/// Constructs a new MailboxStatisticsItem.
@@ -48,7 +48,7 @@ namespace Independentsoft.Exchange
 					if(text != null && text.Length > 0)
 					{
 						// Int32.Parse uses the current culture here and throws on values above
-						// int.MaxValue. For Size, that limit is 2,147,483,647 bytes, about 2 GB.
+						// int.MaxValue. Size is a 64-bit value.
 						itemCount = Int32.Parse(text);
 					} 
 				}
@@ -57,7 +57,7 @@ namespace Independentsoft.Exchange
 					string text = reader.ReadString();
 					if(text != null && text.Length > 0)
 					{
-						size = Int32.Parse(text);
+						size = Int64.Parse(text);
 					} 
 				}
 				
@@ -120,7 +120,7 @@ namespace Independentsoft.Exchange
 		/// <summary>
 		/// Gets size in bytes of the mailbox.
 		/// </summary>
-		public int Size 
+		public long Size 
 		{
 			get{return size;}
 		}
