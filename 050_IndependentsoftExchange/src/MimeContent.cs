@@ -86,7 +86,7 @@ namespace Independentsoft.Exchange
 			}
 
 			Encoding encoding = Encoding.GetEncoding(characterSet);
-			byte[] data = encoding.GetBytes(text);
+			byte[] data = encoding.GetBytes(text != null ? text : "");
 			string xml = Convert.ToBase64String(data, 0, data.Length);
 
 			string attributes = "";
