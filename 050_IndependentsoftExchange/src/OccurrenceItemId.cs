@@ -70,13 +70,20 @@ namespace Independentsoft.Exchange
         }
 
         /// <summary>
-        /// Only the Id and ChangeKey attributes of the start tag are read; the loop just skips
+        /// Only the RecurringMasterId, ChangeKey and InstanceIndex attributes of the start tag are read; the loop just skips
         /// forward to the end of the element.
         /// </summary>
         private void Parse(XmlTextReader reader)
         {
-            id = reader.GetAttribute("Id");
+            id = reader.GetAttribute("RecurringMasterId");
             changeKey = reader.GetAttribute("ChangeKey");
+
+            string instanceIndex = reader.GetAttribute("InstanceIndex");
+
+            if (instanceIndex != null)
+            {
+                index = XmlConvert.ToInt32(instanceIndex);
+            }
                         
             while (true)
             {                
