@@ -32,7 +32,7 @@ namespace Independentsoft.Exchange
 				{
 					serverVersionInfo = new ServerVersionInfo(reader);		
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "GetRemindersResponse" && reader.NamespaceURI == ExchangeService.messagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "PerformReminderActionResponse" && reader.NamespaceURI == ExchangeService.messagesNamespace)
 				{
 					string responseClassAttribute = reader.GetAttribute("ResponseClass");
 
