@@ -45,7 +45,7 @@ namespace Independentsoft.Exchange
 
         private void Parse(XmlTextReader reader)
         {
-            id = reader.GetAttribute("Id");
+            id = reader.GetAttribute("OccurrenceId") ?? reader.GetAttribute("Id");
             changeKey = reader.GetAttribute("ChangeKey");
 
             while (true)
