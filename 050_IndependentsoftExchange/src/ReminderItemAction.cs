@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace Independentsoft.Exchange
 {
@@ -60,9 +61,8 @@ namespace Independentsoft.Exchange
             // action with no new time.
             if (newReminderTime.CompareTo(DateTime.MinValue) > 0)
             {
-                // The time is written with DateTime.ToString, which follows the current culture
-                // instead of a fixed format.
-                xml += "<t:NewReminderTime>" + newReminderTime.ToString() + "</t:NewReminderTime>";
+                // The time is written in the XML date-time format, independent of the current culture.
+                xml += "<t:NewReminderTime>" + newReminderTime.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) + "</t:NewReminderTime>";
             }
 
             xml += "</t:ReminderItemAction>";
