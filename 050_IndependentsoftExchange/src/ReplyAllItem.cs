@@ -274,7 +274,7 @@ namespace Independentsoft.Exchange
                 {
                     // NewBodyContent goes to newBody, separate from body, and ToCreateXml writes
                     // it back through its own NewBodyContent serializer.
-                    newBody = new Body(reader);
+                    newBody = new Body(reader, "NewBodyContent");
                 }
                 else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
                 {
