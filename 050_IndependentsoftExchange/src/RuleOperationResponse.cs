@@ -72,6 +72,7 @@ namespace Independentsoft.Exchange
 							// ReadInnerXml keeps the MessageXml content as raw markup and leaves
 							// the reader after that element.
 							xmlMessage = reader.ReadInnerXml();
+							continue;
 						}
 						else if (reader.IsStartElement() && reader.LocalName == Constants.RuleOperationErrorsElement && reader.NamespaceURI == Constants.MessagesNamespace)
 						{
