@@ -189,7 +189,7 @@ namespace Independentsoft.Exchange
 
                     if (size != null && size.Length > 0)
                     {
-                        this.size = Int32.Parse(size);
+                        this.size = (int)Math.Min(Int64.Parse(size), Int32.MaxValue);
                     }
                 }
                 else if (reader.IsStartElement() && reader.LocalName == "PageItemCount" && reader.NamespaceURI == Namespace.t)
