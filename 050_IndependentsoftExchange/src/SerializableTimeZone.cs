@@ -165,18 +165,18 @@ namespace Independentsoft.Exchange
 				offset = -60;
 
 				daylightTime = new SerializableTimeZoneTime();
-				daylightTime.Offset = -60;
-				daylightTime.Time = new Time(3);
-				daylightTime.DayOrder = DayOrder.Last;
+				daylightTime.Offset = 0;
+				daylightTime.Time = new Time(0);
+				daylightTime.DayOrder = DayOrder.First;
 				daylightTime.DayOfWeek = DayOfWeek.Sunday;
-				daylightTime.Month = Month.March;
+				daylightTime.Month = Month.January;
 
 				standardTime = new SerializableTimeZoneTime();
 				standardTime.Offset = 0;
-				standardTime.Time = new Time(4);
-				standardTime.DayOrder = DayOrder.Last;
+				standardTime.Time = new Time(0);
+				standardTime.DayOrder = DayOrder.First;
 				standardTime.DayOfWeek = DayOfWeek.Sunday;
-				standardTime.Month = Month.October;
+				standardTime.Month = Month.January;
 			}
 			else if (standardTimeZone == StandardTimeZone.EasternEurope || standardTimeZone == StandardTimeZone.Athens || standardTimeZone == StandardTimeZone.Helsinki)
 			{ 
@@ -518,7 +518,7 @@ namespace Independentsoft.Exchange
 			} 
 			else if (standardTimeZone == StandardTimeZone.Krasnoyarsk)
 			{
-				offset = -480;
+				offset = -420;
 
 				daylightTime = new SerializableTimeZoneTime();
 				daylightTime.Offset = -60;
@@ -608,23 +608,23 @@ namespace Independentsoft.Exchange
 			}
 			else if (standardTimeZone == StandardTimeZone.Adelaide)
 			{
-				// -570 corresponds to UTC+9:30. In this block the daylight rule is dated April and
-				// the standard rule October, which is the reverse of the northern blocks.
+				// -570 corresponds to UTC+9:30. In this block the daylight rule is dated October and
+				// the standard rule April, as in the other southern-hemisphere blocks.
 				offset = -570;
 
 				daylightTime = new SerializableTimeZoneTime();
 				daylightTime.Offset = -60;
-				daylightTime.Time = new Time(3);
+				daylightTime.Time = new Time(2);
 				daylightTime.DayOrder = DayOrder.First;
 				daylightTime.DayOfWeek = DayOfWeek.Sunday;
-				daylightTime.Month = Month.April;
+				daylightTime.Month = Month.October;
 
 				standardTime = new SerializableTimeZoneTime();
 				standardTime.Offset = 0;
-				standardTime.Time = new Time(2);
+				standardTime.Time = new Time(3);
 				standardTime.DayOrder = DayOrder.First;
 				standardTime.DayOfWeek = DayOfWeek.Sunday;
-				standardTime.Month = Month.October;
+				standardTime.Month = Month.April;
 			}
 			else if (standardTimeZone == StandardTimeZone.Darwin)
 			{ 
@@ -726,16 +726,16 @@ namespace Independentsoft.Exchange
 				daylightTime = new SerializableTimeZoneTime();
 				daylightTime.Offset = -60;
 				daylightTime.Time = new Time(2);
-				daylightTime.DayOrder = DayOrder.First;
+				daylightTime.DayOrder = DayOrder.Last;
 				daylightTime.DayOfWeek = DayOfWeek.Sunday;
-				daylightTime.Month = Month.April;
+				daylightTime.Month = Month.September;
 
 				standardTime = new SerializableTimeZoneTime();
 				standardTime.Offset = 0;
 				standardTime.Time = new Time(3);
-				standardTime.DayOrder = DayOrder.Last;
+				standardTime.DayOrder = DayOrder.First;
 				standardTime.DayOfWeek = DayOfWeek.Sunday;
-				standardTime.Month = Month.September;
+				standardTime.Month = Month.April;
 			}
 			else if (standardTimeZone == StandardTimeZone.Fiji)
 			{
@@ -813,7 +813,7 @@ namespace Independentsoft.Exchange
 			}
 			else if (standardTimeZone == StandardTimeZone.BuenosAires)
 			{ 
-				offset = 120;
+				offset = 180;
 
 				daylightTime = new SerializableTimeZoneTime();
 				daylightTime.Offset = -60;
@@ -908,7 +908,25 @@ namespace Independentsoft.Exchange
 				standardTime.DayOfWeek = DayOfWeek.Sunday;
 				standardTime.Month = Month.October;				
 			}
-			else if (standardTimeZone == StandardTimeZone.AtlanticCanada || standardTimeZone == StandardTimeZone.CapeVerde)
+			else if (standardTimeZone == StandardTimeZone.CapeVerde)
+			{
+				offset = 60;
+
+				daylightTime = new SerializableTimeZoneTime();
+				daylightTime.Offset = 0;
+				daylightTime.Time = new Time(0);
+				daylightTime.DayOrder = DayOrder.First;
+				daylightTime.DayOfWeek = DayOfWeek.Sunday;
+				daylightTime.Month = Month.January;
+
+				standardTime = new SerializableTimeZoneTime();
+				standardTime.Offset = 0;
+				standardTime.Time = new Time(0);
+				standardTime.DayOrder = DayOrder.First;
+				standardTime.DayOfWeek = DayOfWeek.Sunday;
+				standardTime.Month = Month.January;
+			}
+			else if (standardTimeZone == StandardTimeZone.AtlanticCanada)
 			{
 				offset = 240;
 
@@ -1001,7 +1019,25 @@ namespace Independentsoft.Exchange
 				standardTime.DayOfWeek = DayOfWeek.Sunday;
 				standardTime.Month = Month.October;
 			}
-			else if (standardTimeZone == StandardTimeZone.Central || standardTimeZone == StandardTimeZone.Saskatchewan)
+			else if (standardTimeZone == StandardTimeZone.Saskatchewan)
+			{
+				offset = 360;
+
+				daylightTime = new SerializableTimeZoneTime();
+				daylightTime.Offset = 0;
+				daylightTime.Time = new Time(0);
+				daylightTime.DayOrder = DayOrder.First;
+				daylightTime.DayOfWeek = DayOfWeek.Sunday;
+				daylightTime.Month = Month.January;
+
+				standardTime = new SerializableTimeZoneTime();
+				standardTime.Offset = 0;
+				standardTime.Time = new Time(0);
+				standardTime.DayOrder = DayOrder.First;
+				standardTime.DayOfWeek = DayOfWeek.Sunday;
+				standardTime.Month = Month.January;
+			}
+			else if (standardTimeZone == StandardTimeZone.Central)
 			{ 
 				offset = 360;
 
@@ -1096,18 +1132,18 @@ namespace Independentsoft.Exchange
 				offset = 600;
 
 				daylightTime = new SerializableTimeZoneTime();
-				daylightTime.Offset = -60;
-				daylightTime.Time = new Time(2);
-				daylightTime.DayOrder = DayOrder.Second;
+				daylightTime.Offset = 0;
+				daylightTime.Time = new Time(0);
+				daylightTime.DayOrder = DayOrder.First;
 				daylightTime.DayOfWeek = DayOfWeek.Sunday;
-				daylightTime.Month = Month.March;
+				daylightTime.Month = Month.January;
 
 				standardTime = new SerializableTimeZoneTime();
 				standardTime.Offset = 0;
-				standardTime.Time = new Time(2);
+				standardTime.Time = new Time(0);
 				standardTime.DayOrder = DayOrder.First;
 				standardTime.DayOfWeek = DayOfWeek.Sunday;
-				standardTime.Month = Month.November;
+				standardTime.Month = Month.January;
 			}
 			else if (standardTimeZone == StandardTimeZone.Eniwetok)
 			{ 	
