@@ -52,7 +52,7 @@ namespace Independentsoft.Exchange
             CustomPropertyId appointmentMessageClassProperty = new CustomPropertyId(0x0024, "6ed8da90-450b-101b-98da-00aa003f1305", MapiPropertyType.String);
             PropertyId timeZoneProperty = new PropertyId(0x8234, StandardPropertySet.Appointment, MapiPropertyType.String);
             PropertyId recurrencePatternDescription = new PropertyId(0x8232, StandardPropertySet.Appointment, MapiPropertyType.String);
-            CustomPropertyId guidProperty = new CustomPropertyId(0x851E, "6ed8da90-450b-101b-98da-00aa003f1305", MapiPropertyType.BinaryArray);
+            CustomPropertyId guidProperty = new CustomPropertyId(0x0003, "6ed8da90-450b-101b-98da-00aa003f1305", MapiPropertyType.Binary);
             PropertyId labelProperty = new PropertyId(0x8214, StandardPropertySet.Appointment, MapiPropertyType.Integer);
             PropertyId durationProperty = new PropertyId(0x8213, StandardPropertySet.Appointment, MapiPropertyType.Integer);
             PropertyId taskStartDateProperty = new PropertyId(0x8104, StandardPropertySet.Task, MapiPropertyType.SystemTime);
