@@ -240,14 +240,14 @@ namespace Independentsoft.Exchange
 
                         if (second.Length > 0)
                         {
-                            // Seconds with a "." are split into two integers, the text before and
-                            // the text after the dot.
+                            // Seconds with a "." are split at the dot. The text after it is a
+                            // fraction, padded or cut to three digits to give milliseconds.
                             int milliIndex = second.IndexOf(".");
 
                             if (milliIndex > 0)
                             {
                                 string sec = second.Substring(0, milliIndex);
-                                string milli = second.Substring(milliIndex + 1);
+                                string milli = (second.Substring(milliIndex + 1) + "000").Substring(0, 3);
                                 result.Seconds = Int32.Parse(sec);
                                 result.Milliseconds = Int32.Parse(milli);
                             }
@@ -314,7 +314,7 @@ namespace Independentsoft.Exchange
             {
                 if (milliseconds > 0)
                 {
-                    result += seconds + "." + milliseconds + "S";
+                    result += seconds + "." + milliseconds.ToString("000") + "S";
                 }
                 else
                 {
@@ -325,7 +325,7 @@ namespace Independentsoft.Exchange
             {
                 // Milliseconds without whole seconds still need a seconds unit, so a "0." prefix
                 // is written.
-                result += "0." + milliseconds + "S";
+                result += "0." + milliseconds.ToString("000") + "S";
             }
 
             // A duration with no positive field would otherwise be a bare "P". It becomes "P0D"
