@@ -41,8 +41,8 @@ namespace Independentsoft.Exchange
 			System.Xml.XmlTextReader reader = new System.Xml.XmlTextReader(stream);
 			reader.XmlResolver = null;
             
-			// Walks every node until the SOAP Envelope closes; there is no end-of-stream check, so
-			// a truncated reply keeps this loop reading.
+			// Walks every node until the SOAP Envelope closes; a truncated reply ends the parse
+			// when the stream runs out.
 			while(true)
 			{
 				if(reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
@@ -109,7 +109,7 @@ namespace Independentsoft.Exchange
 									break;
 								}
 
-								reader.Read();
+								if (!reader.Read()) return;
 							}
 						}
 						else if (reader.IsStartElement() && reader.LocalName == "Notifications" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/messages")
@@ -128,7 +128,7 @@ namespace Independentsoft.Exchange
 									break;
 								}
 
-								reader.Read();
+								if (!reader.Read()) return;
 							}
 						}
 						
@@ -139,7 +139,7 @@ namespace Independentsoft.Exchange
 							break;
 						}
 
-						reader.Read();
+						if (!reader.Read()) return;
 					}
 				}
 				
@@ -157,7 +157,7 @@ namespace Independentsoft.Exchange
 					}
 				}
                 
-				reader.Read();
+				if (!reader.Read()) return;
 			}
 		}
 
