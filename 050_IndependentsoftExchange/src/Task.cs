@@ -835,6 +835,12 @@ namespace Independentsoft.Exchange
                 xml += reminderSoundFileProperty.ToString();
             }
 
+            if (reminderTime.CompareTo(DateTime.MinValue) > 0)
+            {
+                ExtendedProperty reminderTimeProperty = new ExtendedProperty(TaskPropertyPath.ReminderTime, reminderTime);
+                xml += reminderTimeProperty.ToString();
+            }
+
             if (owner != null)
             {
                 ExtendedProperty ownerProperty = new ExtendedProperty(TaskPropertyPath.Owner, Util.EncodeEscapeCharacters(owner));
