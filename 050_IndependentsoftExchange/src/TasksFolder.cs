@@ -238,7 +238,8 @@ namespace Independentsoft.Exchange
 
             if (this.comment != null)
             {
-                str = str + "<t:Comment>" + Util.EncodeEscapeCharacters(this.comment) + "</t:Comment>";
+                ExtendedProperty commentProperty = new ExtendedProperty((ExtendedPropertyPath)MapiPropertyTag.PR_COMMENT, this.comment);
+                str += commentProperty.ToString();
             }
 
             // False writes nothing, so this path can mark a folder hidden but never unhide it.
