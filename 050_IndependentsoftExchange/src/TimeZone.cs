@@ -472,10 +472,10 @@ namespace Independentsoft.Exchange
 
                 //// Krasnoyarsk
                 case StandardTimeZone.Krasnoyarsk:
-                    // The base offset written here is 8 hours. The daylight rule is the same
+                    // The base offset written here is 7 hours. The daylight rule is the same
                     // last-Sunday March/October rule used for the other eastern groups.
                     name = "Krasnoyarsk";
-                    offset = new Duration(0, 0, 0, 8);
+                    offset = new Duration(0, 0, 0, 7);
                     offset.IsNegative = true;
 
                     daylightTime = new TimeChange();
