@@ -120,7 +120,6 @@ namespace Crestron.SimplSharp.Scheduler
                     else if (r != eResultCodes.NotFound)
                     {
                         // if not found, we can ignore that
-                        userfriendlyname = null;
                         throw new ArgumentException(String.Format("User friendly name {0} is already in use.", value), "UserFriendlyName");
                     }
                 }
