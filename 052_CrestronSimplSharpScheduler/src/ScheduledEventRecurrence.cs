@@ -491,7 +491,7 @@ namespace Crestron.SimplSharp.Scheduler
                 // month. Months after the expiry are never checked.
                 if ((end_year != 0) && (year >= end_year))
                 {
-                    if (tempMonth >= end_month)
+                    if ((year > end_year) || (tempMonth >= end_month))
                     {
                         return eResultCodes.Success;
                     }
