@@ -186,7 +186,7 @@ namespace UserModule_BRAVELIX_MAIN_V2_2_0
             {
                 SplusExecutionContext __context__ = SplusSimplSharpDelegateThreadStartCode();
                 // A STATE of 0 drives the output low and any other value drives it high.
-                INITCOMPLETE  .Value = (int) ( STATE ) ; 
+                INITCOMPLETE  .Value = (ushort) ( STATE ) ; 
                 
                 
             }
