@@ -37,6 +37,7 @@ namespace BraveLix.Types
 
         private bool _isConnected = false;
         private bool _debug;
+        private string _rxBuffer = "";
 
         // Control System Communications
         private CTimer _timer;
@@ -267,8 +268,8 @@ namespace BraveLix.Types
         public void Parse(string data)
         {
             char[] delimiterChars = { '\n' };
-            // A single receive may hold several lines, or an unterminated partial line, which is
-            // parsed as is.
+            // A single receive may hold several lines; TcpReceiveCallback holds back a partial
+            // line until its newline arrives.
             var feedbacks = data.Split(delimiterChars);
 
             foreach (string s in feedbacks)
@@ -586,16 +587,18 @@ namespace BraveLix.Types
                 else if (s.Contains("NOTIFY sscurrent_ex MIXER:Lib/Scene") || s.Contains("NOTIFY sscurrent_ex scene_a"))
                 {
                     var paramValues = AnalyzeParams(s);
-                    // Indexes directly, so it throws if no scene module is registered under key 1.
+                    // Skips the scene update if no scene module is registered under key 1.
                     // A scene change notification also re-polls everything, since all values may
                     // have changed.
-                    DictModuleScene[1].ParseScene(paramValues[0]);
+                    Scene scene;
+                    if (DictModuleScene.TryGetValue(1, out scene)) scene.ParseScene(paramValues[0]);
                     Poll();
                 }
                 else if (s.Contains("OK sscurrent_ex MIXER:Lib/Scene") || s.Contains("OK sscurrent_ex scene_a"))
                 {
                     var paramValues = AnalyzeParams(s);
-                    DictModuleScene[1].ParseScene(paramValues[0]);
+                    Scene scene;
+                    if (DictModuleScene.TryGetValue(1, out scene)) scene.ParseScene(paramValues[0]);
                 }
 
                 // Checked separately from the chain above, so an error line is reported even if it
@@ -750,7 +753,10 @@ namespace BraveLix.Types
             if (rxSize > 0 )
             {
                 // Decodes with the platform default encoding, while sending uses ASCII.
-                TcpReceive(System.Text.Encoding.Default.GetString(tcpClient.IncomingDataBuffer, 0, rxSize));
+                var rx = _rxBuffer + System.Text.Encoding.Default.GetString(tcpClient.IncomingDataBuffer, 0, rxSize);
+                var lastNewline = rx.LastIndexOf('\n');
+                _rxBuffer = rx.Substring(lastNewline + 1);
+                if (lastNewline >= 0) TcpReceive(rx.Substring(0, lastNewline + 1));
                 _client.ReceiveDataAsync(TcpReceiveCallback);     // Kick Off next RxCall so it doesn't become a tight Async loop  	
             }
         }
@@ -761,6 +767,7 @@ namespace BraveLix.Types
             if(tcpClient.ClientStatus == SocketStatus.SOCKET_STATUS_CONNECTED && !_isConnected)
             {
                 _isConnected = true;
+                _rxBuffer = "";
                 _client.ReceiveDataAsync(TcpReceiveCallback);
                 TcpSend("devstatus runmode \n");            // Check if it is in normal mode
             }
