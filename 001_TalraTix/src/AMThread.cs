@@ -54,8 +54,8 @@ namespace TalraTix {
             var entered = false;
             Running = true;
             try {
-                // The lock is held only while cThread is launched; cThread takes it again to mark
-                // itself running.
+                // The lock is held only while cThread is launched; cThread takes it again and
+                // holds it while it runs.
                 entered = AMCMonitor.TryEnter(sLockSync);
                 ThreadWait.Set();
                 if (entered && !launched) {
@@ -221,8 +221,6 @@ namespace TalraTix {
                 AMCMonitor.Enter(sLockSync);
                 AM.Notice($"*** Started Thread {ThreadName} ***");
 
-                Running = true;
-
                 OnThreadStarted();
 
                 while (Running) {
@@ -246,10 +244,6 @@ namespace TalraTix {
                         AM.Ex(e, this + ".loop." + ProcessStep);
                     }
                 }
-
-                // ThreadEnding is raised here and again after the lock is released, so handlers
-                // run twice on a normal exit.
-                OnThreadEnding();
             }
             catch (Exception e) {
                 AM.Ex(e, $"*** Could not enter Thread {ThreadName} ***");
