@@ -258,5 +258,15 @@ namespace Tests.TalraTix001
             Assert.True(check.Check(key, mac, out _));
             Assert.False(check.Check(key, mac, out _));
         }
+
+        [Fact]
+        public void BinaryFileWrittenAgainShorterHoldsOnlyTheNewBytes()
+        {
+            var f = AM.PathCombine(UserDir("bin"), "setup.bin");
+            AM.FileExist(f, true);
+            AM.FileBinWrite(f, new byte[] { 1, 2, 3, 4 }, 0, 4);
+            AM.FileBinWrite(f, new byte[] { 9 }, 0, 1);
+            Assert.Equal(new byte[] { 9 }, AM.FileBinRead(f));
+        }
     }
 }
