@@ -268,5 +268,25 @@ namespace Tests.TalraTix001
             AM.FileBinWrite(f, new byte[] { 9 }, 0, 1);
             Assert.Equal(new byte[] { 9 }, AM.FileBinRead(f));
         }
+
+        [Fact]
+        public void WorkerStopsForGoodAlsoWhenAJobEnqueuesAJob()
+        {
+            AMThread jobs = null;
+            var started = 0;
+            var done = false;
+            jobs = new AMThread("jobs2", () => jobs.WaitQueues(ms: 50));
+            jobs.ThreadStarted += (s, e) => Interlocked.Increment(ref started);
+            jobs.Enqueue(() => jobs.Enqueue(() => done = true, "inner"), "outer");
+            Assert.True(SplusModule.Until(() => done));
+            jobs.Stop();
+            Thread.Sleep(300);
+            Assert.Equal((1, false), (started, jobs.Running));
+
+            jobs.TryStart();
+            jobs.Stop();
+            Thread.Sleep(300);
+            Assert.False(jobs.Running);
+        }
     }
 }
