@@ -160,6 +160,20 @@ namespace Tests.TalraTix001
             z1.ZoneOff();
             Assert.Equal(0, z1.Routing.FB.Val);
         }
+
+        [Fact]
+        public void BridgeZoneWithoutPlayersRoutesAndZoneOffDropsARemoteStream()
+        {
+            var bt = (NaxBtio1G_)Device2.CreateDevice("bt1", "Bridge", "NAX-BTIO-1G", RegisterType_e.Cresnet, 10, null);
+            bt.ZoneBT.SetRouting(bt.InputAux, null);
+            Assert.Equal(2, bt.ZoneBT.Routing.FB.Val);
+            var nax = (DmNax8Zsa_)Device2.CreateDevice("nax2", "Audio", "DM-NAX-8ZSA", RegisterType_e.Cresnet, 11, null);
+            var z = nax.Zones[0];
+            z.SetRouting(bt.InputBT, null);
+            Assert.Same(bt.InputBT.TX, z.RX.SubscribedTX);
+            z.ZoneOff();
+            Assert.Null(z.RX.SubscribedTX);
+        }
     }
 }
 
