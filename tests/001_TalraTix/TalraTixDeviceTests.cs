@@ -121,7 +121,7 @@ namespace Tests.TalraTix001
             cam.QPTZ();
             Assert.True(SpinWait.SpinUntil(() => { lock (sent) return sent.Count == 1; }, 2000));
             Assert.Equal("\x01\x10\x00\x05\x00\x00\x00\x02\x82\x09\x06\x12\xFF", sent[0]);
-            cam.Visca_RX("\x01\x11\x00\x0A\x00\x00\x00\x02\xA0\x01\x02\x03\x04\x00\x00\x0F\x0F\xFF");
+            cam.Visca_RX("\x01\x11\x00\x0B\x00\x00\x00\x02\xA0\x50\x01\x02\x03\x04\x00\x00\x0F\x0F\xFF");
             Assert.Equal((0x1234, 0x00FF), (cam.PanPos, cam.TiltPos));
 
             Assert.Equal("rtsp://admin:pw@127.0.0.1:554/h264_stream", new Door2N_("d1", "Door", "127.0.0.1", "admin", "pw", true).Rtsp);
