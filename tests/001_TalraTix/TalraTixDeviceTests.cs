@@ -103,6 +103,16 @@ namespace Tests.TalraTix001
             while (rx.GetNext() != 0) { }
             Assert.Equal((77, 1, "x"), (rx.GetA(2), rx.GetD(3), rx.GetS(1)));
         }
+
+        [Fact]
+        public void LoweringTheStageOpensEveryRelayAboveIt()
+        {
+            var r = new[] { new Sig2D("power"), new Sig2D("st1"), new Sig2D("st2"), new Sig2D("st3") };
+            var relays = new RelaysDT(r);
+            relays.SetStage(4);
+            relays.SetStage(1);
+            Assert.Equal(new[] { 65535, 0, 0, 0 }, r.Select(x => x.Val));
+        }
     }
 }
 
