@@ -227,6 +227,14 @@ namespace Tests.TalraTix001
                 "ObjTp=Symbol", "Hint=Keys(Pad) ID=3", "SGControlType=Keypad", "]" });
             Assert.Equal(new[] { "Keys[3] Keypad", "Menu[7] Vertical List" }, Smart_sgd.GetSmartObjects(sgd).Select(o => o.ToString()));
         }
+
+        [Fact]
+        public void SmartObjectIdIsReadFromAHintThatEndsInABracket()
+        {
+            var sgd = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(sgd, new[] { "ObjTp=Symbol", "Hint=Menu (Smart Object ID=7)", "SGControlType=Vertical List", "]" });
+            Assert.Equal(7u, Smart_sgd.GetSmartObjects(sgd).Single().ID_reg);
+        }
     }
 }
 
