@@ -288,5 +288,16 @@ namespace Tests.TalraTix001
             Thread.Sleep(300);
             Assert.False(jobs.Running);
         }
+
+        [Fact]
+        public void OneShotStartsAfterItsOwnShortDelay()
+        {
+            var os = new Os_();
+            var states = new List<Os_.State_enum>();
+            os.Set(o => { lock (states) states.Add(o.State); }, TimeSpan.FromMilliseconds(100), TimeSpan.FromMilliseconds(300));
+            Assert.True(os.Start());
+            Assert.True(SplusModule.Until(() => { lock (states) return states.Count == 2; }, 5000));
+            Assert.Equal(new[] { Os_.State_enum.started, Os_.State_enum.ended }, states);
+        }
     }
 }
