@@ -153,5 +153,15 @@ namespace Tests.Exchange
             host.Execute("svc.GetItem(AAMkItem1)");
             Assert.Contains(host.Lines, l => l.StartsWith("error: ApplicationException") && l.EndsWith("Evaluation version has expired."));
         }
+
+        [Fact]
+        public void AutodiscoverReadsEverySettingOfACompactReply()
+        {
+            var ad = new AutodiscoverService(_server.Url("/autodiscover/autodiscover.xml"));
+            var names = new List<UserSettingName> { UserSettingName.UserDisplayName, UserSettingName.UserDN, UserSettingName.ExternalEwsUrl };
+            var user = ad.GetUserSettings("user@example.com", names);
+            Assert.Equal(new[] { "Test User", "/o=Example/cn=user", Ews }, user.UserResponses[0].UserSettings.Select(s => s.Value));
+        }
+
     }
 }
