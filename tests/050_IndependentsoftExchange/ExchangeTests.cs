@@ -163,5 +163,16 @@ namespace Tests.Exchange
             Assert.Equal(new[] { "Test User", "/o=Example/cn=user", Ews }, user.UserResponses[0].UserSettings.Select(s => s.Value));
         }
 
+        [Fact]
+        public void MobileSyncReplyGivesTheServer()
+        {
+            string xml = "<Autodiscover xmlns=\"http://schemas.microsoft.com/exchange/autodiscover/responseschema/2006\"><Response xmlns=\"http://schemas.microsoft.com/exchange/autodiscover/mobilesync/responseschema/2006\">"
+                + "<Culture>en:us</Culture><Action><Settings><Server><Type>MobileSync</Type><Url>https://mail.example.com/sync</Url><Name>mail</Name></Server></Settings></Action></Response></Autodiscover>";
+            var reader = new System.Xml.XmlTextReader(new StringReader(xml));
+            reader.MoveToContent();
+            var provider = new MobileSyncProvider(reader);
+            Assert.Equal("https://mail.example.com/sync", provider.Server.Url);
+            Assert.Equal("mail", provider.Server.Name);
+        }
     }
 }
