@@ -159,8 +159,10 @@ namespace Tests.Exchange
         {
             var ad = new AutodiscoverService(_server.Url("/autodiscover/autodiscover.xml"));
             var names = new List<UserSettingName> { UserSettingName.UserDisplayName, UserSettingName.UserDN, UserSettingName.ExternalEwsUrl };
-            var user = ad.GetUserSettings("user@example.com", names);
-            Assert.Equal(new[] { "Test User", "/o=Example/cn=user", Ews }, user.UserResponses[0].UserSettings.Select(s => s.Value));
+            _server.Users["other@example.com"] = "Other User";
+            var users = ad.GetUserSettings(new List<string> { "user@example.com", "other@example.com" }, names);
+            Assert.Equal(new[] { "Test User", "/o=Example/cn=user", Ews }, users.UserResponses[0].UserSettings.Select(s => s.Value));
+            Assert.Equal(new[] { "Other User", "/o=Example/cn=other", Ews }, users.UserResponses[1].UserSettings.Select(s => s.Value));
         }
 
         [Fact]
