@@ -63,6 +63,7 @@ namespace Independentsoft.Exchange.Autodiscover
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{
 						end = true;
+						return;
 					}
 					else if(reader.IsEmptyElement)
 					{
