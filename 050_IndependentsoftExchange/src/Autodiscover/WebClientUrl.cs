@@ -50,6 +50,7 @@ namespace Independentsoft.Exchange.Autodiscover
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{
 						end = true;
+						return;
 					}
 					else if(reader.IsEmptyElement)
 					{
