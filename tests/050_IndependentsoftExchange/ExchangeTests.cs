@@ -166,7 +166,7 @@ namespace Tests.Exchange
         }
 
         [Fact]
-        public void MobileSyncReplyGivesTheServer()
+        public void MobileSyncReplyGivesTheServerAndTheError()
         {
             string xml = "<Autodiscover xmlns=\"http://schemas.microsoft.com/exchange/autodiscover/responseschema/2006\"><Response xmlns=\"http://schemas.microsoft.com/exchange/autodiscover/mobilesync/responseschema/2006\">"
                 + "<Culture>en:us</Culture><Action><Settings><Server><Type>MobileSync</Type><Url>https://mail.example.com/sync</Url><Name>mail</Name></Server></Settings></Action></Response></Autodiscover>";
@@ -175,6 +175,11 @@ namespace Tests.Exchange
             var provider = new MobileSyncProvider(reader);
             Assert.Equal("https://mail.example.com/sync", provider.Server.Url);
             Assert.Equal("mail", provider.Server.Name);
+
+            reader = new System.Xml.XmlTextReader(new StringReader(xml.Replace("<Settings><Server><Type>MobileSync</Type><Url>https://mail.example.com/sync</Url><Name>mail</Name></Server></Settings>",
+                "<Error><Status>1</Status><Message>No such user</Message><DebugData>none</DebugData></Error>")));
+            reader.MoveToContent();
+            Assert.Equal("No such user", new MobileSyncProvider(reader).Error.Message);
         }
     }
 }

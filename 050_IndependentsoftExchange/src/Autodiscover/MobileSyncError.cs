@@ -52,7 +52,6 @@ namespace Independentsoft.Exchange.Autodiscover
 					}
 				}
 
-				reader.Read();
 			}
 		}
 
