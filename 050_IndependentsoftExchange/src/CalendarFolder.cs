@@ -245,7 +245,8 @@ namespace Independentsoft.Exchange
 
             if (comment != null)
             {
-                xml += "<t:Comment>" + Util.EncodeEscapeCharacters(comment) + "</t:Comment>";
+                ExtendedProperty commentProperty = new ExtendedProperty(MapiPropertyTag.PR_COMMENT, comment);
+                xml += commentProperty.ToString();
             }
 
             if (isHidden)
