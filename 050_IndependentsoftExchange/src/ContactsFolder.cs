@@ -220,7 +220,7 @@ namespace Independentsoft.Exchange
 
         /// <summary>
         /// Builds the folder XML for a create request; child elements are written in the fixed
-        /// order FolderClass, DisplayName, Comment, extended properties, PermissionSet.
+        /// order FolderClass, DisplayName, extended properties with Comment first, PermissionSet.
         /// </summary>
         internal override string ToCreateXml()
         {
@@ -238,7 +238,8 @@ namespace Independentsoft.Exchange
 			
 			if(comment!=null)
 			{
-				calendarFolderStr = calendarFolderStr + "<t:Comment>" + Util.EncodeEscapeCharacters(comment) + "</t:Comment>";				
+				ExtendedProperty commentProperty = new ExtendedProperty((ExtendedPropertyPath)MapiPropertyTag.PR_COMMENT, comment);
+				calendarFolderStr += commentProperty.ToString();
 			}
 			
 			// Only a true hidden flag is written; false is left out rather than sent as an
