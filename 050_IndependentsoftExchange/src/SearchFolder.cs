@@ -250,7 +250,8 @@ namespace Independentsoft.Exchange
 
 			if(comment != null)
 			{
-				xml += "<t:Comment>" + Util.EncodeEscapeCharacters(comment) + "</t:Comment>";
+				ExtendedProperty commentProperty = new ExtendedProperty(MapiPropertyTag.PR_COMMENT, comment);
+				xml += commentProperty.ToString();
 			}
 
 			// The hidden flag is written only when true; false adds nothing.
