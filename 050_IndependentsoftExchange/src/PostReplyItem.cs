@@ -172,7 +172,7 @@ namespace Independentsoft.Exchange
 				}
 				else if (reader.IsStartElement() && reader.LocalName == "NewBodyContent" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
 				{ 
-					this.newBody = new Body(reader);
+					this.newBody = new Body(reader, "NewBodyContent");
 				}
 				else if (reader.IsStartElement() && reader.LocalName == "ReferenceItemId" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
 				{ 
