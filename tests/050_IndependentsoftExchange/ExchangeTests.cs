@@ -181,5 +181,13 @@ namespace Tests.Exchange
             reader.MoveToContent();
             Assert.Equal("No such user", new MobileSyncProvider(reader).Error.Message);
         }
+
+        [Fact]
+        public void MailboxStatisticsKeepSizesPastTwoGigabytes()
+        {
+            var reader = new System.Xml.XmlTextReader(new StringReader("<MailboxStat xmlns=\"http://schemas.microsoft.com/exchange/services/2006/types\"><MailboxId>user@example.com</MailboxId><ItemCount>3</ItemCount><Size>5368709120</Size></MailboxStat>"));
+            reader.MoveToContent();
+            Assert.Equal(5368709120L, new MailboxStatisticsItem(reader).Size);
+        }
     }
 }
