@@ -565,14 +565,14 @@ namespace Independentsoft.Exchange
                     daylightTime.Offset = new Duration(0, 0, 0, 1);
                     daylightTime.Offset.IsNegative = true;
                     daylightTime.Time = new Time(2);
-                    // In the southern hemisphere daylight time is listed in April and standard
-                    // time in October, the reverse of the northern cases above.
-                    daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.April, sunday, DayOfWeekIndex.First);
+                    // In the southern hemisphere daylight time starts in October and standard
+                    // time returns in April, the reverse of the northern cases above.
+                    daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.October, sunday, DayOfWeekIndex.First);
 
                     standardTime = new TimeChange();
                     standardTime.Offset = new Duration(0, 0, 0, 0);
                     standardTime.Time = new Time(3);
-                    standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.October, sunday, DayOfWeekIndex.First);
+                    standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.April, sunday, DayOfWeekIndex.First);
                     break;             
             
                 //// (UTC+09:30) Darwin
@@ -594,8 +594,8 @@ namespace Independentsoft.Exchange
                 case StandardTimeZone.Hobart:
                 //// (UTC+10:00) Canberra, Melbourne, Sydney
                 case StandardTimeZone.Sydney:            
-                    // Hobart and Sydney share the name "Sydney". Both take the first-Sunday April
-                    // and October switches.
+                    // Hobart and Sydney share the name "Sydney". Both take the first-Sunday October
+                    // and April switches.
                     name = "Sydney";
                     offset = new Duration(0, 0, 0, 10);
                     offset.IsNegative = true;
@@ -604,12 +604,12 @@ namespace Independentsoft.Exchange
                     daylightTime.Offset = new Duration(0, 0, 0, 1);
                     daylightTime.Offset.IsNegative = true;
                     daylightTime.Time = new Time(2);
-                    daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.April, sunday, DayOfWeekIndex.First);
+                    daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.October, sunday, DayOfWeekIndex.First);
 
                     standardTime = new TimeChange();
                     standardTime.Offset = new Duration(0, 0, 0, 0);
                     standardTime.Time = new Time(3);
-                    standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.October, sunday, DayOfWeekIndex.First);
+                    standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.April, sunday, DayOfWeekIndex.First);
                     break;   
 
                 //// (UTC+11:00) Vladivostok 
@@ -658,14 +658,14 @@ namespace Independentsoft.Exchange
                     daylightTime.Offset = new Duration(0, 0, 0, 1);
                     daylightTime.Offset.IsNegative = true;
                     daylightTime.Time = new Time(2);
-                    daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.April, sunday, DayOfWeekIndex.First);
+                    // Daylight time starts on the last Sunday of September, not on a first-Sunday
+                    // rule like the other southern presets.
+                    daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.September, sunday, DayOfWeekIndex.Last);
 
                     standardTime = new TimeChange();
                     standardTime.Offset = new Duration(0, 0, 0, 0);
                     standardTime.Time = new Time(3);
-                    // Standard time returns on the last Sunday of September, not on a first-Sunday
-                    // rule like the other southern presets.
-                    standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.September, sunday, DayOfWeekIndex.Last);
+                    standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.April, sunday, DayOfWeekIndex.First);
                     break;       
                         
                 //// (UTC+12:00) Fiji, Marshall Is.
@@ -722,10 +722,10 @@ namespace Independentsoft.Exchange
                     daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.March, sunday, DayOfWeekIndex.Last);
                     break;
 
-                //// (UTC-02:00) Buenos Aires
+                //// (UTC-03:00) Buenos Aires
                 case StandardTimeZone.BuenosAires:
                     name = "BuenosAires";
-                    offset = new Duration(0, 0, 0, 2);
+                    offset = new Duration(0, 0, 0, 3);
 
                     standardTime = new TimeChange();
                     standardTime.Offset = new Duration(0, 0, 0, 0);
@@ -803,12 +803,14 @@ namespace Independentsoft.Exchange
                     standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.October, sunday, DayOfWeekIndex.Second);
                     break;    
 
+                //// (UTC-01:00) Cape Verde Is.
+                case StandardTimeZone.CapeVerde:
+                    name = "CapeVerde";
+                    offset = new Duration(0, 0, 0, 1);
+                    break;
+
                 //// (UTC-04:00) Atlantic Time (Canada)  
                 case StandardTimeZone.AtlanticCanada:
-                //// (UTC-04:00) Cape Verde Is.
-                case StandardTimeZone.CapeVerde:
-                    // AtlanticCanada and CapeVerde share one preset, including the second-Sunday
-                    // March and first-Sunday November rule, with the name "AtlanticCanada".
                     name = "AtlanticCanada";
                     offset = new Duration(0, 0, 0, 4);
 
@@ -879,12 +881,14 @@ namespace Independentsoft.Exchange
                     standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.October, sunday, DayOfWeekIndex.Last);
                     break;   
 
-                //// (UTC-06:00) Central Time (US and Canada)
-                case StandardTimeZone.Central:
                 //// (UTC-06:00) Saskatchewan
                 case StandardTimeZone.Saskatchewan:
-                    // Central and Saskatchewan share the name "Central" and the same daylight
-                    // rule.
+                    name = "Saskatchewan";
+                    offset = new Duration(0, 0, 0, 6);
+                    break;
+
+                //// (UTC-06:00) Central Time (US and Canada)
+                case StandardTimeZone.Central:
                     name = "Central";
                     offset = new Duration(0, 0, 0, 6);
 
@@ -961,17 +965,6 @@ namespace Independentsoft.Exchange
                 case StandardTimeZone.Hawaii:
                     name = "Hawaii";
                     offset = new Duration(0, 0, 0, 10);
-
-                    daylightTime = new TimeChange();
-                    daylightTime.Offset = new Duration(0, 0, 0, 1);
-                    daylightTime.Offset.IsNegative = true;
-                    daylightTime.Time = new Time(2);
-                    daylightTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.March, sunday, DayOfWeekIndex.Second);
-
-                    standardTime = new TimeChange();
-                    standardTime.Offset = new Duration(0, 0, 0, 0);
-                    standardTime.Time = new Time(2);
-                    standardTime.Pattern = new Independentsoft.Exchange.RelativeYearlyRecurrencePattern(Independentsoft.Exchange.Month.November, sunday, DayOfWeekIndex.First);
                     break;          
                 
                 //// (UTC-12:00) Eniwetok, Kwajalein
