@@ -189,5 +189,14 @@ namespace Tests.Exchange
             reader.MoveToContent();
             Assert.Equal(5368709120L, new MailboxStatisticsItem(reader).Size);
         }
+
+        [Fact]
+        public void TimeZonePresetsGiveTheRealOffsetsAndSeasons()
+        {
+            Assert.Equal(-420, new SerializableTimeZone(StandardTimeZone.Krasnoyarsk).Offset);
+            Assert.Equal(0, new SerializableTimeZone(StandardTimeZone.Hawaii).DaylightTime.Offset);
+            Assert.Equal(Month.October, new SerializableTimeZone(StandardTimeZone.Adelaide).DaylightTime.Month);
+            Assert.Equal(7, new Independentsoft.Exchange.TimeZone(StandardTimeZone.Krasnoyarsk).Offset.Hours);
+        }
     }
 }
