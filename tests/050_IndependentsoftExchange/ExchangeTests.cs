@@ -198,5 +198,13 @@ namespace Tests.Exchange
             Assert.Equal(Month.October, new SerializableTimeZone(StandardTimeZone.Adelaide).DaylightTime.Month);
             Assert.Equal(7, new Independentsoft.Exchange.TimeZone(StandardTimeZone.Krasnoyarsk).Offset.Hours);
         }
+
+        [Fact]
+        public void DurationFractionOfASecondIsMilliseconds()
+        {
+            Assert.Equal(500, Duration.Parse("PT1.5S").Milliseconds);
+            Assert.Equal(123, Duration.Parse("PT0.123456S").Milliseconds);
+            Assert.Equal(5, Duration.Parse(new Duration(0, 0, 0, 0, 0, 1, 5).ToString()).Milliseconds);
+        }
     }
 }
