@@ -206,5 +206,14 @@ namespace Tests.Exchange
             Assert.Equal(123, Duration.Parse("PT0.123456S").Milliseconds);
             Assert.Equal(5, Duration.Parse(new Duration(0, 0, 0, 0, 0, 1, 5).ToString()).Milliseconds);
         }
+
+        [Fact]
+        public void RecurringMasterItemIdIsReadBackFromItsOwnXml()
+        {
+            string xml = new RecurringMasterItemId("AAMkMaster", "ck1").ToXml().Replace("/>", " xmlns:t=\"http://schemas.microsoft.com/exchange/services/2006/types\"/>");
+            var reader = new System.Xml.XmlTextReader(new StringReader(xml));
+            reader.MoveToContent();
+            Assert.Equal("AAMkMaster", new RecurringMasterItemId(reader).Id);
+        }
     }
 }
