@@ -215,5 +215,15 @@ namespace Tests.Exchange
             reader.MoveToContent();
             Assert.Equal("AAMkMaster", new RecurringMasterItemId(reader).Id);
         }
+
+        [Fact]
+        public void CreateXmlCarriesTaskReminderTimeAndFolderComment()
+        {
+            var task = new Independentsoft.Exchange.Task("t") { ReminderTime = new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc) };
+            Assert.Contains("2030-01-02T03:04:05.000Z", task.ToCreateXml());
+            string folder = new TasksFolder("Tasks") { Comment = "note" }.ToCreateXml();
+            Assert.DoesNotContain("<t:Comment>", folder);
+            Assert.Contains("<t:Value>note</t:Value>", folder);
+        }
     }
 }
