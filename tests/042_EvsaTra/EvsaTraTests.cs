@@ -1,10 +1,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Devices;
 using EvsaTra;
 using EvsaTra.Components;
+using EvsaTra.Transport;
 using Xunit;
 using ZENLETIX.SimplSharp.Library.Components.Common;
 
@@ -55,6 +58,30 @@ namespace Tests.EvsaTra
             Assert.True(SpinWait.SpinUntil(() => seen("link 0"), 10000));
             processor.Disconnect();
             ((IDisposable)processor).Dispose();
+        }
+
+        [Fact]
+        public void ATransportConnectedAgainRightAfterADisconnectStillReceives()
+        {
+            using var device = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            device.Client.ReceiveTimeout = 5000;
+            var transport = new UDPTransport();
+            var received = new ManualResetEventSlim();
+            transport.DataReceived += (s, d) => received.Set();
+            transport.Configure("127.0.0.1", (ushort)((IPEndPoint)device.Client.LocalEndPoint).Port);
+            transport.Connect();
+            Thread.Sleep(200);
+            transport.Disconnect();
+            transport.Connect();
+            Thread.Sleep(200);
+
+            transport.SendMessage(new byte[] { 1 });
+            IPEndPoint from = null;
+            device.Receive(ref from);
+            device.Send(new byte[] { 2 }, 1, from);
+            Assert.True(received.Wait(5000));
+            Assert.True(transport.IsListening);
+            transport.Disconnect();
         }
     }
 }
