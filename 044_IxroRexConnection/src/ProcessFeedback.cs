@@ -318,15 +318,14 @@ namespace IxroRex.Connection
                 {
                     Tcc.LEDBrightness = (short)jObj["/api/device/leds/ring"]["brightness"];
                 }
-                // Indexing ["micCustom"]["color"] throws if "micCustom" is absent, which lands in
-                // the catch and skips this and every later LED field plus the trigger; brightness,
-                // if present, has already been written by then.
-                if ((jObj["/api/device/leds/ring"]["micCustom"]["color"]) != null) //6: LED CUSTOM COLOR
+                // Each child object is checked before its fields are read, so a partial ring
+                // update stores what it carries and still raises the trigger.
+                if (jObj["/api/device/leds/ring"]["micCustom"] != null && (jObj["/api/device/leds/ring"]["micCustom"]["color"]) != null) //6: LED CUSTOM COLOR
                 {
                     Tcc.LEDCustomColor = ColorConverter(jObj["/api/device/leds/ring"]["micCustom"]["color"].ToString()); 
                 }
 
-                if ((jObj["/api/device/leds/ring"]["micCustom"]["enabled"]) != null) //6: LED CUSTOM COLOR ACTIVE
+                if (jObj["/api/device/leds/ring"]["micCustom"] != null && (jObj["/api/device/leds/ring"]["micCustom"]["enabled"]) != null) //6: LED CUSTOM COLOR ACTIVE
                 {
                     if ((bool)jObj["/api/device/leds/ring"]["micCustom"]["enabled"])
                     {
@@ -338,14 +337,12 @@ namespace IxroRex.Connection
                     }
                 }
 
-                // Same chaining rule as above: a missing "micOn" or "micMute" object aborts the
-                // rest of the LED update and its trigger.
-                if ((jObj["/api/device/leds/ring"]["micOn"]["color"]) != null) //6: LED ON COLOR
+                if (jObj["/api/device/leds/ring"]["micOn"] != null && (jObj["/api/device/leds/ring"]["micOn"]["color"]) != null) //6: LED ON COLOR
                 {
                     Tcc.LEDMicOnColor = ColorConverter(jObj["/api/device/leds/ring"]["micOn"]["color"].ToString()); 
                 }
 
-                if ((jObj["/api/device/leds/ring"]["micMute"]["color"]) != null) //6: LED MUTE COLOR
+                if (jObj["/api/device/leds/ring"]["micMute"] != null && (jObj["/api/device/leds/ring"]["micMute"]["color"]) != null) //6: LED MUTE COLOR
                 {
                     Tcc.LEDMicMuteColor = ColorConverter(jObj["/api/device/leds/ring"]["micMute"]["color"].ToString()); 
                 }
