@@ -72,5 +72,15 @@ namespace Tests.Scheduler
                 Assert.InRange(Math.Abs((h * 60 + m) - (local.Hour * 60 + local.Minute)), 0, 3);
             }
         }
+
+        [Fact]
+        public void AMonthlySeriesIsCheckedOnlyUpToItsExpiry()
+        {
+            var e = new ScheduledEvent("series", new ScheduledEventGroup("SeriesGroup"));
+            e.DateAndTime.SetAbsoluteEventTime(2031, 8, 31, 12, 0);
+            // Every 5 months on the 31st: August, then January 2032, past the December expiry (June 2032 has 30 days).
+            Assert.Equal(ScheduledEventCommon.eResultCodes.Success,
+                e.Recurrence.EveryNthMonth(5, ScheduledEventCommon.eRecurrenceDate.ThirtyFirstOfTheMonth, 2031, 12, 31, 0, 0));
+        }
     }
 }
