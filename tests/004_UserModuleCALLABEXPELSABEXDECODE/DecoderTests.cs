@@ -32,6 +32,8 @@ namespace Tests
                 Assert.True(rig.Received("cropref 192.0.2.21 1 2 3 4"));
                 m.Set("SEND_SERIAL", 5);
                 Assert.True(rig.Received("serial 192.0.2.21 5"));
+                m.Set("PLAYLIST", 3);
+                Assert.True(rig.Received("local:3 192.0.2.21"));
                 m.Set("SEND_IR", "POWER");
                 Assert.True(rig.Received("sendir 192.0.2.21 POWER"));
                 m.Set("SEND_HEX", "0000 006D\r\n");
