@@ -36,6 +36,8 @@ namespace Tests
                 Assert.True(rig.Received("disablehdmiaudio 192.0.2.11"));
                 m.Set("SEND_IR", "MENU");
                 Assert.True(rig.Received("sendir 192.0.2.11 MENU"));
+                m.Set("PLAYLIST", 3);
+                Assert.True(rig.Received("local:3 192.0.2.11"));
                 m.Set("SEND_HEX", "0000");
                 m.Set("SEND_HEX", "006D\r\n");
                 Assert.True(rig.Received("sendirraw 192.0.2.11 0000006D"));
