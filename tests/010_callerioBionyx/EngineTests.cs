@@ -32,8 +32,11 @@ namespace Tests
             using var r = new BionyxRig();
             var e = r.Eng;
             r.Gateway.AddUpdateUser("12345678", "John");
-            Assert.Equal(1, e.GetUserListLen());
-            Assert.StartsWith("John<br>", e.GetUserListItem(1));
+            Assert.Equal(2, e.GetUserListLen());
+            Assert.Equal("Add User", e.GetUserListItem(1));
+            Assert.StartsWith("John<br>", e.GetUserListItem(2));
+            Assert.Equal(2, e.EditUsers_clicked(2));
+            Assert.Equal("John", e.EditUserName);
             Assert.Equal(2, e.GetScannerListLen());
             Assert.Equal("Scanner Front", e.GetScannerListItem(2));
             Assert.Equal(2, e.GetFunctionListLen(2));
