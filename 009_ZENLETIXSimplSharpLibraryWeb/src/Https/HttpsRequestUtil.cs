@@ -136,7 +136,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 							// body; the code is taken from that line. For "HTTP/1.1 201 Created"
 							// the code is 201.
 							Match match = Regex.Match(strResponse, @"^HTTP\/1.1 (?<responseCode>[0-9]{3}) (?<responseDescription>.+)");
-							// When the status line does not match, no callback is made at all.
+							// When the status line does not match, the reply is reported as a failure.
 							if (match.Success)
 							{
 								short responseCode = short.Parse(match.Groups["responseCode"].Value);
@@ -160,6 +160,22 @@ namespace ZENLETIX.SimplSharp.Library.Web.Https
 									httpResponse.Data = string.Empty;
 									httpResponse.ErrorMessage = strResponse;
 								}
+
+								if (UserState is Common.HttpRequestBriefcase)
+								{
+									Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
+									httpResponse.UserState = wrapperUserState.UserState;
+									callbackInvoked = true;
+									if (wrapperUserState.Callback != null)
+										wrapperUserState.Callback(httpResponse);
+								}
+							}
+							else
+							{
+								httpResponse.Success = false;
+								httpResponse.Code = response.Code;
+								httpResponse.Data = string.Empty;
+								httpResponse.ErrorMessage = strResponse;
 
 								if (UserState is Common.HttpRequestBriefcase)
 								{
