@@ -78,6 +78,14 @@ namespace Tests.ZenletixWeb
                 Assert.Equal("got pong", async.Data);
                 Assert.Same(state, async.UserState);
 
+                int calls = 0;
+                var first = new ManualResetEventSlim();
+                HttpRequestUtil.PerformRequestAsync(Request(url + "rooms", "once"),
+                    r => { Interlocked.Increment(ref calls); first.Set(); throw new InvalidOperationException("handler"); });
+                Assert.True(first.Wait(10000));
+                Thread.Sleep(300);
+                Assert.Equal(1, calls);
+
                 var missing = HttpRequestUtil.PerformRequest(Request(url + "missing", ""));
                 Assert.False(missing.Success);
                 Assert.Equal(404, missing.Code);

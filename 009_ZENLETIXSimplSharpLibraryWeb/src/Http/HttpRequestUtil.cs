@@ -45,10 +45,21 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 				}
 				// The caller's callback and state travel in the briefcase, because
 				// OnTransferResponse is static and gets only this object back.
-				client.DispatchAsyncEx(request, OnTransferResponse, wrapperUserState);
+				client.DispatchAsyncEx(request, (clientResponse, clientError, clientState) =>
+				{
+					try
+					{
+						OnTransferResponse(clientResponse, clientError, clientState);
+					}
+					finally
+					{
+						client.Dispose();
+					}
+				}, wrapperUserState);
 			}
 			catch (Crestron.SimplSharp.Net.Http.HttpException err)
 			{
+				client.Dispose();
 				response.Success = false;
 				response.Code = int.MinValue;
 				if (err.Response != null)
@@ -66,6 +77,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 				response.Data = string.Empty;
 				response.ErrorMessage = "Exception: [ " + err.Message + " ]";
 				response.UserState = wrapperUserState.UserState;
+				client.Dispose();
 				if (OnHttpResponse != null)
 					OnHttpResponse(response);
 			}
@@ -80,6 +92,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 		private static void OnTransferResponse(HttpClientResponse response, HTTP_CALLBACK_ERROR error, object UserState)
 		{
 			Common.HttpResponse httpResponse = new Common.HttpResponse();
+			bool callbackInvoked = false;
 			try
 			{
 				if (error == HTTP_CALLBACK_ERROR.NO_ERROR)
@@ -98,6 +111,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 							{
 								Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 								httpResponse.UserState = wrapperUserState.UserState;
+								callbackInvoked = true;
 								if (wrapperUserState.Callback != null)
 									wrapperUserState.Callback(httpResponse);
 							}
@@ -143,6 +157,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 								{
 									Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 									httpResponse.UserState = wrapperUserState.UserState;
+									callbackInvoked = true;
 									if (wrapperUserState.Callback != null)
 										wrapperUserState.Callback(httpResponse);
 								}
@@ -158,6 +173,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 								{
 									Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 									httpResponse.UserState = wrapperUserState.UserState;
+									callbackInvoked = true;
 									if (wrapperUserState.Callback != null)
 										wrapperUserState.Callback(httpResponse);
 								}
@@ -179,6 +195,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 							{
 								Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 								httpResponse.UserState = wrapperUserState.UserState;
+								callbackInvoked = true;
 								if (wrapperUserState.Callback != null)
 									wrapperUserState.Callback(httpResponse);
 							}
@@ -199,6 +216,7 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 					{
 						Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 						httpResponse.UserState = wrapperUserState.UserState;
+						callbackInvoked = true;
 						if (wrapperUserState.Callback != null)
 							wrapperUserState.Callback(httpResponse);
 					}
@@ -206,12 +224,13 @@ namespace ZENLETIX.SimplSharp.Library.Web.Http
 			}
 			catch (Exception err)
 			{
-				// An exception inside a handler branch is logged and reported once more as a
-				// failure; Code keeps whatever value was set before the exception.
+				// An exception inside a handler branch is logged and, unless the callback was
+				// already reached, reported as a failure; Code keeps whatever value was set before
+				// the exception.
 				ErrorLog.Exception("OnTransferResponse.Exception", err);
 				// The callback is reached only through the briefcase; any other UserState gets no
 				// result.
-				if (UserState is Common.HttpRequestBriefcase)
+				if (!callbackInvoked && UserState is Common.HttpRequestBriefcase)
 				{
 					Common.HttpRequestBriefcase wrapperUserState = (Common.HttpRequestBriefcase)UserState;
 					httpResponse.Success = false;
