@@ -39,6 +39,17 @@ namespace Tests._015_UserModuleGUILANGUAGEMANAGERPROC
         }
 
         [Fact]
+        public void ShortDataLineKeepsTheTextsReadSoFar()
+        {
+            var broken = CsvFile("de", 2);
+            File.AppendAllLines(broken, new[] { "3,n3" });
+            var m = new SplusModule(typeof(UserModuleClass_GUI_LANGUAGE_MANAGER_PROCESSOR_V2_0),
+                ("DATA_FILE_PATH[1]", CsvFile("en", 200)), ("DATA_FILE_PATH[2]", broken));
+            m.Press("GET_LANGUAGE_GUI_TEXTS[2]");
+            Assert.Equal("2", m.Out("GUI_TEXTS_COUNT"));
+        }
+
+        [Fact]
         public void WrongKeyAsTextOrLicenceFileStaysLocked()
         {
             var file = Path.GetTempFileName();
