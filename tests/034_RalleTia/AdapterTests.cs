@@ -27,6 +27,20 @@ namespace Tests.RalleTia
         }
 
         [Fact]
+        public void CameraDisconnectsOnceWhenTheFirstReplyIsNoWelcome()
+        {
+            var host = new Host(null);
+            host.Execute("new c RalleTia.SimplVaddioRoboShotDriver");
+            host.Execute("c.Register()");
+            host.Execute("c.ExternalConnectFeedback(1)");
+            host.Execute("c.ExternalStatus(0)");
+            host.Execute("c.ExternalReceived(\"OK\\r\\n> \")");
+            Assert.NotNull(host.WaitFor("c.ExternalConnectChanged: SimplUShortEventArgs {Value=0}"));
+            host.Execute("wait 700");
+            Assert.Single(host.Lines, l => l == "c.ExternalConnectChanged: SimplUShortEventArgs {Value=0}");
+        }
+
+        [Fact]
         public void RouterRouteConnectsThenSendsTheCrosspoint()
         {
             var host = new Host(null);
