@@ -41,6 +41,20 @@ namespace Tests.RalleTia
         }
 
         [Fact]
+        public void CameraIgnoresCommandsAfterTheLinkIsLost()
+        {
+            var host = new Host(null);
+            host.Execute("new c RalleTia.SimplVaddioRoboShotDriver");
+            host.Execute("c.Register()");
+            host.Execute("c.ExternalConnectFeedback(1)");
+            host.Execute("c.ExternalStatus(0)");
+            host.Execute("c.ExternalReceived(\"Welcome admin\\r\\n> \")");
+            host.Execute("c.ExternalStatus(9)");
+            host.Execute("c.PanUp()");
+            Assert.Null(host.WaitFor("{Value=camera tilt up}", 500));
+        }
+
+        [Fact]
         public void RouterRouteConnectsThenSendsTheCrosspoint()
         {
             var host = new Host(null);
