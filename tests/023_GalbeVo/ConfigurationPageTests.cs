@@ -50,6 +50,9 @@ namespace Tests.GalbeVo
                 var saved = File.ReadAllText(file);
                 Assert.Contains("\"Foyer\"", saved);
                 Assert.Contains("\"10.0.0.6\"", saved);
+                // A value beyond Latin-1 is stored as it is and must download unchanged.
+                http.PostAsync("?groupId=Room&textFieldId=Name&textFieldValue=%D0%97%D0%B0%D0%BB", new StringContent("")).Wait();
+                Assert.Contains("\"\u0417\u0430\u043b\"", http.GetStringAsync("?admin=download").Result);
             }
             finally { Environment.SetEnvironmentVariable("CRESTRON_APP_ROOT", null); Directory.Delete(root, true); }
         }
