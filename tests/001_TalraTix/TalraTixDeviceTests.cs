@@ -295,6 +295,8 @@ namespace Tests.TalraTix001
             th.SpaceSystemMode.SetVal((int)ClimaUI_.SpaceSystemMode_e.Heat);
             th.HeatSetpoint.SetVal(205);
             Assert.True(SpinWait.SpinUntil(() => cl.SetpointC10.Val == 205, 2000));
+            cl.DisplayMessage.SetVal("Filter");
+            Assert.True(SpinWait.SpinUntil(() => th.DisplayMessage.ValS == "Filter", 2000));
         }
     }
 
