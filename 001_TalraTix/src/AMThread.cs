@@ -8,6 +8,7 @@ namespace TalraTix {
     /// </summary>
     public class AMThread {
         private readonly object sLockSync = new object();
+        private bool launched;
         public readonly AMSafeBase loop_sync = new AMSafeBase("");
         public readonly AMSafeBase Queues_sync = new AMSafeBase("");
         public string ThreadName;
@@ -53,12 +54,14 @@ namespace TalraTix {
             var entered = false;
             Running = true;
             try {
-                // The lock is held only while cThread is launched; cThread takes it again to mark
-                // itself running.
+                // The lock is held only while cThread is launched; cThread takes it again and
+                // holds it while it runs.
                 entered = AMCMonitor.TryEnter(sLockSync);
                 ThreadWait.Set();
-                if (entered)
+                if (entered && !launched) {
                     AM.Invoke(() => cThread(), this + ".cThread");
+                    launched = true;
+                }
                 else
                     return false;
             }
@@ -218,8 +221,6 @@ namespace TalraTix {
                 AMCMonitor.Enter(sLockSync);
                 AM.Notice($"*** Started Thread {ThreadName} ***");
 
-                Running = true;
-
                 OnThreadStarted();
 
                 while (Running) {
@@ -243,15 +244,12 @@ namespace TalraTix {
                         AM.Ex(e, this + ".loop." + ProcessStep);
                     }
                 }
-
-                // ThreadEnding is raised here and again after the lock is released, so handlers
-                // run twice on a normal exit.
-                OnThreadEnding();
             }
             catch (Exception e) {
                 AM.Ex(e, $"*** Could not enter Thread {ThreadName} ***");
             }
             finally {
+                launched = false;
                 AMCMonitor.Exit(sLockSync);
             }
 

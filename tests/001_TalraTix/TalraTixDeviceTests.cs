@@ -103,6 +103,16 @@ namespace Tests.TalraTix001
             while (rx.GetNext() != 0) { }
             Assert.Equal((77, 1, "x"), (rx.GetA(2), rx.GetD(3), rx.GetS(1)));
         }
+
+        [Fact]
+        public void LoweringTheStageOpensEveryRelayAboveIt()
+        {
+            var r = new[] { new Sig2D("power"), new Sig2D("st1"), new Sig2D("st2"), new Sig2D("st3") };
+            var relays = new RelaysDT(r);
+            relays.SetStage(4);
+            relays.SetStage(1);
+            Assert.Equal(new[] { 65535, 0, 0, 0 }, r.Select(x => x.Val));
+        }
     }
 }
 
@@ -121,7 +131,7 @@ namespace Tests.TalraTix001
             cam.QPTZ();
             Assert.True(SpinWait.SpinUntil(() => { lock (sent) return sent.Count == 1; }, 2000));
             Assert.Equal("\x01\x10\x00\x05\x00\x00\x00\x02\x82\x09\x06\x12\xFF", sent[0]);
-            cam.Visca_RX("\x01\x11\x00\x0A\x00\x00\x00\x02\xA0\x01\x02\x03\x04\x00\x00\x0F\x0F\xFF");
+            cam.Visca_RX("\x01\x11\x00\x0B\x00\x00\x00\x02\xA0\x50\x01\x02\x03\x04\x00\x00\x0F\x0F\xFF");
             Assert.Equal((0x1234, 0x00FF), (cam.PanPos, cam.TiltPos));
 
             Assert.Equal("rtsp://admin:pw@127.0.0.1:554/h264_stream", new Door2N_("d1", "Door", "127.0.0.1", "admin", "pw", true).Rtsp);
@@ -159,6 +169,20 @@ namespace Tests.TalraTix001
             Assert.Equal(40, z1.Volume.UI.Val);
             z1.ZoneOff();
             Assert.Equal(0, z1.Routing.FB.Val);
+        }
+
+        [Fact]
+        public void BridgeZoneWithoutPlayersRoutesAndZoneOffDropsARemoteStream()
+        {
+            var bt = (NaxBtio1G_)Device2.CreateDevice("bt1", "Bridge", "NAX-BTIO-1G", RegisterType_e.Cresnet, 10, null);
+            bt.ZoneBT.SetRouting(bt.InputAux, null);
+            Assert.Equal(2, bt.ZoneBT.Routing.FB.Val);
+            var nax = (DmNax8Zsa_)Device2.CreateDevice("nax2", "Audio", "DM-NAX-8ZSA", RegisterType_e.Cresnet, 11, null);
+            var z = nax.Zones[0];
+            z.SetRouting(bt.InputBT, null);
+            Assert.Same(bt.InputBT.TX, z.RX.SubscribedTX);
+            z.ZoneOff();
+            Assert.Null(z.RX.SubscribedTX);
         }
     }
 }
@@ -202,6 +226,14 @@ namespace Tests.TalraTix001
             System.IO.File.WriteAllLines(sgd, new[] { "ObjTp=Symbol", "Hint=Menu(List) ID=7", "SGControlType=Vertical List", "]",
                 "ObjTp=Symbol", "Hint=Keys(Pad) ID=3", "SGControlType=Keypad", "]" });
             Assert.Equal(new[] { "Keys[3] Keypad", "Menu[7] Vertical List" }, Smart_sgd.GetSmartObjects(sgd).Select(o => o.ToString()));
+        }
+
+        [Fact]
+        public void SmartObjectIdIsReadFromAHintThatEndsInABracket()
+        {
+            var sgd = System.IO.Path.GetTempFileName();
+            System.IO.File.WriteAllLines(sgd, new[] { "ObjTp=Symbol", "Hint=Menu (Smart Object ID=7)", "SGControlType=Vertical List", "]" });
+            Assert.Equal(7u, Smart_sgd.GetSmartObjects(sgd).Single().ID_reg);
         }
     }
 }
@@ -263,6 +295,8 @@ namespace Tests.TalraTix001
             th.SpaceSystemMode.SetVal((int)ClimaUI_.SpaceSystemMode_e.Heat);
             th.HeatSetpoint.SetVal(205);
             Assert.True(SpinWait.SpinUntil(() => cl.SetpointC10.Val == 205, 2000));
+            cl.DisplayMessage.SetVal("Filter");
+            Assert.True(SpinWait.SpinUntil(() => th.DisplayMessage.ValS == "Filter", 2000));
         }
     }
 

@@ -258,5 +258,46 @@ namespace Tests.TalraTix001
             Assert.True(check.Check(key, mac, out _));
             Assert.False(check.Check(key, mac, out _));
         }
+
+        [Fact]
+        public void BinaryFileWrittenAgainShorterHoldsOnlyTheNewBytes()
+        {
+            var f = AM.PathCombine(UserDir("bin"), "setup.bin");
+            AM.FileExist(f, true);
+            AM.FileBinWrite(f, new byte[] { 1, 2, 3, 4 }, 0, 4);
+            AM.FileBinWrite(f, new byte[] { 9 }, 0, 1);
+            Assert.Equal(new byte[] { 9 }, AM.FileBinRead(f));
+        }
+
+        [Fact]
+        public void WorkerStopsForGoodAlsoWhenAJobEnqueuesAJob()
+        {
+            AMThread jobs = null;
+            var started = 0;
+            var done = false;
+            jobs = new AMThread("jobs2", () => jobs.WaitQueues(ms: 50));
+            jobs.ThreadStarted += (s, e) => Interlocked.Increment(ref started);
+            jobs.Enqueue(() => jobs.Enqueue(() => done = true, "inner"), "outer");
+            Assert.True(SplusModule.Until(() => done));
+            jobs.Stop();
+            Thread.Sleep(300);
+            Assert.Equal((1, false), (started, jobs.Running));
+
+            jobs.TryStart();
+            jobs.Stop();
+            Thread.Sleep(300);
+            Assert.False(jobs.Running);
+        }
+
+        [Fact]
+        public void OneShotStartsAfterItsOwnShortDelay()
+        {
+            var os = new Os_();
+            var states = new List<Os_.State_enum>();
+            os.Set(o => { lock (states) states.Add(o.State); }, TimeSpan.FromMilliseconds(100), TimeSpan.FromMilliseconds(300));
+            Assert.True(os.Start());
+            Assert.True(SplusModule.Until(() => { lock (states) return states.Count == 2; }, 5000));
+            Assert.Equal(new[] { Os_.State_enum.started, Os_.State_enum.ended }, states);
+        }
     }
 }

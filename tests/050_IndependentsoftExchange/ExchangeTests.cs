@@ -153,5 +153,77 @@ namespace Tests.Exchange
             host.Execute("svc.GetItem(AAMkItem1)");
             Assert.Contains(host.Lines, l => l.StartsWith("error: ApplicationException") && l.EndsWith("Evaluation version has expired."));
         }
+
+        [Fact]
+        public void AutodiscoverReadsEverySettingOfACompactReply()
+        {
+            var ad = new AutodiscoverService(_server.Url("/autodiscover/autodiscover.xml"));
+            var names = new List<UserSettingName> { UserSettingName.UserDisplayName, UserSettingName.UserDN, UserSettingName.ExternalEwsUrl };
+            _server.Users["other@example.com"] = "Other User";
+            var users = ad.GetUserSettings(new List<string> { "user@example.com", "other@example.com" }, names);
+            Assert.Equal(new[] { "Test User", "/o=Example/cn=user", Ews }, users.UserResponses[0].UserSettings.Select(s => s.Value));
+            Assert.Equal(new[] { "Other User", "/o=Example/cn=other", Ews }, users.UserResponses[1].UserSettings.Select(s => s.Value));
+        }
+
+        [Fact]
+        public void MobileSyncReplyGivesTheServerAndTheError()
+        {
+            string xml = "<Autodiscover xmlns=\"http://schemas.microsoft.com/exchange/autodiscover/responseschema/2006\"><Response xmlns=\"http://schemas.microsoft.com/exchange/autodiscover/mobilesync/responseschema/2006\">"
+                + "<Culture>en:us</Culture><Action><Settings><Server><Type>MobileSync</Type><Url>https://mail.example.com/sync</Url><Name>mail</Name></Server></Settings></Action></Response></Autodiscover>";
+            var reader = new System.Xml.XmlTextReader(new StringReader(xml));
+            reader.MoveToContent();
+            var provider = new MobileSyncProvider(reader);
+            Assert.Equal("https://mail.example.com/sync", provider.Server.Url);
+            Assert.Equal("mail", provider.Server.Name);
+
+            reader = new System.Xml.XmlTextReader(new StringReader(xml.Replace("<Settings><Server><Type>MobileSync</Type><Url>https://mail.example.com/sync</Url><Name>mail</Name></Server></Settings>",
+                "<Error><Status>1</Status><Message>No such user</Message><DebugData>none</DebugData></Error>")));
+            reader.MoveToContent();
+            Assert.Equal("No such user", new MobileSyncProvider(reader).Error.Message);
+        }
+
+        [Fact]
+        public void MailboxStatisticsKeepSizesPastTwoGigabytes()
+        {
+            var reader = new System.Xml.XmlTextReader(new StringReader("<MailboxStat xmlns=\"http://schemas.microsoft.com/exchange/services/2006/types\"><MailboxId>user@example.com</MailboxId><ItemCount>3</ItemCount><Size>5368709120</Size></MailboxStat>"));
+            reader.MoveToContent();
+            Assert.Equal(5368709120L, new MailboxStatisticsItem(reader).Size);
+        }
+
+        [Fact]
+        public void TimeZonePresetsGiveTheRealOffsetsAndSeasons()
+        {
+            Assert.Equal(-420, new SerializableTimeZone(StandardTimeZone.Krasnoyarsk).Offset);
+            Assert.Equal(0, new SerializableTimeZone(StandardTimeZone.Hawaii).DaylightTime.Offset);
+            Assert.Equal(Month.October, new SerializableTimeZone(StandardTimeZone.Adelaide).DaylightTime.Month);
+            Assert.Equal(7, new Independentsoft.Exchange.TimeZone(StandardTimeZone.Krasnoyarsk).Offset.Hours);
+        }
+
+        [Fact]
+        public void DurationFractionOfASecondIsMilliseconds()
+        {
+            Assert.Equal(500, Duration.Parse("PT1.5S").Milliseconds);
+            Assert.Equal(123, Duration.Parse("PT0.123456S").Milliseconds);
+            Assert.Equal(5, Duration.Parse(new Duration(0, 0, 0, 0, 0, 1, 5).ToString()).Milliseconds);
+        }
+
+        [Fact]
+        public void RecurringMasterItemIdIsReadBackFromItsOwnXml()
+        {
+            string xml = new RecurringMasterItemId("AAMkMaster", "ck1").ToXml().Replace("/>", " xmlns:t=\"http://schemas.microsoft.com/exchange/services/2006/types\"/>");
+            var reader = new System.Xml.XmlTextReader(new StringReader(xml));
+            reader.MoveToContent();
+            Assert.Equal("AAMkMaster", new RecurringMasterItemId(reader).Id);
+        }
+
+        [Fact]
+        public void CreateXmlCarriesTaskReminderTimeAndFolderComment()
+        {
+            var task = new Independentsoft.Exchange.Task("t") { ReminderTime = new DateTime(2030, 1, 2, 3, 4, 5, DateTimeKind.Utc) };
+            Assert.Contains("2030-01-02T03:04:05.000Z", task.ToCreateXml());
+            string folder = new TasksFolder("Tasks") { Comment = "note" }.ToCreateXml();
+            Assert.DoesNotContain("<t:Comment>", folder);
+            Assert.Contains("<t:Value>note</t:Value>", folder);
+        }
     }
 }
