@@ -76,7 +76,7 @@ namespace TalraTix
         public static void Sleep(double timeOutMs)
         {
             if (timeOutMs >= 10000)
-                _Sleep((int)10000);
+                _Sleep(10000);
             else
                 _Sleep((int)timeOutMs);
         }
