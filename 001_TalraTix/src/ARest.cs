@@ -190,7 +190,7 @@ namespace TalraTix
                     // response arrived less than OfflineSecs ago. With OfflineSecs = 120 and the
                     // last reply 90 s ago, a failed call still leaves IsOnline true; at 130 s it
                     // flips to false.
-                    onl |= (((TimeSpan)(AM.Now - LastRx)).TotalSeconds < OfflineSecs);
+                    onl |= ((AM.Now - LastRx).TotalSeconds < OfflineSecs);
                     // OnlineStateChanged fires only on a transition, not on every call.
                     if (onl != IsOnline)
                     {
