@@ -1,6 +1,0 @@
-namespace Independentsoft.Exchange
-{
-	internal partial class EnumUtil
-	{
-	}
-}
