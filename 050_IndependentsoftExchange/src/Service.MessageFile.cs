@@ -764,9 +764,8 @@ namespace Independentsoft.Exchange
             }
 
             // Categories come from the typed item property requested through "item:Categories",
-            // not from an extended property. The cast to object makes this a reference null check
-            // on the list.
-            if ((object)item.Categories != null)
+            // not from an extended property.
+            if (item.Categories != null)
             {
                 foreach (string category in item.Categories)
                 {
