@@ -757,9 +757,9 @@ namespace Independentsoft.Exchange
             // order. Duplicates are kept.
             if (item.ExtendedProperties[companiesProperty] != null && item.ExtendedProperties[companiesProperty].Values != null)
             {
-                foreach (string category in item.ExtendedProperties[companiesProperty].Values)
+                foreach (string company in item.ExtendedProperties[companiesProperty].Values)
                 {
-                    message.Companies.Add(category);
+                    message.Companies.Add(company);
                 }
             }
 
@@ -1154,9 +1154,9 @@ namespace Independentsoft.Exchange
             // Children names are copied in server order from the multi-value property.
             if (item.ExtendedProperties[MapiPropertyTag.PR_CHILDRENS_NAMES] != null)
             {
-                foreach (string category in item.ExtendedProperties[MapiPropertyTag.PR_CHILDRENS_NAMES].Values)
+                foreach (string childName in item.ExtendedProperties[MapiPropertyTag.PR_CHILDRENS_NAMES].Values)
                 {
-                    message.ChildrenNames.Add(category);
+                    message.ChildrenNames.Add(childName);
                 }
             }
 
