@@ -1,5 +1,3 @@
-using System.Xml;
-
 namespace Independentsoft.Exchange
 {
 	/// <summary>
@@ -46,10 +44,5 @@ namespace Independentsoft.Exchange
 	internal static class Name
 	{
 		internal const string NS_TYPES = Constants.TypesNamespace;
-	}
-
-	internal static class UtilXml
-	{
-		internal const XmlNodeType EndElementNodeType = XmlNodeType.EndElement;
 	}
 }

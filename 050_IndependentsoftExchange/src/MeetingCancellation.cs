@@ -103,7 +103,7 @@ namespace Independentsoft.Exchange
                         // A self-closing Attachments stops on its first pass with no children
                         // added. Otherwise the inner loop ends on the Attachments end tag, which
                         // the outer loop then steps past.
-                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -137,7 +137,7 @@ namespace Independentsoft.Exchange
 
                         // A self-closing Categories leaves the list unchanged and exits on the
                         // first pass.
-                        if (reader.LocalName == "Categories" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "Categories" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -281,7 +281,7 @@ namespace Independentsoft.Exchange
 
                         // The header list ends on the InternetMessageHeaders end tag, or at once
                         // when that element is self-closing.
-                        if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -370,7 +370,7 @@ namespace Independentsoft.Exchange
 
                         // This ends the response list the same way as the other nested lists: on
                         // the end tag, or at once when ResponseObjects is self-closing.
-                        if (reader.LocalName == "ResponseObjects" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "ResponseObjects" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -405,7 +405,7 @@ namespace Independentsoft.Exchange
                             toRecipients.Add(to);
                         }
 
-                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -426,7 +426,7 @@ namespace Independentsoft.Exchange
                             ccRecipients.Add(cc);
                         }
 
-                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -447,7 +447,7 @@ namespace Independentsoft.Exchange
                             bccRecipients.Add(bcc);
                         }
 
-                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -525,7 +525,7 @@ namespace Independentsoft.Exchange
                             replyTo.Add(replyToMailbox);
                         }
 
-                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == UtilXml.EndElementNodeType || reader.IsEmptyElement))
+                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types" && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -882,7 +882,7 @@ namespace Independentsoft.Exchange
                 // neither an end node nor empty, so the loop reads on into its children.
                 if (reader.LocalName == "MeetingCancellation" && reader.NamespaceURI == "http://schemas.microsoft.com/exchange/services/2006/types")
                 {
-                    if (reader.NodeType == UtilXml.EndElementNodeType)
+                    if (reader.NodeType == XmlNodeType.EndElement)
                     {
                         break;
                     }
