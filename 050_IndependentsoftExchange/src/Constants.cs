@@ -19,16 +19,6 @@ namespace Independentsoft.Exchange
 		internal const string UpdateInboxRulesResponseElement = "UpdateInboxRulesResponse";
 	}
 
-	/// <summary>
-	/// The same namespaces under the names other files use.
-	/// </summary>
-	internal static class Namespace
-	{
-		internal const string Types = Constants.TypesNamespace;
-		internal const string t = Constants.TypesNamespace;
-		internal const string m = Constants.MessagesNamespace;
-	}
-
 	internal static class NamespaceUtil
 	{
 		internal const string TYPE = Constants.TypesNamespace;
