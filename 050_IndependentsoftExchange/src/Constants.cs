@@ -19,12 +19,6 @@ namespace Independentsoft.Exchange
 		internal const string UpdateInboxRulesResponseElement = "UpdateInboxRulesResponse";
 	}
 
-	internal static class NamespaceUtil
-	{
-		internal const string TYPE = Constants.TypesNamespace;
-		internal const string MESSAGE = Constants.MessagesNamespace;
-	}
-
 	internal static class ExchangeService
 	{
 		internal const string typesNamespace = Constants.TypesNamespace;
