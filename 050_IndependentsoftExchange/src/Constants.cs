@@ -19,12 +19,6 @@ namespace Independentsoft.Exchange
 		internal const string UpdateInboxRulesResponseElement = "UpdateInboxRulesResponse";
 	}
 
-	internal static class ExchangeService
-	{
-		internal const string typesNamespace = Constants.TypesNamespace;
-		internal const string messagesNamespace = Constants.MessagesNamespace;
-	}
-
 	internal static class Name
 	{
 		internal const string NS_TYPES = Constants.TypesNamespace;
