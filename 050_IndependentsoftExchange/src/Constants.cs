@@ -18,9 +18,4 @@ namespace Independentsoft.Exchange
 		internal const string RuleOperationErrorElement = "RuleOperationError";
 		internal const string UpdateInboxRulesResponseElement = "UpdateInboxRulesResponse";
 	}
-
-	internal static class Name
-	{
-		internal const string NS_TYPES = Constants.TypesNamespace;
-	}
 }
