@@ -6,7 +6,6 @@ namespace Independentsoft.Exchange
 	internal static class Constants
 	{
 		internal const string TypesNamespace = "http://schemas.microsoft.com/exchange/services/2006/types";
-		internal const string TypeNamespace = TypesNamespace;
 		internal const string MessagesNamespace = "http://schemas.microsoft.com/exchange/services/2006/messages";
 		internal const string ResponseClassAttribute = "ResponseClass";
 		internal const string ResponseCodeElement = "ResponseCode";
