@@ -45,12 +45,12 @@ namespace Independentsoft.Exchange
 		{
 			while(true)
 			{
-				if(reader.IsStartElement() && reader.LocalName == "StartDate" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
+				if(reader.IsStartElement() && reader.LocalName == "StartDate" && reader.NamespaceURI == Constants.TypesNamespace)
 				{
 					string value = reader.ReadString();
 					startDate = Util.ParseDateTime(value);
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "NumberOfOccurrences" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
+				else if(reader.IsStartElement() && reader.LocalName == "NumberOfOccurrences" && reader.NamespaceURI == Constants.TypesNamespace)
 				{
 					string value = reader.ReadString();
 					
@@ -63,7 +63,7 @@ namespace Independentsoft.Exchange
 				}
 				
 				// An empty NumberedRecurrence element stops parsing, since no end tag will follow.
-				if(reader.LocalName == "NumberedRecurrence" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
+				if(reader.LocalName == "NumberedRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -37,32 +37,32 @@ namespace Independentsoft.Exchange
             
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
+                if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Constants.MessagesNamespace)
                 {
                     message = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
+                else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Constants.MessagesNamespace)
                 {
                     string responseCodeString = reader.ReadString();                
                     responseCode = EnumUtil.ParseResponseCode(responseCodeString);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
+                else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Constants.MessagesNamespace)
                 {
                     descriptiveLinkKey = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
+                else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Constants.MessagesNamespace)
                 {
                     // MessageXml is kept as raw inner markup rather than parsed.
                     xmlMessage = reader.ReadInnerXml();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Persona" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
+                else if (reader.IsStartElement() && reader.LocalName == "Persona" && reader.NamespaceURI == Constants.MessagesNamespace)
                 {
                     // Persona is matched in the messages namespace here, and that namespace is
                     // passed on for its own parse.
-                    persona = new Persona(reader, Util.MESSAGE_NAMESPACE);
+                    persona = new Persona(reader, Constants.MessagesNamespace);
                 }
 
-                if (reader.LocalName == localName && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
+                if (reader.LocalName == localName && reader.NamespaceURI == Constants.MessagesNamespace)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

@@ -4,9 +4,6 @@ namespace Independentsoft.Exchange
 {
 	internal partial class Util
 	{
-		internal const string TYPE_NAMESPACE = "http://schemas.microsoft.com/exchange/services/2006/types";
-		internal const string MESSAGE_NAMESPACE = "http://schemas.microsoft.com/exchange/services/2006/messages";
-
 		/// <summary>
 		/// A path to read from must be given; it is returned as it is.
 		/// </summary>
