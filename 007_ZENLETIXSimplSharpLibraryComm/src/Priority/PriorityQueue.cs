@@ -97,8 +97,7 @@ namespace ZENLETIX.SimplSharp.Library.Comm.Priority
 
                 if (q.Count > 0)
                 {
-                    T item = q.Dequeue();
-                    return item;
+                    return q.Dequeue();
                 }
 
             }
