@@ -5,7 +5,7 @@ namespace ZENLETIX.SimplSharp.Library.Components.EventArguments
     /// </summary>
     public class AnalogEventArgs : GenericEventArgs<ushort>
     {
-        public AnalogEventArgs() : base((ushort)0)
+        public AnalogEventArgs() : base(0)
         {
         }
 

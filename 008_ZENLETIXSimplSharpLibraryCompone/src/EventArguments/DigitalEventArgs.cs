@@ -5,7 +5,7 @@ namespace ZENLETIX.SimplSharp.Library.Components.EventArguments
     /// </summary>
     public class DigitalEventArgs : GenericEventArgs<ushort>
     {
-        public DigitalEventArgs() : base((ushort)0)
+        public DigitalEventArgs() : base(0)
         {
         }
 

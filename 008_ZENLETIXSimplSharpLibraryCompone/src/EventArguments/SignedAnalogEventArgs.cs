@@ -5,7 +5,7 @@ namespace ZENLETIX.SimplSharp.Library.Components.EventArguments
     /// </summary>
     public class SignedAnalogEventArgs : GenericEventArgs<short>
     {
-        public SignedAnalogEventArgs() : base((short)0)
+        public SignedAnalogEventArgs() : base(0)
         {
         }
 
