@@ -30,7 +30,7 @@ namespace GUILanguageEngine4
         /// When this is 1, data file paths are taken as relative to the application directory. Any
         /// other value uses the path as given.
         /// </summary>
-        private static ushort _dataFilesPathType = (ushort)0;
+        private static ushort _dataFilesPathType = 0;
         private Dictionary<string, int> parameterIndexDict;
         public string theActivationKey = "";
         private static int unlimitedGUITextsCount;
@@ -121,7 +121,7 @@ namespace GUILanguageEngine4
 
 
             string temporaryDirPath;
-            if (_dataFilesPathType == (ushort)1)
+            if (_dataFilesPathType == 1)
             {
                 if (CrestronEnvironment.DevicePlatform == eDevicePlatform.Server)
                 {
