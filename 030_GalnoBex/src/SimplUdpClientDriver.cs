@@ -68,7 +68,7 @@ namespace GalnoBex
             // Only 0 to 5 are accepted, which covers Verbose through Fatal in LogEventLevel;
             // anything larger is ignored and the current level stays.
             if (level > 5) return;
-            _loggingLevelSwitch.MinimumLevel = (Serilog.Events.LogEventLevel) Enum.ToObject(typeof(Serilog.Events.LogEventLevel), level);
+            _loggingLevelSwitch.MinimumLevel = (Serilog.Events.LogEventLevel) level;
         }
 
         private Logger SetupLogger()
