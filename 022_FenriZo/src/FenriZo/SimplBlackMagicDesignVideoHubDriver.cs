@@ -256,7 +256,6 @@ namespace FenriZo
 
         private void CrestronEnvironmentOnEthernetEventHandler(EthernetEventArgs etherneteventargs)
         {
-            var @event = etherneteventargs.EthernetEventType;
         }
 
         #endregion
