@@ -35,10 +35,8 @@ namespace TalteTix
 
             // Loggers are attached after event wiring, so no log output comes from construction
             // itself.
-            var logger = SetupSonyDriverLogger();
-            _sonyDriver.ClassLogger = logger;
-            var logger2 = SetupCommunicationsLogger();
-            _tcpDriver.ClassLogger = logger2;
+            _sonyDriver.ClassLogger = SetupSonyDriverLogger();
+            _tcpDriver.ClassLogger = SetupCommunicationsLogger();
             CrestronEnvironment.EthernetEventHandler += CrestronEnvironmentOnEthernetEventHandler;
             CrestronEnvironment.SystemEventHandler += CrestronEnvironmentOnSystemEventHandler;
             CrestronEnvironment.ProgramStatusEventHandler += CrestronEnvironmentOnProgramStatusEventHandler;

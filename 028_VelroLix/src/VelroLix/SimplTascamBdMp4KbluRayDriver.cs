@@ -37,9 +37,8 @@ namespace VelroLix
             InitializeDriverEvents();
 
             // Setup Logger. Logging interface must be set before calling .Connect()
-            var logger      = SetupLogger();
             // The logger is assigned here, before any Connect call, as the driver requires.
-            _tascamDriver.ClassLogger = logger;
+            _tascamDriver.ClassLogger = SetupLogger();
 
             // System event handlers (environment lifecycle hooks)
             CrestronEnvironment.EthernetEventHandler     += CrestronEnvironmentOnEthernetEventHandler;
