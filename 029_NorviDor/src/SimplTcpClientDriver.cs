@@ -84,7 +84,7 @@ namespace NorviDor
         {
             // Values 0 to 5 cast directly to LogEventLevel (Verbose to Fatal); anything higher is
             // ignored and the level stays unchanged.
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
             _loggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
         }
 

@@ -67,7 +67,7 @@ namespace GalnoBex
         {
             // Only 0 to 5 are accepted, which covers Verbose through Fatal in LogEventLevel;
             // anything larger is ignored and the current level stays.
-            if (level > 5) return;
+            if (level > (ushort)Serilog.Events.LogEventLevel.Fatal) return;
             _loggingLevelSwitch.MinimumLevel = (Serilog.Events.LogEventLevel) level;
         }
 

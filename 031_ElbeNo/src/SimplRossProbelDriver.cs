@@ -129,7 +129,7 @@ namespace ElbeNo
         {
             // Values 0 to 5 map in order onto Serilog's Verbose through Fatal; anything higher is
             // ignored and the current level is kept.
-            if (level > 5)
+            if (level > (ushort)LogEventLevel.Fatal)
             {
                 return;
             }

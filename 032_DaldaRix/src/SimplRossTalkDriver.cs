@@ -123,7 +123,7 @@ namespace DaldaRix
             // Values above 5 are ignored because LogEventLevel runs from Verbose (0) to Fatal (5);
             // casting a larger number would yield an undefined level. For example, 2 selects
             // Information and 4 selects Error.
-            if (level > 5)
+            if (level > (ushort)LogEventLevel.Fatal)
                 return;
 
             _loggingLevelSwitch.MinimumLevel = (LogEventLevel) level;

@@ -241,7 +241,7 @@ namespace LorveNex
         {
             // Values above 5 are ignored silently; 0 to 5 map directly onto LogEventLevel, so 0 is
             // Verbose and 5 is Fatal.
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
         
             _loggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
         }

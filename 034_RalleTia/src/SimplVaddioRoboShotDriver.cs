@@ -211,7 +211,7 @@ namespace RalleTia
 
         public void SetLogLevel(ushort level)
         {
-            if (level > 5)
+            if (level > (ushort)LogEventLevel.Fatal)
             {
                 return;            
             }

@@ -213,7 +213,7 @@ namespace Dgi_SimplVisionarySolutionsDecoderDriver
         /// </summary>
         public void SetLogLevel(ushort level)
         {
-            if (level > 5)
+            if (level > (ushort)LogEventLevel.Fatal)
                 return;
             // Works only after SetupLogger has created the switch, which the constructor always
             // does.

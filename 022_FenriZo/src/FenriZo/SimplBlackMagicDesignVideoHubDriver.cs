@@ -268,7 +268,7 @@ namespace FenriZo
         /// </summary>
         public void SetLogLevel(ushort level)
         {
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
 
             _loggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
         }
@@ -308,7 +308,7 @@ namespace FenriZo
         /// </summary>
         public void SetCommunicationsLogLevel(ushort level)
         {
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
 
             _communicationsLoggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
         }

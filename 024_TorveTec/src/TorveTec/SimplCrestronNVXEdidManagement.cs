@@ -96,7 +96,7 @@ public class SimplCrestronNvxEdidManagement
     {
         // Values above 5 lie outside LogEventLevel and are ignored, leaving the current level
         // unchanged.
-        if (level > 5)
+        if (level > (ushort)LogEventLevel.Fatal)
             return;
         _loggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
     }

@@ -100,7 +100,7 @@ namespace TalteTix
         {
             // Values above 5 are ignored and the current level kept; 0 to 5 map directly onto
             // Serilog's LogEventLevel order, e.g. 2 becomes Information.
-            if (level > 5)
+            if (level > (ushort)LogEventLevel.Fatal)
             {
                 return;
             }
@@ -147,7 +147,7 @@ namespace TalteTix
         public void SetCommunicationsLogLevel(ushort level)
         {
             // Same 0 to 5 mapping as the display driver level; anything larger is ignored.
-            if (level > 5)
+            if (level > (ushort)LogEventLevel.Fatal)
             {
                 return;
             }

@@ -249,7 +249,7 @@ namespace VelroLix
         /// </summary>
         public void SetLogLevel(ushort level)
         {
-            if (level > 5) return; // Verbose=0 ... Fatal=5
+            if (level > (ushort)LogEventLevel.Fatal) return; // Verbose=0 ... Fatal=5
             _loggingLevelSwitch.MinimumLevel = (LogEventLevel) level;
         }
 
