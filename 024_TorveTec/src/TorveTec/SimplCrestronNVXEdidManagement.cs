@@ -285,15 +285,15 @@ public class SimplCrestronNvxEdidManagement
         }
 
         // Get Global EDID
-        var globalEditName = string.Empty;
+        var globalEdidName = string.Empty;
         if (nvxGlobalConfig != null)
         {
-            globalEditName = nvxGlobalConfig.GlobalEdid;
+            globalEdidName = nvxGlobalConfig.GlobalEdid;
         }
 
         // Names are reported without their type, so a name found in more than one table is listed
         // more than once.
-        EdidInformationReport?.Invoke(this, new EdidInformationEventArgs(globalEditName, _edidEntries.Select(e => e.Name).ToArray(), inputsCurrentEdid));
+        EdidInformationReport?.Invoke(this, new EdidInformationEventArgs(globalEdidName, _edidEntries.Select(e => e.Name).ToArray(), inputsCurrentEdid));
     }
 
     /// <summary>
