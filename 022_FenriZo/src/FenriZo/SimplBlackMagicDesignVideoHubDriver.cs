@@ -256,7 +256,6 @@ namespace FenriZo
 
         private void CrestronEnvironmentOnEthernetEventHandler(EthernetEventArgs etherneteventargs)
         {
-            var @event = etherneteventargs.EthernetEventType;
         }
 
         #endregion
@@ -269,7 +268,7 @@ namespace FenriZo
         /// </summary>
         public void SetLogLevel(ushort level)
         {
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
 
             _loggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
         }
@@ -309,7 +308,7 @@ namespace FenriZo
         /// </summary>
         public void SetCommunicationsLogLevel(ushort level)
         {
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
 
             _communicationsLoggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
         }

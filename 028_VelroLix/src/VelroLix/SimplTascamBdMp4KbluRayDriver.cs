@@ -37,9 +37,8 @@ namespace VelroLix
             InitializeDriverEvents();
 
             // Setup Logger. Logging interface must be set before calling .Connect()
-            var logger      = SetupLogger();
             // The logger is assigned here, before any Connect call, as the driver requires.
-            _tascamDriver.ClassLogger = logger;
+            _tascamDriver.ClassLogger = SetupLogger();
 
             // System event handlers (environment lifecycle hooks)
             CrestronEnvironment.EthernetEventHandler     += CrestronEnvironmentOnEthernetEventHandler;
@@ -250,7 +249,7 @@ namespace VelroLix
         /// </summary>
         public void SetLogLevel(ushort level)
         {
-            if (level > 5) return; // Verbose=0 ... Fatal=5
+            if (level > (ushort)LogEventLevel.Fatal) return; // Verbose=0 ... Fatal=5
             _loggingLevelSwitch.MinimumLevel = (LogEventLevel) level;
         }
 
