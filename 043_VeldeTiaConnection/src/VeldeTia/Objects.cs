@@ -1,2 +1,2 @@
-// The namespace VeldeTia.Objects, which ProcessFeedback.6.cs imports but takes nothing from.
+// The namespace VeldeTia.Objects, which ProcessFeedback.DeviceIdentity.cs imports but takes nothing from.
 namespace VeldeTia.Objects { internal static class NamespaceMarker { } }
