@@ -106,10 +106,10 @@ namespace midaLio {
 				break;
 			case DnsRecordType.Service: {
 				SrvRecord srv = (SrvRecord)record;
-				WriteUInt16(buffer, ref offset, srv.f);
-				WriteUInt16(buffer, ref offset, srv.R);
-				WriteUInt16(buffer, ref offset, srv.L);
-				WriteName(buffer, ref offset, srv.M, names);
+				WriteUInt16(buffer, ref offset, srv.Priority);
+				WriteUInt16(buffer, ref offset, srv.Weight);
+				WriteUInt16(buffer, ref offset, srv.Port);
+				WriteName(buffer, ref offset, srv.Target, names);
 				break;
 			}
 			case DnsRecordType.RR_OPT:
@@ -286,8 +286,8 @@ namespace midaLio {
 					byte[] target = new byte[targetLength];
 					Array.Copy(targetBuffer, target, targetLength);
 					record = new SrvRecord(name, port, target);
-					((SrvRecord)record).f = priority;
-					((SrvRecord)record).R = weight;
+					((SrvRecord)record).Priority = priority;
+					((SrvRecord)record).Weight = weight;
 					break;
 				}
 				case DnsRecordType.RR_NSEC: {
@@ -388,7 +388,7 @@ namespace midaLio {
 			byte[] encodedName = EncodeDomainName(serviceName);
 			foreach (ResourceRecord answer in Answers) {
 				if (answer is SrvRecord { } srv && NamesEqual(srv.Name, encodedName)) {
-					target = srv.M;
+					target = srv.Target;
 					break;
 				}
 			}
@@ -406,7 +406,7 @@ namespace midaLio {
 			byte[] encodedName = EncodeDomainName(serviceName);
 			foreach (ResourceRecord answer in Answers) {
 				if (answer is SrvRecord { } srv && NamesEqual(srv.Name, encodedName)) {
-					return srv.L;
+					return srv.Port;
 				}
 			}
 			return 0;

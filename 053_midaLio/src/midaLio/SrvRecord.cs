@@ -1,20 +1,20 @@
 namespace midaLio {
-	/// <summary>A service record: priority f, weight R, port L and target host name M.</summary>
+	/// <summary>A service record: priority, weight, port and target host name.</summary>
 	internal sealed class SrvRecord : ResourceRecord {
-		public ushort f;
+		public ushort Priority;
 
-		public ushort R;
+		public ushort Weight;
 
-		public ushort L;
+		public ushort Port;
 
-		public byte[] M;
+		public byte[] Target;
 
 		public SrvRecord(byte[] name, ushort port, byte[] target)
 			: base(name) {
 			base.Type = DnsRecordType.Service;
 			base.Class = 32769;
-			L = port;
-			M = target;
+			Port = port;
+			Target = target;
 		}
 	}
 }
