@@ -82,7 +82,7 @@ namespace midaLio {
 			offset = (ushort)(offset + 2);
 			switch (record.Type) {
 			case DnsRecordType.IPv4Address:
-				WriteUInt32(buffer, ref offset, ((ARecord)record).f());
+				WriteUInt32(buffer, ref offset, ((ARecord)record).ToUInt32());
 				break;
 			case DnsRecordType.IPv6Address:
 				Array.Copy(((AaaaRecord)record).Address, 0, buffer, offset, 16);
@@ -395,7 +395,7 @@ namespace midaLio {
 			if (target != null) {
 				foreach (ResourceRecord answer in Answers) {
 					if (answer is ARecord { } addressRecord && NamesEqual(addressRecord.Name, target)) {
-						return new Crestron.SimplSharp.IPAddress(addressRecord.dh);
+						return new Crestron.SimplSharp.IPAddress(addressRecord.Address);
 					}
 				}
 			}
