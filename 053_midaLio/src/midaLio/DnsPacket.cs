@@ -95,7 +95,7 @@ namespace midaLio {
 				break;
 			}
 			case DnsRecordType.RR_TXT:
-				foreach (KeyValuePair<string, string> entry in ((TxtRecord)record).eb) {
+				foreach (KeyValuePair<string, string> entry in ((TxtRecord)record).Attributes) {
 					buffer[offset++] = (byte)(entry.Key.Length + 1 + entry.Value.Length);
 					Array.Copy(Encoding.ASCII.GetBytes(entry.Key), 0, buffer, offset, entry.Key.Length);
 					offset += (byte)entry.Key.Length;
@@ -271,7 +271,7 @@ namespace midaLio {
 						offset += entryLength;
 						string[] parts = text.Split(new char[1] { '=' });
 						if (parts.Length > 1) {
-							((TxtRecord)record).f(parts[0], parts[1]);
+							((TxtRecord)record).SetAttribute(parts[0], parts[1]);
 						}
 					}
 					break;
@@ -416,7 +416,7 @@ namespace midaLio {
 			byte[] encodedName = EncodeDomainName(serviceName);
 			foreach (ResourceRecord answer in Answers) {
 				if (answer is TxtRecord { } txt && NamesEqual(txt.Name, encodedName)) {
-					return txt.eb;
+					return txt.Attributes;
 				}
 			}
 			return null;

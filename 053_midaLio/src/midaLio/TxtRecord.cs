@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 
 namespace midaLio {
-	/// <summary>A text record: its key=value attributes in eb, added with f(key, value).</summary>
+	/// <summary>A text record: its key=value attributes in Attributes, set with SetAttribute(key, value).</summary>
 	internal sealed class TxtRecord : ResourceRecord {
-		public Dictionary<string, string> eb = new Dictionary<string, string>();
+		public Dictionary<string, string> Attributes = new Dictionary<string, string>();
 
 		public TxtRecord(byte[] name)
 			: base(name) {
@@ -11,8 +11,8 @@ namespace midaLio {
 			base.Class = 32769;
 		}
 
-		public void f(string key, string value) {
-			eb[key] = value;
+		public void SetAttribute(string key, string value) {
+			Attributes[key] = value;
 		}
 	}
 }
