@@ -113,7 +113,7 @@ namespace midaLio {
 				break;
 			}
 			case DnsRecordType.RR_OPT:
-				foreach (EdnsOption option in ((OptRecord)record).f) {
+				foreach (EdnsOption option in ((OptRecord)record).Options) {
 					WriteUInt16(buffer, ref offset, option.OptionCode);
 					WriteUInt16(buffer, ref offset, (ushort)option.OptionData.Length);
 					Array.Copy(option.OptionData, 0, buffer, offset, option.OptionData.Length);
@@ -311,7 +311,7 @@ namespace midaLio {
 						Array.Copy(data, offset, optionData, 0, optionLength);
 						offset = (ushort)(offset + optionLength);
 						EdnsOption option = new EdnsOption(optionCode, optionData);
-						((OptRecord)record).f.Add(option);
+						((OptRecord)record).Options.Add(option);
 						dataLength = (ushort)(dataLength - (ushort)(4 + optionLength));
 					}
 					break;

@@ -1,9 +1,9 @@
 using System.Collections.Generic;
 
 namespace midaLio {
-	/// <summary>An EDNS option record: its options in f.</summary>
+	/// <summary>An EDNS option record: its options in Options.</summary>
 	internal sealed class OptRecord : ResourceRecord {
-		public List<EdnsOption> f = new List<EdnsOption>();
+		public List<EdnsOption> Options = new List<EdnsOption>();
 
 		public OptRecord(byte[] name)
 			: base(name) {
