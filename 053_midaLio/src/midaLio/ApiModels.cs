@@ -22,12 +22,12 @@ namespace midaLio
     /// A PTR record with a TTL of 4500 seconds that holds a header record and starts with an empty
     /// payload.
     /// </summary>
-    internal sealed class LargePayloadPacket : ResourceRecord
+    internal sealed class PtrRecord : ResourceRecord
     {
         public ResourceRecord Header;
         public byte[] Payload;
 
-        public LargePayloadPacket(byte[] name, ResourceRecord header) : base(name)
+        public PtrRecord(byte[] name, ResourceRecord header) : base(name)
         {
             base.Type = DnsRecordType.RR_PTR;
             this.Ttl = 4500;

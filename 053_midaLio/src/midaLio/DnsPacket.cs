@@ -89,7 +89,7 @@ namespace midaLio {
 				offset += 16;
 				break;
 			case DnsRecordType.RR_PTR: {
-				LargePayloadPacket pointer = (LargePayloadPacket)record;
+				PtrRecord pointer = (PtrRecord)record;
 				byte[] target = ((pointer.Header != null && pointer.Header.Name != null) ? pointer.Header.Name : pointer.Name);
 				WriteName(buffer, ref offset, target, names);
 				break;
@@ -252,13 +252,13 @@ namespace midaLio {
 					break;
 				}
 				case DnsRecordType.RR_PTR: {
-					record = new LargePayloadPacket(name, null);
+					record = new PtrRecord(name, null);
 					byte[] targetBuffer = new byte[512];
 					ushort targetLength = 0;
 					ReadName(data, ref offset, targetBuffer, ref targetLength);
 					byte[] target = new byte[targetLength];
 					Array.Copy(targetBuffer, target, targetLength);
-					((LargePayloadPacket)record).Payload = target;
+					((PtrRecord)record).Payload = target;
 					break;
 				}
 				case DnsRecordType.RR_TXT: {
@@ -361,7 +361,7 @@ namespace midaLio {
 		public List<string> FindPointerTargets(string suffix) {
 			List<string> targets = new List<string>();
 			foreach (ResourceRecord answer in Answers) {
-				if (answer is LargePayloadPacket { } pointer && DecodeDomainName(pointer.Name).EndsWith(suffix)) {
+				if (answer is PtrRecord { } pointer && DecodeDomainName(pointer.Name).EndsWith(suffix)) {
 					if (pointer.Header != null) {
 						targets.Add(DecodeDomainName(pointer.Header.Name));
 					}
