@@ -19,20 +19,20 @@ namespace midaLio
     }
 
     /// <summary>
-    /// A PTR record with a TTL of 4500 seconds that holds a header record and starts with an empty
-    /// payload.
+    /// A PTR record with a TTL of 4500 seconds: the record it points at, or the target name read from a
+    /// packet (empty at first).
     /// </summary>
     internal sealed class PtrRecord : ResourceRecord
     {
-        public ResourceRecord Header;
-        public byte[] Payload;
+        public ResourceRecord TargetRecord;
+        public byte[] TargetName;
 
-        public PtrRecord(byte[] name, ResourceRecord header) : base(name)
+        public PtrRecord(byte[] name, ResourceRecord targetRecord) : base(name)
         {
             base.Type = DnsRecordType.RR_PTR;
             this.Ttl = 4500;
-            this.Header = header;
-            this.Payload = new byte[0];
+            this.TargetRecord = targetRecord;
+            this.TargetName = new byte[0];
         }
     }
 

@@ -90,7 +90,7 @@ namespace midaLio {
 				break;
 			case DnsRecordType.RR_PTR: {
 				PtrRecord pointer = (PtrRecord)record;
-				byte[] target = ((pointer.Header != null && pointer.Header.Name != null) ? pointer.Header.Name : pointer.Name);
+				byte[] target = ((pointer.TargetRecord != null && pointer.TargetRecord.Name != null) ? pointer.TargetRecord.Name : pointer.Name);
 				WriteName(buffer, ref offset, target, names);
 				break;
 			}
@@ -258,7 +258,7 @@ namespace midaLio {
 					ReadName(data, ref offset, targetBuffer, ref targetLength);
 					byte[] target = new byte[targetLength];
 					Array.Copy(targetBuffer, target, targetLength);
-					((PtrRecord)record).Payload = target;
+					((PtrRecord)record).TargetName = target;
 					break;
 				}
 				case DnsRecordType.RR_TXT: {
@@ -362,11 +362,11 @@ namespace midaLio {
 			List<string> targets = new List<string>();
 			foreach (ResourceRecord answer in Answers) {
 				if (answer is PtrRecord { } pointer && DecodeDomainName(pointer.Name).EndsWith(suffix)) {
-					if (pointer.Header != null) {
-						targets.Add(DecodeDomainName(pointer.Header.Name));
+					if (pointer.TargetRecord != null) {
+						targets.Add(DecodeDomainName(pointer.TargetRecord.Name));
 					}
 					else {
-						targets.Add(DecodeDomainName(pointer.Payload));
+						targets.Add(DecodeDomainName(pointer.TargetName));
 					}
 				}
 			}
