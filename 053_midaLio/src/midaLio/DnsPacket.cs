@@ -82,20 +82,20 @@ namespace midaLio {
 			offset = (ushort)(offset + 2);
 			switch (record.Type) {
 			case DnsRecordType.IPv4Address:
-				WriteUInt32(buffer, ref offset, ((ARecord)record).f());
+				WriteUInt32(buffer, ref offset, ((ARecord)record).ToUInt32());
 				break;
 			case DnsRecordType.IPv6Address:
 				Array.Copy(((AaaaRecord)record).Address, 0, buffer, offset, 16);
 				offset += 16;
 				break;
 			case DnsRecordType.RR_PTR: {
-				LargePayloadPacket pointer = (LargePayloadPacket)record;
-				byte[] target = ((pointer.Header != null && pointer.Header.Name != null) ? pointer.Header.Name : pointer.Name);
+				PtrRecord pointer = (PtrRecord)record;
+				byte[] target = ((pointer.TargetRecord != null && pointer.TargetRecord.Name != null) ? pointer.TargetRecord.Name : pointer.Name);
 				WriteName(buffer, ref offset, target, names);
 				break;
 			}
 			case DnsRecordType.RR_TXT:
-				foreach (KeyValuePair<string, string> entry in ((TxtRecord)record).eb) {
+				foreach (KeyValuePair<string, string> entry in ((TxtRecord)record).Attributes) {
 					buffer[offset++] = (byte)(entry.Key.Length + 1 + entry.Value.Length);
 					Array.Copy(Encoding.ASCII.GetBytes(entry.Key), 0, buffer, offset, entry.Key.Length);
 					offset += (byte)entry.Key.Length;
@@ -106,14 +106,14 @@ namespace midaLio {
 				break;
 			case DnsRecordType.Service: {
 				SrvRecord srv = (SrvRecord)record;
-				WriteUInt16(buffer, ref offset, srv.f);
-				WriteUInt16(buffer, ref offset, srv.R);
-				WriteUInt16(buffer, ref offset, srv.L);
-				WriteName(buffer, ref offset, srv.M, names);
+				WriteUInt16(buffer, ref offset, srv.Priority);
+				WriteUInt16(buffer, ref offset, srv.Weight);
+				WriteUInt16(buffer, ref offset, srv.Port);
+				WriteName(buffer, ref offset, srv.Target, names);
 				break;
 			}
 			case DnsRecordType.RR_OPT:
-				foreach (EdnsOption option in ((OptRecord)record).f) {
+				foreach (EdnsOption option in ((OptRecord)record).Options) {
 					WriteUInt16(buffer, ref offset, option.OptionCode);
 					WriteUInt16(buffer, ref offset, (ushort)option.OptionData.Length);
 					Array.Copy(option.OptionData, 0, buffer, offset, option.OptionData.Length);
@@ -252,13 +252,13 @@ namespace midaLio {
 					break;
 				}
 				case DnsRecordType.RR_PTR: {
-					record = new LargePayloadPacket(name, null);
+					record = new PtrRecord(name, null);
 					byte[] targetBuffer = new byte[512];
 					ushort targetLength = 0;
 					ReadName(data, ref offset, targetBuffer, ref targetLength);
 					byte[] target = new byte[targetLength];
 					Array.Copy(targetBuffer, target, targetLength);
-					((LargePayloadPacket)record).Payload = target;
+					((PtrRecord)record).TargetName = target;
 					break;
 				}
 				case DnsRecordType.RR_TXT: {
@@ -271,7 +271,7 @@ namespace midaLio {
 						offset += entryLength;
 						string[] parts = text.Split(new char[1] { '=' });
 						if (parts.Length > 1) {
-							((TxtRecord)record).f(parts[0], parts[1]);
+							((TxtRecord)record).SetAttribute(parts[0], parts[1]);
 						}
 					}
 					break;
@@ -286,8 +286,8 @@ namespace midaLio {
 					byte[] target = new byte[targetLength];
 					Array.Copy(targetBuffer, target, targetLength);
 					record = new SrvRecord(name, port, target);
-					((SrvRecord)record).f = priority;
-					((SrvRecord)record).R = weight;
+					((SrvRecord)record).Priority = priority;
+					((SrvRecord)record).Weight = weight;
 					break;
 				}
 				case DnsRecordType.RR_NSEC: {
@@ -311,7 +311,7 @@ namespace midaLio {
 						Array.Copy(data, offset, optionData, 0, optionLength);
 						offset = (ushort)(offset + optionLength);
 						EdnsOption option = new EdnsOption(optionCode, optionData);
-						((OptRecord)record).f.Add(option);
+						((OptRecord)record).Options.Add(option);
 						dataLength = (ushort)(dataLength - (ushort)(4 + optionLength));
 					}
 					break;
@@ -361,12 +361,12 @@ namespace midaLio {
 		public List<string> FindPointerTargets(string suffix) {
 			List<string> targets = new List<string>();
 			foreach (ResourceRecord answer in Answers) {
-				if (answer is LargePayloadPacket { } pointer && DecodeDomainName(pointer.Name).EndsWith(suffix)) {
-					if (pointer.Header != null) {
-						targets.Add(DecodeDomainName(pointer.Header.Name));
+				if (answer is PtrRecord { } pointer && DecodeDomainName(pointer.Name).EndsWith(suffix)) {
+					if (pointer.TargetRecord != null) {
+						targets.Add(DecodeDomainName(pointer.TargetRecord.Name));
 					}
 					else {
-						targets.Add(DecodeDomainName(pointer.Payload));
+						targets.Add(DecodeDomainName(pointer.TargetName));
 					}
 				}
 			}
@@ -388,14 +388,14 @@ namespace midaLio {
 			byte[] encodedName = EncodeDomainName(serviceName);
 			foreach (ResourceRecord answer in Answers) {
 				if (answer is SrvRecord { } srv && NamesEqual(srv.Name, encodedName)) {
-					target = srv.M;
+					target = srv.Target;
 					break;
 				}
 			}
 			if (target != null) {
 				foreach (ResourceRecord answer in Answers) {
 					if (answer is ARecord { } addressRecord && NamesEqual(addressRecord.Name, target)) {
-						return new Crestron.SimplSharp.IPAddress(addressRecord.dh);
+						return new Crestron.SimplSharp.IPAddress(addressRecord.Address);
 					}
 				}
 			}
@@ -406,7 +406,7 @@ namespace midaLio {
 			byte[] encodedName = EncodeDomainName(serviceName);
 			foreach (ResourceRecord answer in Answers) {
 				if (answer is SrvRecord { } srv && NamesEqual(srv.Name, encodedName)) {
-					return srv.L;
+					return srv.Port;
 				}
 			}
 			return 0;
@@ -416,7 +416,7 @@ namespace midaLio {
 			byte[] encodedName = EncodeDomainName(serviceName);
 			foreach (ResourceRecord answer in Answers) {
 				if (answer is TxtRecord { } txt && NamesEqual(txt.Name, encodedName)) {
-					return txt.eb;
+					return txt.Attributes;
 				}
 			}
 			return null;
