@@ -259,7 +259,7 @@ namespace Crestron.Logos.SplusObjects
         static string Format(string fmt, object[] a)
         {
             if (a == null || a.Length == 0) return fmt;
-            var texts = Array.ConvertAll(a, x => x is SplusSignal || x is CrestronString ? (object)x.ToString() : x);
+            var texts = Array.ConvertAll(a, x => x is SplusSignal || x is CrestronString ? x.ToString() : x);
             return string.Format(fmt, texts);
         }
 
