@@ -73,7 +73,7 @@ namespace ZenveVik
         /// </summary>
         public void SetVisionaryLogLevel(ushort level)
         {
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
             // This changes the switch the logger from SetupVisionalryLogger reads. A later logger
             // built on a new switch would stop following it.
             _visionaryLoggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
@@ -115,7 +115,7 @@ namespace ZenveVik
         /// </summary>
         public void SetCommunicationsLogLevel(ushort level)
         {
-            if (level > 5) return;
+            if (level > (ushort)LogEventLevel.Fatal) return;
             _CommunicationsLoggingLevelSwitch.MinimumLevel = (LogEventLevel)level;
         }
         
