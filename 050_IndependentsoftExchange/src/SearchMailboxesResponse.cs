@@ -11,7 +11,7 @@ namespace Independentsoft.Exchange
 	public class SearchMailboxesResponse : Response
 	{
 		private int itemCount;
-		private int size;
+		private long size;
 		private int pageItemCount;
 		private int pageItemSize;
 
@@ -54,7 +54,7 @@ namespace Independentsoft.Exchange
 			get{return itemCount;}
 		}
 
-        public int Size
+        public long Size
 		{
 			get{return size;}
 		}
@@ -189,7 +189,7 @@ namespace Independentsoft.Exchange
 
                     if (size != null && size.Length > 0)
                     {
-                        this.size = (int)Math.Min(Int64.Parse(size), Int32.MaxValue);
+                        this.size = Int64.Parse(size);
                     }
                 }
                 else if (reader.IsStartElement() && reader.LocalName == "PageItemCount" && reader.NamespaceURI == Constants.TypesNamespace)
