@@ -6,6 +6,7 @@ namespace Independentsoft.Exchange
 	internal static class Constants
 	{
 		internal const string TypesNamespace = "http://schemas.microsoft.com/exchange/services/2006/types";
+		internal const string TypeNamespace = TypesNamespace;
 		internal const string MessagesNamespace = "http://schemas.microsoft.com/exchange/services/2006/messages";
 		internal const string ResponseClassAttribute = "ResponseClass";
 		internal const string ResponseCodeElement = "ResponseCode";
@@ -16,5 +17,32 @@ namespace Independentsoft.Exchange
 		internal const string RuleOperationErrorsElement = "RuleOperationErrors";
 		internal const string RuleOperationErrorElement = "RuleOperationError";
 		internal const string UpdateInboxRulesResponseElement = "UpdateInboxRulesResponse";
+	}
+
+	/// <summary>
+	/// The same namespaces under the names other files use.
+	/// </summary>
+	internal static class Namespace
+	{
+		internal const string Types = Constants.TypesNamespace;
+		internal const string t = Constants.TypesNamespace;
+		internal const string m = Constants.MessagesNamespace;
+	}
+
+	internal static class NamespaceUtil
+	{
+		internal const string TYPE = Constants.TypesNamespace;
+		internal const string MESSAGE = Constants.MessagesNamespace;
+	}
+
+	internal static class ExchangeService
+	{
+		internal const string typesNamespace = Constants.TypesNamespace;
+		internal const string messagesNamespace = Constants.MessagesNamespace;
+	}
+
+	internal static class Name
+	{
+		internal const string NS_TYPES = Constants.TypesNamespace;
 	}
 }

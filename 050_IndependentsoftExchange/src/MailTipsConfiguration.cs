@@ -42,7 +42,7 @@ namespace Independentsoft.Exchange
 		{
 			while (true)
 			{
-				if (reader.IsStartElement() && reader.LocalName == "MailTipsEnabled" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.IsStartElement() && reader.LocalName == "MailTipsEnabled" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -52,7 +52,7 @@ namespace Independentsoft.Exchange
 						isMailTipsEnabled = Boolean.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "MaxRecipientsPerGetMailTipsRequest" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MaxRecipientsPerGetMailTipsRequest" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -63,7 +63,7 @@ namespace Independentsoft.Exchange
 						maxRecipients = Int32.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "MaxMessageSize" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MaxMessageSize" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -72,7 +72,7 @@ namespace Independentsoft.Exchange
 						maxMessageSize = Int32.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "LargeAudienceThreshold" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "LargeAudienceThreshold" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -81,7 +81,7 @@ namespace Independentsoft.Exchange
 						largeAudienceThreshold = Int32.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "ShowExternalRecipientCount" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "ShowExternalRecipientCount" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -90,20 +90,20 @@ namespace Independentsoft.Exchange
 						showExternalRecipientCount = Boolean.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "InternalDomains" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "InternalDomains" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					// Collects every Domain child, duplicates included, until the InternalDomains
 					// end tag. An empty InternalDomains element ends the loop at once with no
 					// items.
 					while (true)
 					{
-						if (reader.IsStartElement() && reader.LocalName == "Domain" && reader.NamespaceURI == Constants.TypesNamespace)
+						if (reader.IsStartElement() && reader.LocalName == "Domain" && reader.NamespaceURI == NamespaceUtil.TYPE)
 						{
 							SmtpDomain item = new SmtpDomain(reader);
 							internalDomains.Add(item);
 						}
 
-						if (reader.LocalName == "InternalDomains" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+						if (reader.LocalName == "InternalDomains" && reader.NamespaceURI == NamespaceUtil.TYPE && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
 						{
 							break;
 						}
@@ -112,7 +112,7 @@ namespace Independentsoft.Exchange
 					}
 				}
 
-				if (reader.LocalName == "MailTipsConfiguration" && reader.NamespaceURI == Constants.MessagesNamespace)
+				if (reader.LocalName == "MailTipsConfiguration" && reader.NamespaceURI == NamespaceUtil.MESSAGE)
 				{
 					if (reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -40,31 +40,31 @@ namespace Independentsoft.Exchange
 			// in the messages namespace.
 			while (true)
 			{
-				if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Constants.MessagesNamespace)
+				if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == NamespaceUtil.MESSAGE)
 				{
 					message = reader.ReadString();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == NamespaceUtil.MESSAGE)
 				{
 					string val = reader.ReadString();
 					// Unlike ResponseClass, the value is passed on even when empty.
 					responseCode = EnumUtil.ParseResponseCode(val);
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == NamespaceUtil.MESSAGE)
 				{
 					descriptiveLinkKey = reader.ReadString();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == NamespaceUtil.MESSAGE)
 				{
 					// Keeps the markup inside MessageXml as a string rather than only its text.
 					xmlMessage = reader.ReadInnerXml();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "MailTips" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MailTips" && reader.NamespaceURI == NamespaceUtil.MESSAGE)
 				{
 					mailTips = new MailTips(reader);
 				}
 
-				if (reader.LocalName == "MailTipsResponseMessageType" && reader.NamespaceURI == Constants.MessagesNamespace)
+				if (reader.LocalName == "MailTipsResponseMessageType" && reader.NamespaceURI == NamespaceUtil.MESSAGE)
 				{
 					if (reader.NodeType == XmlNodeType.EndElement)
 					{

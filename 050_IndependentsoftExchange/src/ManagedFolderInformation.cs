@@ -46,7 +46,7 @@ namespace Independentsoft.Exchange
 		{
 			while (true)
 			{
-				if (reader.IsStartElement() && reader.LocalName == "CanDelete" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.IsStartElement() && reader.LocalName == "CanDelete" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -57,7 +57,7 @@ namespace Independentsoft.Exchange
 						canDelete = Boolean.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "CanRenameOrMove" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "CanRenameOrMove" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -67,7 +67,7 @@ namespace Independentsoft.Exchange
 						canRename = Boolean.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "MustDisplayComment" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MustDisplayComment" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -76,7 +76,7 @@ namespace Independentsoft.Exchange
 						mustDisplayComment = Boolean.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "HasQuota" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "HasQuota" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -85,7 +85,7 @@ namespace Independentsoft.Exchange
 						hasQuota = Boolean.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "IsManagedFoldersRoot" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "IsManagedFoldersRoot" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -94,17 +94,17 @@ namespace Independentsoft.Exchange
 						isRoot = Boolean.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "ManagedFolderId" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "ManagedFolderId" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					// Id, Comment and HomePage keep the raw text, which may be empty. They stay
 					// null only when the element is absent.
 					id = reader.ReadString();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "Comment" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "Comment" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					comment = reader.ReadString();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "StorageQuota" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "StorageQuota" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -115,7 +115,7 @@ namespace Independentsoft.Exchange
 						storageQuota = Int64.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "FolderSize" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "FolderSize" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					string val = reader.ReadString();
 
@@ -124,12 +124,12 @@ namespace Independentsoft.Exchange
 						size = Int64.Parse(val);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "HomePage" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "HomePage" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					homePage = reader.ReadString();
 				}
 
-				if (reader.LocalName == "ManagedFolderInformation" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.LocalName == "ManagedFolderInformation" && reader.NamespaceURI == NamespaceUtil.TYPE)
 				{
 					if (reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -109,7 +109,7 @@ namespace Independentsoft.Exchange
         /// <summary>
         /// Walks the reader forward from the MeetingRequest start element until its matching end
         /// element, or stops at once if the element is empty. Each branch reads one child. Only
-        /// elements in Constants.TypesNamespace are recognised, and any other element is stepped
+        /// elements in Constants.TypeNamespace are recognised, and any other element is stepped
         /// over by the Read at the bottom.
         /// </summary>
         private void Parse(XmlTextReader reader)
@@ -119,29 +119,29 @@ namespace Independentsoft.Exchange
             // end tag would make the loop skip the next sibling.
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // ItemId takes the element name so it knows which end tag closes it. The same
                     // type is reused for AssociatedCalendarItemId and ConversationId.
                     itemId = new ItemId(reader,"ItemId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ParentFolderId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ParentFolderId" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     parentId = new FolderId(reader, "ParentFolderId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ItemClass" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ItemClass" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     itemClass = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Subject" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Subject" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     subject = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MimeContent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MimeContent" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     mimeContent = new MimeContent(reader);
                 } 
-                else if (reader.IsStartElement() && reader.LocalName == "Sensitivity" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Sensitivity" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // In this and similar branches, an empty value keeps the field default instead
                     // of calling the parser. Text that is not empty but malformed throws and stops
@@ -153,22 +153,22 @@ namespace Independentsoft.Exchange
                         sensitivity = EnumUtil.ParseSensitivity(value);
                     }                       
                 }                
-                else if (reader.IsStartElement() && reader.LocalName == "Body" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Body" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     body = new Body(reader);
                 }               
-                else if (reader.IsStartElement() && reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // Each attachment constructor consumes its own element. The outer Read then
                     // advances to the next sibling.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "FileAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "FileAttachment" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             AttachmentInfo fileAttachment = new FileAttachmentInfo(reader);
                             attachments.Add(fileAttachment);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             AttachmentInfo itemAttachment = new ItemAttachmentInfo(reader);
                             attachments.Add(itemAttachment);
@@ -177,7 +177,7 @@ namespace Independentsoft.Exchange
                         // Exits on the Attachments end tag, or straight away for an empty
                         // Attachments element. Children other than FileAttachment and
                         // ItemAttachment are stepped over.
-                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -185,7 +185,7 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-				else if (reader.IsStartElement() && reader.LocalName == "Size" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "Size" && reader.NamespaceURI == Constants.TypeNamespace)
 				{
 					String value = reader.ReadString();
 
@@ -195,19 +195,19 @@ namespace Independentsoft.Exchange
 						size = int.Parse(value);
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "Categories" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "Categories" && reader.NamespaceURI == Constants.TypeNamespace)
 				{
 					// Empty String children add an empty category, because ReadString returns ""
 					// for them. No de-duplication is done.
 					while (true)
 					{
-					    if(reader.IsStartElement() && reader.LocalName == "String" && reader.NamespaceURI == Constants.TypesNamespace)
+					    if(reader.IsStartElement() && reader.LocalName == "String" && reader.NamespaceURI == Constants.TypeNamespace)
 					    {
 						    String category = reader.ReadString();
 						    categories.Add(category);
 					    }
 
-						if(reader.LocalName == "Categories" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+						if(reader.LocalName == "Categories" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
 					    {
 						    break;
 					    }
@@ -215,7 +215,7 @@ namespace Independentsoft.Exchange
 					    reader.Read();
 					}
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "Importance" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Importance" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -224,7 +224,7 @@ namespace Independentsoft.Exchange
                         importance = EnumUtil.ParseImportance(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DateTimeCreated" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DateTimeCreated" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     // Date elements are passed to Util.ParseDateTime with no empty check, unlike
@@ -232,7 +232,7 @@ namespace Independentsoft.Exchange
                     // at default(DateTime).
                     createdTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "HasAttachments" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "HasAttachments" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -243,16 +243,16 @@ namespace Independentsoft.Exchange
                         hasAttachments = Boolean.Parse(value);
                     }
                 }                  
-                else if (reader.IsStartElement() && reader.LocalName == "Culture" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Culture" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     culture = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReminderDueBy" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReminderDueBy" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     reminderDueBy = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReminderIsSet" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReminderIsSet" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -261,7 +261,7 @@ namespace Independentsoft.Exchange
                         reminderIsSet = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReminderMinutesBeforeStart" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReminderMinutesBeforeStart" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -270,16 +270,16 @@ namespace Independentsoft.Exchange
                         reminderMinutesBeforeStart = int.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DateTimeReceived" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DateTimeReceived" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     receivedTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InReplyTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InReplyTo" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     inReplyTo = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsSubmitted" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsSubmitted" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -288,7 +288,7 @@ namespace Independentsoft.Exchange
                         isSubmitted = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsDraft" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsDraft" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -297,7 +297,7 @@ namespace Independentsoft.Exchange
                         isDraft = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsFromMe" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsFromMe" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -306,7 +306,7 @@ namespace Independentsoft.Exchange
                         isFromMe = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsResend" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsResend" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -315,7 +315,7 @@ namespace Independentsoft.Exchange
                         isResend = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsUnmodified" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsUnmodified" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -324,11 +324,11 @@ namespace Independentsoft.Exchange
                         isUnmodified = Boolean.Parse(value);
                     }
                 }
-				else if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypeNamespace)
 				{
 					while (true) 
 					{
-						if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeader" && reader.NamespaceURI == Constants.TypesNamespace) 
+						if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeader" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{
 							InternetMessageHeader inetMessageHeader = new InternetMessageHeader();							
 							// The attribute must be read before ReadString. ReadString moves the
@@ -340,7 +340,7 @@ namespace Independentsoft.Exchange
 
 						}
 
-						if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)) 
+						if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)) 
 						{
 							break;
 						}
@@ -348,12 +348,12 @@ namespace Independentsoft.Exchange
 						reader.Read();
 					}
 				} 
-                else if (reader.IsStartElement() && reader.LocalName == "DateTimeSent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DateTimeSent" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     sentTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Constants.TypeNamespace)
 				{
 					// Each recognised child name maps to one ResponseItem subtype. Note the names
 					// differ: ReplyToItem becomes ReplyItem, ReplyAllToItem becomes ReplyAllItem
@@ -361,57 +361,57 @@ namespace Independentsoft.Exchange
 					// skipped, and the order of the list follows the document.
 					while (true) 
 					{
-						if (reader.IsStartElement() && reader.LocalName == "AcceptItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						if (reader.IsStartElement() && reader.LocalName == "AcceptItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{							
 							ResponseItem responseItem = new AcceptItem(reader);
 							responseItems.Add(responseItem);
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "TentativelyAcceptItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "TentativelyAcceptItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{							
 							ResponseItem responseItem = new TentativelyAcceptItem(reader);
 							responseItems.Add(responseItem);
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "DeclineItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "DeclineItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{							
 							ResponseItem responseItem = new DeclineItem(reader);
 							responseItems.Add(responseItem);
 						}						
-						else if (reader.IsStartElement() && reader.LocalName == "ReplyToItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "ReplyToItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{							
 							ResponseItem responseItem = new ReplyItem(reader);
 							responseItems.Add(responseItem);
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "ForwardItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "ForwardItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{							
 							ResponseItem responseItem = new ForwardItem(reader);
 							responseItems.Add(responseItem);
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "ReplyAllToItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "ReplyAllToItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{
                             ResponseItem responseItem = new ReplyAllItem(reader);
                             responseItems.Add(responseItem);
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "CancelCalendarItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "CancelCalendarItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{                            
                             ResponseItem responseItem = new CancelItem(reader);
                             responseItems.Add(responseItem);  
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "RemoveItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "RemoveItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{
                             ResponseItem responseItem = new RemoveItem(reader);
                             responseItems.Add(responseItem); 
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "SuppressReadReceipt" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "SuppressReadReceipt" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{                            
                             ResponseItem responseItem = new SuppressReadReceipt(reader);
                             responseItems.Add(responseItem); 
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "PostReplyItem" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "PostReplyItem" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{                            
                             ResponseItem responseItem = new PostReplyItem(reader);
                             responseItems.Add(responseItem); 
 						}
-						else if (reader.IsStartElement() && reader.LocalName == "AcceptSharingInvitation" && reader.NamespaceURI == Constants.TypesNamespace) 
+						else if (reader.IsStartElement() && reader.LocalName == "AcceptSharingInvitation" && reader.NamespaceURI == Constants.TypeNamespace) 
 						{							
 							ResponseItem responseItem = new AcceptSharingInvitation(reader);
 							responseItems.Add(responseItem);
@@ -419,7 +419,7 @@ namespace Independentsoft.Exchange
 
 						// Same exit rule as the other container loops: the matching end tag or an
 						// empty container element.
-						if (reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)) 
+						if (reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)) 
 						{
 							break;
 						}	
@@ -427,29 +427,29 @@ namespace Independentsoft.Exchange
 						reader.Read();
 					}
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "DisplayCc" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DisplayCc" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     displayCc = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DisplayTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DisplayTo" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     displayTo = reader.ReadString();
                 }                
-                else if (reader.IsStartElement() && reader.LocalName == "Sender" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Sender" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     sender = new Mailbox(reader); 
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Mailbox recipient = new Mailbox(reader);
                             toRecipients.Add(recipient);
                         }
 
-                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -457,17 +457,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Mailbox recipient = new Mailbox(reader);
                             ccRecipients.Add(recipient);
                         }
 
-                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -475,17 +475,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Mailbox recipient = new Mailbox(reader);
                             bccRecipients.Add(recipient);
                         }
 
-                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -493,7 +493,7 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsReadReceiptRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsReadReceiptRequested" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -502,7 +502,7 @@ namespace Independentsoft.Exchange
                         isReadReceiptRequested = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsDeliveryReceiptRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsDeliveryReceiptRequested" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -511,23 +511,23 @@ namespace Independentsoft.Exchange
                         isDeliveryReceiptRequested = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationIndex" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationIndex" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     conversationIndex = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationTopic" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationTopic" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     conversationTopic = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     from = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageId" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     internetMessageId = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -536,7 +536,7 @@ namespace Independentsoft.Exchange
                         isRead = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -545,21 +545,21 @@ namespace Independentsoft.Exchange
                         isResponseRequested = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "References" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "References" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     references = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             replyTo.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -567,19 +567,19 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReceivedBy" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReceivedBy" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     receivedBy = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReceivedRepresenting" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReceivedRepresenting" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     receivedRepresenting = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AssociatedCalendarItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AssociatedCalendarItemId" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     appointmentId = new ItemId(reader, "AssociatedCalendarItemId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsDelegated" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsDelegated" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -588,7 +588,7 @@ namespace Independentsoft.Exchange
                         isDelegated = Boolean.Parse(value);
                     }
                 }
-				else if (reader.IsStartElement() && reader.LocalName == "IsOutOfDate" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "IsOutOfDate" && reader.NamespaceURI == Constants.TypeNamespace)
 				{
 					String value = reader.ReadString();
 
@@ -597,7 +597,7 @@ namespace Independentsoft.Exchange
 						isOutOfDate = Boolean.Parse(value);
 					}
 				} 
-                else if (reader.IsStartElement() && reader.LocalName == "HasBeenProcessed" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "HasBeenProcessed" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -606,7 +606,7 @@ namespace Independentsoft.Exchange
                         hasBeenProcessed = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ResponseType" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ResponseType" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -615,7 +615,7 @@ namespace Independentsoft.Exchange
                         responseType = EnumUtil.ParseResponseType(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MeetingRequestType" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MeetingRequestType" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -624,7 +624,7 @@ namespace Independentsoft.Exchange
                         type = EnumUtil.ParseMeetingRequestType(value);
                     }
                 }            
-                else if (reader.IsStartElement() && reader.LocalName == "IntendedFreeBusyStatus" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IntendedFreeBusyStatus" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -633,55 +633,55 @@ namespace Independentsoft.Exchange
                         intendedFreeBusyStatus = EnumUtil.ParseLegacyFreeBusy(value);
                     }
                 }           
-                else if (reader.IsStartElement() && reader.LocalName == "ChangeHighlights" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ChangeHighlights" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     changeHighlights = new ChangeHighlights(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReminderNextTime" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReminderNextTime" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     reminderNextTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "StartWallClock" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "StartWallClock" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     startWallClock = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "EndWallClock" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "EndWallClock" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     endWallClock = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "UID" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "UID" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     uid = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "RecurrenceId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "RecurrenceId" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     recurrenceId = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DateTimeStamp" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DateTimeStamp" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     dateTimeStamp = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Start" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Start" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     startTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "End" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "End" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     endTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "OriginalStart" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "OriginalStart" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     originalStartTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsAllDayEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsAllDayEvent" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -690,7 +690,7 @@ namespace Independentsoft.Exchange
                         isAllDayEvent = Boolean.Parse(value);
                     }
                 }                              
-                else if (reader.IsStartElement() && reader.LocalName == "LegacyFreeBusyStatus" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LegacyFreeBusyStatus" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -699,15 +699,15 @@ namespace Independentsoft.Exchange
                         legacyFreeBusyStatus = EnumUtil.ParseLegacyFreeBusy(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Location" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Location" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     location = reader.ReadString();
                 }                
-                else if (reader.IsStartElement() && reader.LocalName == "When" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "When" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     when = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsMeeting" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsMeeting" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -716,7 +716,7 @@ namespace Independentsoft.Exchange
                         isMeeting = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsCancelled" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsCancelled" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -725,7 +725,7 @@ namespace Independentsoft.Exchange
                         isCancelled = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsRecurring" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsRecurring" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -734,7 +734,7 @@ namespace Independentsoft.Exchange
                         isRecurring = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MeetingRequestWasSent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MeetingRequestWasSent" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -743,7 +743,7 @@ namespace Independentsoft.Exchange
                         meetingRequestWasSent = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -752,7 +752,7 @@ namespace Independentsoft.Exchange
                         isResponseRequested = Boolean.Parse(value);
                     }
                 }                                  
-                else if (reader.IsStartElement() && reader.LocalName == "CalendarItemType" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "CalendarItemType" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -761,7 +761,7 @@ namespace Independentsoft.Exchange
                         instanceType = EnumUtil.ParseInstanceType(value);
                     }
                 }               
-				else if (reader.IsStartElement() && reader.LocalName == "MyResponseType" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MyResponseType" && reader.NamespaceURI == Constants.TypeNamespace)
 				{
 					String value = reader.ReadString();
 
@@ -770,23 +770,23 @@ namespace Independentsoft.Exchange
 						myResponse = EnumUtil.ParseResponseType(value);
 					}
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "Organizer" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Organizer" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     organizer = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "RequiredAttendees" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "RequiredAttendees" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // Attendees are appended in document order. Repeated RequiredAttendees
                     // elements add to the same list rather than replacing it.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Attendee" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Attendee" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Attendee requiredAttendee = new Attendee(reader);
                             requiredAttendees.Add(requiredAttendee);
                         }
 
-                        if (reader.LocalName == "RequiredAttendees" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "RequiredAttendees" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -794,17 +794,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "OptionalAttendees" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "OptionalAttendees" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Attendee" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Attendee" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Attendee optionalAttendee = new Attendee(reader);
                             optionalAttendees.Add(optionalAttendee);
                         }
 
-                        if (reader.LocalName == "OptionalAttendees" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "OptionalAttendees" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -812,17 +812,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }                                                
-                else if (reader.IsStartElement() && reader.LocalName == "Resources" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Resources" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Attendee" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Attendee" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Attendee resource = new Attendee(reader);
                             resources.Add(resource);
                         }
 
-                        if (reader.LocalName == "Resources" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "Resources" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -830,20 +830,20 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }                                               
-                else if (reader.IsStartElement() && reader.LocalName == "ConflictingMeetings" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConflictingMeetings" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // Each conflicting CalendarItem is parsed as an Appointment and stored as an
                     // Item. The list is filled independently of conflictingMeetingCount, so the
                     // two need not agree.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "CalendarItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "CalendarItem" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Appointment conflictingMeeting = new Appointment(reader);
                             conflictingMeetings.Add(conflictingMeeting);
                         }
 
-                        if (reader.LocalName == "ConflictingMeetings" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "ConflictingMeetings" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -851,19 +851,19 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AdjacentMeetings" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AdjacentMeetings" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // Filled the same way as ConflictingMeetings and likewise independent of
                     // adjacentMeetingCount.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "CalendarItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "CalendarItem" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Appointment adjacentMeeting = new Appointment(reader);
                             adjacentMeetings.Add(adjacentMeeting);
                         }
 
-                        if (reader.LocalName == "AdjacentMeetings" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "AdjacentMeetings" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -871,7 +871,7 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConflictingMeetingCount" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConflictingMeetingCount" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -880,7 +880,7 @@ namespace Independentsoft.Exchange
                         conflictingMeetingCount = int.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AdjacentMeetingCount" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AdjacentMeetingCount" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -889,22 +889,22 @@ namespace Independentsoft.Exchange
                         adjacentMeetingCount = int.Parse(value);
                     }
                 }                   
-                else if (reader.IsStartElement() && reader.LocalName == "Duration" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Duration" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // Duration is kept as the raw text from the server and is not converted to a
                     // TimeSpan.
                     duration = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "TimeZone" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "TimeZone" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     timeZone = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AppointmentReplyTime" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AppointmentReplyTime" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     replyTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AppointmentSequenceNumber" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AppointmentSequenceNumber" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -913,7 +913,7 @@ namespace Independentsoft.Exchange
                         sequenceNumber = int.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AppointmentState" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AppointmentState" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -923,33 +923,33 @@ namespace Independentsoft.Exchange
                         state = int.Parse(value);
                     }
                 }                                                
-                else if (reader.IsStartElement() && reader.LocalName == "Recurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Recurrence" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     recurrence = new Recurrence(reader);                    
                 }                           
-                else if (reader.IsStartElement() && reader.LocalName == "FirstOccurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "FirstOccurrence" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // The element name passed in tells Occurrence which end tag to stop at.
                     firstOccurrence = new Occurrence(reader,"FirstOccurrence");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "LastOccurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LastOccurrence" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     lastOccurrence = new Occurrence(reader,"LastOccurrence");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ModifiedOccurrences" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ModifiedOccurrences" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // Occurrence takes the element name so it knows which end tag closes it. Here
                     // that is "Occurrence", as against "FirstOccurrence" and "LastOccurrence"
                     // above.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Occurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Occurrence" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             Occurrence modifiedOccurrence = new Occurrence(reader,"Occurrence");
                             modifiedOccurrences.Add(modifiedOccurrence);
                         }
 
-                        if (reader.LocalName == "ModifiedOccurrences" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "ModifiedOccurrences" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -957,17 +957,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DeletedOccurrences" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DeletedOccurrences" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "DeletedOccurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "DeletedOccurrence" && reader.NamespaceURI == Constants.TypeNamespace)
                         {
                             DeletedOccurrence deletedOccurrence = new DeletedOccurrence(reader);
                             deletedOccurrences.Add(deletedOccurrence);
                         }
 
-                        if (reader.LocalName == "DeletedOccurrences" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "DeletedOccurrences" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -975,21 +975,21 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MeetingTimeZone" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MeetingTimeZone" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     meetingTimeZone = new TimeZone(reader);
                 }                
-                else if (reader.IsStartElement() && reader.LocalName == "StartTimeZone" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "StartTimeZone" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // StartTimeZone and EndTimeZone are parsed separately, so the start and end of
                     // a meeting can carry different zone definitions.
                     startTimeZone = new TimeZoneDefinition(reader, "StartTimeZone");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "EndTimeZone" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "EndTimeZone" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     endTimeZone = new TimeZoneDefinition(reader, "EndTimeZone");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConferenceType" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConferenceType" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -999,7 +999,7 @@ namespace Independentsoft.Exchange
                         conferenceType = int.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AllowNewTimeProposal" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AllowNewTimeProposal" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1008,7 +1008,7 @@ namespace Independentsoft.Exchange
                         allowNewTimeProposal = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsOnlineMeeting" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsOnlineMeeting" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1017,27 +1017,27 @@ namespace Independentsoft.Exchange
                         isOnlineMeeting = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MeetingWorkspaceUrl" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MeetingWorkspaceUrl" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     meetingWorkspaceUrl = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "NetShowUrl" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "NetShowUrl" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     netShowUrl = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "EnhancedLocation" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "EnhancedLocation" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     enhancedLocation = new EnhancedLocation(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "JoinOnlineMeetingUrl" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "JoinOnlineMeetingUrl" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     joinOnlineMeetingUrl = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "OnlineMeetingSettings" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "OnlineMeetingSettings" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     onlineMeetingSettings = new OnlineMeetingSettings(reader);
                 }                       
-                else if (reader.IsStartElement() && reader.LocalName == "IsAssociated" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsAssociated" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1046,67 +1046,67 @@ namespace Independentsoft.Exchange
                         isAssociated = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "WebClientEditFormQueryString" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "WebClientEditFormQueryString" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     webClientEditFormQueryString = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "WebClientReadFormQueryString" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "WebClientReadFormQueryString" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     webClientReadFormQueryString = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationId" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     conversationId = new ItemId(reader,"ConversationId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "StoreEntryId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "StoreEntryId" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     storeEntryId = reader.ReadString();
                 }                
-                else if (reader.IsStartElement() && reader.LocalName == "UniqueBody" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "UniqueBody" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     // UniqueBody and TextBody reuse Body, with the element name passed so parsing
                     // stops at the right end tag.
                     uniqueBody = new Body(reader, "UniqueBody");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "EffectiveRights" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "EffectiveRights" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     effectiveRights = new EffectiveRights(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedName" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedName" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     lastModifierName = reader.ReadString();
                 }               
-                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedTime" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedTime" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     lastModifiedTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Flag" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Flag" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     flag = new Flag(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InstanceKey" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InstanceKey" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     instanceKey = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "PolicyTag" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "PolicyTag" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     retentionTag = new RetentionTag(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ArchiveTag" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ArchiveTag" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     archiveTag = new RetentionTag(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "RetentionDate" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "RetentionDate" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
                     retentionDate = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Preview" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Preview" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     preview = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "NextPredictedAction" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "NextPredictedAction" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1115,7 +1115,7 @@ namespace Independentsoft.Exchange
                         nextPredictedAction = EnumUtil.ParsePredictedMessageAction(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "GroupingAction" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "GroupingAction" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1124,7 +1124,7 @@ namespace Independentsoft.Exchange
                         groupingAction = EnumUtil.ParsePredictedMessageAction(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "BlockStatus" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "BlockStatus" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1133,7 +1133,7 @@ namespace Independentsoft.Exchange
                         blockStatus = Boolean.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "HasBlockedImages" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "HasBlockedImages" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1142,11 +1142,11 @@ namespace Independentsoft.Exchange
                         hasBlockedImages = Boolean.Parse(value);
                     }
                 }                
-                else if (reader.IsStartElement() && reader.LocalName == "TextBody" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "TextBody" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     textBody = new Body(reader, "TextBody");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IconIndex" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IconIndex" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     String value = reader.ReadString();
 
@@ -1155,7 +1155,7 @@ namespace Independentsoft.Exchange
                         iconIndex = EnumUtil.ParseIconIndex(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ExtendedProperty" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ExtendedProperty" && reader.NamespaceURI == Constants.TypeNamespace)
                 {
                     ExtendedProperty extendedProperty = new ExtendedProperty(reader);
 
@@ -1380,7 +1380,7 @@ namespace Independentsoft.Exchange
                 // The loop ends only here, on the MeetingRequest end tag or an empty
                 // MeetingRequest element. If the stream is cut off before that tag, the loop keeps
                 // calling Read past the end of the document.
-                if (reader.LocalName == "MeetingRequest" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                if (reader.LocalName == "MeetingRequest" && reader.NamespaceURI == Constants.TypeNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                 {
                     break;
                 }

@@ -47,30 +47,30 @@ namespace Independentsoft.Exchange
             {
                 // Every branch tests IsStartElement, so end tags and text nodes never enter a
                 // branch. They only reach the closing check and the Read.
-                if (reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Namespace.Types)
                 {
                     // The element name is passed in because ItemId is also used for
                     // AssociatedCalendarItemId and ConversationId. The constructor needs to know
                     // which tag closes it.
                     itemId = new ItemId(reader, "ItemId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ParentFolderId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ParentFolderId" && reader.NamespaceURI == Namespace.Types)
                 {
                     parentId = new FolderId(reader, "ParentFolderId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ItemClass" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ItemClass" && reader.NamespaceURI == Namespace.Types)
                 {
                     itemClass = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Subject" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Subject" && reader.NamespaceURI == Namespace.Types)
                 {
                     subject = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MimeContent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MimeContent" && reader.NamespaceURI == Namespace.Types)
                 {
                     mimeContent = new MimeContent(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Sensitivity" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Sensitivity" && reader.NamespaceURI == Namespace.Types)
                 {
                     // ReadString leaves the reader on the element's end tag. The closing check and
                     // the Read below then step past it.
@@ -84,11 +84,11 @@ namespace Independentsoft.Exchange
                         sensitivity = EnumUtil.ParseSensitivity(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Body" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Body" && reader.NamespaceURI == Namespace.Types)
                 {
                     body = new Body(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Attachments" && reader.NamespaceURI == Namespace.Types)
                 {
                     // Collection loop: children are read until the reader reaches the Attachments
                     // end tag, or finds Attachments itself to be an empty element. Unrecognised
@@ -96,12 +96,12 @@ namespace Independentsoft.Exchange
                     while (true)
                     {
                         // File and item attachments share one list, kept in document order.
-                        if (reader.IsStartElement() && reader.LocalName == "FileAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "FileAttachment" && reader.NamespaceURI == Namespace.Types)
                         {
                             FileAttachmentInfo attachment = new FileAttachmentInfo(reader);
                             attachments.Add(attachment);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Namespace.Types)
                         {
                             ItemAttachmentInfo attachment = new ItemAttachmentInfo(reader);
                             attachments.Add(attachment);
@@ -110,7 +110,7 @@ namespace Independentsoft.Exchange
                         // The exit test runs before Read, so an empty <Attachments/> ends the loop
                         // on the first pass without reading past the element. It also covers the
                         // end tag left by the last child's constructor.
-                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -118,7 +118,7 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Size" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Size" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -129,11 +129,11 @@ namespace Independentsoft.Exchange
                         size = int.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Categories" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Categories" && reader.NamespaceURI == Namespace.Types)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "String" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "String" && reader.NamespaceURI == Namespace.Types)
                         {
                             // Categories are added as they appear. Duplicates and empty strings
                             // are kept.
@@ -141,7 +141,7 @@ namespace Independentsoft.Exchange
                             categories.Add(category);
                         }
 
-                        if (reader.LocalName == "Categories" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "Categories" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -149,7 +149,7 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Importance" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Importance" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -158,14 +158,14 @@ namespace Independentsoft.Exchange
                         importance = EnumUtil.ParseImportance(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DateTimeCreated" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DateTimeCreated" && reader.NamespaceURI == Namespace.Types)
                 {
                     string dateTime = reader.ReadString();
                     // Dates are handed to Util.ParseDateTime with no empty check, unlike the bool
                     // and enum fields.
                     createdTime = Util.ParseDateTime(dateTime);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "HasAttachments" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "HasAttachments" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -176,16 +176,16 @@ namespace Independentsoft.Exchange
                         hasAttachments = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Culture" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Culture" && reader.NamespaceURI == Namespace.Types)
                 {
                     culture = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReminderDueBy" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReminderDueBy" && reader.NamespaceURI == Namespace.Types)
                 {
                     string dateTime = reader.ReadString();
                     reminderDueBy = Util.ParseDateTime(dateTime);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReminderIsSet" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReminderIsSet" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -194,7 +194,7 @@ namespace Independentsoft.Exchange
                         reminderIsSet = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReminderMinutesBeforeStart" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReminderMinutesBeforeStart" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -203,16 +203,16 @@ namespace Independentsoft.Exchange
                         reminderMinutesBeforeStart = int.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DateTimeReceived" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DateTimeReceived" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
                     receivedTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InReplyTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InReplyTo" && reader.NamespaceURI == Namespace.Types)
                 {
                     inReplyTo = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsSubmitted" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsSubmitted" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -221,7 +221,7 @@ namespace Independentsoft.Exchange
                         isSubmitted = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsDraft" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsDraft" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -230,7 +230,7 @@ namespace Independentsoft.Exchange
                         isDraft = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsFromMe" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsFromMe" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -239,7 +239,7 @@ namespace Independentsoft.Exchange
                         isFromMe = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsResend" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsResend" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -248,7 +248,7 @@ namespace Independentsoft.Exchange
                         isResend = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsUnmodified" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsUnmodified" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -257,13 +257,13 @@ namespace Independentsoft.Exchange
                         isUnmodified = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Namespace.Types)
                 {
                     // Each header is stored as a name and value pair. Repeated header names each
                     // get their own entry.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeader" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeader" && reader.NamespaceURI == Namespace.Types)
                         {
                             InternetMessageHeader header = new InternetMessageHeader();
                             // The attribute must be read before ReadString, because ReadString
@@ -274,7 +274,7 @@ namespace Independentsoft.Exchange
                             internetMessageHeaders.Add(header);
                         }
 
-                        if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -282,68 +282,68 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DateTimeSent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DateTimeSent" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
                     sentTime = Util.ParseDateTime(value);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Namespace.Types)
                 {
                     // The available reply actions are kept as one list of mixed types, in document
                     // order. Unknown action elements are skipped.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "AcceptItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "AcceptItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             AcceptItem acceptItem = new AcceptItem(reader);
                             responseItems.Add(acceptItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "TentativelyAcceptItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "TentativelyAcceptItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             TentativelyAcceptItem tentativeItem = new TentativelyAcceptItem(reader);
                             responseItems.Add(tentativeItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "DeclineItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "DeclineItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             DeclineItem declineItem = new DeclineItem(reader);
                             responseItems.Add(declineItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "ReplyToItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "ReplyToItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             ReplyItem replyItem = new ReplyItem(reader);
                             responseItems.Add(replyItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "ForwardItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "ForwardItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             ForwardItem forwardItem = new ForwardItem(reader);
                             responseItems.Add(forwardItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "ReplyAllToItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "ReplyAllToItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             ReplyAllItem replyAllItem = new ReplyAllItem(reader);
                             responseItems.Add(replyAllItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "CancelCalendarItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "CancelCalendarItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             CancelItem cancelItem = new CancelItem(reader);
                             responseItems.Add(cancelItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "RemoveItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "RemoveItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             RemoveItem removeItem = new RemoveItem(reader);
                             responseItems.Add(removeItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "SuppressReadReceipt" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "SuppressReadReceipt" && reader.NamespaceURI == Namespace.Types)
                         {
                             SuppressReadReceipt suppressReadReceipt = new SuppressReadReceipt(reader);
                             responseItems.Add(suppressReadReceipt);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "PostReplyItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "PostReplyItem" && reader.NamespaceURI == Namespace.Types)
                         {
                             PostReplyItem postReplyItem = new PostReplyItem(reader);
                             responseItems.Add(postReplyItem);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "AcceptSharingInvitation" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "AcceptSharingInvitation" && reader.NamespaceURI == Namespace.Types)
                         {
                             AcceptSharingInvitation acceptSharinginvitation = new AcceptSharingInvitation(reader);
                             responseItems.Add(acceptSharinginvitation);
@@ -351,7 +351,7 @@ namespace Independentsoft.Exchange
 
                         // Same exit rule as the other collection loops: stop on the
                         // ResponseObjects end tag or on an empty ResponseObjects element.
-                        if (reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "ResponseObjects" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -359,31 +359,31 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DisplayCc" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DisplayCc" && reader.NamespaceURI == Namespace.Types)
                 {
                     displayCc = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DisplayTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DisplayTo" && reader.NamespaceURI == Namespace.Types)
                 {
                     displayTo = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Sender" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Sender" && reader.NamespaceURI == Namespace.Types)
                 {
                     sender = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ToRecipients" && reader.NamespaceURI == Namespace.Types)
                 {
                     // To, Cc, Bcc and ReplyTo use the same loop shape. Only Mailbox children are
                     // collected, and each list is appended to, never cleared.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Namespace.Types)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             toRecipients.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -391,17 +391,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "CcRecipients" && reader.NamespaceURI == Namespace.Types)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Namespace.Types)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             ccRecipients.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -409,17 +409,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "BccRecipients" && reader.NamespaceURI == Namespace.Types)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Namespace.Types)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             bccRecipients.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -427,7 +427,7 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsReadReceiptRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsReadReceiptRequested" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -436,7 +436,7 @@ namespace Independentsoft.Exchange
                         isReadReceiptRequested = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsDeliveryReceiptRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsDeliveryReceiptRequested" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -445,23 +445,23 @@ namespace Independentsoft.Exchange
                         isDeliveryReceiptRequested = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationIndex" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationIndex" && reader.NamespaceURI == Namespace.Types)
                 {
                     conversationIndex = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationTopic" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationTopic" && reader.NamespaceURI == Namespace.Types)
                 {
                     conversationTopic = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == Namespace.Types)
                 {
                     from = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageId" && reader.NamespaceURI == Namespace.Types)
                 {
                     internetMessageId = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -470,7 +470,7 @@ namespace Independentsoft.Exchange
                         isRead = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -479,21 +479,21 @@ namespace Independentsoft.Exchange
                         isResponseRequested = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "References" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "References" && reader.NamespaceURI == Namespace.Types)
                 {
                     references = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReplyTo" && reader.NamespaceURI == Namespace.Types)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Namespace.Types)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             replyTo.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == Namespace.Types && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -501,21 +501,21 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReceivedBy" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReceivedBy" && reader.NamespaceURI == Namespace.Types)
                 {
                     receivedBy = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReceivedRepresenting" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReceivedRepresenting" && reader.NamespaceURI == Namespace.Types)
                 {
                     receivedRepresenting = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AssociatedCalendarItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AssociatedCalendarItemId" && reader.NamespaceURI == Namespace.Types)
                 {
                     // The associated calendar item id is stored in appointmentId, not in a field
                     // named after the element.
                     appointmentId = new ItemId(reader, "AssociatedCalendarItemId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsDelegated" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsDelegated" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -524,7 +524,7 @@ namespace Independentsoft.Exchange
                         isDelegated = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsOutOfDate" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsOutOfDate" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -533,7 +533,7 @@ namespace Independentsoft.Exchange
                         isOutOfDate = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "HasBeenProcessed" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "HasBeenProcessed" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -542,7 +542,7 @@ namespace Independentsoft.Exchange
                         hasBeenProcessed = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ResponseType" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ResponseType" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -551,7 +551,7 @@ namespace Independentsoft.Exchange
                         responseType = EnumUtil.ParseResponseType(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsAssociated" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsAssociated" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -560,70 +560,70 @@ namespace Independentsoft.Exchange
                         isAssociated = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "WebClientEditFormQueryString" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "WebClientEditFormQueryString" && reader.NamespaceURI == Namespace.Types)
                 {
                     webClientEditFormQueryString = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "WebClientReadFormQueryString" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "WebClientReadFormQueryString" && reader.NamespaceURI == Namespace.Types)
                 {
                     webClientReadFormQueryString = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationId" && reader.NamespaceURI == Namespace.Types)
                 {
                     conversationId = new ItemId(reader, "ConversationId");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "StoreEntryId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "StoreEntryId" && reader.NamespaceURI == Namespace.Types)
                 {
                     storeEntryId = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "UniqueBody" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "UniqueBody" && reader.NamespaceURI == Namespace.Types)
                 {
                     // UniqueBody and TextBody reuse the Body type with their own closing tag name.
                     // Body without a name is used for the main body.
                     uniqueBody = new Body(reader, "UniqueBody");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "EffectiveRights" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "EffectiveRights" && reader.NamespaceURI == Namespace.Types)
                 {
                     effectiveRights = new EffectiveRights(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedName" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedName" && reader.NamespaceURI == Namespace.Types)
                 {
                     // The element LastModifiedName fills lastModifierName.
                     lastModifierName = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedTime" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LastModifiedTime" && reader.NamespaceURI == Namespace.Types)
                 {
                     string dateTime = reader.ReadString();
                     lastModifiedTime = Util.ParseDateTime(dateTime);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Flag" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Flag" && reader.NamespaceURI == Namespace.Types)
                 {
                     flag = new Flag(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InstanceKey" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InstanceKey" && reader.NamespaceURI == Namespace.Types)
                 {
                     instanceKey = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "PolicyTag" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "PolicyTag" && reader.NamespaceURI == Namespace.Types)
                 {
                     // PolicyTag and ArchiveTag share the RetentionTag type but fill separate
                     // fields.
                     retentionTag = new RetentionTag(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ArchiveTag" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ArchiveTag" && reader.NamespaceURI == Namespace.Types)
                 {
                     archiveTag = new RetentionTag(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "RetentionDate" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "RetentionDate" && reader.NamespaceURI == Namespace.Types)
                 {
                     string dateTime = reader.ReadString();
                     retentionDate = Util.ParseDateTime(dateTime);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Preview" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Preview" && reader.NamespaceURI == Namespace.Types)
                 {
                     preview = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "NextPredictedAction" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "NextPredictedAction" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -634,7 +634,7 @@ namespace Independentsoft.Exchange
                         nextPredictedAction = EnumUtil.ParsePredictedMessageAction(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "GroupingAction" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "GroupingAction" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -643,7 +643,7 @@ namespace Independentsoft.Exchange
                         groupingAction = EnumUtil.ParsePredictedMessageAction(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "BlockStatus" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "BlockStatus" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -652,7 +652,7 @@ namespace Independentsoft.Exchange
                         blockStatus = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "HasBlockedImages" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "HasBlockedImages" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -661,11 +661,11 @@ namespace Independentsoft.Exchange
                         hasBlockedImages = bool.Parse(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "TextBody" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "TextBody" && reader.NamespaceURI == Namespace.Types)
                 {
                     textBody = new Body(reader, "TextBody");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IconIndex" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IconIndex" && reader.NamespaceURI == Namespace.Types)
                 {
                     string value = reader.ReadString();
 
@@ -674,7 +674,7 @@ namespace Independentsoft.Exchange
                         iconIndex = EnumUtil.ParseIconIndex(value);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ExtendedProperty" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ExtendedProperty" && reader.NamespaceURI == Namespace.Types)
                 {
                     // Extended properties are matched on their property path. A PropertyTag path
                     // must match both the tag and the type of a known tag. A PropertyId path must
@@ -821,7 +821,7 @@ namespace Independentsoft.Exchange
                 // The item's own closing check runs after the branches. A child parser that stops
                 // on its own end tag therefore never ends the item, because only a MeetingResponse
                 // node in the types namespace does.
-                if (reader.LocalName == "MeetingResponse" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.LocalName == "MeetingResponse" && reader.NamespaceURI == Namespace.Types)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

@@ -8,6 +8,7 @@ namespace Independentsoft.Exchange
 {
 	public class Message:Item
 	{
+		internal const string TypeNamespace = "http://schemas.microsoft.com/exchange/services/2006/types";
 		internal DateTime	receivedTime;
 		internal string		inReplyTo;
 		internal bool		isSubmitted;

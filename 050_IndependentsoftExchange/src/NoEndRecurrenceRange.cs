@@ -45,7 +45,7 @@ namespace Independentsoft.Exchange
 			{
 				// Matching is on local name plus the types namespace, so a StartDate in any other
 				// namespace is skipped.
-				if(reader.IsStartElement() && reader.LocalName == "StartDate" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.IsStartElement() && reader.LocalName == "StartDate" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					startDate = Util.ParseDateTime(value);
@@ -54,7 +54,7 @@ namespace Independentsoft.Exchange
 				// An empty NoEndRecurrence element has no end tag, so the empty-element check is
 				// the only way the loop stops for that case; without it the reader would run on
 				// past the element.
-				if(reader.LocalName == "NoEndRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.LocalName == "NoEndRecurrence" && reader.NamespaceURI == Util.TNamespace)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -41,11 +41,11 @@ namespace Independentsoft.Exchange
 		{
 			while(true)
 			{
-				if(reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Util.TNamespace)
 				{
 					itemId   = new ItemId(reader, "ItemId");
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ErrorCode" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ErrorCode" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					// Empty text keeps the field at its default instead of making the enum parser
@@ -55,11 +55,11 @@ namespace Independentsoft.Exchange
 						errorCode = EnumUtil.ParseItemIndexError(value);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ErrorDescription" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ErrorDescription" && reader.NamespaceURI == Util.TNamespace)
 				{
 					errorDescription = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "IsPartiallyIndexed" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "IsPartiallyIndexed" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					if(value != null && value.Length > 0)
@@ -69,7 +69,7 @@ namespace Independentsoft.Exchange
 						isPartiallyIndexed = bool.Parse(value);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "IsPermanentFailure" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "IsPermanentFailure" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					if(value != null && value.Length > 0)
@@ -77,11 +77,11 @@ namespace Independentsoft.Exchange
 						isPermanentFailure = bool.Parse(value);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "SortValue" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "SortValue" && reader.NamespaceURI == Util.TNamespace)
 				{
 					sortValue = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "AttemptCount" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "AttemptCount" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					if(value != null && value.Length > 0)
@@ -91,7 +91,7 @@ namespace Independentsoft.Exchange
 						attemptCount = int.Parse(value);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "LastAttemptTime" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "LastAttemptTime" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					if(value != null && value.Length > 0)
@@ -101,14 +101,14 @@ namespace Independentsoft.Exchange
 						lastAttemptTime = DateTime.Parse(value, CultureInfo.InvariantCulture);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "AdditionalInfo" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "AdditionalInfo" && reader.NamespaceURI == Util.TNamespace)
 				{
 					additionalInfo = reader.ReadString();
 				}
 				
 				// The end check runs after a value read, because ReadString can leave the reader
 				// on the closing tag of the parent.
-				if(reader.LocalName == "NonIndexableItemDetail" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.LocalName == "NonIndexableItemDetail" && reader.NamespaceURI == Util.TNamespace)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -32,11 +32,11 @@ namespace Independentsoft.Exchange
 		{
 			while(true)
 			{
-				if(reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Util.TNamespace)
 				{
 					mailbox = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ItemCount" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ItemCount" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					// An empty ItemCount leaves the count at zero; a number too large for long
@@ -46,14 +46,14 @@ namespace Independentsoft.Exchange
 						itemCount = long.Parse(value);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ErrorMessage" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ErrorMessage" && reader.NamespaceURI == Util.TNamespace)
 				{
 					errorMessage = reader.ReadString();
 				}
 
 				// An empty NonIndexableItemStatistic element ends parsing at once, leaving all
 				// fields at their defaults.
-				if(reader.LocalName == "NonIndexableItemStatistic" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.LocalName == "NonIndexableItemStatistic" && reader.NamespaceURI == Util.TNamespace)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -38,15 +38,15 @@ namespace Independentsoft.Exchange
 		{
 			while(true)
 			{
-				if(reader.IsStartElement() && reader.LocalName == "SubscriptionId" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.IsStartElement() && reader.LocalName == "SubscriptionId" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					subscriptionId = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "PreviousWatermark" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "PreviousWatermark" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					previousWatermark = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "MoreEvents" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "MoreEvents" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					string value = reader.ReadString();
 
@@ -56,44 +56,44 @@ namespace Independentsoft.Exchange
 						hasMoreEvents = bool.Parse(value);
 					}
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "CopiedEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "CopiedEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					// Each event constructor reads its own element, leaving the reader inside or
 					// at the end of it before the end check below.
 					CopiedEvent copiedEvent = new CopiedEvent(reader);
 					events.Add(copiedEvent);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "CreatedEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "CreatedEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					CreatedEvent createdEvent = new CreatedEvent(reader);
 					events.Add(createdEvent);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "DeletedEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DeletedEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					DeletedEvent deletedEvent = new DeletedEvent(reader);
 					events.Add(deletedEvent);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "ModifiedEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ModifiedEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					ModifiedEvent modifiedEvent = new ModifiedEvent(reader);
 					events.Add(modifiedEvent);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "MovedEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MovedEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					MovedEvent movedEvent = new MovedEvent(reader);
 					events.Add(movedEvent);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "NewMailEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "NewMailEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					NewMailEvent newMailEvent = new NewMailEvent(reader);
 					events.Add(newMailEvent);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "StatusEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "StatusEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					StatusEvent statusEvent = new StatusEvent(reader);
 					events.Add(statusEvent);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "FreeBusyChangedEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "FreeBusyChangedEvent" && reader.NamespaceURI == Util.TNamespace)
 				{	
 					FreeBusyChangedEvent freeBusyChangedEvent = new FreeBusyChangedEvent(reader);
 					events.Add(freeBusyChangedEvent);
@@ -101,7 +101,7 @@ namespace Independentsoft.Exchange
 
 				// The end tag is matched in the messages namespace; a Notification element in the
 				// types namespace does not stop the loop.
-				if(reader.LocalName == "Notification" && reader.NamespaceURI == Constants.MessagesNamespace)
+				if(reader.LocalName == "Notification" && reader.NamespaceURI == Util.MNamespace)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -45,12 +45,12 @@ namespace Independentsoft.Exchange
 		{
 			while(true)
 			{
-				if(reader.IsStartElement() && reader.LocalName == "StartDate" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.IsStartElement() && reader.LocalName == "StartDate" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					startDate = Util.ParseDateTime(value);
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "NumberOfOccurrences" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "NumberOfOccurrences" && reader.NamespaceURI == Util.TNamespace)
 				{
 					string value = reader.ReadString();
 					
@@ -63,7 +63,7 @@ namespace Independentsoft.Exchange
 				}
 				
 				// An empty NumberedRecurrence element stops parsing, since no end tag will follow.
-				if(reader.LocalName == "NumberedRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.LocalName == "NumberedRecurrence" && reader.NamespaceURI == Util.TNamespace)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -28,11 +28,11 @@ namespace Independentsoft.Exchange
 			// up whatever its depth.
 			while (reader.Read())
 			{                                                                     
-				if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					serverVersionInfo = new ServerVersionInfo(reader);		
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "PerformReminderActionResponse" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "PerformReminderActionResponse" && reader.NamespaceURI == ExchangeService.messagesNamespace)
 				{
 					string responseClassAttribute = reader.GetAttribute("ResponseClass");
 
@@ -41,30 +41,30 @@ namespace Independentsoft.Exchange
 						responseClass = EnumUtil.ParseResponseClass(responseClassAttribute);
 					}                   
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == ExchangeService.messagesNamespace)
 				{
 					message = reader.ReadString();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == ExchangeService.messagesNamespace)
 				{
 					string responseCodeValue = reader.ReadString();
 					responseCode = EnumUtil.ParseResponseCode(responseCodeValue);
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == ExchangeService.messagesNamespace)
 				{
 					descriptiveLinkKey = reader.ReadString();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == ExchangeService.messagesNamespace)
 				{
 					xmlMessage = reader.ReadInnerXml();
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "UpdatedItemIds" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "UpdatedItemIds" && reader.NamespaceURI == ExchangeService.messagesNamespace)
 				{
 					// Loops until the UpdatedItemIds end tag or a self-closing UpdatedItemIds, so
 					// an empty list adds nothing and the outer loop resumes after it.
 					while (true)
 					{
-						if (reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+						if (reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == ExchangeService.typesNamespace)
 						{
 							// ItemId reads from the current reader position, and the end check
 							// below then runs on wherever it stops.
@@ -72,7 +72,7 @@ namespace Independentsoft.Exchange
 							itemIds.Add(itemId);
 						}
 							
-						if (reader.LocalName == "UpdatedItemIds" && reader.NamespaceURI == Constants.MessagesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+						if (reader.LocalName == "UpdatedItemIds" && reader.NamespaceURI == ExchangeService.messagesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
 						{
 							break;
 						}                        

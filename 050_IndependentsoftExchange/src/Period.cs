@@ -36,7 +36,7 @@ namespace Independentsoft.Exchange
 			// Period, so the reader ends on this element.
 			while (true)
 			{
-				if (reader.LocalName == "Period" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.LocalName == "Period" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					if (reader.NodeType == XmlNodeType.EndElement) 
 					{

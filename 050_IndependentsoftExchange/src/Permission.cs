@@ -34,11 +34,11 @@ namespace Independentsoft.Exchange
 			// leaving the reader there for the caller's loop.
 			while (true)
 			{				
-				if (reader.IsStartElement() && reader.LocalName == "UserId" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.IsStartElement() && reader.LocalName == "UserId" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					userId = new UserId(reader);                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "CanCreateItems" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "CanCreateItems" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					// An empty element leaves the default false; a value that bool.Parse does not
 					// accept throws instead of being skipped.
@@ -49,7 +49,7 @@ namespace Independentsoft.Exchange
 						canCreateItems = bool.Parse(canCreateItemsStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "CanCreateSubFolders" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "CanCreateSubFolders" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string canCreateSubFoldersStr = reader.ReadString();
 
@@ -58,7 +58,7 @@ namespace Independentsoft.Exchange
 						canCreateSubFolders = bool.Parse(canCreateSubFoldersStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "IsFolderOwner" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "IsFolderOwner" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string isFolderOwnerStr = reader.ReadString();
 
@@ -67,7 +67,7 @@ namespace Independentsoft.Exchange
 						isFolderOwner = bool.Parse(isFolderOwnerStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "IsFolderVisible" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "IsFolderVisible" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string isFolderVisibleStr = reader.ReadString();
 
@@ -76,7 +76,7 @@ namespace Independentsoft.Exchange
 						isFolderVisible = bool.Parse(isFolderVisibleStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "IsFolderContact" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "IsFolderContact" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string isFolderContactStr = reader.ReadString();
 
@@ -85,7 +85,7 @@ namespace Independentsoft.Exchange
 						isFolderContact = bool.Parse(isFolderContactStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "EditItems" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "EditItems" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string editItemsStr = reader.ReadString();
 
@@ -94,7 +94,7 @@ namespace Independentsoft.Exchange
 						editItems = EnumUtil.ParsePermissionAction(editItemsStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "DeleteItems" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "DeleteItems" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string deleteItemsStr = reader.ReadString();
 
@@ -103,7 +103,7 @@ namespace Independentsoft.Exchange
 						deleteItems = EnumUtil.ParsePermissionAction(deleteItemsStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "ReadItems" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "ReadItems" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string readItemsStr = reader.ReadString();
 
@@ -112,7 +112,7 @@ namespace Independentsoft.Exchange
 						readItems = EnumUtil.ParsePermissionReadAccess(readItemsStr);
 					}                  
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "PermissionLevel" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "PermissionLevel" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					string levelStr = reader.ReadString();
 
@@ -124,7 +124,7 @@ namespace Independentsoft.Exchange
 
 				// This check runs after the branches above, so an end tag reached by ReadString is
 				// still seen on this pass.
-				if (reader.LocalName == "Permission" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.LocalName == "Permission" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					if (reader.NodeType == XmlNodeType.EndElement) 
 					{

@@ -27,11 +27,11 @@ namespace Independentsoft.Exchange
 			// Permissions and UnknownEntries wherever they occur inside it.
 			while (true)
 			{				
-				if (reader.IsStartElement() && reader.LocalName == "Permissions" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.IsStartElement() && reader.LocalName == "Permissions" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{				
 					while (true)
 					{
-						if (reader.IsStartElement() && reader.LocalName == "Permission" && reader.NamespaceURI == Constants.TypesNamespace)
+						if (reader.IsStartElement() && reader.LocalName == "Permission" && reader.NamespaceURI == ExchangeService.typesNamespace)
 						{
 							// Permission reads up to its own end tag, and the end check below then
 							// looks at that node before the reader moves on.
@@ -39,7 +39,7 @@ namespace Independentsoft.Exchange
                             permissions.Add(permission);
 						}
 							
-						if (reader.LocalName == "Permissions" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+						if (reader.LocalName == "Permissions" && reader.NamespaceURI == ExchangeService.typesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
 						{
 							break;
 						}                        
@@ -47,7 +47,7 @@ namespace Independentsoft.Exchange
 						reader.Read();
 					}
 				}
-				else if (reader.IsStartElement() && reader.LocalName == "UnknownEntries" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == "UnknownEntries" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					// Each UnknownEntries block replaces the list, so only the last block's
 					// entries are kept.
@@ -55,13 +55,13 @@ namespace Independentsoft.Exchange
 
 					while (true)
 					{
-						if (reader.IsStartElement() && reader.LocalName == "UnknownEntry" && reader.NamespaceURI == Constants.TypesNamespace)
+						if (reader.IsStartElement() && reader.LocalName == "UnknownEntry" && reader.NamespaceURI == ExchangeService.typesNamespace)
 						{
 							string entry = reader.ReadString();							
                             entries.Add(entry);
 						}
 							
-						if (reader.LocalName == "UnknownEntries" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+						if (reader.LocalName == "UnknownEntries" && reader.NamespaceURI == ExchangeService.typesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
 						{
 							break;
 						}                        
@@ -71,7 +71,7 @@ namespace Independentsoft.Exchange
 				}
 				// Not an else branch: after an inner loop stops on an end tag, this check still
 				// runs on the same node before Read advances.
-				if (reader.LocalName == "PermissionSet" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.LocalName == "PermissionSet" && reader.NamespaceURI == ExchangeService.typesNamespace)
 				{
 					if (reader.NodeType == XmlNodeType.EndElement) 
 					{

@@ -37,19 +37,19 @@ namespace Independentsoft.Exchange
             // node; unknown children are passed over one node at a time.
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "Id" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "Id" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     id = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "SourceId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "SourceId" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     sourceId = new ItemId(reader, "SourceId");  
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DisplayName" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DisplayName" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     displayName = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsWritable" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsWritable" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        // An empty or absent value leaves the flag false; any text other than true or
 			        // false makes Boolean.Parse throw a FormatException.
@@ -60,7 +60,7 @@ namespace Independentsoft.Exchange
 				        isWritable = Boolean.Parse(booleanString);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsQuickContact" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsQuickContact" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        string booleanString = reader.ReadString();		
 			  
@@ -69,7 +69,7 @@ namespace Independentsoft.Exchange
 				        isQuickContact = Boolean.Parse(booleanString);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsHidden" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsHidden" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        string booleanString = reader.ReadString();		
 			  
@@ -78,14 +78,14 @@ namespace Independentsoft.Exchange
 				        isHidden = Boolean.Parse(booleanString);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "FolderId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "FolderId" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     folderId = new FolderId(reader, "FolderId");
                 }
 
                 // The stop test runs after the child checks, so a child read that lands on the
                 // closing Attribution tag still ends the loop without an extra Read.
-                if (reader.LocalName == "Attribution" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.LocalName == "Attribution" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

@@ -37,32 +37,32 @@ namespace Independentsoft.Exchange
             
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Constants.MessagesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
                 {
                     message = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
                 {
                     string responseCodeString = reader.ReadString();                
                     responseCode = EnumUtil.ParseResponseCode(responseCodeString);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
                 {
                     descriptiveLinkKey = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
                 {
                     // MessageXml is kept as raw inner markup rather than parsed.
                     xmlMessage = reader.ReadInnerXml();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Persona" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Persona" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
                 {
                     // Persona is matched in the messages namespace here, and that namespace is
                     // passed on for its own parse.
-                    persona = new Persona(reader, Constants.MessagesNamespace);
+                    persona = new Persona(reader, Util.MESSAGE_NAMESPACE);
                 }
 
-                if (reader.LocalName == localName && reader.NamespaceURI == Constants.MessagesNamespace)
+                if (reader.LocalName == localName && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

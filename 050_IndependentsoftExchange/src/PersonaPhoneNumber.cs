@@ -28,18 +28,18 @@ namespace Independentsoft.Exchange
         {            
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "Number" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "Number" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     number = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Type" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Type" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     type = reader.ReadString();
                 }
 
                 // Without the empty-element check a self-closing wrapper would never meet an end
                 // tag and the loop would consume the caller's markup.
-                if (reader.LocalName == startLocalName && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.LocalName == startLocalName && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

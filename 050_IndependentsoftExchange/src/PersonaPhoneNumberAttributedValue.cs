@@ -26,17 +26,17 @@ namespace Independentsoft.Exchange
         {            
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "Value" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "Value" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     value = new PersonaPhoneNumber(reader, "Value");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Attributions" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Attributions" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     // The inner loop collects every Attribution string until the Attributions
                     // element closes; an empty Attributions element ends it at once.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Attribution" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Attribution" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                         {
                             string attribution = reader.ReadString();
                             attributions.Add(attribution);
@@ -44,7 +44,7 @@ namespace Independentsoft.Exchange
 
                         // This exit also covers a self-closing Attributions, which has no end tag
                         // to wait for.
-                        if (reader.LocalName == "Attributions" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "Attributions" && reader.NamespaceURI == Util.TYPE_NAMESPACE && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -55,7 +55,7 @@ namespace Independentsoft.Exchange
          
                 // The closing test sees the reader where the inner loop left it, so Attributions
                 // closing does not end the outer loop early.
-                if (reader.LocalName == "PhoneNumberAttributedValue" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.LocalName == "PhoneNumberAttributedValue" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

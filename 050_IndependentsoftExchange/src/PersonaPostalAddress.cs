@@ -48,35 +48,35 @@ namespace Independentsoft.Exchange
         {
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "Street" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "Street" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     street = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "City" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "City" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     city = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "State" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "State" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     state = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Country" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Country" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     country = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "PostalCode" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "PostalCode" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     postalCode = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "PostOfficeBox" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "PostOfficeBox" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     postOfficeBox = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Type" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Type" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     type = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Latitude" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Latitude" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        // An empty Latitude element leaves the field at Double.MinValue, so it is
 			        // later treated as unset.
@@ -90,7 +90,7 @@ namespace Independentsoft.Exchange
 				        latitude = Double.Parse(booleanString, CultureInfo.InvariantCulture);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Longitude" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Longitude" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        string booleanString = reader.ReadString();		
 			  
@@ -99,7 +99,7 @@ namespace Independentsoft.Exchange
 				        longitude = Double.Parse(booleanString, CultureInfo.InvariantCulture);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Accuracy" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Accuracy" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        string booleanString = reader.ReadString();		
 			  
@@ -108,7 +108,7 @@ namespace Independentsoft.Exchange
 				        accuracy = Double.Parse(booleanString, CultureInfo.InvariantCulture);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Altitude" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Altitude" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        string booleanString = reader.ReadString();		
 			  
@@ -117,7 +117,7 @@ namespace Independentsoft.Exchange
 				        altitude = Double.Parse(booleanString, CultureInfo.InvariantCulture);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "AltitudeAccuracy" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "AltitudeAccuracy" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        string booleanString = reader.ReadString();		
 			  
@@ -126,15 +126,15 @@ namespace Independentsoft.Exchange
 				        altitudeAccuracy = Double.Parse(booleanString, CultureInfo.InvariantCulture);
 			        }		
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "FormattedAddress" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "FormattedAddress" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     formattedAddress = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "LocationUri" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LocationUri" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     locationUri = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "LocationSource" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "LocationSource" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
 			        // An absent or empty value leaves locationSource at its default, which ToXml
 			        // compares with None before writing it.
@@ -148,7 +148,7 @@ namespace Independentsoft.Exchange
 
                 // A self-closing wrapper returns at once, since it has no end tag for the loop to
                 // find.
-                if (reader.LocalName == localName && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.LocalName == localName && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

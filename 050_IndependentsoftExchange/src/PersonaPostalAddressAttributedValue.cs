@@ -26,25 +26,25 @@ namespace Independentsoft.Exchange
         {            
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "Value" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "Value" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     // The address parse stops on the closing Value tag, so the outer loop carries
                     // on with the sibling elements.
                     value = new PersonaPostalAddress(reader, "Value");
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Attributions" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Attributions" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     // Collects each Attribution string until the Attributions element ends; a
                     // self-closing Attributions ends it at once.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Attribution" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Attribution" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                         {
                             string attribution = reader.ReadString();
                             attributions.Add(attribution);
                         }
 
-                        if (reader.LocalName == "Attributions" && reader.NamespaceURI == Constants.TypesNamespace && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if (reader.LocalName == "Attributions" && reader.NamespaceURI == Util.TYPE_NAMESPACE && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }
@@ -55,7 +55,7 @@ namespace Independentsoft.Exchange
          
                 // Checked after the child reads, so the reader position left by the inner loops is
                 // tested before the next Read.
-                if (reader.LocalName == "PostalAddressAttributedValue" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.LocalName == "PostalAddressAttributedValue" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

@@ -31,11 +31,11 @@ namespace Independentsoft.Exchange
             // are skipped.
             while(true) 
             {				
-                if(reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+                if(reader.IsStartElement() && reader.LocalName == "ItemId" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     itemId = new ItemId(reader, "ItemId");
                 }	
-                else if(reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Message.TypeNamespace)
                 {							
                     string val = reader.ReadString();
 
@@ -49,7 +49,7 @@ namespace Independentsoft.Exchange
 
                 // Checked after the field branches, because ReadString may have moved the reader
                 // onto this end tag.
-                if(reader.LocalName == "ReadFlagChange" && reader.NamespaceURI == Constants.TypesNamespace)
+                if(reader.LocalName == "ReadFlagChange" && reader.NamespaceURI == Message.TypeNamespace)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

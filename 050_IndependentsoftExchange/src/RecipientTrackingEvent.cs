@@ -45,16 +45,16 @@ namespace Independentsoft.Exchange
         {    
             while(true) 
             {				
-                if(reader.IsStartElement() && reader.LocalName == "Date" && reader.NamespaceURI == Constants.TypesNamespace)
+                if(reader.IsStartElement() && reader.LocalName == "Date" && reader.NamespaceURI == Message.TypeNamespace)
                 {							
                     string val = reader.ReadString();                
                     date = Util.ParseDateTime(val);
                 }				
-                else if(reader.IsStartElement() && reader.LocalName == "Recipient" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "Recipient" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     recipient = new Mailbox(reader, "Recipient");
                 }				
-                else if(reader.IsStartElement() && reader.LocalName == "DeliveryStatus" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "DeliveryStatus" && reader.NamespaceURI == Message.TypeNamespace)
                 {	
                     string val = reader.ReadString();
 
@@ -64,7 +64,7 @@ namespace Independentsoft.Exchange
                         deliveryStatus = EnumUtil.ParseMessageTrackingDeliveryStatus(val);
                     }
                 }				
-                else if(reader.IsStartElement() && reader.LocalName == "EventDescription" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "EventDescription" && reader.NamespaceURI == Message.TypeNamespace)
                 {	
                     string val = reader.ReadString();
 
@@ -73,20 +73,20 @@ namespace Independentsoft.Exchange
                         eventDescription = EnumUtil.ParseMessageTrackingEventDescription(val);
                     }
                 }				
-                else if(reader.IsStartElement() && reader.LocalName == "EventData" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "EventData" && reader.NamespaceURI == Message.TypeNamespace)
                 {   
                     // The inner loop collects every String child in order and stops on the
                     // EventData end tag or on a self-closing EventData element.
                     while(true)
                     {
-			            if(reader.IsStartElement() && reader.LocalName == "String" && reader.NamespaceURI == Constants.TypesNamespace)
+			            if(reader.IsStartElement() && reader.LocalName == "String" && reader.NamespaceURI == Message.TypeNamespace)
 			            {						
                             // Empty String elements are still added, as empty entries.
                             string tmpVal = reader.ReadString();                            
 			                eventDataList.Add(tmpVal);                            
                         }
 
-                        if((reader.LocalName == "EventData" && reader.NamespaceURI == Constants.TypesNamespace) && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
+                        if((reader.LocalName == "EventData" && reader.NamespaceURI == Message.TypeNamespace) && (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement))
                         {
                             break;
                         }        
@@ -94,15 +94,15 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if(reader.IsStartElement() && reader.LocalName == "Server" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "Server" && reader.NamespaceURI == Message.TypeNamespace)
                 {							
                     server = reader.ReadString();
                 }
-                else if(reader.IsStartElement() && reader.LocalName == "InternalId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "InternalId" && reader.NamespaceURI == Message.TypeNamespace)
                 {							
                     internalId = reader.ReadString();
                 }				
-                else if (reader.IsStartElement() && reader.LocalName == "BccRecipient" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "BccRecipient" && reader.NamespaceURI == Message.TypeNamespace)
                 {
                     string val = reader.ReadString();
 
@@ -113,7 +113,7 @@ namespace Independentsoft.Exchange
                         bccRecipient = bool.Parse(val);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "HiddenRecipient" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "HiddenRecipient" && reader.NamespaceURI == Message.TypeNamespace)
                 {
                     string val = reader.ReadString();
 
@@ -122,14 +122,14 @@ namespace Independentsoft.Exchange
                         hiddenRecipient = bool.Parse(val);
                     }
                 }
-                else if(reader.IsStartElement() && reader.LocalName == "UniquePathId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "UniquePathId" && reader.NamespaceURI == Message.TypeNamespace)
                 {							
                     uniquePathId = reader.ReadString();
                 }
 
                 // This is checked after the branches because ReadString can leave the reader on
                 // the end tag of the event.
-                if(reader.LocalName == "RecipientTrackingEvent" && reader.NamespaceURI == Constants.TypesNamespace)
+                if(reader.LocalName == "RecipientTrackingEvent" && reader.NamespaceURI == Message.TypeNamespace)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

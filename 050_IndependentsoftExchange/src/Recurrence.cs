@@ -51,47 +51,47 @@ namespace Independentsoft.Exchange
         {    
             while(true) 
             { 			
-                if(reader.IsStartElement() && reader.LocalName == "RelativeYearlyRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                if(reader.IsStartElement() && reader.LocalName == "RelativeYearlyRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     // The pattern object reads its own subtree with the same reader.
                     pattern = new RelativeYearlyRecurrencePattern(reader);
                 }	
-                else if(reader.IsStartElement() && reader.LocalName == "AbsoluteYearlyRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "AbsoluteYearlyRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     pattern = new AbsoluteYearlyRecurrencePattern(reader);
                 }
-                else if(reader.IsStartElement() && reader.LocalName == "RelativeMonthlyRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "RelativeMonthlyRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     pattern = new RelativeMonthlyRecurrencePattern(reader);
                 }	
-                else if(reader.IsStartElement() && reader.LocalName == "AbsoluteMonthlyRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "AbsoluteMonthlyRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     pattern = new AbsoluteMonthlyRecurrencePattern(reader);
                 }
-                else if(reader.IsStartElement() && reader.LocalName == "WeeklyRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "WeeklyRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     pattern = new WeeklyRecurrencePattern(reader);
                 }	
-                else if(reader.IsStartElement() && reader.LocalName == "DailyRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "DailyRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     pattern = new DailyRecurrencePattern(reader);
                 }	
-				else if(reader.IsStartElement() && reader.LocalName == "NoEndRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "NoEndRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     range = new NoEndRecurrenceRange(reader);
                 }	
-                else if(reader.IsStartElement() && reader.LocalName == "EndDateRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "EndDateRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     range = new EndDateRecurrenceRange(reader);
                 }
-                else if(reader.IsStartElement() && reader.LocalName == "NumberedRecurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if(reader.IsStartElement() && reader.LocalName == "NumberedRecurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {			
                     range = new NumberedRecurrenceRange(reader);
                 }
 
                 // Stops at the Recurrence end tag. A self-closing Recurrence element leaves both
                 // pattern and range null.
-                if(reader.LocalName == "Recurrence" && reader.NamespaceURI == Constants.TypesNamespace)
+                if(reader.LocalName == "Recurrence" && reader.NamespaceURI == Message.TypeNamespace)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement)
                     {

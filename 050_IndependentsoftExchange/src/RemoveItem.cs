@@ -62,11 +62,11 @@ namespace Independentsoft.Exchange
         {
             while (true)
             {
-                if (reader.IsStartElement() && reader.LocalName == "ItemClass" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "ItemClass" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     itemClass = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Sensitivity" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Sensitivity" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     // An empty element leaves the sensitivity at its existing value instead of
                     // passing an empty string to the parser.
@@ -77,17 +77,17 @@ namespace Independentsoft.Exchange
                         sensitivity = EnumUtil.ParseSensitivity(stringValue);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Body" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Body" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     body = new Body(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Attachments" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     // Only FileAttachment and ItemAttachment children are collected. Any other
                     // child is skipped node by node until the closing Attachments tag.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "FileAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "FileAttachment" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             FileAttachmentInfo attachment = new FileAttachmentInfo(reader);
                             // Attachments are appended to the inherited list. Parsing into an
@@ -95,7 +95,7 @@ namespace Independentsoft.Exchange
                             // adds the new ones.
                             attachments.Add(attachment);
                         }
-                        else if (reader.IsStartElement() && reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+                        else if (reader.IsStartElement() && reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             ItemAttachmentInfo attachment = new ItemAttachmentInfo(reader);
                             attachments.Add(attachment);
@@ -103,7 +103,7 @@ namespace Independentsoft.Exchange
 
                         // This test is reached in the same pass as the start test, so an empty
                         // Attachments element ends the inner loop without reading past it.
-                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "Attachments" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -114,13 +114,13 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     while (true)
                     {
                         // The header name comes from the HeaderName attribute. It must be read
                         // before ReadString, which moves the reader past the start tag.
-                        if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeader" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "InternetMessageHeader" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             InternetMessageHeader header = new InternetMessageHeader();
                             header.Name = reader.GetAttribute("HeaderName");
@@ -130,7 +130,7 @@ namespace Independentsoft.Exchange
                             internetMessageHeaders.Add(header);
                         }
 
-                        if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "InternetMessageHeaders" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -141,18 +141,18 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Sender" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Sender" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     sender = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ToRecipients" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     // This inner-loop pattern is repeated for each recipient list and for ReplyTo.
                     // It adds each Mailbox child in document order and stops on the list's own end
                     // tag or on a self-closing list element.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             // Lists are appended to, never cleared, so duplicates from the XML are
@@ -160,7 +160,7 @@ namespace Independentsoft.Exchange
                             toRecipients.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "ToRecipients" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -171,17 +171,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "CcRecipients" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             ccRecipients.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "CcRecipients" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -192,17 +192,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "BccRecipients" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             bccRecipients.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "BccRecipients" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -213,7 +213,7 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsReadReceiptRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsReadReceiptRequested" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     string stringValue = reader.ReadString();
 
@@ -225,7 +225,7 @@ namespace Independentsoft.Exchange
                         isReadReceiptRequested = Boolean.Parse(stringValue);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsDeliveryReceiptRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsDeliveryReceiptRequested" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     string stringValue = reader.ReadString();
 
@@ -234,23 +234,23 @@ namespace Independentsoft.Exchange
                         isDeliveryReceiptRequested = Boolean.Parse(stringValue);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationIndex" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationIndex" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     conversationIndex = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ConversationTopic" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ConversationTopic" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     conversationTopic = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "From" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     from = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "InternetMessageId" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     internetMessageId = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsRead" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     string stringValue = reader.ReadString();
 
@@ -259,7 +259,7 @@ namespace Independentsoft.Exchange
                         isRead = Boolean.Parse(stringValue);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "IsResponseRequested" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     string stringValue = reader.ReadString();
 
@@ -268,21 +268,21 @@ namespace Independentsoft.Exchange
                         isResponseRequested = Boolean.Parse(stringValue);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "References" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "References" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     references = reader.ReadString();
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReplyTo" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Mailbox" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             Mailbox mailbox = new Mailbox(reader);
                             replyTo.Add(mailbox);
                         }
 
-                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "ReplyTo" && reader.NamespaceURI == Name.NS_TYPES)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -293,15 +293,15 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReceivedBy" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReceivedBy" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     receivedBy = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReceivedRepresenting" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReceivedRepresenting" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     receivedRepresenting = new Mailbox(reader);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ReferenceItemId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ReferenceItemId" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     // The element name is passed through so that ItemId can recognise its own
                     // closing tag.
@@ -311,7 +311,7 @@ namespace Independentsoft.Exchange
                 // This end check runs after every branch, so a self-closing RemoveItem stops the
                 // loop on the first pass. Branches that leave the reader on another element's end
                 // tag just fall through to Read.
-                if (reader.LocalName == "RemoveItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.LocalName == "RemoveItem" && reader.NamespaceURI == Name.NS_TYPES)
                 {
                     if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                     {

@@ -58,35 +58,35 @@ namespace Independentsoft.Exchange
 			{
 				// Each branch matches by local name and namespace, so an element with the same
 				// name in another namespace falls through and is skipped.
-				if(reader.IsStartElement() && reader.LocalName == "FolderId" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.IsStartElement() && reader.LocalName == "FolderId" && reader.NamespaceURI == Namespace.t)
 				{
 					this.folderId = new FolderId(reader, "FolderId");
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ParentFolderId" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ParentFolderId" && reader.NamespaceURI == Namespace.t)
 				{
 					this.parentId = new FolderId(reader, "ParentFolderId");
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "FolderClass" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "FolderClass" && reader.NamespaceURI == Namespace.t)
 				{
 					this.folderClass = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "DisplayName" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "DisplayName" && reader.NamespaceURI == Namespace.t)
 				{
 					this.displayName = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ManagedFolderInformation" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ManagedFolderInformation" && reader.NamespaceURI == Namespace.t)
 				{
 					this.managedFolderInformation = new ManagedFolderInformation(reader);
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "EffectiveRights" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "EffectiveRights" && reader.NamespaceURI == Namespace.t)
 				{
 					this.effectiveRights = new EffectiveRights(reader);
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "PermissionSet" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "PermissionSet" && reader.NamespaceURI == Namespace.t)
 				{
 					this.permissionSet = new PermissionSet(reader);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "DistinguishedFolderId" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DistinguishedFolderId" && reader.NamespaceURI == Namespace.t)
                 {
                     string distinguishedFolderId = reader.ReadString();
 
@@ -97,15 +97,15 @@ namespace Independentsoft.Exchange
                         this.standardFolder = EnumUtil.ParseStandardFolder(distinguishedFolderId);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "PolicyTag" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "PolicyTag" && reader.NamespaceURI == Namespace.t)
 				{
 					this.retentionTag = new RetentionTag(reader);
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ArchiveTag" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ArchiveTag" && reader.NamespaceURI == Namespace.t)
 				{
 					this.archiveTag = new RetentionTag(reader);
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "TotalCount" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "TotalCount" && reader.NamespaceURI == Namespace.t)
 				{
 					string count = reader.ReadString();
 
@@ -116,7 +116,7 @@ namespace Independentsoft.Exchange
 						this.totalCount = Int32.Parse(count);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ChildFolderCount" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ChildFolderCount" && reader.NamespaceURI == Namespace.t)
 				{
 					string count = reader.ReadString();
 
@@ -125,7 +125,7 @@ namespace Independentsoft.Exchange
 						this.childFolderCount = Int32.Parse(count);
 					}
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ExtendedProperty" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ExtendedProperty" && reader.NamespaceURI == Namespace.t)
 				{
 					// Known MAPI tags are copied into typed fields, and every extended property,
 					// known or not, is still kept in the extended-property list.
@@ -206,7 +206,7 @@ namespace Independentsoft.Exchange
 
 				// An empty SearchFolder element has no end tag, so the IsEmptyElement check is the
 				// only way out of the loop in that case.
-				if(reader.LocalName == "SearchFolder" && reader.NamespaceURI == Constants.TypesNamespace)
+				if(reader.LocalName == "SearchFolder" && reader.NamespaceURI == Namespace.t)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -103,11 +103,11 @@ namespace Independentsoft.Exchange
 
 			while(reader.Read())
 			{
-                if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == Constants.TypesNamespace)
+                if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == Namespace.t)
 				{
 					this.serverVersionInfo = new ServerVersionInfo(reader);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "SearchMailboxesResponse" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "SearchMailboxesResponse" && reader.NamespaceURI == Namespace.m)
 				{
 					string responseClass = reader.GetAttribute("ResponseClass");
 					
@@ -116,11 +116,11 @@ namespace Independentsoft.Exchange
 						this.responseClass = EnumUtil.ParseResponseClass(responseClass);
 					}
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Namespace.m)
 				{
 					this.message = reader.ReadString();
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Namespace.m)
 				{
 					string code = reader.ReadString();
 
@@ -128,24 +128,24 @@ namespace Independentsoft.Exchange
 					// skip empty text.
 					this.responseCode = EnumUtil.ParseResponseCode(code);
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Namespace.m)
 				{
 					this.descriptiveLinkKey = reader.ReadString();
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Namespace.m)
 				{
 					// ReadInnerXml moves the reader past MessageXml, so its children are never
 					// matched by the branches below.
 					this.xmlMessage = reader.ReadInnerXml();
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "SearchQueries" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "SearchQueries" && reader.NamespaceURI == Namespace.t)
                 {
                     // Each collection loop stays until the closing tag of its container, or stops
                     // at once if the container is an empty element, so the outer Read goes on
                     // after the whole section.
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "MailboxQuery" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "MailboxQuery" && reader.NamespaceURI == Namespace.t)
                         {
                             // The item's constructor consumes its own element; the loop then goes
                             // on from wherever that leaves the reader.
@@ -153,7 +153,7 @@ namespace Independentsoft.Exchange
                             this.mailboxQueries.Add(item);
                         }
 
-                        if (reader.LocalName == "SearchQueries" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "SearchQueries" && reader.NamespaceURI == Namespace.t)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -164,13 +164,13 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ResultType" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ResultType" && reader.NamespaceURI == Namespace.t)
                 {
                     string result = reader.ReadString();
 
                     this.resultType = EnumUtil.ParseSearchResultType(result);
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "ItemCount" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "ItemCount" && reader.NamespaceURI == Namespace.t)
                 {
                     string count = reader.ReadString();
 
@@ -181,7 +181,7 @@ namespace Independentsoft.Exchange
                         this.itemCount = Int32.Parse(count);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Size" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Size" && reader.NamespaceURI == Namespace.t)
                 {
                     // This local shadows the size field, so the field has to be named through
                     // "this".
@@ -192,7 +192,7 @@ namespace Independentsoft.Exchange
                         this.size = Int64.Parse(size);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "PageItemCount" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "PageItemCount" && reader.NamespaceURI == Namespace.t)
                 {
                     string count = reader.ReadString();
 
@@ -201,7 +201,7 @@ namespace Independentsoft.Exchange
                         this.pageItemCount = Int32.Parse(count);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "PageItemSize" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "PageItemSize" && reader.NamespaceURI == Namespace.t)
                 {
                     string size = reader.ReadString();
 
@@ -210,17 +210,17 @@ namespace Independentsoft.Exchange
                         this.pageItemSize = Int32.Parse(size);
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "KeywordStats" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "KeywordStats" && reader.NamespaceURI == Namespace.t)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "KeywordStat" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "KeywordStat" && reader.NamespaceURI == Namespace.t)
                         {
                             KeywordStatisticsSearchResult item = new KeywordStatisticsSearchResult(reader);
                             this.keywordStatisticsSearchResults.Add(item);
                         }
 
-                        if (reader.LocalName == "KeywordStats" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "KeywordStats" && reader.NamespaceURI == Namespace.t)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -231,17 +231,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Items" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Items" && reader.NamespaceURI == Namespace.t)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "SearchPreviewItem" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "SearchPreviewItem" && reader.NamespaceURI == Namespace.t)
                         {
                             PreviewItem item = new PreviewItem(reader);
                             this.items.Add(item);
                         }
 
-                        if (reader.LocalName == "Items" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "Items" && reader.NamespaceURI == Namespace.t)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -252,17 +252,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "FailedMailboxes" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "FailedMailboxes" && reader.NamespaceURI == Namespace.t)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "FailedMailbox" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "FailedMailbox" && reader.NamespaceURI == Namespace.t)
                         {
                             FailedMailbox item = new FailedMailbox(reader);
                             this.failedMailboxes.Add(item);
                         }
 
-                        if (reader.LocalName == "FailedMailboxes" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "FailedMailboxes" && reader.NamespaceURI == Namespace.t)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -273,17 +273,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "Refiners" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Refiners" && reader.NamespaceURI == Namespace.t)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "Refiner" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "Refiner" && reader.NamespaceURI == Namespace.t)
                         {
                             RefinerItem item = new RefinerItem(reader);
                             this.refiners.Add(item);
                         }
 
-                        if (reader.LocalName == "Refiners" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "Refiners" && reader.NamespaceURI == Namespace.t)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {
@@ -294,17 +294,17 @@ namespace Independentsoft.Exchange
                         reader.Read();
                     }
                 }
-                else if (reader.IsStartElement() && reader.LocalName == "MailboxStats" && reader.NamespaceURI == Constants.TypesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "MailboxStats" && reader.NamespaceURI == Namespace.t)
                 {
                     while (true)
                     {
-                        if (reader.IsStartElement() && reader.LocalName == "MailboxStat" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.IsStartElement() && reader.LocalName == "MailboxStat" && reader.NamespaceURI == Namespace.t)
                         {
                             MailboxStatisticsItem item = new MailboxStatisticsItem(reader);
                             this.mailboxStatisticsItems.Add(item);
                         }
 
-                        if (reader.LocalName == "MailboxStats" && reader.NamespaceURI == Constants.TypesNamespace)
+                        if (reader.LocalName == "MailboxStats" && reader.NamespaceURI == Namespace.t)
                         {
                             if (reader.NodeType == XmlNodeType.EndElement || reader.IsEmptyElement)
                             {

@@ -37,32 +37,32 @@ namespace Independentsoft.Exchange
 		
 			while(true)
 			{
-				if(reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Constants.MessagesNamespace)
+				if(reader.IsStartElement() && reader.LocalName == "MessageText" && reader.NamespaceURI == Namespace.m)
 				{
 					this.message = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "ResponseCode" && reader.NamespaceURI == Namespace.m)
 				{
 					string code = reader.ReadString();
 
 					this.responseCode = EnumUtil.ParseResponseCode(code);
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "DescriptiveLinkKey" && reader.NamespaceURI == Namespace.m)
 				{
 					this.descriptiveLinkKey = reader.ReadString();
 				}
-				else if(reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if(reader.IsStartElement() && reader.LocalName == "MessageXml" && reader.NamespaceURI == Namespace.m)
 				{
 					this.xmlMessage = reader.ReadInnerXml();
 				}
-                else if (reader.IsStartElement() && reader.LocalName == "Notification" && reader.NamespaceURI == Constants.MessagesNamespace)
+                else if (reader.IsStartElement() && reader.LocalName == "Notification" && reader.NamespaceURI == Namespace.m)
                 {
                     this.notification = new Notification(reader);
                 }
 
 				// An empty SendNotificationResponseMessage has no end tag, so its empty start tag
 				// ends the parse.
-				if(reader.LocalName == "SendNotificationResponseMessage" && reader.NamespaceURI == Constants.MessagesNamespace)
+				if(reader.LocalName == "SendNotificationResponseMessage" && reader.NamespaceURI == Namespace.m)
 				{
 					if(reader.NodeType == XmlNodeType.EndElement)
 					{

@@ -81,11 +81,11 @@ namespace Independentsoft.Exchange
 
 			while (reader.Read())
 			{
-				if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == Constants.TypesNamespace)
+				if (reader.IsStartElement() && reader.LocalName == "ServerVersionInfo" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
 				{
 					serverVersionInfo = new ServerVersionInfo(reader);
 				}
-				else if (reader.IsStartElement() && reader.LocalName == responseMessageName && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.IsStartElement() && reader.LocalName == responseMessageName && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
 				{
 					responses.Add(create(reader));
 				}
@@ -324,19 +324,19 @@ namespace Independentsoft.Exchange
 				{
 					responseClass = reader.GetAttribute("ResponseClass");
 				}
-				else if (reader.LocalName == "ResponseCode" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.LocalName == "ResponseCode" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
 				{
 					responseCode = reader.ReadString();
 				}
-				else if (reader.LocalName == "MessageText" && reader.NamespaceURI == Constants.MessagesNamespace)
+				else if (reader.LocalName == "MessageText" && reader.NamespaceURI == Util.MESSAGE_NAMESPACE)
 				{
 					messageText = reader.ReadString();
 				}
-				else if (reader.LocalName == "FileAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.LocalName == "FileAttachment" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
 				{
 					attachments.Add(new FileAttachment(reader));
 				}
-				else if (reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Constants.TypesNamespace)
+				else if (reader.LocalName == "ItemAttachment" && reader.NamespaceURI == Util.TYPE_NAMESPACE)
 				{
 					attachments.Add(new ItemAttachment(reader));
 				}
