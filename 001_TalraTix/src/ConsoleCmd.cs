@@ -184,7 +184,7 @@ public class RunCmds
 	{
 		TstCmds.AddRange(tstCmds);
 		PromptConsole();
-		for (var ln = Console.ReadLine(); ln != "q" & ln != "Q"; ln = Console.ReadLine())
+		for (var ln = Console.ReadLine(); ln != null && ln != "q" & ln != "Q"; ln = Console.ReadLine())
 		{
 			ReadConsole(ln);
 			PromptConsole();
@@ -201,7 +201,7 @@ public class RunCmds
 		var cmd = ln.Split(sep, 2);
 		if (cmd[0] == "tst")
 		{
-			if (cmd.Length >= 2 && int.TryParse(cmd[1], out var n))
+			if (cmd.Length >= 2 && int.TryParse(cmd[1], out var n) && n >= 0 && n < TstCmds.Count)
 			{
 				Console.WriteLine(TstCmds[n].Help + ":");
 				foreach (var s in TstCmds[n].Steps)
