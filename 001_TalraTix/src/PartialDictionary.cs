@@ -88,12 +88,12 @@ public class PartialDictionary : IDictionary<string, byte>, IEquatable<PartialDi
         if (kvs.Count == 1)
         {
             var k = kvs[0].Value;
-            ArrKeysPartial[k] = ArrKeys[k][..(level == 0 ? 1 : level)];
+            ArrKeysPartial[k] = ArrKeys[k][..Math.Min(level == 0 ? 1 : level, ArrKeys[k].Length)];
             return new node(k);
         }
-        // Indexes key[level] without a length check. Distinct keys where one is a prefix of
-        // another, such as "a" and "ab", would throw here.
-        Func<KeyValuePair<string, byte>, char> getCh = kv => kv.Key[level];
+        // A key that ends at this level, such as "a" beside "ab", goes under '\0' and becomes a
+        // leaf one level down.
+        Func<KeyValuePair<string, byte>, char> getCh = kv => kv.Key.Length == level ? '\0' : kv.Key[level];
         kvs.Sort((o1, o2) => getCh(o1).CompareTo(getCh(o2)));
         char c = getCh(kvs[0]);
         var cs = new BufCh<node>(c, getCh(kvs[kvs.Count - 1]));
@@ -139,9 +139,9 @@ public class PartialDictionary : IDictionary<string, byte>, IEquatable<PartialDi
         value = 0;
 
         node n1;
-        // Keep descending while key chars remain and a child matches; past that point the match is
-        // decided at the leaf.
-        if (level < key.Length && n?.childs?.TryGetValue(key[level], out n1) == true)
+        // Keep descending while key chars remain and a child matches, and at the end of the key into
+        // a '\0' child (a key that ends there); past that point the match is decided at the leaf.
+        if (level <= key.Length && n?.childs?.TryGetValue(level < key.Length ? key[level] : '\0', out n1) == true)
             return getVal(n1, key, level + 1, out value, partial);
 
         // Stopping at an inner node means the given text matches more than one key, so it is
