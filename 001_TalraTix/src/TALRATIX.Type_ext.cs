@@ -24,14 +24,16 @@ namespace TalraTix {
         // The time is appended after the three date numbers, so 5 items mean hh:mm and 6 mean
         // hh:mm:ss.
         if (!string.IsNullOrEmpty(hhmmss)) foreach (var n in hhmmss.Split(':')) if (int.TryParse(n, out var nn)) mdyhms.Add(nn); else return false;
-        switch (mdyhms.Count) {
-            // Out of range numbers make the DateTime constructor throw rather than return false.
-            case 3: dt = new DateTime(y, m, d); return true;
-            case 5: dt = new DateTime(y, m, d, mdyhms[3], mdyhms[4], 0); return true;
-            case 6: dt = new DateTime(y, m, d, mdyhms[3], mdyhms[4], mdyhms[5]); return true;
-            default:
-                return false;
-        }
+        // Out of range numbers, such as month 13, make the DateTime constructor throw; that is false.
+        try {
+            switch (mdyhms.Count) {
+                case 3: dt = new DateTime(y, m, d); return true;
+                case 5: dt = new DateTime(y, m, d, mdyhms[3], mdyhms[4], 0); return true;
+                case 6: dt = new DateTime(y, m, d, mdyhms[3], mdyhms[4], mdyhms[5]); return true;
+                default:
+                    return false;
+            }
+        } catch (ArgumentOutOfRangeException) { return false; }
     }
 
     /// <summary>Converion to TimeSpan from a Time format string.
@@ -77,7 +79,7 @@ namespace TalraTix {
             // Four dots mean days.hours.minutes.seconds.milliseconds; fewer parts drop the largest
             // units first.
             case 5: return new TimeSpan(int.Parse(ms[0]), int.Parse(ms[1]), int.Parse(ms[2]), int.Parse(ms[3]), int.Parse(ms[4]));
-            case 4: return new TimeSpan(int.Parse(ms[0]), int.Parse(ms[1]), int.Parse(ms[2]), int.Parse(ms[3]));
+            case 4: return new TimeSpan(0, int.Parse(ms[0]), int.Parse(ms[1]), int.Parse(ms[2]), int.Parse(ms[3]));
             case 3: return new TimeSpan(0, int.Parse(ms[0]), int.Parse(ms[1]), int.Parse(ms[2]));
             case 2: return new TimeSpan(0, 0, int.Parse(ms[0]), int.Parse(ms[1]));
             case 1: return new TimeSpan(0, 0, 0, int.Parse(ms[0]));
