@@ -232,8 +232,26 @@ namespace Tests.TalraTix001
                 lock (printed) Assert.Contains("0 Offline Devices!", printed);
                 host.Execute("pro debug 1");
                 Assert.True(eng.Debug);
+                host.Execute("pro");
+                lock (printed) Assert.Contains(printed, l => l.EndsWith("pro: pro commands"));
             }
             finally { CrestronConsole.Output = prev; }
+
+            var stdin = Console.In;
+            Console.SetIn(new System.IO.StringReader("tst 3\n"));
+            try { new RunCmds(new ConsoleCmd("t")).Start(); }
+            finally { Console.SetIn(stdin); }
+        }
+
+        [Fact]
+        public void TextParsersTakePrefixKeysBadDatesAndTimeParts()
+        {
+            var keys = new PartialDictionary(new[] { "on", "onoff", "off" });
+            Assert.True(keys.TryGetValue("on", out var ix) && ix == 0);
+            Assert.True(keys.TryGetValue("ono", out ix) && ix == 1);
+            Assert.False(keys.TryGetValue("o", out _));
+            Assert.False("13/01/2024".TryParseDate(out _, true));
+            Assert.Equal(new TimeSpan(0, 1, 2, 3, 4), "1.2.3.4".GetTimeSpanSec());
         }
 
         [Fact]
