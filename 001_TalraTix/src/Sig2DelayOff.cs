@@ -48,12 +48,8 @@ namespace TalraTix
 			if (!EnableTimer || doNow || v != 0 || (v == 0 && Load.Val == 0))
 			{//без задержки
 				CancelTimer();
-				// With the timer off, a zero value is ignored entirely.
-				if (EnableTimer || v != 0)
-				{
-					base.SetVal(v, null, o.callSetValBind, o.callOnSigChanged);
-					Load.DoCmd(v == 0 ? "OFF 1" : "ON 1");
-				}
+				base.SetVal(v, null, o.callSetValBind, o.callOnSigChanged);
+				Load.DoCmd(v == 0 ? "OFF 1" : "ON 1");
 			}
 			else
 			{

@@ -63,6 +63,9 @@ namespace Tests.TalraTix001
             delayOff.SetVal(0);
             Assert.NotEqual(0, load.Val);
             Assert.True(SplusModule.Until(() => load.Val == 0));
+            delayOff.EnableTimer = false;
+            delayOff.SetVal(1); delayOff.SetVal(0);
+            Assert.Equal(0, load.Val);
 
             var lp = new LongPress_ { LongTime = TimeSpan.FromMilliseconds(100) };
             var shorts = 0;
