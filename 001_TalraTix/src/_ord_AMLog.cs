@@ -412,7 +412,7 @@ namespace TalraTix
                     {
                         foreach (var dir in dir0.GetDirectories().OrderBy(dir => dir.Name))
                         {
-                            if (dir.Name.Length == len && uint.TryParse(dir.Name, out var u0))
+                            if (dir.Name.Length == len && DateTime.TryParseExact(dir.Name + FileFmtMin.Substring(len), DateFmt, null, System.Globalization.DateTimeStyles.None, out _))
                             {
                                 // Stamps are fixed-width and zero-padded, so ordinal string order
                                 // matches date order.
@@ -443,7 +443,7 @@ namespace TalraTix
                             // makes Substring throw, and the whole delete stops in the catch
                             // below.
                             var fname = fil.Name.Substring(0, len);
-                            if (fil.Name.Length == Fname.Length + len && fil.Name.EndsWith(Fname) && uint.TryParse(fname, out var u0))
+                            if (fil.Name.Length == Fname.Length + len && fil.Name.EndsWith(Fname) && DateTime.TryParseExact(fname + FileFmtMin.Substring(len), DateFmt, null, System.Globalization.DateTimeStyles.None, out _))
                             {
                                 if (fname.CompareTo(yymmdd) >= 0)
                                     return true;

@@ -155,6 +155,10 @@ namespace Tests.TalraTix001
             log.AddRec("first"); log.AddRec("second");
             Assert.True(System.IO.File.Exists(log.getFileName(DateTime.Now)));
             Assert.Equal(new[] { "second", "first" }, log.GetRecs(0, 10).Select(r => r.Msg));
+            string[] old = { log.getFileName(new DateTime(2020, 3, 14)), log.getFileName(new DateTime(2020, 3, 20)) };
+            foreach (var o in old) { AM.FileExist(o, true); AM.FileWrite(o, "x"); }
+            log.DeleteFiles(new DateTime(2020, 3, 15));
+            Assert.Equal(new[] { false, true }, old.Select(System.IO.File.Exists));
         }
 
         [Fact]
