@@ -133,7 +133,7 @@ namespace TalraTix
         /// </summary>
         public static readonly string[] LineDateFmtList = new[] { "dd\\/MM HH\\:mm ", "MM\\/dd HH\\:mm " };
         public static string LineDateFmt { get { return LineDateFmtList[LineDateFmtIx]; } }
-        public static UInt16 LineDateFmtIx { get { return _lineDateFmtIx; } set { _lineDateFmtIx = value.Clamp((UInt16)0, (UInt16)LineDateFmtList.Length); } }
+        public static UInt16 LineDateFmtIx { get { return _lineDateFmtIx; } set { _lineDateFmtIx = value.Clamp((UInt16)0, (UInt16)(LineDateFmtList.Length - 1)); } }
         static UInt16 _lineDateFmtIx = 0;
         /// <summary>
         /// Date prefixes of growing length: year "yyyy", month "yyyy-MM", day "yyyy-MM-dd" and hour

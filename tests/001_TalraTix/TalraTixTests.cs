@@ -159,6 +159,9 @@ namespace Tests.TalraTix001
             foreach (var o in old) { AM.FileExist(o, true); AM.FileWrite(o, "x"); }
             log.DeleteFiles(new DateTime(2020, 3, 15));
             Assert.Equal(new[] { false, true }, old.Select(System.IO.File.Exists));
+            AMLog0.LineDateFmtIx = 2;
+            Assert.Equal(AMLog0.LineDateFmt_US, AMLog0.LineDateFmt);
+            AMLog0.LineDateFmtIx = 0;
         }
 
         [Fact]
