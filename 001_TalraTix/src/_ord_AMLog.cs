@@ -525,8 +525,7 @@ namespace TalraTix
             public readonly Action act;
             public readonly string msg;
             /// <summary>
-            /// The token only stops the task if cancelled before it starts. Once the sleep has
-            /// begun, the action still runs.
+            /// Cancelling stops the task before it starts, or its action once the sleep is over.
             /// </summary>
             public readonly CancellationTokenSource CTS = new CancellationTokenSource();
             public readonly Task TT;
@@ -541,6 +540,7 @@ namespace TalraTix
                     try
                     {
                         AM.Sleep(args.milliseconds);
+                        if (args.CTS.IsCancellationRequested) return;
                         // The entry is removed before the action runs, so the action may start
                         // another wait without a clash.
                         eng.Waits.TryRemove(args.CTS, out var v1);

@@ -67,6 +67,14 @@ namespace Tests.TalraTix001
             delayOff.SetVal(1); delayOff.SetVal(0);
             Assert.Equal(0, load.Val);
 
+            var waits = new AMWaits_();
+            var waited = false;
+            waits.Wait(300, () => waited = true);
+            Thread.Sleep(100);
+            waits.CancelAllWait();
+            Thread.Sleep(500);
+            Assert.False(waited);
+
             var lp = new LongPress_ { LongTime = TimeSpan.FromMilliseconds(100) };
             var shorts = 0;
             lp.ShortPress += _ => Interlocked.Increment(ref shorts);
