@@ -133,7 +133,7 @@ namespace TalraTix
         /// </summary>
         public static readonly string[] LineDateFmtList = new[] { "dd\\/MM HH\\:mm ", "MM\\/dd HH\\:mm " };
         public static string LineDateFmt { get { return LineDateFmtList[LineDateFmtIx]; } }
-        public static UInt16 LineDateFmtIx { get { return _lineDateFmtIx; } set { _lineDateFmtIx = value.Clamp((UInt16)0, (UInt16)LineDateFmtList.Length); } }
+        public static UInt16 LineDateFmtIx { get { return _lineDateFmtIx; } set { _lineDateFmtIx = value.Clamp((UInt16)0, (UInt16)(LineDateFmtList.Length - 1)); } }
         static UInt16 _lineDateFmtIx = 0;
         /// <summary>
         /// Date prefixes of growing length: year "yyyy", month "yyyy-MM", day "yyyy-MM-dd" and hour
@@ -412,7 +412,7 @@ namespace TalraTix
                     {
                         foreach (var dir in dir0.GetDirectories().OrderBy(dir => dir.Name))
                         {
-                            if (dir.Name.Length == len && uint.TryParse(dir.Name, out var u0))
+                            if (dir.Name.Length == len && DateTime.TryParseExact(dir.Name + FileFmtMin.Substring(len), DateFmt, null, System.Globalization.DateTimeStyles.None, out _))
                             {
                                 // Stamps are fixed-width and zero-padded, so ordinal string order
                                 // matches date order.
@@ -443,7 +443,7 @@ namespace TalraTix
                             // makes Substring throw, and the whole delete stops in the catch
                             // below.
                             var fname = fil.Name.Substring(0, len);
-                            if (fil.Name.Length == Fname.Length + len && fil.Name.EndsWith(Fname) && uint.TryParse(fname, out var u0))
+                            if (fil.Name.Length == Fname.Length + len && fil.Name.EndsWith(Fname) && DateTime.TryParseExact(fname + FileFmtMin.Substring(len), DateFmt, null, System.Globalization.DateTimeStyles.None, out _))
                             {
                                 if (fname.CompareTo(yymmdd) >= 0)
                                     return true;
@@ -525,8 +525,7 @@ namespace TalraTix
             public readonly Action act;
             public readonly string msg;
             /// <summary>
-            /// The token only stops the task if cancelled before it starts. Once the sleep has
-            /// begun, the action still runs.
+            /// Cancelling stops the task before it starts, or its action once the sleep is over.
             /// </summary>
             public readonly CancellationTokenSource CTS = new CancellationTokenSource();
             public readonly Task TT;
@@ -541,6 +540,7 @@ namespace TalraTix
                     try
                     {
                         AM.Sleep(args.milliseconds);
+                        if (args.CTS.IsCancellationRequested) return;
                         // The entry is removed before the action runs, so the action may start
                         // another wait without a clash.
                         eng.Waits.TryRemove(args.CTS, out var v1);

@@ -63,6 +63,17 @@ namespace Tests.TalraTix001
             delayOff.SetVal(0);
             Assert.NotEqual(0, load.Val);
             Assert.True(SplusModule.Until(() => load.Val == 0));
+            delayOff.EnableTimer = false;
+            delayOff.SetVal(1); delayOff.SetVal(0);
+            Assert.Equal(0, load.Val);
+
+            var waits = new AMWaits_();
+            var waited = false;
+            waits.Wait(300, () => waited = true);
+            Thread.Sleep(100);
+            waits.CancelAllWait();
+            Thread.Sleep(500);
+            Assert.False(waited);
 
             var lp = new LongPress_ { LongTime = TimeSpan.FromMilliseconds(100) };
             var shorts = 0;
@@ -152,6 +163,13 @@ namespace Tests.TalraTix001
             log.AddRec("first"); log.AddRec("second");
             Assert.True(System.IO.File.Exists(log.getFileName(DateTime.Now)));
             Assert.Equal(new[] { "second", "first" }, log.GetRecs(0, 10).Select(r => r.Msg));
+            string[] old = { log.getFileName(new DateTime(2020, 3, 14)), log.getFileName(new DateTime(2020, 3, 20)) };
+            foreach (var o in old) { AM.FileExist(o, true); AM.FileWrite(o, "x"); }
+            log.DeleteFiles(new DateTime(2020, 3, 15));
+            Assert.Equal(new[] { false, true }, old.Select(System.IO.File.Exists));
+            AMLog0.LineDateFmtIx = 2;
+            Assert.Equal(AMLog0.LineDateFmt_US, AMLog0.LineDateFmt);
+            AMLog0.LineDateFmtIx = 0;
         }
 
         [Fact]
