@@ -183,7 +183,7 @@ namespace Independentsoft.Exchange
 			else if(value != null)
 			{
 				// Only these path and type pairs produce ready-made XML; any other object falls
-				// back to its ToString text.
+				// back to its ToString text, which is XML only for this library's own types.
 				if(propertyPath == AppointmentPropertyPath.StartTimeZone && value is TimeZoneDefinition)
 				{
 					TimeZoneDefinition timeZoneDefinition = (TimeZoneDefinition)value;
@@ -209,8 +209,9 @@ namespace Independentsoft.Exchange
 					this.value = value.ToString();
 				}
 
-				// A null object leaves value null and hasObjectValue false.
-				hasObjectValue = true;
+				// A null object leaves value null and hasObjectValue false. Text of any other type
+				// (a string, a number, a Uri) is plain and stays escaped when written.
+				hasObjectValue = value.GetType().Assembly == typeof(Property).Assembly;
 			}
 		}
 		
@@ -285,8 +286,8 @@ namespace Independentsoft.Exchange
 				}
 				else if(hasObjectValue)
 				{
-					// Other object values are base64 or ToString text and are written without
-					// escaping.
+					// Other object values are base64 or XML from this library's objects and are
+					// written without escaping.
 					xml += "<t:" + propertyTagName + ">" + value + "</t:" + propertyTagName + ">";
 				}
 				else

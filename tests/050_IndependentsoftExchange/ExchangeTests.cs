@@ -225,5 +225,14 @@ namespace Tests.Exchange
             Assert.DoesNotContain("<t:Comment>", folder);
             Assert.Contains("<t:Value>note</t:Value>", folder);
         }
+
+        [Fact]
+        public void UpdateXmlEscapesPlainObjectTextAndKeepsObjectXml()
+        {
+            string xml = new ItemChange(new ItemId("AAMkItem1"), new Property(ItemPropertyPath.Subject, (object)"Q&A <draft>")).ToString();
+            Assert.Contains("<t:Subject>Q&amp;A &lt;draft&gt;</t:Subject>", xml);
+            xml = new ItemChange(new ItemId("AAMkItem1"), new Property(ItemPropertyPath.Body, (object)new Body("hi"))).ToString();
+            Assert.Contains("<t:Item><t:Body", xml);
+        }
     }
 }
