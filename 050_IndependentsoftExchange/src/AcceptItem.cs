@@ -253,6 +253,13 @@ namespace Independentsoft.Exchange
 				tmp = tmp + body.ToXml();
 			}
 
+			// Each extended property writes its own XML through ToString, after Body and before
+			// Sender, as the item elements go before the message ones.
+			for(int i = 0; i < extendedProperties.Count; i++)
+			{
+				tmp = tmp + extendedProperties[i].ToString();
+			}
+
 			if(sender != null)
 			{
 				tmp = tmp + "<t:Sender>" + sender.ToXml("t:Mailbox") + "</t:Sender>";
@@ -311,18 +318,10 @@ namespace Independentsoft.Exchange
 				tmp = tmp + "<t:From>" + from.ToXml("t:Mailbox") + "</t:From>";
 			}	
 
-			// Written after From and before the extended properties, in keeping with the fixed
-			// element order.
+			// Written last, after From, in keeping with the fixed element order.
 			if(referenceItemId != null)
 			{
 				tmp = tmp + referenceItemId.ToXml("t:ReferenceItemId");
-			}
-
-			// Each extended property writes its own XML through ToString and is appended last,
-			// just before the closing tag.
-			for(int i = 0; i < extendedProperties.Count; i++)
-			{
-				tmp = tmp + extendedProperties[i].ToString();
 			}
 
 			tmp = tmp + "</t:" + elementName + ">";

@@ -356,6 +356,14 @@ namespace Independentsoft.Exchange
                 xml = xml + body.ToXml();
             }
 
+            // Extended properties are serialised through ToString, after Body and before Sender,
+            // as the item elements go before the message ones. Their list comes from the base
+            // class.
+            for (int i = 0; i < extendedProperties.Count; i++)
+            {
+                xml = xml + extendedProperties[i].ToString();
+            }
+
             if (sender != null)
             {
                 xml = xml + "<t:Sender>" + sender.ToXml("t:Mailbox") + "</t:Sender>";
@@ -450,13 +458,6 @@ namespace Independentsoft.Exchange
             if (referenceItemId != null)
             {
                 xml = xml + referenceItemId.ToXml("t:ReferenceItemId");
-            }
-
-            // Extended properties are appended last and serialised through ToString. Their list
-            // comes from the base class.
-            for (int i = 0; i < extendedProperties.Count; i++)
-            {
-                xml = xml + extendedProperties[i].ToString();
             }
 
             // ConversationIndex, ConversationTopic, InternetMessageId, ReceivedBy,

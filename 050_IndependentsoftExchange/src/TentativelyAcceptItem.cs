@@ -242,6 +242,13 @@ namespace Independentsoft.Exchange
                 requestXml += body.ToXml();
             }
 
+            // Extended properties go after Body and before Sender, as the item elements go before
+            // the message ones.
+            for (int i = 0; i < extendedProperties.Count; i++)
+            {
+                requestXml += extendedProperties[i].ToString();
+            }
+
             if (sender != null)
             {
                 requestXml += "<t:Sender>" + sender.ToXml("t:Mailbox") + "</t:Sender>";
@@ -299,12 +306,6 @@ namespace Independentsoft.Exchange
             if (referenceItemId != null)
             {
                 requestXml += referenceItemId.ToXml("t:ReferenceItemId");
-            }
-
-            // Extended properties go last, after every fixed element.
-            for (int i = 0; i < extendedProperties.Count; i++)
-            {
-                requestXml += extendedProperties[i].ToString();
             }
 
             requestXml += "</t:TentativelyAcceptItem>";
