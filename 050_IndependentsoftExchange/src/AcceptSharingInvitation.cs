@@ -446,11 +446,6 @@ namespace Independentsoft.Exchange
 				xml = xml + extendedProperty.ToString();
 			}
 
-			if (referenceItemId != null)
-			{
-				xml += referenceItemId.ToXml("t:ReferenceItemId");
-			}
-			
 			for (int i = 0; i < extendedProperties.Count; i++)
 			{
 				xml = xml + extendedProperties[i].ToString();								
@@ -476,6 +471,12 @@ namespace Independentsoft.Exchange
 			if (retentionDate.CompareTo(DateTime.MinValue) > 0)
 			{
 				xml += "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
+			}
+
+			// The reference item id comes after every item element.
+			if (referenceItemId != null)
+			{
+				xml += referenceItemId.ToXml("t:ReferenceItemId");
 			}
 			
 			xml += "</t:AcceptSharingInvitation>";

@@ -546,6 +546,41 @@ namespace Independentsoft.Exchange
                 xml += property.ToString();
             }
 
+            // The list is emitted after the named fields. A property parsed from a response that
+            // also set displayName or comment would therefore be written twice when it is sent
+            // back.
+            for (int i = 0; i < extendedProperties.Count; i++)
+            {
+                xml += extendedProperties[i].ToString();
+            }
+
+            if (flag != null)
+            {
+                xml += flag.ToXml();
+            }
+
+            if (retentionTag != null)
+            {
+                // Both tags share the RetentionTag type, and the element name passed in is what
+                // separates PolicyTag from ArchiveTag.
+                xml += retentionTag.ToXml("PolicyTag");
+            }
+
+            if (archiveTag != null)
+            {
+                xml += archiveTag.ToXml("ArchiveTag");
+            }
+
+            // DateTime.MinValue marks an unset date. Any later value is converted to UTC and
+            // written with milliseconds, for example 2020-01-02T03:04:05.000Z, using the invariant
+            // culture so local settings cannot change the digits.
+            if (retentionDate.CompareTo(DateTime.MinValue) > 0)
+            {
+                // ToUniversalTime treats a DateTime of Unspecified kind as local time before
+                // converting it.
+                xml += "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) + "</t:RetentionDate>";
+            }
+
             if (toRecipients.Count > 0)
             {
                 xml += "<t:ToRecipients>";
@@ -607,41 +642,6 @@ namespace Independentsoft.Exchange
                 // The new body is written as NewBodyContent, which is separate from the Body
                 // element written earlier.
                 xml += newBody.ToNewBodyContentXml();
-            }
-
-            // The list is emitted after the named fields. A property parsed from a response that
-            // also set displayName or comment would therefore be written twice when it is sent
-            // back.
-            for (int i = 0; i < extendedProperties.Count; i++)
-            {
-                xml += extendedProperties[i].ToString();
-            }
-
-            if (flag != null)
-            {
-                xml += flag.ToXml();
-            }
-
-            if (retentionTag != null)
-            {
-                // Both tags share the RetentionTag type, and the element name passed in is what
-                // separates PolicyTag from ArchiveTag.
-                xml += retentionTag.ToXml("PolicyTag");
-            }
-
-            if (archiveTag != null)
-            {
-                xml += archiveTag.ToXml("ArchiveTag");
-            }
-
-            // DateTime.MinValue marks an unset date. Any later value is converted to UTC and
-            // written with milliseconds, for example 2020-01-02T03:04:05.000Z, using the invariant
-            // culture so local settings cannot change the digits.
-            if (retentionDate.CompareTo(DateTime.MinValue) > 0)
-            {
-                // ToUniversalTime treats a DateTime of Unspecified kind as local time before
-                // converting it.
-                xml += "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) + "</t:RetentionDate>";
             }
 
             xml += "</t:CancelCalendarItem>";

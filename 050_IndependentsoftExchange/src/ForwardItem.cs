@@ -559,6 +559,34 @@ namespace Independentsoft.Exchange
                 soapMessage += commentProperty.ToString();
             }
 
+            for (int i = 0; i < extendedProperties.Count; i++)
+            {
+                soapMessage += extendedProperties[i].ToString();
+            }
+
+            if (flag != null)
+            {
+                soapMessage += flag.ToXml();
+            }
+
+            if (retentionTag != null)
+            {
+                soapMessage += retentionTag.ToXml("PolicyTag");
+            }
+
+            if (archiveTag != null)
+            {
+                soapMessage += archiveTag.ToXml("ArchiveTag");
+            }
+
+            // DateTime.MinValue stands for a date that was not set, and any later value is sent.
+            // The value is converted to UTC and formatted with the invariant culture, for example
+            // 2024-05-01T13:45:00.000Z, so the output does not depend on the machine's locale.
+            if (retentionDate.CompareTo(DateTime.MinValue) > 0)
+            {
+                soapMessage = soapMessage + "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) + "</t:RetentionDate>";
+            }
+
             if (toRecipients.Count > 0)
             {
                 soapMessage += "<t:ToRecipients>";
@@ -624,34 +652,6 @@ namespace Independentsoft.Exchange
                 // The new body is written through ToNewBodyContentXml and not through ToXml, so
                 // that it appears as NewBodyContent rather than as a second Body.
                 soapMessage += newBody.ToNewBodyContentXml();
-            }
-
-            for (int i = 0; i < extendedProperties.Count; i++)
-            {
-                soapMessage += extendedProperties[i].ToString();
-            }
-
-            if (flag != null)
-            {
-                soapMessage += flag.ToXml();
-            }
-
-            if (retentionTag != null)
-            {
-                soapMessage += retentionTag.ToXml("PolicyTag");
-            }
-
-            if (archiveTag != null)
-            {
-                soapMessage += archiveTag.ToXml("ArchiveTag");
-            }
-
-            // DateTime.MinValue stands for a date that was not set, and any later value is sent.
-            // The value is converted to UTC and formatted with the invariant culture, for example
-            // 2024-05-01T13:45:00.000Z, so the output does not depend on the machine's locale.
-            if (retentionDate.CompareTo(DateTime.MinValue) > 0)
-            {
-                soapMessage = soapMessage + "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", CultureInfo.InvariantCulture) + "</t:RetentionDate>";
             }
 
             soapMessage += "</t:ForwardItem>";

@@ -446,16 +446,6 @@ namespace Independentsoft.Exchange
 				xml = xml + extendedProperty.ToString();
 			}
 
-			if (this.referenceItemId != null)
-			{
-				xml = xml + this.referenceItemId.ToXml("t:ReferenceItemId");
-			}
-
-			if (this.newBody != null)
-			{
-				xml = xml + this.newBody.ToNewBodyContentXml();
-			}
-
 			// Every stored extended property is written again, including any read from a server
 			// answer, so a display name or comment may be sent both here and above.
 			for (int i=0; i< this.extendedProperties.Count; i++)
@@ -483,6 +473,17 @@ namespace Independentsoft.Exchange
 			if (this.retentionDate > DateTime.MinValue)
 			{
 				xml = xml + "<t:RetentionDate>" + this.retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
+			}
+
+			// The reference item id and the new body content come after every item element.
+			if (this.referenceItemId != null)
+			{
+				xml = xml + this.referenceItemId.ToXml("t:ReferenceItemId");
+			}
+
+			if (this.newBody != null)
+			{
+				xml = xml + this.newBody.ToNewBodyContentXml();
 			}
 
 			xml = xml + "</t:PostReplyItem>";

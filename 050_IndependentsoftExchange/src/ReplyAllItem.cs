@@ -559,6 +559,35 @@ namespace Independentsoft.Exchange
                 createXml += extendedProperty.ToString();
             }
 
+            // Every extended property is written, including those parsed from the service.
+            for (int i = 0; i < extendedProperties.Count; i++)
+            {
+                createXml += extendedProperties[i].ToString();
+            }
+
+            if (flag != null)
+            {
+                createXml += flag.ToXml();
+            }
+
+            if (retentionTag != null)
+            {
+                createXml += retentionTag.ToXml("PolicyTag");
+            }
+
+            if (archiveTag != null)
+            {
+                createXml += archiveTag.ToXml("ArchiveTag");
+            }
+
+            // RetentionDate is written only when later than DateTime.MinValue, which is the
+            // not-set value. It is converted to UTC with millisecond precision; for example,
+            // 14:05:09.250 local at UTC+2 becomes 12:05:09.250Z.
+            if (retentionDate.CompareTo(DateTime.MinValue) > 0)
+            {
+                createXml = createXml + "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
+            }
+
             if (toRecipients.Count > 0)
             {
                 createXml += "<t:ToRecipients>";
@@ -621,35 +650,6 @@ namespace Independentsoft.Exchange
             if (newBody != null)
             {
                 createXml += newBody.ToNewBodyContentXml();
-            }
-
-            // Every extended property is written, including those parsed from the service.
-            for (int i = 0; i < extendedProperties.Count; i++)
-            {
-                createXml += extendedProperties[i].ToString();
-            }
-
-            if (flag != null)
-            {
-                createXml += flag.ToXml();
-            }
-
-            if (retentionTag != null)
-            {
-                createXml += retentionTag.ToXml("PolicyTag");
-            }
-
-            if (archiveTag != null)
-            {
-                createXml += archiveTag.ToXml("ArchiveTag");
-            }
-
-            // RetentionDate is written only when later than DateTime.MinValue, which is the
-            // not-set value. It is converted to UTC with millisecond precision; for example,
-            // 14:05:09.250 local at UTC+2 becomes 12:05:09.250Z.
-            if (retentionDate.CompareTo(DateTime.MinValue) > 0)
-            {
-                createXml = createXml + "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
             }
 
             createXml += "</t:ReplyAllToItem>";

@@ -546,6 +546,34 @@ namespace Independentsoft.Exchange
 				value += extendedProperty.ToString();
 			}
 
+			for(int i = 0; i < extendedProperties.Count; i++)
+			{						
+				value += extendedProperties[i].ToString();
+			}
+
+			if(flag != null)
+			{
+				value += flag.ToXml();		
+			}
+
+			if(retentionTag != null)
+			{
+				value += retentionTag.ToXml("PolicyTag");		
+			}
+
+			if(archiveTag != null)
+			{
+				value += archiveTag.ToXml("ArchiveTag");		
+			}
+
+			// DateTime.MinValue marks the retention date as unset. The date is converted to UTC
+			// with millisecond precision, for example 2:30 PM local at UTC+2 is written as
+			// 12:30:00.000Z.
+			if(retentionDate.CompareTo(DateTime.MinValue) > 0)
+			{
+				value += "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
+			}			
+
 			if(toRecipients.Count > 0)
 			{
 				value += "<t:ToRecipients>";
@@ -609,34 +637,6 @@ namespace Independentsoft.Exchange
 				// The reply text goes out as NewBodyContent. The separate Body element above is
 				// written only when body is set.
 				value += newBody.ToNewBodyContentXml();
-			}			
-
-			for(int i = 0; i < extendedProperties.Count; i++)
-			{						
-				value += extendedProperties[i].ToString();
-			}
-
-			if(flag != null)
-			{
-				value += flag.ToXml();		
-			}
-
-			if(retentionTag != null)
-			{
-				value += retentionTag.ToXml("PolicyTag");		
-			}
-
-			if(archiveTag != null)
-			{
-				value += archiveTag.ToXml("ArchiveTag");		
-			}
-
-			// DateTime.MinValue marks the retention date as unset. The date is converted to UTC
-			// with millisecond precision, for example 2:30 PM local at UTC+2 is written as
-			// 12:30:00.000Z.
-			if(retentionDate.CompareTo(DateTime.MinValue) > 0)
-			{
-				value += "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
 			}			
 
 			value += "</t:ReplyToItem>";

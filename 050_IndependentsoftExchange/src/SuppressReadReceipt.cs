@@ -459,11 +459,6 @@ namespace Independentsoft.Exchange
                 xml += extendedProperty.ToString();
             }
 
-            if (referenceItemId != null)
-            {
-                xml += referenceItemId.ToXml("t:ReferenceItemId");
-            }
-            
             // Properties kept from parsing are written again after the ones built above. An item
             // that was parsed and then serialized can therefore carry the display name or comment
             // twice.
@@ -492,6 +487,12 @@ namespace Independentsoft.Exchange
             if (retentionDate.CompareTo(DateTime.MinValue) > 0)
             {                
                 xml += "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
+            }
+
+            // The reference item id comes after every item element.
+            if (referenceItemId != null)
+            {
+                xml += referenceItemId.ToXml("t:ReferenceItemId");
             }
 
             xml += "</t:SuppressReadReceipt>";
