@@ -483,23 +483,6 @@ namespace Independentsoft.Exchange
                 xml += extendedProperties[i].ToString();
             }
 
-            // Null members are skipped; if every member is null an empty Members element is still
-            // written.
-            if(members != null && members.Count > 0)
-            {
-                xml += "<t:Members>";
-
-                for(int i = 0; i < members.Count; i++)
-                {
-                    if (members[i] != null)
-                    {
-                        xml += members[i].ToXml();
-                    }
-                }
-
-                xml += "</t:Members>";
-            }
-
             if (flag != null)
             {
                 xml += flag.ToXml();
@@ -522,7 +505,24 @@ namespace Independentsoft.Exchange
                 // culture so the digits and separators do not depend on the device locale.
                 xml += "<t:RetentionDate>" + retentionDate.ToUniversalTime().ToString("yyyy-MM-ddTHH:mm:ss.fffZ", System.Globalization.CultureInfo.InvariantCulture) + "</t:RetentionDate>";
             }
-            
+
+            // Members come after every item element. Null members are skipped; if every member is
+            // null an empty Members element is still written.
+            if(members != null && members.Count > 0)
+            {
+                xml += "<t:Members>";
+
+                for(int i = 0; i < members.Count; i++)
+                {
+                    if (members[i] != null)
+                    {
+                        xml += members[i].ToXml();
+                    }
+                }
+
+                xml += "</t:Members>";
+            }
+
             xml += "</t:DistributionList>";
 
             return xml;

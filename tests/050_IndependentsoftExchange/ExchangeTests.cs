@@ -227,6 +227,27 @@ namespace Tests.Exchange
         }
 
         [Fact]
+        public void CreateXmlWritesTheItemElementsBeforeTheResponseAndListOnes()
+        {
+            var accept = new AcceptItem(new ItemId("AAMkReq")) { Sender = new Mailbox("me@example.com") };
+            accept.ExtendedProperties.Add(new ExtendedProperty(MapiPropertyTag.PR_COMMENT, "c"));
+            string xml = accept.ToCreateXml();
+            Assert.True(xml.IndexOf("<t:ExtendedProperty>") < xml.IndexOf("<t:Sender>"));
+            Assert.EndsWith("<t:ReferenceItemId Id=\"AAMkReq\"/></t:AcceptItem>", xml);
+            Assert.EndsWith("<t:ReferenceItemId Id=\"AAMkInv\"/></t:AcceptSharingInvitation>", new AcceptSharingInvitation(new ItemId("AAMkInv")) { Flag = new Flag(FlagStatus.Flagged) }.ToCreateXml());
+
+            var reply = new ReplyItem(new ItemId("AAMkMsg")) { Flag = new Flag(FlagStatus.Flagged) };
+            reply.ToRecipients.Add(new Mailbox("to@example.com"));
+            xml = reply.ToCreateXml();
+            Assert.True(xml.IndexOf("<t:Flag>") < xml.IndexOf("<t:ToRecipients>"));
+
+            var list = new DistributionList { Flag = new Flag(FlagStatus.Flagged) };
+            list.Members.Add(new DistributionListMember(new Mailbox("member@example.com")));
+            xml = list.ToCreateXml();
+            Assert.True(xml.IndexOf("<t:Flag>") < xml.IndexOf("<t:Members>"));
+        }
+
+        [Fact]
         public void UpdateXmlEscapesPlainObjectTextAndKeepsObjectXml()
         {
             string xml = new ItemChange(new ItemId("AAMkItem1"), new Property(ItemPropertyPath.Subject, (object)"Q&A <draft>")).ToString();
