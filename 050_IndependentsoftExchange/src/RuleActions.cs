@@ -388,9 +388,8 @@ namespace Independentsoft.Exchange
 
             if (serverReplyWithMessage != null)
             {
-                xml = xml + "<t:ServerReplyWithMessage>";
-                xml = xml + serverReplyWithMessage.ToXml();
-                xml = xml + "</t:ServerReplyWithMessage>";
+                // The identifier is the element itself, as Parse reads it.
+                xml = xml + serverReplyWithMessage.ToXml("t:ServerReplyWithMessage");
             }
 
             if (stopProcessingRules == true)

@@ -255,5 +255,15 @@ namespace Tests.Exchange
             xml = new ItemChange(new ItemId("AAMkItem1"), new Property(ItemPropertyPath.Body, (object)new Body("hi"))).ToString();
             Assert.Contains("<t:Item><t:Body", xml);
         }
+
+        [Fact]
+        public void RuleServerReplyWithMessageIsReadBackFromItsOwnXml()
+        {
+            string xml = new RuleActions { ServerReplyWithMessage = new ItemId("AAMkTpl") }.ToXml()
+                .Replace("<t:Actions>", "<t:Actions xmlns:t=\"http://schemas.microsoft.com/exchange/services/2006/types\">");
+            var reader = new System.Xml.XmlTextReader(new StringReader(xml));
+            reader.MoveToContent();
+            Assert.Equal("AAMkTpl", new RuleActions(reader).ServerReplyWithMessage.Id);
+        }
     }
 }
