@@ -31,8 +31,8 @@ namespace Crestron.SimplSharp.Onvif
         /// </summary>
         private static readonly OnvifDiscoveryReceiveMessageCallBack _onvifDiscoveryCallbackFn;
         /// <summary>
-        /// Pins the delegate so the native side never calls a collected callback. It is never
-        /// freed, so it lives for the whole program.
+        /// Keeps the delegate alive so the native side never calls a collected callback. It is
+        /// never freed, so it lives for the whole program.
         /// </summary>
         private static readonly GCHandle _onvifDiscoveryCallbackFnHandle;
         private static readonly List<OnvifDevice> _DeviceList = new List<OnvifDevice>();
@@ -185,7 +185,8 @@ namespace Crestron.SimplSharp.Onvif
                             _password = password;
                             // A successful single query replaces the list instead of merging with
                             // earlier results.
-                            _DeviceList.Clear();
+                            lock (_DeviceList)
+                                _DeviceList.Clear();
                             ProcessDiscoveryData(discoveryData);    
                             returnStatus = eOnvifStatus.Ok;
                             break;
@@ -197,7 +198,8 @@ namespace Crestron.SimplSharp.Onvif
                         // An empty buffer means no devices answered, so the list is cleared but
                         // the call still counts as success.
                         case OnvifNativeStatus.ONVIF_EMPTYBUFFER:
-                            _DeviceList.Clear();
+                            lock (_DeviceList)
+                                _DeviceList.Clear();
                             returnStatus = eOnvifStatus.Ok;
                             break;
 
@@ -402,13 +404,18 @@ namespace Crestron.SimplSharp.Onvif
                 if(!string.IsNullOrEmpty(discoveredDevice) && discoveredDevice.Contains("/device_service"))
                 {
                     string thisDevice = discoveredDevice;
-                    if (_DeviceList.All(device => device.DeviceUri.OriginalString != thisDevice))
+                    // The listener and the queries add from different threads; the lock keeps the
+                    // check and the add together, so a device is never added twice.
+                    lock (_DeviceList)
                     {
-                        // The device is built with whatever credentials were stored last.
-                        OnvifDevice newDevice = new OnvifDevice(discoveredDevice, _username, _password);
-                        _DeviceList.Add(newDevice);
+                        if (_DeviceList.All(device => device.DeviceUri.OriginalString != thisDevice))
+                        {
+                            // The device is built with whatever credentials were stored last.
+                            OnvifDevice newDevice = new OnvifDevice(discoveredDevice, _username, _password);
+                            _DeviceList.Add(newDevice);
 
-                        OnQueryEvent(new QueryEventArgs(eOnvifStatus.DeviceAdded, "A device has been added.", newDevice));
+                            OnQueryEvent(new QueryEventArgs(eOnvifStatus.DeviceAdded, "A device has been added.", newDevice));
+                        }
                     }
                 }
             }
@@ -470,8 +477,8 @@ namespace Crestron.SimplSharp.Onvif
         }
 
         /// <summary>
-        /// Passes the pinned delegate; on Linux CS the native library delivers announcements
-        /// through it.
+        /// Passes the delegate kept alive by the handle; on Linux CS the native library delivers
+        /// announcements through it.
         /// </summary>
         private static void StartDeviceListenerLinuxCs()
         {

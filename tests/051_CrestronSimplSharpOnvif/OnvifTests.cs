@@ -16,10 +16,12 @@ namespace Tests.Onvif
         {
             using var camera = new OnvifCamera();
             camera.Start(0);
-            // the library's discovery asks the camera addresses listed in this file (in the working directory)
+            // the library's discovery asks the camera addresses listed in this file (in the working directory);
+            // the device listener finds the same camera on its own thread while the query runs: it is listed once
             File.WriteAllText("onvif-devices.txt", "127.0.0.1:" + camera.Port + "\n");
+            OnvifDiscovery.ListenForDevices = true;
             try { Assert.Equal(eOnvifStatus.Ok, OnvifDiscovery.Query(1)); }
-            finally { File.Delete("onvif-devices.txt"); }
+            finally { OnvifDiscovery.ListenForDevices = false; File.Delete("onvif-devices.txt"); }
 
             var device = OnvifDiscovery.DeviceList.Single(d => d.DeviceUri.Port == camera.Port);
             Assert.Equal("Stand-in", device.Manufacturer);
