@@ -888,21 +888,21 @@ namespace Crestron.SimplSharp.Onvif
 
 
         /// <summary>
-        /// Continuous pan at half speed in the positive direction. This keeps moving until Stop is
+        /// Continuous pan at half speed in the negative direction. This keeps moving until Stop is
         /// called.
         /// </summary>
         public eOnvifStatus Left()
         {
-            return ContinuousMove(0.5f, 0.0f, 0.0f);
+            return ContinuousMove(-0.5f, 0.0f, 0.0f);
         }
 
         /// <summary>
-        /// Continuous pan at half speed in the negative direction. This keeps moving until Stop is
+        /// Continuous pan at half speed in the positive direction. This keeps moving until Stop is
         /// called.
         /// </summary>
         public eOnvifStatus Right()
         {
-            return ContinuousMove(-0.5f, 0.0f, 0.0f);
+            return ContinuousMove(0.5f, 0.0f, 0.0f);
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace Tests.Onvif
             Assert.Equal(eOnvifStatus.Ok, main.PTZ.Stop());
             Assert.Equal(eOnvifStatus.Ok, main.PTZ.GetStatus(out PTZStatus stopped));
             Assert.Equal(MoveStatus.Idle, stopped.PanTiltMoveStatus);
-            Assert.InRange(stopped.x, 0.55f, 1f);
+            Assert.InRange(stopped.x, -1f, 0.45f); // Left pans toward negative x, as Down and ZoomOut go negative
             Assert.Equal(-0.25f, stopped.y);
         }
 
