@@ -16,10 +16,12 @@ namespace Tests.Onvif
         {
             using var camera = new OnvifCamera();
             camera.Start(0);
-            // the library's discovery asks the camera addresses listed in this file (in the working directory)
+            // the library's discovery asks the camera addresses listed in this file (in the working directory);
+            // the device listener finds the same camera on its own thread while the query runs: it is listed once
             File.WriteAllText("onvif-devices.txt", "127.0.0.1:" + camera.Port + "\n");
+            OnvifDiscovery.ListenForDevices = true;
             try { Assert.Equal(eOnvifStatus.Ok, OnvifDiscovery.Query(1)); }
-            finally { File.Delete("onvif-devices.txt"); }
+            finally { OnvifDiscovery.ListenForDevices = false; File.Delete("onvif-devices.txt"); }
 
             var device = OnvifDiscovery.DeviceList.Single(d => d.DeviceUri.Port == camera.Port);
             Assert.Equal("Stand-in", device.Manufacturer);
@@ -41,7 +43,7 @@ namespace Tests.Onvif
             Assert.Equal(eOnvifStatus.Ok, main.PTZ.Stop());
             Assert.Equal(eOnvifStatus.Ok, main.PTZ.GetStatus(out PTZStatus stopped));
             Assert.Equal(MoveStatus.Idle, stopped.PanTiltMoveStatus);
-            Assert.InRange(stopped.x, 0.55f, 1f);
+            Assert.InRange(stopped.x, -1f, 0.45f); // Left pans toward negative x, as Down and ZoomOut go negative
             Assert.Equal(-0.25f, stopped.y);
         }
 
