@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
+using Crestron.AutoUpdateApiCommon;
 using Crestron.SimplSharp;
 using Crestron.SimplSharp.AutoUpdate;
 using Crestron.SimplSharp.Scheduler;
@@ -60,6 +61,14 @@ namespace Tests.AutoUpdateApi
             lock (_events) _events.Clear();
             AU.CheckNow();
             Assert.True(WaitFor("change " + AutoUpdateChange.LastManifestCheckStatus));
+        }
+
+        [Fact]
+        public void AScheduleWithAnEmptyHourGivesAnErrorCode()
+        {
+            Assert.Equal(0u, AuiUtils.ParseAuDateTime("Monday 03:30", out var hours, out var minutes, out var day, out _));
+            Assert.Equal((3, 30, DayOfWeek.Monday), (hours, minutes, day));
+            Assert.Equal(3u, AuiUtils.ParseAuDateTime("Monday :30", out _, out _, out _, out _));
         }
     }
 }

@@ -14,8 +14,8 @@ namespace Crestron.AutoUpdateApiCommon
     {
         /// <summary>
         /// Parses "[day] HH:MM". The return code is 0 for ok, 1 for an unknown day name, 2 for
-        /// hours or minutes out of range, and 3 when no match is found. A later check overwrites an
-        /// earlier code, so error 2 hides error 1.
+        /// hours or minutes out of range, and 3 when no match is found or the hours or minutes field is
+        /// empty. A later check overwrites an earlier code, so error 2 or 3 hides error 1.
         /// </summary>
         public static uint ParseAuDateTime(string CmdToParse, out int Hours, out int Minutes, out DayOfWeek dayOfWeek, out bool StringContainsDay)
         {
@@ -49,11 +49,12 @@ namespace Crestron.AutoUpdateApiCommon
                         err = 1;   //The input string match is not zero length and it cannot be converted to a day of week.
                     }
                 }
-                // An empty group makes Convert.ToInt32 throw a FormatException, for example on
-                // "Monday :30", so the caller must handle it.
-                Hours = Convert.ToInt32(match.Groups["HH"].Value);
-                Minutes = Convert.ToInt32(match.Groups["SS"].Value);
-                if ((Hours > 23) || (Minutes > 59))
+                // An empty hours or minutes field, for example in "Monday :30", is not a time.
+                if (!int.TryParse(match.Groups["HH"].Value, out Hours) || !int.TryParse(match.Groups["SS"].Value, out Minutes))
+                {
+                    err = 3;   //The hours or minutes field is empty.
+                }
+                else if ((Hours > 23) || (Minutes > 59))
                 {
                     err = 2;   //The Converted hours or minutes are out of range.
                 }
