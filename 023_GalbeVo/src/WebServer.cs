@@ -5,6 +5,7 @@ using System.Net;
 using System.Text;
 using System.Threading;
 using Crestron.SimplSharp;
+using Crestron.SimplSharp.CrestronAuthentication;
 using Serilog;
 
 namespace GalbeVo;
@@ -71,6 +72,9 @@ internal class WebServer
             }
 
             _listener = new HttpListener();
+            //While the processor's authentication is on, a change asks for a processor user; the page itself stays open
+            _listener.AuthenticationSchemeSelectorDelegate = request =>
+                request.HttpMethod == "POST" && Authentication.Enabled ? AuthenticationSchemes.Basic : AuthenticationSchemes.Anonymous;
             DataManager.FieldUpdated += OnParameterUpdated;
             FileManager.FilePath = filePath;
 
@@ -165,6 +169,15 @@ internal class WebServer
         var textFieldLabel = ctx.Request.QueryString["textFieldId"];
         var textFieldValue = ctx.Request.QueryString["textFieldValue"];
         var admin = ctx.Request.QueryString["admin"];
+
+        //A change needs a processor user with configuration rights while the processor's authentication is on
+        if (Authentication.Enabled && (ctx.User?.Identity is not HttpListenerBasicIdentity user ||
+                Authentication.GetAuthenticationToken(user.Name, user.Password).Access < Authentication.AuthorizationLevel.ConfigurationAccess))
+        {
+            ctx.Response.StatusCode = (int)HttpStatusCode.Unauthorized;
+            ctx.Response.AddHeader("WWW-Authenticate", "Basic");
+            return;
+        }
 
         //If Query string contains a value it is a post from the UI
         if (textFieldValue != null && textFieldLabel != null && groupId != null)

@@ -2,8 +2,11 @@ using System;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Net.Http.Headers;
 using System.Net.Sockets;
+using System.Text;
 using Crestron.SimplSharp;
+using Crestron.SimplSharp.CrestronAuthentication;
 using SimplHost;
 using Xunit;
 
@@ -52,6 +55,19 @@ namespace Tests.GalbeVo
                 Assert.Contains("\"10.0.0.6\"", saved);
                 // A value beyond Latin-1 is stored as it is and must download unchanged.
                 http.PostAsync("?groupId=Room&textFieldId=Name&textFieldValue=%D0%97%D0%B0%D0%BB", new StringContent("")).Wait();
+                Assert.Contains("\"\u0417\u0430\u043b\"", http.GetStringAsync("?admin=download").Result);
+                // While the processor's authentication is on, a change needs a user with configuration rights
+                // (the stand-in has none); the page still opens.
+                Authentication.Enabled = true;
+                try
+                {
+                    Assert.Equal(HttpStatusCode.Unauthorized, http.PostAsync("?groupId=Room&textFieldId=Name&textFieldValue=Hall", new StringContent("")).Result.StatusCode);
+                    var login = new HttpRequestMessage(HttpMethod.Post, "?admin=upload") { Content = new StringContent("{\"Room\":{\"Name\":\"Hall\"}}") };
+                    login.Headers.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.ASCII.GetBytes("admin:admin")));
+                    Assert.Equal(HttpStatusCode.Unauthorized, http.SendAsync(login).Result.StatusCode);
+                    Assert.Contains("Projector", http.GetStringAsync("").Result);
+                }
+                finally { Authentication.Enabled = false; }
                 Assert.Contains("\"\u0417\u0430\u043b\"", http.GetStringAsync("?admin=download").Result);
             }
             finally { Environment.SetEnvironmentVariable("CRESTRON_APP_ROOT", null); Directory.Delete(root, true); }
