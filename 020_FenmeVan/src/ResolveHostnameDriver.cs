@@ -27,8 +27,8 @@ namespace FenmeVan
         #region Data
 
         /// <summary>
-        /// Kept across calls, so a lookup that fails or finds nothing returns the address from an
-        /// earlier call, or null if there was none.
+        /// Cleared at the start of each call, so a lookup that fails or finds no IPv4 address
+        /// returns null, never the address of an earlier host.
         /// </summary>
         private IPAddress _ipAddress;
 
@@ -41,6 +41,7 @@ namespace FenmeVan
         /// <returns></returns>
         public async Task<IPAddress> ResolveHostname(string hostName)
         {
+            _ipAddress = null;
             try
             {
                 ClassLogger.Debug("Resolving Hostname: [{Hostname}]", hostName);
@@ -57,7 +58,7 @@ namespace FenmeVan
                 try
                 {
                     // With an empty list no address is picked, yet success is still reported and
-                    // the previously stored address is returned.
+                    // null is returned.
                     if (addresslist.Length > 0)
                     {
                         //Could have multiple ip addresses, take the first IPv4 one.

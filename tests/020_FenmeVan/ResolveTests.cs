@@ -16,6 +16,10 @@ namespace Tests.FenmeVan
             Assert.Contains("r.StatusChanged: StatusEventArgs {Status=LookupSuccess, ErrorMessage=}", host.Lines);
             host.Execute("r.ResolveHostname(no-such-host.invalid)");
             Assert.Contains("r.StatusChanged: StatusEventArgs {Status=LookupFailed, ErrorMessage=DNS Failed to resolve}", host.Lines);
+            // A failed or IPv6-only lookup after a good one returns no address, not the earlier host's.
+            Assert.Equal("r.ResolveHostname -> null", host.Lines[^1]);
+            host.Execute("r.ResolveHostname(::1)");
+            Assert.Equal("r.ResolveHostname -> null", host.Lines[^1]);
         }
 
         [Fact]
