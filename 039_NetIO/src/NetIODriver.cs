@@ -350,7 +350,7 @@ namespace NetIO
             return Pdu.Inputs[port].Name;
         }
 
-        public ushort GetInputCount(int port)
+        public int GetInputCount(int port)
         {
             if (port >= Pdu.Agent.NumInputs)
             {

@@ -97,10 +97,10 @@ namespace NetIO
         public ushort TotalCurrent { get; set; }
 
         [Newtonsoft.Json.JsonProperty("OverallPowerFactor")]
-        public long OverallPowerFactor { get; set; }
+        public double OverallPowerFactor { get; set; }
 
         [Newtonsoft.Json.JsonProperty("TotalPowerFactor")]
-        public long TotalPowerFactor { get; set; }
+        public double TotalPowerFactor { get; set; }
 
         [Newtonsoft.Json.JsonProperty("OverallPhase")]
         public long OverallPhase { get; set; }
@@ -145,7 +145,7 @@ namespace NetIO
         public ushort State { get; set; }
 
         [Newtonsoft.Json.JsonProperty("S0Counter")]
-        public ushort S0Counter { get; set; }
+        public int S0Counter { get; set; }
 
         /// <summary>
         /// The key string must stay spelled exactly as the device sends it, or this property is
@@ -159,8 +159,9 @@ namespace NetIO
     }
 
     /// <summary>
-    /// One switchable outlet. All numeric fields are ushort, so a value outside 0..65535 in the
-    /// response makes the whole PDU fail to deserialize.
+    /// One switchable outlet. The energy counters are long and the power factor a double; the other
+    /// numeric fields are ushort, so a value outside 0..65535 there makes the whole PDU fail to
+    /// deserialize.
     /// </summary>
     public class Output
     {
@@ -190,22 +191,22 @@ namespace NetIO
         public ushort Current { get; set; }
 
         [Newtonsoft.Json.JsonProperty("PowerFactor")]
-        public ushort PowerFactor { get; set; }
+        public double PowerFactor { get; set; }
 
         [Newtonsoft.Json.JsonProperty("Phase")]
         public ushort Phase { get; set; }
 
         [Newtonsoft.Json.JsonProperty("Energy")]
-        public ushort Energy { get; set; }
+        public long Energy { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ReverseEnergy")]
-        public ushort ReverseEnergy { get; set; }
+        public long ReverseEnergy { get; set; }
 
         [Newtonsoft.Json.JsonProperty("EnergyNR")]
-        public ushort EnergyNr { get; set; }
+        public long EnergyNr { get; set; }
 
         [Newtonsoft.Json.JsonProperty("ReverseEnergyNR")]
-        public ushort ReverseEnergyNr { get; set; }
+        public long ReverseEnergyNr { get; set; }
 
         [Newtonsoft.Json.JsonProperty("Load")]
         public ushort Load { get; set; }

@@ -53,9 +53,11 @@ namespace Tests
             Assert.Equal(0, m.Int("POWERFB[4]"));
             Assert.True(SplusModule.Until(() => pdu.Outlets[3].State == 1));
             pdu.Command("name 6 Screen");
+            pdu.Inputs[0].Count = 70000;
             m.Press("GETINFOPDU");
             Assert.Equal(1, m.Int("POWERFB[4]"));
             Assert.Equal("Screen", m.Out("OUTPUTNAME[6]"));
+            Assert.Equal("70000", m.Out("INPUTCOUNT[1]"));
             pdu.Dispose();
         }
 
@@ -83,6 +85,26 @@ namespace Tests
             Assert.Single(log, l => l.StartsWith("<< "));
             Assert.Equal("output_8", d.GetOutputName(7));
             Assert.Equal("", d.GetOutputName(8));
+            pdu.Dispose();
+        }
+
+        /// <summary>A PDU whose first outlet has metered past 65535 Wh at a fractional power factor.</summary>
+        class MeteringPdu : NetioPdu
+        {
+            protected override void Handle(System.Net.HttpListenerContext c, string body) =>
+                Reply(c, 200, State().Replace("\"Load\":", "\"PowerFactor\":0.95,\"Energy\":70000,\"Load\":")
+                    .Replace("\"TotalLoad\":", "\"OverallPowerFactor\":0.95,\"TotalLoad\":"));
+        }
+
+        [Fact]
+        public void Driver_KeepsLargeEnergyCountersAndFractionalPowerFactors()
+        {
+            var pdu = new MeteringPdu(); pdu.Start(0);
+            var d = new NetIODriver("admin", "admin", "http://127.0.0.1:" + pdu.Port + "/netio.json");
+            d.GetInfo();
+            Assert.Equal(70000, d.Pdu.Outputs[0].Energy);
+            Assert.Equal(0.95, d.Pdu.Outputs[0].PowerFactor);
+            Assert.Equal(0.95, d.Pdu.GlobalMeasure.OverallPowerFactor);
             pdu.Dispose();
         }
     }
