@@ -83,5 +83,31 @@ namespace Tests.EvsaTra
             Assert.True(transport.IsListening);
             transport.Disconnect();
         }
+
+        [Fact]
+        public void ATcpTransportConnectsAgainAfterADisconnect()
+        {
+            var device = new TcpListener(IPAddress.Loopback, 0);
+            device.Start();
+            var transport = new TCPTransport();
+            var received = new ManualResetEventSlim();
+            transport.DataReceived += (s, d) => received.Set();
+            transport.Configure("127.0.0.1", (ushort)((IPEndPoint)device.LocalEndpoint).Port, "", "");
+            transport.Connect();
+            using var first = device.AcceptTcpClient();
+            Thread.Sleep(200);
+            transport.Disconnect();
+            transport.Connect();
+            using var peer = device.AcceptTcpClient();
+            Thread.Sleep(200);
+
+            transport.SendMessage("a");
+            Assert.Equal('a', peer.GetStream().ReadByte());
+            peer.GetStream().WriteByte((byte)'b');
+            Assert.True(received.Wait(5000));
+            Assert.True(transport.IsConnected());
+            transport.Disconnect();
+            device.Stop();
+        }
     }
 }

@@ -35,7 +35,7 @@ namespace EvsaTra.Transport
             Console.WriteLine($"Connected: {this.Connected.ToString()}");
             if (this.Connected)
             {
-                this.stream = GetStream();
+                this.stream = new NetworkStream(Client, true);
                 // Listening continues in the background. The task is not awaited, so its
                 // exceptions surface only through the catch blocks inside it.
                 Task listening = StartListening();
@@ -50,7 +50,10 @@ namespace EvsaTra.Transport
 
         public void Disconnect()
         {
-            this.Close();
+            // Only the socket is closed, not this client, so a later Connect opens a fresh one.
+            Client.Close();
+            Client = null;
+            Active = false;
             // Once the stream is null, SendMessage throws NullReferenceException until Connect
             // runs again.
             stream = null;
@@ -88,6 +91,7 @@ namespace EvsaTra.Transport
         public async Task StartListening()
         {
             byte[] buffer = new byte[1024];
+            NetworkStream listenStream = stream;
 
             try
             {
@@ -120,8 +124,9 @@ namespace EvsaTra.Transport
             }
             finally
             {
-                // This runs on every exit, so OnDisconnected fires even after an error.
-                Disconnect();
+                // This runs on every exit, so OnDisconnected fires even after an error, unless
+                // Disconnect has already run or a new Connect has since replaced the stream.
+                if (stream == listenStream) Disconnect();
             }
         }
 
