@@ -32,7 +32,8 @@ namespace Tests
             using var r = new BionyxRig();
             var e = r.Eng;
             r.Gateway.AddUpdateUser("12345678", "John");
-            Assert.Equal(2, e.GetUserListLen());
+            // The gateway tells the engine of the new user in a task, as the panel hears of it.
+            Assert.True(SplusModule.Until(() => e.GetUserListLen() == 2, 5000));
             Assert.Equal("Add User", e.GetUserListItem(1));
             Assert.StartsWith("John<br>", e.GetUserListItem(2));
             Assert.Equal(2, e.EditUsers_clicked(2));
