@@ -69,10 +69,10 @@ namespace Tests.TalraTix001
 
             var waits = new AMWaits_();
             var waited = false;
-            waits.Wait(300, () => waited = true);
+            waits.Wait(1000, () => waited = true);
             Thread.Sleep(100);
             waits.CancelAllWait();
-            Thread.Sleep(500);
+            Thread.Sleep(1500);
             Assert.False(waited);
 
             var lp = new LongPress_ { LongTime = TimeSpan.FromMilliseconds(100) };
