@@ -159,9 +159,9 @@ namespace NetIO
     }
 
     /// <summary>
-    /// One switchable outlet. The energy counters are long and the power factor a double; the other
-    /// numeric fields are ushort, so a value outside 0..65535 there makes the whole PDU fail to
-    /// deserialize.
+    /// One switchable outlet. The energy counters and the phase, which can be negative, are long and
+    /// the power factor a double; the other numeric fields are ushort, so a value outside 0..65535
+    /// there makes the whole PDU fail to deserialize.
     /// </summary>
     public class Output
     {
@@ -194,7 +194,7 @@ namespace NetIO
         public double PowerFactor { get; set; }
 
         [Newtonsoft.Json.JsonProperty("Phase")]
-        public ushort Phase { get; set; }
+        public long Phase { get; set; }
 
         [Newtonsoft.Json.JsonProperty("Energy")]
         public long Energy { get; set; }

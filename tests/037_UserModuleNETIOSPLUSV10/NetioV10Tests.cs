@@ -88,11 +88,11 @@ namespace Tests
             pdu.Dispose();
         }
 
-        /// <summary>A PDU whose first outlet has metered past 65535 Wh at a fractional power factor.</summary>
+        /// <summary>A PDU whose first outlet has metered past 65535 Wh at a fractional power factor and a negative phase.</summary>
         class MeteringPdu : NetioPdu
         {
             protected override void Handle(System.Net.HttpListenerContext c, string body) =>
-                Reply(c, 200, State().Replace("\"Load\":", "\"PowerFactor\":0.95,\"Energy\":70000,\"Load\":")
+                Reply(c, 200, State().Replace("\"Load\":", "\"PowerFactor\":0.95,\"Phase\":-12,\"Energy\":70000,\"Load\":")
                     .Replace("\"TotalLoad\":", "\"OverallPowerFactor\":0.95,\"TotalLoad\":"));
         }
 
@@ -104,6 +104,7 @@ namespace Tests
             d.GetInfo();
             Assert.Equal(70000, d.Pdu.Outputs[0].Energy);
             Assert.Equal(0.95, d.Pdu.Outputs[0].PowerFactor);
+            Assert.Equal(-12, d.Pdu.Outputs[0].Phase);
             Assert.Equal(0.95, d.Pdu.GlobalMeasure.OverallPowerFactor);
             pdu.Dispose();
         }
