@@ -19,6 +19,8 @@ namespace TalraTix {
         foreach (var n in t_.Split('/')) if (int.TryParse(n, out var nn)) mdyhms.Add(nn); else return false;
         if (mdyhms.Count != 3) return false;
         var y = mdyhms[2];
+        // A two-digit year takes the usual century window, e.g. 24 gives 2024 and 99 gives 1999.
+        if (y is >= 0 and < 100) y = System.Globalization.CultureInfo.InvariantCulture.Calendar.ToFourDigitYear(y);
         var m = mdyhms[isMMDD ? 0 : 1];
         var d = mdyhms[isMMDD ? 1 : 0];
         // The time is appended after the three date numbers, so 5 items mean hh:mm and 6 mean

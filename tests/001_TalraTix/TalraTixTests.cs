@@ -269,6 +269,8 @@ namespace Tests.TalraTix001
             Assert.True(keys.TryGetValue("ono", out ix) && ix == 1);
             Assert.False(keys.TryGetValue("o", out _));
             Assert.False("13/01/2024".TryParseDate(out _, true));
+            Assert.True("14/03/25 09:30".TryParseDate(out var dt, false));
+            Assert.Equal(new DateTime(2025, 3, 14, 9, 30, 0), dt);
             Assert.Equal(new TimeSpan(0, 1, 2, 3, 4), "1.2.3.4".GetTimeSpanSec());
         }
 
