@@ -292,11 +292,11 @@ namespace TalraTix
                 {
                     DateTime dtLast;
                     // Continues from the oldest cached record. With an empty cache it starts from
-                    // today.
+                    // now, so today's later hourly files are read too.
                     if (Cached.Count > 0)
                         dtLast = Cached.Last().Date;
                     else
-                        dtLast = DateTime.Now.Date;
+                        dtLast = DateTime.Now;
 
                     // Walks the folder levels newest first and loads whole files until the cache
                     // holds ix1 records. Returns true once it has enough.

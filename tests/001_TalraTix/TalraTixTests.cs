@@ -163,6 +163,9 @@ namespace Tests.TalraTix001
             log.AddRec("first"); log.AddRec("second");
             Assert.True(System.IO.File.Exists(log.getFileName(DateTime.Now)));
             Assert.Equal(new[] { "second", "first" }, log.GetRecs(0, 10).Select(r => r.Msg));
+            var hourly = new AMLog0(UserDir("hlog").Substring(AM.DIR_USER.Length + 1), "log.txt", AMLog0.FileFrequency_e.hourly);
+            hourly.AddRec("now");
+            Assert.Equal(new[] { "now" }, hourly.GetRecs(0, 10).Select(r => r.Msg));
             string[] old = { log.getFileName(new DateTime(2020, 3, 14)), log.getFileName(new DateTime(2020, 3, 20)) };
             foreach (var o in old) { AM.FileExist(o, true); AM.FileWrite(o, "x"); }
             log.DeleteFiles(new DateTime(2020, 3, 15));
