@@ -163,6 +163,9 @@ namespace Tests.TalraTix001
             log.AddRec("first"); log.AddRec("second");
             Assert.True(System.IO.File.Exists(log.getFileName(DateTime.Now)));
             Assert.Equal(new[] { "second", "first" }, log.GetRecs(0, 10).Select(r => r.Msg));
+            var hourly = new AMLog0(UserDir("hlog").Substring(AM.DIR_USER.Length + 1), "log.txt", AMLog0.FileFrequency_e.hourly);
+            hourly.AddRec("now");
+            Assert.Equal(new[] { "now" }, hourly.GetRecs(0, 10).Select(r => r.Msg));
             string[] old = { log.getFileName(new DateTime(2020, 3, 14)), log.getFileName(new DateTime(2020, 3, 20)) };
             foreach (var o in old) { AM.FileExist(o, true); AM.FileWrite(o, "x"); }
             log.DeleteFiles(new DateTime(2020, 3, 15));
@@ -269,6 +272,8 @@ namespace Tests.TalraTix001
             Assert.True(keys.TryGetValue("ono", out ix) && ix == 1);
             Assert.False(keys.TryGetValue("o", out _));
             Assert.False("13/01/2024".TryParseDate(out _, true));
+            Assert.True("14/03/25 09:30".TryParseDate(out var dt, false));
+            Assert.Equal(new DateTime(2025, 3, 14, 9, 30, 0), dt);
             Assert.Equal(new TimeSpan(0, 1, 2, 3, 4), "1.2.3.4".GetTimeSpanSec());
         }
 
