@@ -854,9 +854,10 @@ namespace Crestron.SimplSharp.Scheduler
                     throw new ArgumentOutOfRangeException(@"nth_year", String.Format("EveryNthYear: invalid year, valid year value <1.. {0}>.", eRecurrenceMaxLimits.MaxRecurrenceNthYear));
                 }
 
-                System.DateTime localDate = CrestronEnvironment.GetLocalTime();
+                // The series starts from the event's own date, not from today.
+                System.DateTime localDate = new System.DateTime(Event.DateAndTime.Year, Event.DateAndTime.Month, Event.DateAndTime.Day);
                 int curYear = localDate.Year;
-                // If month is later than the current month, the next occurrence falls in the
+                // If month is later than the event's month, the next occurrence falls in the
                 // following year.
                 if (month > localDate.Month)
                 {
@@ -871,7 +872,7 @@ namespace Crestron.SimplSharp.Scheduler
                     throw new ArgumentOutOfRangeException(String.Format("EveryNthYear: invalid date."));
                 }
 
-                // For February 29, the next four steps of nth_year years from the current year
+                // For February 29, the next four steps of nth_year years from the event's year
                 // must all be leap years. Example: with nth_year 1, one of any four consecutive
                 // years is not a leap year, so the date is rejected. With nth_year 4 starting from
                 // a leap year, the years stepped to are leap years while they stay in the same

@@ -74,13 +74,18 @@ namespace Tests.Scheduler
         }
 
         [Fact]
-        public void AMonthlySeriesIsCheckedOnlyUpToItsExpiry()
+        public void ASeriesIsCheckedFromTheEventDateOnlyUpToItsExpiry()
         {
-            var e = new ScheduledEvent("series", new ScheduledEventGroup("SeriesGroup"));
+            var g = new ScheduledEventGroup("SeriesGroup");
+            var e = new ScheduledEvent("series", g);
             e.DateAndTime.SetAbsoluteEventTime(2031, 8, 31, 12, 0);
             // Every 5 months on the 31st: August, then January 2032, past the December expiry (June 2032 has 30 days).
             Assert.Equal(ScheduledEventCommon.eResultCodes.Success,
                 e.Recurrence.EveryNthMonth(5, ScheduledEventCommon.eRecurrenceDate.ThirtyFirstOfTheMonth, 2031, 12, 31, 0, 0));
+            // Every 4 years from 29 February 2032: 2036, 2040, ... are leap years, whether or not this year is one.
+            var leap = new ScheduledEvent("leap", g);
+            leap.DateAndTime.SetAbsoluteEventTime(2032, 2, 29, 12, 0);
+            Assert.Equal(ScheduledEventCommon.eResultCodes.Success, leap.Recurrence.EveryNthYear(4, 2, 29));
         }
     }
 }
