@@ -790,8 +790,8 @@ namespace Crestron.SimplSharp.Scheduler
         {
             eResultCodes r = eResultCodes.Success;
 
-            UInt16 clocksettriggerHour = 0;
-            UInt16 clocksettriggerMinute = 0;
+            int clocksettriggerHour = 0;
+            int clocksettriggerMinute = 0;
 
             UInt16 dawnHour = 0;
             UInt16 dawnMinute = 0;
@@ -823,26 +823,28 @@ namespace Crestron.SimplSharp.Scheduler
                         case eAstronomicalEvent.Sunrise:
                         // SolarNoon takes the dawn pair returned by AstroClockCalculation.
                         case eAstronomicalEvent.SolarNoon:
-                            // Offsets are added without carrying minutes into hours. For example,
-                            // a 6:50 result with MinuteOffset 20 gives hour 6 and minute 70. An
-                            // offset of 12 on an 18:00 result gives hour 30.
-                            clocksettriggerHour = (UInt16)(dawnHour + AstronomicalEvent.DateAndTime.HourOffset);
-                            clocksettriggerMinute = (UInt16)(dawnMinute + AstronomicalEvent.DateAndTime.MinuteOffset);
+                            // Offsets are added here; the minutes carry into hours below.
+                            clocksettriggerHour = dawnHour + AstronomicalEvent.DateAndTime.HourOffset;
+                            clocksettriggerMinute = dawnMinute + AstronomicalEvent.DateAndTime.MinuteOffset;
                             break;
                         case eAstronomicalEvent.CivilDusk:
                         case eAstronomicalEvent.NauticalDusk:
                         case eAstronomicalEvent.AstronomicalDusk:
                         case eAstronomicalEvent.Sunset:
-                            clocksettriggerHour = (UInt16)(duskHour + AstronomicalEvent.DateAndTime.HourOffset);
-                            clocksettriggerMinute = (UInt16)(duskMinute + AstronomicalEvent.DateAndTime.MinuteOffset);
+                            clocksettriggerHour = duskHour + AstronomicalEvent.DateAndTime.HourOffset;
+                            clocksettriggerMinute = duskMinute + AstronomicalEvent.DateAndTime.MinuteOffset;
                             break;
                         default:
                             throw new ArgumentOutOfRangeException("AstronomicalEvent", "Invalid astronomical event type.");
                     }
 
                     // The outputs are written only after a supported event type has been matched.
-                    triggerHour = clocksettriggerHour;
-                    triggerMinute = clocksettriggerMinute;
+                    // Minutes carry into hours and the time wraps within the day. For example, a
+                    // 6:50 result with MinuteOffset 20 gives 7:10, an offset of 12 on an 18:00
+                    // result gives 6:00, and MinuteOffset -20 on 0:10 gives 23:50.
+                    int minuteOfDay = ((clocksettriggerHour * 60 + clocksettriggerMinute) % 1440 + 1440) % 1440;
+                    triggerHour = (UInt16)(minuteOfDay / 60);
+                    triggerMinute = (UInt16)(minuteOfDay % 60);
                 }
             }
             catch (ArgumentOutOfRangeException)

@@ -70,6 +70,12 @@ namespace Tests.Scheduler
                 Assert.Equal(ScheduledEventCommon.eResultCodes.Success, ScheduledEventCommon.CalculateAstronomicalTime(e, out ushort h, out ushort m));
                 var local = utc.ToLocalTime();
                 Assert.InRange(Math.Abs((h * 60 + m) - (local.Hour * 60 + local.Minute)), 0, 3);
+                // Offsets carry minutes into hours and wrap past midnight: sunrise + 1:59, sunset + 12:59 (next morning).
+                int ho = what == ScheduledEventCommon.eAstronomicalEvent.Sunrise ? 1 : 12;
+                e.DateAndTime.SetAstronomicalEventTime(what, 2030, 6, 21, ho, 59);
+                Assert.Equal(ScheduledEventCommon.eResultCodes.Success, ScheduledEventCommon.CalculateAstronomicalTime(e, out ushort oh, out ushort om));
+                var want = new DateTime(2030, 6, 21).AddMinutes(h * 60 + m + ho * 60 + 59);
+                Assert.Equal((want.Hour, want.Minute), ((int)oh, (int)om));
             }
         }
 
