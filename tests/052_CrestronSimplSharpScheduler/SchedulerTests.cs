@@ -70,17 +70,28 @@ namespace Tests.Scheduler
                 Assert.Equal(ScheduledEventCommon.eResultCodes.Success, ScheduledEventCommon.CalculateAstronomicalTime(e, out ushort h, out ushort m));
                 var local = utc.ToLocalTime();
                 Assert.InRange(Math.Abs((h * 60 + m) - (local.Hour * 60 + local.Minute)), 0, 3);
+                // Offsets carry minutes into hours and wrap past midnight: sunrise + 1:59, sunset + 12:59 (next morning).
+                int ho = what == ScheduledEventCommon.eAstronomicalEvent.Sunrise ? 1 : 12;
+                e.DateAndTime.SetAstronomicalEventTime(what, 2030, 6, 21, ho, 59);
+                Assert.Equal(ScheduledEventCommon.eResultCodes.Success, ScheduledEventCommon.CalculateAstronomicalTime(e, out ushort oh, out ushort om));
+                var want = new DateTime(2030, 6, 21).AddMinutes(h * 60 + m + ho * 60 + 59);
+                Assert.Equal((want.Hour, want.Minute), ((int)oh, (int)om));
             }
         }
 
         [Fact]
-        public void AMonthlySeriesIsCheckedOnlyUpToItsExpiry()
+        public void ASeriesIsCheckedFromTheEventDateOnlyUpToItsExpiry()
         {
-            var e = new ScheduledEvent("series", new ScheduledEventGroup("SeriesGroup"));
+            var g = new ScheduledEventGroup("SeriesGroup");
+            var e = new ScheduledEvent("series", g);
             e.DateAndTime.SetAbsoluteEventTime(2031, 8, 31, 12, 0);
             // Every 5 months on the 31st: August, then January 2032, past the December expiry (June 2032 has 30 days).
             Assert.Equal(ScheduledEventCommon.eResultCodes.Success,
                 e.Recurrence.EveryNthMonth(5, ScheduledEventCommon.eRecurrenceDate.ThirtyFirstOfTheMonth, 2031, 12, 31, 0, 0));
+            // Every 4 years from 29 February 2032: 2036, 2040, ... are leap years, whether or not this year is one.
+            var leap = new ScheduledEvent("leap", g);
+            leap.DateAndTime.SetAbsoluteEventTime(2032, 2, 29, 12, 0);
+            Assert.Equal(ScheduledEventCommon.eResultCodes.Success, leap.Recurrence.EveryNthYear(4, 2, 29));
         }
     }
 }
