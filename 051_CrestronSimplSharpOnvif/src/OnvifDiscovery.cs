@@ -560,14 +560,22 @@ namespace Crestron.SimplSharp.Onvif
                     {
                         rawData = DeviceListenerClient.Receive(ref remoteEp);
 
-                        // A zero-length datagram ends the listener.
+                        // A zero-length datagram is skipped; the listener keeps running.
                         if (rawData.Length <= 0)
                         {
-                            break;
+                            continue;
                         }
                         
                         String thisMsg = Encoding.UTF8.GetString(rawData, 0, rawData.Length);
-                        discoveryMessage.LoadXml(thisMsg);
+                        // A datagram that is not XML is skipped as well, so one bad packet cannot stop the listener.
+                        try
+                        {
+                            discoveryMessage.LoadXml(thisMsg);
+                        }
+                        catch (XmlException)
+                        {
+                            continue;
+                        }
 
                         // Only Hello messages whose Types mention NetworkVideoTransmitter are
                         // used. The first XAddrs text is passed on as the device address list.

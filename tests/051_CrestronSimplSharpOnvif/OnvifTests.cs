@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
 using System.Threading;
 using Crestron.SimplSharp.Onvif;
 using Devices;
@@ -45,6 +48,32 @@ namespace Tests.Onvif
             Assert.Equal(MoveStatus.Idle, stopped.PanTiltMoveStatus);
             Assert.InRange(stopped.x, -1f, 0.45f); // Left pans toward negative x, as Down and ZoomOut go negative
             Assert.Equal(-0.25f, stopped.y);
+
+            // the listener of the other processors (reached by reflection, as this one is Linux) skips an empty
+            // datagram and one that is not XML, and still takes the camera's Hello that follows them
+            const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Static;
+            OnvifDevice heard = null;
+            using var added = new ManualResetEventSlim();
+            QueryEventHandler onAdded = e => { if (e.Device?.DeviceUri.Host == "localhost") { heard = e.Device; added.Set(); } };
+            OnvifDiscovery.QueryEvent += onAdded;
+            typeof(OnvifDiscovery).GetField("_listenForDevices", hidden).SetValue(null, true);
+            typeof(OnvifDiscovery).GetMethod("StartDeviceListenerCeVc4", hidden).Invoke(null, null);
+            try
+            {
+                using var sender = new UdpClient();
+                var hello = "<e:Envelope xmlns:e=\"http://www.w3.org/2003/05/soap-envelope\" xmlns:w=\"http://schemas.xmlsoap.org/ws/2004/08/addressing\" xmlns:d=\"http://schemas.xmlsoap.org/ws/2005/04/discovery\">"
+                    + "<e:Header><w:Action>http://schemas.xmlsoap.org/ws/2005/04/discovery/Hello</w:Action></e:Header><e:Body><d:Hello><d:Types>dn:NetworkVideoTransmitter</d:Types>"
+                    + "<d:XAddrs>http://localhost:" + camera.Port + "/onvif/device_service</d:XAddrs></d:Hello></e:Body></e:Envelope>";
+                foreach (var datagram in new[] { "", "not xml", hello })
+                    sender.Send(Encoding.UTF8.GetBytes(datagram), datagram.Length, "127.0.0.1", 3702);
+                Assert.True(added.Wait(5000));
+                Assert.Equal("IPC-1", heard.Model);
+            }
+            finally
+            {
+                OnvifDiscovery.QueryEvent -= onAdded;
+                typeof(OnvifDiscovery).GetMethod("StopDeviceListenerCeVc4", hidden).Invoke(null, null);
+            }
         }
 
         [Fact]
