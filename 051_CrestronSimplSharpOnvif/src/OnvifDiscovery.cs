@@ -338,7 +338,11 @@ namespace Crestron.SimplSharp.Onvif
         {
             bool notDone = true;
             bool grabbedMutex = false;
-            NativeInterop.CoreDLL.SetCurrentThreadPriority(DiscoveryThreadPriority); //Onvif must be higher priority than native to run correctly
+            // As in Query, the native priority call is made only when not running on Mono/.NET.
+            if (!InitialParametersClass.IsRunningOnMonoOrDotNet())
+            {
+                NativeInterop.CoreDLL.SetCurrentThreadPriority(DiscoveryThreadPriority); //Onvif must be higher priority than native to run correctly
+            }
             try
             {
                 grabbedMutex = OnvifNativeApi.GrabDiscoveryMutex();
