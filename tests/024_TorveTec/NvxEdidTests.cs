@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Threading;
 using Devices;
 using SimplHost;
 using Xunit;
@@ -35,6 +37,14 @@ namespace Tests.TorveTec
             host.Execute("n.SetInputEdid(2, Copy of Display)");
             Assert.NotNull(host.WaitFor("{Online=0}", from: at));
             Assert.Equal(("4K60 HDR", "4K60 HDR", "Copy of Display"), (nvx.GlobalEdid, nvx.InputEdid[0], nvx.InputEdid[1]));
+            // Two requests in quick succession run one after the other, each on its own session.
+            at = host.Lines.Count;
+            host.Execute("n.SetGlobalEdid(1080p Stereo)");
+            host.Execute("n.SetInputEdid(1, Copy of Display)");
+            Assert.True(SpinWait.SpinUntil(() => host.Lines.Skip(at).Count(l => l.Contains("{Online=0}")) >= 2, 10000));
+            Assert.Equal("1010", string.Concat(host.Lines.Skip(at).Where(l => l.Contains("{Online=")).Select(l => l[^2])));
+            Assert.DoesNotContain(host.Lines.Skip(at), l => l.Contains("ErrorTriggered"));
+            Assert.Equal(("1080p Stereo", "Copy of Display", "1080p Stereo"), (nvx.GlobalEdid, nvx.InputEdid[0], nvx.InputEdid[1]));
         }
 
         [Fact]

@@ -28,6 +28,9 @@ public class SimplCrestronNvxEdidManagement
     private ushort _inputPorts;
     private ushort _outputPorts;
     private readonly List<EdidEntry> _edidEntries = [];
+    // Requests share the client and the EDID list, so each one starts only when the one before it has ended.
+    private readonly object _requestLock = new();
+    private Task _lastRequest = Task.CompletedTask;
 
     [AllowNull]
     public string IpAddress { get; set; } = string.Empty;
@@ -301,7 +304,7 @@ public class SimplCrestronNvxEdidManagement
     /// </summary>
     public void GetInformation()
     {
-        Task.Run(async () =>
+        RunRequest(async () =>
         {
             // Connect
             await ConnectToDeviceAsync();
@@ -325,7 +328,7 @@ public class SimplCrestronNvxEdidManagement
     {
         // Runs in the background and returns at once; a mismatch or failure reaches the caller
         // only through ErrorTriggered.
-        Task.Run(async () =>
+        RunRequest(async () =>
         {
             // Connect
             await ConnectToDeviceAsync();
@@ -363,7 +366,7 @@ public class SimplCrestronNvxEdidManagement
     /// <param name="edidName">Name of the EDID to be applied.</param>
     public void SetInputEdid(int inputPort, string edidName)
     {
-        Task.Run(async () =>
+        RunRequest(async () =>
         {
             // Connect
             await ConnectToDeviceAsync();
@@ -399,6 +402,12 @@ public class SimplCrestronNvxEdidManagement
             // Disconnect
             await DisconnectToDeviceAsync();
         });
+    }
+
+    private void RunRequest(Func<Task> request)
+    {
+        lock (_requestLock)
+            _lastRequest = _lastRequest.ContinueWith(_ => request(), TaskScheduler.Default).Unwrap();
     }
 
     /// <summary>
